@@ -1,0 +1,9 @@
+namespace Cydario.History
+{
+    /// <summary>
+    /// Empty placeholder type; holds no members or behaviour.
+    /// </summary>
+    public class clsHistory
+    {
+    }
+}
