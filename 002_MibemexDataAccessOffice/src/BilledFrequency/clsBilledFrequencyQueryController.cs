@@ -362,7 +362,7 @@ namespace Mibemex.DataAccess.Office.BilledFrequency
         /// If none is found, a new entity is created but not added to the set. isOfficeServer must
         /// match the context type, or the cast to that context throws InvalidCastException.
         /// </summary>
-        public static iBilledFrequency CopyProperties(clsBilledFrequencyData orig, object dest,  System.Data.Entity.DbContext ef_Office, bool isOfficeServer = true)
+        public static iBilledFrequency CopyProperties(clsBilledFrequencyData orig, object dest,  Microsoft.EntityFrameworkCore.DbContext ef_Office, bool isOfficeServer = true)
         {
             if (dest != null)
             {   

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Mibemex.DataAccess.Office.Offices;
 using Mibemex.DataAccess.Office.User;
 
 namespace Mibemex.DataAccess.Office.ReportOptions

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Offices;
 
 namespace Mibemex.DataAccess.Office.ReportOptions
 {

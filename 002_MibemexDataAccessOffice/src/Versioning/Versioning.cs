@@ -1,8 +1,4 @@
 using System;
-using itldap;
-using itlda;
-using itldg.Data;
-using itldg.Data.General;
 using System.Transactions;
 
 

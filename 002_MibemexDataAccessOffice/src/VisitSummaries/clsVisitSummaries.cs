@@ -1,5 +1,4 @@
 using Mibemex;
-using Mibemex.Properties;
 using Mibemex.DataAccess;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitProcedures;
@@ -14,19 +13,13 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using OfficeServer;
 using Mibemex.DataAccess.Office.Calculations;
-using Mibemex.DataAccess.Office.FeeSchedules;
 using System.Threading;
 using System.Data.Entity;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.DataAccess.Office.VisitAccess;
-using Mibemex.DataAccess.Office.BandD;
 using Mibemex.DataAccess.Office.PointPreferences;
 using System.Transactions;
 using Mibemex.DataAccess;
-using Mibemex.DataAccess.Office.GetDataView;
-using Mibemex.DataAccess.Office.GetDataView.Pooling;
-using Mibemex.DataAccess.Office.VisitSummaries.EquationConversion;
 using System.Runtime.Remoting.Contexts;
 using System.DirectoryServices.AccountManagement;
 using Mibemex.DataAccess.Office.VisitMaster;
@@ -487,7 +480,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
 
                         // Fees, RVUs & Proc/Dx totals
                         XDocument Dx, Dxs;
-                        using (var vcData = new VisitCalculations(result.VisitProcedures, result.VisitDiagnosis, out Dx, out Dxs, bDxByVisit))
+                        using (var vcData = new VisitCalculations(result.VisitProcedures, result.VisitDiagnosis, out Dxs, out Dx, bDxByVisit))
                         {
                             //stroring the xml for the popups. .
                             dr["Diagnosis"] = Dx;

@@ -1,0 +1,10 @@
+namespace Mibemex.DataAccess.Office.FeeSchedules
+{
+    /// <summary>
+    /// A fee schedule with its fee table (XML).
+    /// </summary>
+    public class clsFeeScheduleData : clsFeeScheduleWithoutXMLData
+    {
+        public string FeeScheduleXML { get; set; }
+    }
+}

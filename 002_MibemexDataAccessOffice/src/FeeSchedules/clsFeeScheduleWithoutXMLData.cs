@@ -1,0 +1,17 @@
+using System;
+
+namespace Mibemex.DataAccess.Office.FeeSchedules
+{
+    /// <summary>
+    /// A fee schedule of an office without its fee table.
+    /// </summary>
+    public class clsFeeScheduleWithoutXMLData
+    {
+        public string FeeScheduleID { get; set; }
+        public string OfficeID { get; set; }
+        public string FeeScheduleName { get; set; }
+        public bool Archive { get; set; }
+        public int Revision { get; set; }
+        public DateTime RevisionDate { get; set; }
+    }
+}

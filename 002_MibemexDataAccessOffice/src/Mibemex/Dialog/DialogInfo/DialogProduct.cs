@@ -1,0 +1,7 @@
+namespace Mibemex.Dialog.DialogInfo
+{
+    public enum DialogProduct
+    {
+        Mibemex
+    }
+}

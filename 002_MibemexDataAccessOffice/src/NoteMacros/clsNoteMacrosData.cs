@@ -1,0 +1,11 @@
+namespace Mibemex.DataAccess.Office.NoteMacros
+{
+    public class clsNoteMacrosData
+    {
+        public string NoteMacroID { get; set; }
+        public string OfficeID { get; set; }
+        public int MacroTypeID { get; set; }
+        public string MacroName { get; set; }
+        public string MacroContents { get; set; }
+    }
+}

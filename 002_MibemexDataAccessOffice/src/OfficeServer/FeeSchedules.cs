@@ -1,0 +1,8 @@
+namespace OfficeServer
+{
+    public class FeeSchedules
+    {
+        public string FeeScheduleID { get; set; }
+        public string FeeScheduleName { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace OfficeServer
+{
+    public class Specialties
+    {
+        public string SpecialtyID { get; set; }
+        public string Specialty { get; set; }
+    }
+}

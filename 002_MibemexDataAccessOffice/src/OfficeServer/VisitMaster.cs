@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+
+namespace OfficeServer
+{
+    public class VisitMaster
+    {
+        public string VisitID { get; set; }
+        public int VisitSecondaryID { get; set; }
+        public DateTime? VisitDate { get; set; }
+        public DateTime? AuditDate { get; set; }
+        public DateTime? RevisionDate { get; set; }
+        public string Status { get; set; }
+        public int? ServiceTypeID { get; set; }
+        public decimal? FeeConversionFactor { get; set; }
+        public string AuditedDocumentID { get; set; }
+        public string ADUserSID { get; set; }
+        public string ReviewerName { get; set; }
+        public string TeachingCode { get; set; }
+        public string SplitSharedCode { get; set; }
+        public bool? MetIncidentToRequirements { get; set; }
+        public string Notes { get; set; }
+        public string ChildVisitID { get; set; }
+        public string RequestingProviderID { get; set; }
+        public string OfficeID { get; set; }
+
+        public virtual VisitFinal VisitFinal { get; set; }
+        public virtual VisitMaster ChildVisit { get; set; }
+        public virtual VisitMaster ParentVisit { get; set; }
+        public virtual Patients Patients { get; set; }
+        public virtual Payors Payors { get; set; }
+        public virtual Documents Documents { get; set; }
+        public virtual Providers ProvidersAttending { get; set; }
+        public virtual Providers AdditionalProvider { get; set; }
+        public virtual Providers ProvidersRequesting { get; set; }
+        public virtual Users Users { get; set; }
+        public virtual Residents Residents { get; set; }
+        public virtual Offices Offices { get; set; }
+        public virtual ICollection<VisitProcedures> VisitProcedures { get; set; } = new HashSet<VisitProcedures>();
+        public virtual ICollection<VisitDiagnosis> VisitDiagnosis { get; set; } = new HashSet<VisitDiagnosis>();
+        public virtual ICollection<NoteMacros> NoteMacros { get; set; } = new HashSet<NoteMacros>();
+    }
+}

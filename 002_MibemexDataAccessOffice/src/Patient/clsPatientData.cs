@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using OfficeServer;
+
+namespace Mibemex.DataAccess.Office.Patient
+{
+    /// <summary>
+    /// A detached copy of a patient row of one office.
+    /// </summary>
+    public class clsPatientData
+    {
+        public string PatientID { get; set; }
+        public string OfficeID { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Gender { get; set; }
+        /// <summary>Date of birth as text ("yyyy-MM-dd"), empty when unknown.</summary>
+        public string DOB { get; set; }
+        public int Revision { get; set; }
+        public DateTime RevisionDate { get; set; }
+        public bool isNewPatient { get; set; }
+
+        public clsPatientData Clone()
+        {
+            return (clsPatientData)MemberwiseClone();
+        }
+
+        public static explicit operator clsPatientData(Patients orig)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            return new clsPatientData
+            {
+                PatientID = orig.PatientID,
+                OfficeID = orig.OfficeID,
+                FirstName = orig.FirstName,
+                LastName = orig.LastName,
+                Gender = orig.Gender,
+                DOB = orig.DOB,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
+            };
+        }
+
+        /// <summary>
+        /// Copies the patient onto dest; with dest null the office's row with orig's ID is looked up
+        /// in ef_Office, or a new entity made (not added). Returns the entity, or null for a null orig.
+        /// </summary>
+        public static object CopyProperties(clsPatientData orig, Patients dest, efOffice ef_Office)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            if (dest == null)
+            {
+                dest = ef_Office.Patients.Where(o => o.PatientID == orig.PatientID && o.OfficeID == orig.OfficeID).FirstOrDefault() ?? new Patients();
+            }
+            dest.PatientID = orig.PatientID;
+            dest.OfficeID = orig.OfficeID;
+            dest.FirstName = orig.FirstName;
+            dest.LastName = orig.LastName;
+            dest.Gender = orig.Gender;
+            dest.DOB = orig.DOB;
+            dest.Revision = orig.Revision;
+            dest.RevisionDate = orig.RevisionDate;
+            return dest;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Mibemex.DataAccess.Office.VisitDiagnosis
+{
+    public class clsVisitDiagnosisData : iBaseVisitDiagnosis
+    {
+        public string VisitID { get; set; }
+        public bool Provider { get; set; }
+        public int Ordinal { get; set; }
+        public string ProcedureCode { get; set; }
+        public string DiagnosisCode { get; set; }
+        public string DiagnosisDescription { get; set; }
+        public int Version { get; set; }
+        public int DiagnosisOrdinal { get; set; }
+    }
+}

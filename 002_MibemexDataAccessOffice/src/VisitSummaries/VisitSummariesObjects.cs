@@ -1,0 +1,6 @@
+namespace Mibemex.DataAccess.Office.VisitSummaries
+{
+    public class VisitSummariesObjects
+    {
+    }
+}

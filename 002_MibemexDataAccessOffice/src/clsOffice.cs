@@ -1,0 +1,69 @@
+using System.Collections.Concurrent;
+using System.Data.SqlClient;
+using Microsoft.EntityFrameworkCore;
+using Npgsql;
+using OfficeServer;
+
+namespace Mibemex.DataAccess.Office
+{
+    /// <summary>
+    /// Opens the office database named by the connection variables OfficePath ("host" or
+    /// "host,port"), OfficeDatabase, OfficeUsername and OfficePassword.
+    /// </summary>
+    public class clsOffice
+    {
+        private static readonly ConcurrentDictionary<string, bool> createdDatabases = new ConcurrentDictionary<string, bool>();
+
+        private static string OfficeConnectionString()
+        {
+            string[] path = (MibemexVariables.GetData<string>("OfficePath") ?? "").Split(',');
+            var builder = new NpgsqlConnectionStringBuilder
+            {
+                Host = path[0].Trim(),
+                Database = MibemexVariables.GetData<string>("OfficeDatabase"),
+                Username = MibemexVariables.GetData<string>("OfficeUsername"),
+                Password = MibemexVariables.GetData<string>("OfficePassword")
+            };
+            if (path.Length > 1) builder.Port = int.Parse(path[1].Trim());
+            return builder.ConnectionString;
+        }
+
+        /// <summary>
+        /// A new context on the office database; the schema is created from the model the first time
+        /// a database is opened. noTracking makes its queries read-only.
+        /// </summary>
+        public efOffice GetEntity(bool noTracking)
+        {
+            string connectionString = OfficeConnectionString();
+            var entity = new efOffice(connectionString);
+            if (!createdDatabases.ContainsKey(connectionString))
+            {
+                entity.Database.EnsureCreated();
+                createdDatabases[connectionString] = true;
+            }
+            if (noTracking) entity.ChangeTracker.QueryTrackingBehavior = QueryTrackingBehavior.NoTracking;
+            return entity;
+        }
+
+        /// <summary>An opened SQL Server connection to the office database.</summary>
+        public SqlConnection GetSQLConnection(bool pooling)
+        {
+            bool windowsAuthentication = MibemexVariables.GetData<bool>("IsWindowsAuthentication");
+            var builder = new SqlConnectionStringBuilder
+            {
+                DataSource = MibemexVariables.GetData<string>("OfficePath"),
+                InitialCatalog = MibemexVariables.GetData<string>("OfficeDatabase"),
+                IntegratedSecurity = windowsAuthentication,
+                Pooling = pooling
+            };
+            if (!windowsAuthentication)
+            {
+                builder.UserID = MibemexVariables.GetData<string>("OfficeUsername");
+                builder.Password = MibemexVariables.GetData<string>("OfficePassword");
+            }
+            var connection = new SqlConnection(builder.ConnectionString);
+            connection.Open();
+            return connection;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ReportsGenerator.ExcelReports
+{
+    public enum CellStyleType
+    {
+        Default,
+        Header,
+        Centered,
+        PercentCentered,
+        ProviderHeaderCell
+    }
+}
