@@ -8,6 +8,7 @@ using Mibemex.Licensing;
 using Mibemex.Security.Administration;
 using Cydario.Licensing;
 using System;
+using System.Drawing;
 using System.Data.Entity.Core;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -532,7 +533,7 @@ namespace Cydario
 
             try
             {
-                if (dlg.SaveLicense(path, null, true))
+                if (dlg.SaveLicense(path, (string[])null, true))
                 {
                     dlg.VerifyLicenseInformation();
                     if (!dlg.Active)

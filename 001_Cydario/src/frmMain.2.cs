@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using ccl;
-using ccl.CPT;
-using ccl.ICD;
 using System.Reflection;
 using Microsoft.VisualBasic;
 using System.Xml.Linq;
@@ -17,100 +14,42 @@ using Mibemex;
 using Mibemex.DataAccess;
 using System.Data.Common;
 using System.Linq;
-using System.Data.Objects.SqlClient;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using System.ComponentModel;
 
-using Mibemex.DataAccess.Office.Promo;
-using Mibemex.DataAccess.Office.clsOffice;
+using Mibemex.DataAccess.Office;
 using Mibemex.Dialog;
-using Mibemex.Dialog.Evaluation;
 using Cydario.Licensing;
 using Cydario.Preferences;
 using Mibemex.DataAccess.Office.OfficePreferences;
-using Mibemex.UIControls.Forms;
 using Mibemex.UIControls;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.DataAccess.Office.COS;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.clsSearch;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.Security;
 using Mibemex.Security.Administration;
-using Mibemex.DataAccess.Office.ExternalDocument;
-using Office = Microsoft.Office.Interop.Word;
 using System.Runtime.InteropServices;
-using Mibemex.DataAccess.Office.Diagnosis;
-using Mibemex.DataAccess.Office.VisitOtherServices;
-using Mibemex.DataAccess.Office.BilledServices;
 using Mibemex.DataAccess.Office.Attending_Provider;
-using Mibemex.DataAccess.Office.Telemetry.Shared;
 using Mibemex.Business.DocumentEditor;
-using Mibemex.DataAccess.Office.Telemetry.Note;
-using Mibemex.DataAccess.Office.CreditCards;
-using Mibemex.DataAccess.Office.UserPreferences;
-using Mibemex.DataAccess.Office.AMA_Modifiers;
-using Mibemex.DataAccess.Office.UIElement;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.Dialog.MultipleVisitAction;
-using Mibemex.DataAccess.Office.clsLinkDiagnosis;
 
 
 using System.Transactions;
 using Mibemex.DataAccess.Provided.RiskElements;
 using Mibemex.DataAccess.Office.RiskElements;
-using Mibemex.DataAccess.Office.ExternalCode;
 using Mibemex.Business.Calculator;
 using System.Data.SqlClient;
 
-using Cydario.Clearinghouse;
 using Cydario.Patient;
-using Cydario.Billed;
-using Cydario.Compare;
 using Cydario.Visit_Summaries;
-using Cydario.Email;
-using Cydario.Compare.Global;
-using Cydario.MDM;
-using Cydario.Attending_Provider;
-using Cydario.Admin;
-using Cydario.Reviewer_Comments;
 
-using Mibemex_Mail;
-using Cydario.Provider;
-using Cydario.Offices;
-using V11Teaching = Cydario.Teaching;
-using Mibemex_V11_Data;
 using Cydario.Decision;
-using Cydario.Test___Print;
-using Cydario.Add_UB___1500_Code;
 using Mibemex.DataAccess.Office.Office;
-using Cydario.Offices.Preferences;
-using Cydario.Prescription;
-using Mibemex.DataAccess.Office.Prescription;
-using Cydario.Contact_Us;
-using Cydario.Request_a_Lookup;
-using Cydario.Offices.Visit_Credit_Card_History;
-using Cydario.Reports;
-using Cydario.Offices.OfficeData;
-using Cydario.Repair.ProvidedUpdate;
-using Cydario.Repair.ProvidedUpdate.ProvidedUpdateFailed;
-using Cydario.Payment_Plan;
-using Cydario.Payment_Plan.SmartPay_Payment_Plans;
-using Cydario.Payment_Plan.Payment_Plan_Dashboard;
 using Cydario.User_Login;
-using Cydario.Repair;
-using Mibemex.WIP;
-using Cydario.WIP;
-using Cydario.Export;
-using Cydario.Text_Expander;
-using Cydario.Import.AddToExistingProfile;
-using Mibemex.Email;
-using Mibemex.DataAccess.Office.EMailEventHistory;
 
 using NHunspellComponent.Spelling;
-using NHunspellComponent.DesignTime;
 using Newtonsoft.Json;
 using System.Data.OleDb;
 
@@ -317,7 +256,7 @@ namespace Cydario
 
                 System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
                 sw.Start();
-                EditorEnabled = cls_Activation.VerifyEditorLicenseInformation(api: false, withEditor: false, ProductID: null);
+                EditorEnabled = cls_Activation.VerifyEditorLicenseInformation(false, false, null);
                 MibemexVariables.SetData("IsEditorEnabled", EditorEnabled);
 
                 mnui_InteliNote = new System.Windows.Forms.ToolStripMenuItem("Inteli&Note");
@@ -608,7 +547,7 @@ namespace Cydario
 
         }
 
-        private LoginManager loginManager = new LoginManager();
+        public LoginManager loginManager = new LoginManager();
         [StructLayout(LayoutKind.Sequential)]
         struct LASTINPUTINFO
         {

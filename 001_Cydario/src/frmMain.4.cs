@@ -9,7 +9,6 @@ using System.Linq;
 using Mibemex;
 using Mibemex.Business;
 using Mibemex.Security;
-using Mibemex.Business.SendTo;
 using Mibemex.UIControls;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.Office;
@@ -35,7 +34,7 @@ namespace Cydario
         private void ShowAdminForm(frmAdmin frm_Admin)
         {
             frm_Admin.onUnlock += new EventHandler(Unlock);
-            frm_Admin.OnDataChanged += new DataAccess.Office.DataChangeEvent(HandleDataChange);
+            frm_Admin.OnDataChanged += new Mibemex.DataAccess.Office.DataChangeEvent(HandleDataChange);
             frm_Admin.OnUserDataChanged += new frmAdmin.UserDataChange(HandleUserDataChange);
 
             frm_Admin.OfficePreferencePropertyChanged += Preferences_PropertyChanged;
@@ -112,7 +111,7 @@ namespace Cydario
             frm_Admin.onUnlock -= new EventHandler(Unlock);
             frm_Admin.OnUserDataChanged -= new frmAdmin.UserDataChange(HandleUserDataChange);
             frm_Admin.OfficePreferencePropertyChanged -= Preferences_PropertyChanged;
-            frm_Admin.OnDataChanged -= new DataAccess.Office.DataChangeEvent(HandleDataChange);
+            frm_Admin.OnDataChanged -= new Mibemex.DataAccess.Office.DataChangeEvent(HandleDataChange);
         }
         private void tsmiManageUserOffices_Click(object sender, EventArgs e)
         {
@@ -248,8 +247,8 @@ namespace Cydario
             bool showDownload = false;
             bool error = false;
 
-            DataAccess.Downloader.clsChangelog cls_Changelog = new DataAccess.Downloader.clsChangelog(cls_LoadingImage, this);
-            DataAccess.Downloader.ChangeData cd_Update = cls_Changelog.GetUpdateNotificationData();
+            Mibemex.DataAccess.Downloader.clsChangelog cls_Changelog = new Mibemex.DataAccess.Downloader.clsChangelog(cls_LoadingImage, this);
+            Mibemex.DataAccess.Downloader.ChangeData cd_Update = cls_Changelog.GetUpdateNotificationData();
 
             if (cd_Update != null)
             {
@@ -298,7 +297,7 @@ namespace Cydario
             }
             else if (!error)
             {
-                DataAccess.Office.Versioning.clsProvidedUpdater cls_Updater = new DataAccess.Office.Versioning.clsProvidedUpdater();
+                Mibemex.DataAccess.Office.Versioning.clsProvidedUpdater cls_Updater = new Mibemex.DataAccess.Office.Versioning.clsProvidedUpdater();
                 DialogInfo di = null;
                 bool wasAborted = false;
 
@@ -480,10 +479,10 @@ namespace Cydario
             {
                 // The delegate is copied to a local first, so the null check and the call use the
                 // same list of subscribers.
-                DataAccess.Office.DataChangeEvent callback = this.OnDataChanged;
+                Mibemex.DataAccess.Office.DataChangeEvent callback = this.OnDataChanged;
                 if (callback != null)
                 {
-                    callback(null, new DataAccess.Office.DataChangeEventArg()
+                    callback(null, new Mibemex.DataAccess.Office.DataChangeEventArg()
                     {
                         Action = "Sync",
                         Area = "Office"

@@ -15,15 +15,12 @@ using Mibemex.DataAccess;
 using Mibemex.DataAccess.Office.VisitSummaries;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.Configuration;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.History;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.UIControls;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using Mibemex.Business.Reports.Reporting;
-using Mibemex.Business.OverTree;
 
 namespace Cydario
 {
@@ -554,8 +551,6 @@ namespace Cydario
         [DllImport("user32", CharSet = System.Runtime.InteropServices.CharSet.Auto, CallingConvention = System.Runtime.InteropServices.CallingConvention.Winapi)]
         static extern int GetClassName(int hWnd, System.Text.StringBuilder lpClassName, int nMaxCount);
 
-        [DllImport("user32.dll", CharSet = CharSet.Unicode, ExactSpelling = true, CallingConvention = CallingConvention.Winapi)]
-        static extern int GetWindowText(int hWnd, System.Text.StringBuilder text, int count);
 
         static IntPtr windowHandle = new IntPtr();
         static System.Text.StringBuilder sb = null, sbc = null;
@@ -601,7 +596,7 @@ namespace Cydario
             StreamReader SR = new StreamReader(MS);
             using (DataGridView grd = new DataGridView())
             {
-                int VisitID = PassedVisit.VisitID;
+                var VisitID = PassedVisit.VisitID;
                 string[] strCurrent = { PassedVisit.OfficeID };
 
 

@@ -10,9 +10,6 @@ namespace Cydario
     using System.ComponentModel;
     using System.Windows.Forms;
     using Mibemex.UIControls;
-    using itldao;
-    using itldg;
-    using itls;
     using NHunspellComponent.Spelling;
 
     partial class frmMain

@@ -15,26 +15,17 @@ using System.Xml;
 using NHunspellComponent.Spelling;
 
 using Mibemex;
-using Mibemex.MibemexMac;
-using Mibemex.UIControls.Intelerate;
-using Mibemex.UIControls.PatientWorkflows;
-using Mibemex.UIControls.TextEnhancements;
 
 using Mibemex.Business;
 using Mibemex.Business.Calculator;
-using Mibemex.Calculations;
 using Mibemex.ClinicalDecisionSupport;
-using Mibemex.DataAccess.Office.CarePlans;
 using Cydario.Decision;
 using Mibemex.DataAccess.Office;
-using Mibemex.DataAccess.Office.Insurance;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Payors;
-using Mibemex.DataAccess.Office.Reauth;
 using Mibemex.DataAccess.Office.RiskElements;
-using Mibemex.DataAccess.Office.ServiceTypes;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.VisitFinal;
 using Mibemex.DataAccess.Office.VisitMaster;
@@ -44,7 +35,6 @@ using Mibemex.DataAccess.Provided.Procedures;
 using Cydario.Patient;
 using Cydario.Preferences;
 using Mibemex.UIControls;
-using Mibemex.UIControls.Patient;
 using Mibemex.UIControls.Resources;
 
 using Newtonsoft.Json;
@@ -110,8 +100,6 @@ namespace Cydario
             }
         }
 
-        private static IntPtr windowHandle;
-        private static StringBuilder sb, sbc;
         #endregion
 
 
@@ -178,7 +166,7 @@ namespace Cydario
                         _Service.HistoryScreenID = _HistoryScreenID;
                         Visit.Final.HistoryTypeID = _HistoryScreenID;
                     }
-                    DecisionController.SetService(service: value.ServiceTypeID);
+                    DecisionController.SetService(newValue: value.ServiceTypeID);
                 }
                 else
                 {
@@ -479,7 +467,6 @@ namespace Cydario
         }
 
         #region Locking Code
-        private bool _locked = false;
         #endregion
 
         public void HandleDataChange(object sender, Mibemex.DataAccess.Office.DataChangeEventArg e)
@@ -956,10 +943,9 @@ namespace Cydario
         #endregion
 
         #region For Decision Type
-        public clsDecisionTypeController DecisionController = new clsDecisionTypeController();
+        public clsDecisionTypeController DecisionController = new clsDecisionTypeController(null);
         #endregion
 
-        public Mibemex.DataAccess.Office.User.LoginManager loginManager;
 
 
 
@@ -993,24 +979,16 @@ namespace Cydario
         #endregion
 
         #region [ Screen Saver Essentials ]
-        [DllImport("user32.Dll")]
-        private static extern int EnumWindows(IECallBack x, int y);
         [DllImport("User32.Dll")]
         private static extern void GetWindowText(int h, StringBuilder s, int nMaxCount);
-        [DllImport("User32.Dll")]
-        private static extern void GetClassName(int h, StringBuilder s, int nMaxCount);
 
         [DllImport("user32.dll")]
         public static extern IntPtr SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int x, int Y, int cx, int cy, int wFlags);
 
-        [DllImport("User32.Dll")]
-        private static extern IntPtr PostMessage(IntPtr hWnd, int msg, int wParam, int lParam);
 
         [DllImport("user32.dll")]
         public static extern long HideCaret(IntPtr hwnd);
 
-        [DllImport("User32.dll")]
-        private static extern bool GetLastInputInfo(ref LASTINPUTINFO plii);
         #endregion
     }
 }

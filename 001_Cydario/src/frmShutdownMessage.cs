@@ -2,10 +2,7 @@ using System;
 using System.Timers;
 using System.Windows.Forms;
 using System.Threading;
-using Mibemex.Business.AdminHelpers;
 using System.Runtime.InteropServices;
-using Mibemex.Business.Office;
-using Mibemex.Business.Office.Helper;
 
 namespace Cydario
 {

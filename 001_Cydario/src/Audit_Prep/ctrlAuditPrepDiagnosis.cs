@@ -1,8 +1,6 @@
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using Mibemex.Business.Audit_Prep;
-using Cydario.Editor_Panels;
-using Mibemex.AdoNet.DataAccess;
 
 namespace Cydario.Audit_Prep
 {

@@ -9,6 +9,7 @@ namespace Cydario.Decision
         /// </summary>
         Recommended = 1,
         AMA = 2,
-        Marshfield = 3
+        Marshfield = 3,
+        Choose = 0
     }
 }

@@ -9,7 +9,8 @@ namespace Cydario.Decision
         /// </summary>
         Marshfield = 1,
         TrailBlazer = 2,
-        AMA = 3
+        AMA = 3,
+        NotSet = 0
     };
 
     // Event handler for DecisionType change

@@ -1100,7 +1100,7 @@ namespace Cydario.End
             {
                 Dat.DiagnosisOrdinal = ordinal;
                 ctrlEndDiagnosis Dx = new ctrlEndDiagnosis(frm_Main, bool_IsProvider, Data, ShouldLog,
-                    new RemoveClick(ctrl_EndDiagnosis_Remove_Click),
+                    ctrl_EndDiagnosis_Remove_Click,
                     new UpClick(ctrl_EndDiagnosis_Up_Click),
                     new DownClick(ctrl_EndDiagnosis_Down_Click));
                 Dx.IsDescription = IsDxDescription;
@@ -1247,7 +1247,7 @@ namespace Cydario.End
         {
             #region controlAdding
             ctrlEndDiagnosis Dx = new ctrlEndDiagnosis(frm_Main, bool_IsProvider, Data, ShouldLog,
-                new RemoveClick(ctrl_EndDiagnosis_Remove_Click),
+                ctrl_EndDiagnosis_Remove_Click,
                 new UpClick(ctrl_EndDiagnosis_Up_Click),
                 new DownClick(ctrl_EndDiagnosis_Down_Click));
             Dx.IsDescription = IsDxDescription;

@@ -4,15 +4,9 @@ using System.Linq;
 using System.Windows.Forms;
 using Mibemex.Business.Calculator;
 using Mibemex.Business.End;
-using Mibemex.DataAccess.Billing.ModifierRule;
-using Mibemex.DataAccess.Billing.ModifierRuleReason;
-using Mibemex.DataAccess.Config;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.MedicalNecessity;
 using Mibemex.DataAccess.Provided.CPTCodes;
-using Mibemex.DataAccess.Provided.CPTModifiers;
-using Mibemex.DataAccess.Provided.MHRCodes;
-using Mibemex.DataAccess.Security.ActivityLog;
 using Mibemex.UIControls;
 
 namespace Cydario.End
@@ -577,7 +571,7 @@ namespace Cydario.End
             // The calculations object is created once and reused, so it stays tied to the Visit it
             // was first built with.
             if (VisitCalculations == null)
-                VisitCalculations = new VisitCalculations(Visit, frm_Main.Preferences.DxByVisit);
+                VisitCalculations = new Mibemex.DataAccess.Office.Calculations.VisitCalculations(Visit, frm_Main.Preferences.DxByVisit);
             Visit.Final.ProcedureAccurate = VisitCalculations.ProcedureAccurate;
             Visit.Final.ProcedureTotal = VisitCalculations.ProcedureTotal;
             

@@ -5,7 +5,6 @@ using Mibemex.Dialog;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.Security;
 using Mibemex.DataAccess.Office;
-using Mibemex.Back;
 using Mibemex.Business.Calculator;
 using Mibemex.Dialog.DialogInfo;
 

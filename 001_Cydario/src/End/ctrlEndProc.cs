@@ -8,7 +8,7 @@ namespace Cydario.End
 {
     public partial class ctrlEndProc : UserControl
     {
-        public event ComboClick Combo_Click;
+        public event Audit_Prep.ComboClick Combo_Click;
 
         private int int_Ordinal;
         private bool bool_Loading;

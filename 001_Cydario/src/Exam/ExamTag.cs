@@ -2,7 +2,6 @@ using Mibemex.DataAccess.Provided.ExamElements;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Mibemex.DataAccess.Office.Visits;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Provided.ExamSystemAreas;
 using Mibemex.DataAccess.Provided.ExamTypes;

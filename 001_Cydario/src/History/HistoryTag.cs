@@ -2,18 +2,7 @@ using System;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office.VisitHistory;
 using System.ComponentModel;
-using Mibemex.Data;
 using Mibemex.DataAccess.Office;
-using Cydario.Intake;
-using Cydario.HandleElementChange;
-using dc;
-using Cydario.ListElems;
-using Cydario.MyCheckBox;
-using Cydario.MyComboBox;
-using Cydario.MyRichTextBox;
-using Cydario.MyTextBox;
-using Cydario.User_Control;
-using Cydario.FrmMaximizedStrokeVision;
 
 
 namespace Cydario.History

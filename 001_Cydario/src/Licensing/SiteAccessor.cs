@@ -13,7 +13,7 @@ namespace Cydario.Licensing
 {
     public class SiteAccessor
     {
-        private const string SITE_ADDRESS = "https://activation.example";
+        private static string SITE_ADDRESS => new MibemexConfiguration().GetValue("ActivationServer", false, false);
         private const string ACTIVATION_TARGET = "/retrieve";
         private const string REGISTER_TARGET = "/registration";
 

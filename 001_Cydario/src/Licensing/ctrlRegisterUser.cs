@@ -3,10 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using renleRa.Mibemex.Forms;
-using renleRa.Mibemex.Reference.Sections;
-using renleRa.Mibemex.Reference;
-using renleRa.Mibemex.Reference.Section;
 using System.Collections.Specialized;
 
 namespace Cydario.Licensing

@@ -1,6 +1,3 @@
-using renleRa.Mibemex.Forms;
-using renleRa.Mibemex.Reference.Section;
-using renleRa.Mibemex.Reference.Sections;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

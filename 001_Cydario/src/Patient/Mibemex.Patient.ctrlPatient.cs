@@ -3,23 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Timers;
 using System.Windows.Forms;
-using Mibemex.Auditing;
-using Mibemex.Database;
-using Mibemex.Misc;
-using Mibemex.Parts;
-using Mibemex.Properties;
 using Mibemex.UIControls;
-using MibemexLibrary;
-using MibemexLibrary.DTO;
-using MibemexLibrary.DTO.FeeSchedules;
-using MibemexLibrary.DTO.Facility;
-using Mibemex.FeeSchedule;
 using System.Linq;
-using Mibemex.Attachments;
-using Mibemex.Utilities.LMETimer;
-using Mibemex.PopupWindows;
-using Document_Editor.Extensions;
-using Mibemex.Services.Billing.Extensions;
 
 
 namespace Cydario.Patient

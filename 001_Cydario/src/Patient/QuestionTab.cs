@@ -1,4 +1,5 @@
 using Mibemex.Business.Patient;
+using ButtonState = Mibemex.Business.Patient.ButtonState;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitOtherQuestions;

@@ -35,7 +35,7 @@ namespace Cydario.Patient
                         // Captured before the login so the previous user's row can be found and
                         // removed after the switch.
                         iLoginUser prevIntUser = SelectedUser;
-                        using (Cydario.User_Login.frmUserLogin login = new Cydario.User_Login.frmUserLogin(frm_Main, onDemand: false, loginOverride: userID, SelectedUser: frm_Main.SelectedUser, SelectedOffice, lockProvider: this))
+                        using (Cydario.User_Login.frmUserLogin login = new Cydario.User_Login.frmUserLogin(frm_Main, false, userID, frm_Main.SelectedUser, SelectedOffice, this))
                         {
                             // The handler is attached only for the life of the dialog and detached
                             // before it is disposed.
@@ -146,7 +146,7 @@ namespace Cydario.Patient
                     // opens management instead of reporting a change.
                     if ((string)((DataRowView)cboPayor.SelectedItem)["PayorID"] == NEW_MANAGEMENT_ITEM_ID)
                     {
-                        ShowManagement("Payor", isActive: true);
+                        ShowManagement("Payor", true);
                     }
                     else
                     {
@@ -156,7 +156,7 @@ namespace Cydario.Patient
                 else
                 {
                     System.Console.WriteLine("OldPayorID: {0}", Visit.PayorID);
-                    Visit.Payor = (Payors.clsPayorsData)cboPayor.SelectedValue;
+                    Visit.Payor = (Mibemex.DataAccess.Office.Payors.clsPayorsData)cboPayor.SelectedValue;
                     Visit.PayorID = Visit.Payor.PayorID;
                     // The payor's default fee schedule is applied only when none is set yet and
                     // the change comes from the user, not from loading or reloading.
@@ -190,7 +190,7 @@ namespace Cydario.Patient
                     // Same "add new" handling as the payor combo.
                     if ((string)((DataRowView)cboFeeSchedule.SelectedItem)["FeeScheduleID"] == NEW_MANAGEMENT_ITEM_ID)
                     {
-                        ShowManagement("Fee Schedule", isActive: true);
+                        ShowManagement("Fee Schedule", true);
                     }
                     else
                     {
@@ -199,7 +199,7 @@ namespace Cydario.Patient
                 }
                 else
                 {
-                    Visit.Final.FeeSchedule = (FeeSchedules.clsFeeScheduleWithoutXMLData)cboFeeSchedule.SelectedValue;
+                    Visit.Final.FeeSchedule = (Mibemex.DataAccess.Office.FeeSchedules.clsFeeScheduleWithoutXMLData)cboFeeSchedule.SelectedValue;
                     frm_Main.handleElementChange(cboFeeSchedule, "ctrlPatient.Feeschedule", "Fee Schedule", 3, Visit.Final.FeeScheduleID.GetHashCode());
                 }
             }

@@ -6,18 +6,11 @@ using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.Document;
-using Mibemex.DataAccess.Office.ExternalConnection;
-using Mibemex.DataAccess.Office.Fee_Schedule;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Office.Order_Set;
 using Mibemex.DataAccess.Office.Patient;
-using Mibemex.DataAccess.Office.ReferringProvider;
 using Mibemex.DataAccess.Office.Residents;
-using Mibemex.DataAccess.Office.Risk_Element;
-using Mibemex.DataAccess.Office.Timer;
 using Mibemex.DataAccess.Provided.ServiceTypes;
-using Mibemex.MibemexFunctions;
 using Mibemex.UIControls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -855,7 +848,7 @@ namespace Cydario.Patient
     public void loadResidents()
     {
       RunLoadResidents();
-      frm_Main.AddToChangedItems("ctrlPatient.Resident");
+      frm_Main.AddToChangedItems("ctrlPatient.Resident", "");
 
       // A fresh BindingContext keeps this combo box's position apart from other controls bound to
       // the same data.

@@ -1,4 +1,3 @@
-using Mibemex.Software.NewPatientInformation;
 using Mibemex.Dialog;
 using Mibemex.UIControls;
 using System;
@@ -9,22 +8,12 @@ using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.UIControls.Dropdowns;
-using Mibemex.UIControls.Masked_TextBox;
-using Mibemex.Tools;
-using Mibemex.UIControls.DataGrids;
-using Mibemex.CodingPreferences;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.Tools.ListExtensions;
-using Mibemex.UIControls.Combo_Boxes;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows.Forms;
-using Mibemex.DataAccess.Office.Visit_Intake_Questionaire4;
 using Newtonsoft.Json.Linq;
 using System.Diagnostics;
-using Mibemex.Filters;
-using Mibemex.ExtranetClasses;
 
 namespace Cydario.Patient
 {

@@ -7,29 +7,17 @@ using System.Linq;
 using System.Windows.Forms;
 using Mibemex;
 using Mibemex.Business.Patient;
-using Mibemex.DataAccess.Office.AccessControl;
 using Mibemex.DataAccess.Office.Attending_Provider;
-using Mibemex.DataAccess.Office.CodeCalculator;
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided;
-using Mibemex.DataAccess.Provided.Qualifiers;
 using Mibemex.DataAccess.Provided.QuestionTypes;
 using Mibemex.DataAccess.Provided.QuestionValidation;
 using Mibemex.Dialog;
 using Mibemex.UIControls;
-using Cydario.Interfaces;
-using Mibemex.Extended;
 using static Mibemex.DataAccess.Provided.QuestionTypes.clsQuestionTypeData;
-using Cydario.Policy_Viewer;
 using System.Threading.Tasks;
 using System.Threading;
-using Mibemex.IO;
-using Mibemex.Data.Synonyms;
-using Cydario.Edit_Office_Setup;
-using Mibemex.DataAccess.Office.PatientCare;
-using Mibemex.DataAccess.Provided.Qualifiers.ExceptionConditionTypes;
-using Mibemex.DataAccess.Provided.Policy;
 
 namespace Cydario.Patient
 {

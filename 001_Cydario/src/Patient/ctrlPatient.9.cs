@@ -1,8 +1,6 @@
 using Mibemex;
 using Mibemex.Business.Management;
-using Mibemex.DataAccess.Core;
 using Mibemex.DataAccess.Office.Attending_Provider;
-using Mibemex.DataAccess.Office.CQ_Base;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.FeeSchedules;
 using Mibemex.DataAccess.Office.NoteMacros;
@@ -18,13 +16,7 @@ using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Provided.DiagnosisCodes;
-using Mibemex.DataAccess.Provided.Preferences;
-using Mibemex.DataAccess.Provided.Preferences.Office;
-using Mibemex.DataAccess.Provided.ProcedureCodes;
-using Mibemex.Desktop.CSharpForms;
-using Mibemex.Logger;
 using Mibemex.UIControls;
-using NHunspell;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -40,7 +32,6 @@ namespace Cydario.Patient
 {
     public partial class ctrlPatient : UserControl, iPatient, iLockable, iReportViewer
     {
-        private ComboBox cboResident;
 
 #region Managements
         /// <summary>

@@ -8,7 +8,6 @@ using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.Versioning;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.Encryption;
-using Mibemex.Help;
 using Mibemex.Security;
 using Mibemex.Security.Administration;
 using Mibemex.Security.Office_Login;

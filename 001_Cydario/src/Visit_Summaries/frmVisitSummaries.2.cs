@@ -25,6 +25,7 @@ using System.Timers;
 using System.Transactions;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Microsoft.EntityFrameworkCore;
 
 namespace Cydario.Visit_Summaries
 {

@@ -8,8 +8,6 @@ using Mibemex;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office.Specialties;
-using Mibemex.DataAccess.Office.ServiceCategory;
-using Mibemex.DataAccess.Office.SubCategory;
 using Mibemex.DataAccess.Office.Specialties;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using System.Collections.Concurrent;
@@ -17,7 +15,6 @@ using System.Xml.Linq;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.RiskElements;
-using Mibemex.DataAccess.Office.FacilityLocation;
 
 namespace Cydario.Visit_Summaries
 {

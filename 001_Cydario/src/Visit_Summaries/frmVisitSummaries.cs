@@ -18,6 +18,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Microsoft.EntityFrameworkCore;
 using VisitMaster = OfficeServer.VisitMaster;
 
 namespace Cydario.Visit_Summaries

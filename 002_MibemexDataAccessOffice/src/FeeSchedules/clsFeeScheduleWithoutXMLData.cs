@@ -13,5 +13,34 @@ namespace Mibemex.DataAccess.Office.FeeSchedules
         public bool Archive { get; set; }
         public int Revision { get; set; }
         public DateTime RevisionDate { get; set; }
+
+        public static explicit operator clsFeeScheduleWithoutXMLData(OfficeServer.FeeSchedules orig)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            return new clsFeeScheduleWithoutXMLData
+            {
+                FeeScheduleID = orig.FeeScheduleID,
+                OfficeID = orig.OfficeID,
+                FeeScheduleName = orig.FeeScheduleName,
+                Archive = orig.Archive,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
+            };
+        }
+
+        /// <summary>Copies the fields onto the entity and returns it.</summary>
+        public OfficeServer.FeeSchedules CopyTo(OfficeServer.FeeSchedules dest)
+        {
+            dest.FeeScheduleID = FeeScheduleID;
+            dest.OfficeID = OfficeID;
+            dest.FeeScheduleName = FeeScheduleName;
+            dest.Archive = Archive;
+            dest.Revision = Revision;
+            dest.RevisionDate = RevisionDate;
+            return dest;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Mibemex
     public static class DataConversion
     {
         /// <summary>DateTime.MinValue when the value is not a date.</summary>
-        public static DateTime ToDateTime(object value)
+        public static DateTime ToDateTime(this object value)
         {
             if (value is DateTime d) return d;
             return DateTime.TryParse(Convert.ToString(value, CultureInfo.CurrentCulture), out d) ? d : DateTime.MinValue;

@@ -51,7 +51,7 @@ namespace Mibemex
         public void EnsureDefaultsSet()
         {
             if (root.Element("ShowSplash") == null) SetValue("ShowSplash", "Y");
-            if (root.Element("AutomaticUpdates") == null) SetValue("AutomaticUpdates", "Y");
+            if (root.Element("AutomaticUpdates") == null) SetValue("AutomaticUpdates", "N");
             SaveChanges();
         }
 

@@ -7,5 +7,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
         public int MacroTypeID { get; set; }
         public string MacroName { get; set; }
         public string MacroContents { get; set; }
+        public int Revision { get; set; }
+        public System.DateTime RevisionDate { get; set; }
     }
 }

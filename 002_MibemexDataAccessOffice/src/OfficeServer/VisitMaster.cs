@@ -25,14 +25,17 @@ namespace OfficeServer
         public string OfficeID { get; set; }
 
         public virtual VisitFinal VisitFinal { get; set; }
+        public virtual VisitCMSDecision VisitCMSDecision { get; set; }
+        public virtual VisitAMADecision VisitAMADecision { get; set; }
+        public virtual VisitTrailblazerDecision VisitTrailblazerDecision { get; set; }
         public virtual VisitMaster ChildVisit { get; set; }
         public virtual VisitMaster ParentVisit { get; set; }
         public virtual Patients Patients { get; set; }
         public virtual Payors Payors { get; set; }
         public virtual Documents Documents { get; set; }
-        public virtual Providers ProvidersAttending { get; set; }
-        public virtual Providers AdditionalProvider { get; set; }
-        public virtual Providers ProvidersRequesting { get; set; }
+        public virtual ProvidersAttending ProvidersAttending { get; set; }
+        public virtual ProvidersAttending AdditionalProvider { get; set; }
+        public virtual ProvidersRequesting ProvidersRequesting { get; set; }
         public virtual Users Users { get; set; }
         public virtual Residents Residents { get; set; }
         public virtual Offices Offices { get; set; }

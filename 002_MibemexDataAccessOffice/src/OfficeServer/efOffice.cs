@@ -17,6 +17,22 @@ namespace OfficeServer
         public virtual DbSet<NoteMacros> NoteMacros { get; set; }
         public virtual DbSet<VisitMaster> VisitMaster { get; set; }
         public virtual DbSet<Patients> Patients { get; set; }
+        public virtual DbSet<ProvidersAttending> ProvidersAttending { get; set; }
+        public virtual DbSet<ProvidersRequesting> ProvidersRequesting { get; set; }
+        public virtual DbSet<Payors> Payors { get; set; }
+        public virtual DbSet<FeeSchedules> FeeSchedules { get; set; }
+        public virtual DbSet<Residents> Residents { get; set; }
+        public virtual DbSet<Users> Users { get; set; }
+        public virtual DbSet<VisitAuditPrep> VisitAuditPrep { get; set; }
+        public virtual DbSet<ProviderSpecialty> Specialties { get; set; }
+        public virtual DbSet<RiskElements> RiskElements { get; set; }
+        public virtual DbSet<OfficePreferences> OfficePreferences { get; set; }
+        public virtual DbSet<Modifiers> Modifiers { get; set; }
+        public virtual DbSet<FeeSchedulesData> FeeSchedulesData { get; set; }
+        public virtual DbSet<VisitCMSDecision> VisitCMSDecision { get; set; }
+        public virtual DbSet<VisitAMADecision> VisitAMADecision { get; set; }
+        public virtual DbSet<VisitTrailblazerDecision> VisitTrailblazerDecision { get; set; }
+        public virtual DbSet<DatabaseVersion> DatabaseVersion { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -27,15 +43,24 @@ namespace OfficeServer
         {
             modelBuilder.Entity<NoteMacros>().HasKey(o => o.NoteMacroID);
             modelBuilder.Entity<VisitFinal>().HasKey(o => o.VisitID);
+            modelBuilder.Entity<VisitCMSDecision>().HasKey(o => o.VisitID);
+            modelBuilder.Entity<VisitAMADecision>().HasKey(o => o.VisitID);
+            modelBuilder.Entity<VisitTrailblazerDecision>().HasKey(o => o.VisitID);
             modelBuilder.Entity<FeeSchedules>().HasKey(o => o.FeeScheduleID);
-            modelBuilder.Entity<Patients>().HasKey(o => o.PatientID);
-            modelBuilder.Entity<Payors>().HasKey(o => o.PayorID);
+            modelBuilder.Entity<Patients>().HasKey(o => new { o.OfficeID, o.PatientID });
+            modelBuilder.Entity<Payors>().HasKey(o => new { o.OfficeID, o.PayorID });
             modelBuilder.Entity<Documents>().HasKey(o => o.DocumentID);
-            modelBuilder.Entity<Providers>().HasKey(o => o.ProviderID);
-            modelBuilder.Entity<Providers>().HasOne(o => o.Specialties).WithMany().HasForeignKey(o => o.SpecialtyID);
-            modelBuilder.Entity<Specialties>().HasKey(o => o.SpecialtyID);
+            modelBuilder.Entity<ProvidersAttending>().HasKey(o => new { o.OfficeID, o.ProviderID });
+            modelBuilder.Entity<ProvidersAttending>().HasOne(o => o.Specialties).WithMany().HasForeignKey(o => o.SpecialtyID);
+            modelBuilder.Entity<ProvidersRequesting>().HasKey(o => new { o.OfficeID, o.ProviderID });
+            modelBuilder.Entity<ProviderSpecialty>().HasKey(o => o.SpecialtyID);
             modelBuilder.Entity<Users>().HasKey(o => o.UserID);
-            modelBuilder.Entity<Residents>().HasKey(o => o.ResidentID);
+            modelBuilder.Entity<Residents>().HasKey(o => new { o.OfficeID, o.ResidentID });
+            modelBuilder.Entity<VisitAuditPrep>().HasKey(o => o.VisitAuditPrepID);
+            modelBuilder.Entity<RiskElements>().HasKey(o => o.RiskElementID);
+            modelBuilder.Entity<OfficePreferences>().HasKey(o => new { o.OfficeID, o.PreferenceName });
+            modelBuilder.Entity<Modifiers>().HasKey(o => o.ModifierID);
+            modelBuilder.Entity<FeeSchedulesData>().HasKey(o => new { o.FeeScheduleID, o.Code, o.Modifier });
             modelBuilder.Entity<Offices>().HasKey(o => o.OfficeID);
             modelBuilder.Entity<PointPreferences>().HasKey(o => o.OfficeID);
             modelBuilder.Entity<Offices>().HasOne(o => o.PointPreferences).WithOne().HasForeignKey<PointPreferences>(o => o.OfficeID);
@@ -43,18 +68,25 @@ namespace OfficeServer
             modelBuilder.Entity<VisitDiagnosis>().HasKey(o => new { o.VisitID, o.Provider, o.Ordinal, o.DiagnosisOrdinal });
             modelBuilder.Entity<VisitFinal>().HasOne(o => o.FeeSchedules).WithMany().HasForeignKey("FeeScheduleID");
 
+            // Lower-case names, so the versioning scripts' unquoted "DatabaseVersion"/"Version" find them.
+            modelBuilder.Entity<DatabaseVersion>().ToTable("databaseversion").HasKey(o => o.Version);
+            modelBuilder.Entity<DatabaseVersion>().Property(o => o.Version).HasColumnName("version");
+
             var visit = modelBuilder.Entity<VisitMaster>();
             visit.HasKey(o => o.VisitID);
             visit.HasOne(o => o.VisitFinal).WithOne().HasForeignKey<VisitFinal>(o => o.VisitID);
+            visit.HasOne(o => o.VisitCMSDecision).WithOne().HasForeignKey<VisitCMSDecision>(o => o.VisitID);
+            visit.HasOne(o => o.VisitAMADecision).WithOne().HasForeignKey<VisitAMADecision>(o => o.VisitID);
+            visit.HasOne(o => o.VisitTrailblazerDecision).WithOne().HasForeignKey<VisitTrailblazerDecision>(o => o.VisitID);
             visit.HasOne(o => o.ChildVisit).WithOne(o => o.ParentVisit).HasForeignKey<VisitMaster>(o => o.ChildVisitID);
-            visit.HasOne(o => o.Patients).WithMany().HasForeignKey("PatientID");
-            visit.HasOne(o => o.Payors).WithMany().HasForeignKey("PayorID");
+            visit.HasOne(o => o.Patients).WithMany().HasForeignKey("OfficeID", "PatientID");
+            visit.HasOne(o => o.Payors).WithMany().HasForeignKey("OfficeID", "PayorID");
             visit.HasOne(o => o.Documents).WithMany().HasForeignKey(o => o.AuditedDocumentID);
-            visit.HasOne(o => o.ProvidersAttending).WithMany().HasForeignKey("AttendingProviderID");
-            visit.HasOne(o => o.AdditionalProvider).WithMany().HasForeignKey("AdditionalProviderID");
-            visit.HasOne(o => o.ProvidersRequesting).WithMany().HasForeignKey(o => o.RequestingProviderID);
+            visit.HasOne(o => o.ProvidersAttending).WithMany().HasForeignKey("OfficeID", "AttendingProviderID");
+            visit.HasOne(o => o.AdditionalProvider).WithMany().HasForeignKey("OfficeID", "AdditionalProviderID");
+            visit.HasOne(o => o.ProvidersRequesting).WithMany().HasForeignKey(o => new { o.OfficeID, o.RequestingProviderID });
             visit.HasOne(o => o.Users).WithMany().HasForeignKey("UserID");
-            visit.HasOne(o => o.Residents).WithMany().HasForeignKey("ResidentID");
+            visit.HasOne(o => o.Residents).WithMany().HasForeignKey("OfficeID", "ResidentID");
             visit.HasOne(o => o.Offices).WithMany().HasForeignKey(o => o.OfficeID);
             visit.HasMany(o => o.VisitProcedures).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitDiagnosis).WithOne().HasForeignKey(o => o.VisitID);

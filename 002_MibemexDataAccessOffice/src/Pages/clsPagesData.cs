@@ -10,6 +10,7 @@ namespace Mibemex.DataAccess.Office.Pages
         public string DocumentID { get; set; }
         public string PageID { get; set; }
         public string ImageID { get; set; }
+        public clsImagesData Image { get; set; }
         public int PageNumber { get; set; }
         public List<clsPointsData> Points { get; set; }
     }

@@ -68,5 +68,21 @@ namespace Mibemex.DataAccess.Office.Patient
             dest.RevisionDate = orig.RevisionDate;
             return dest;
         }
+
+        /// <summary>Same patient data (ID, names, gender, date of birth), whatever the office.</summary>
+        public static bool operator ==(clsPatientData first, clsPatientData second)
+        {
+            if (ReferenceEquals(first, null) || ReferenceEquals(second, null))
+            {
+                return ReferenceEquals(first, null) && ReferenceEquals(second, null);
+            }
+            return first.PatientID == second.PatientID && first.FirstName == second.FirstName && first.LastName == second.LastName
+                && first.Gender == second.Gender && first.DOB == second.DOB;
+        }
+
+        public static bool operator !=(clsPatientData first, clsPatientData second)
+        {
+            return !(first == second);
+        }
     }
 }

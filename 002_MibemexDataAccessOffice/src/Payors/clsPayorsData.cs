@@ -21,5 +21,36 @@ namespace Mibemex.DataAccess.Office.Payors
         {
             return (clsPayorsData)MemberwiseClone();
         }
+
+        public static explicit operator clsPayorsData(OfficeServer.Payors orig)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            return new clsPayorsData
+            {
+                PayorID = orig.PayorID,
+                OfficeID = orig.OfficeID,
+                PayorName = orig.PayorName,
+                DefaultFeeScheduleID = orig.DefaultFeeScheduleID,
+                Archive = orig.Archive,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
+            };
+        }
+
+        /// <summary>Copies the fields onto the entity and returns it.</summary>
+        public OfficeServer.Payors CopyTo(OfficeServer.Payors dest)
+        {
+            dest.PayorID = PayorID;
+            dest.OfficeID = OfficeID;
+            dest.PayorName = PayorName;
+            dest.DefaultFeeScheduleID = DefaultFeeScheduleID;
+            dest.Archive = Archive;
+            dest.Revision = Revision;
+            dest.RevisionDate = RevisionDate;
+            return dest;
+        }
     }
 }

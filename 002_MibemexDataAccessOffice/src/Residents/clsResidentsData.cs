@@ -19,5 +19,36 @@ namespace Mibemex.DataAccess.Office.Residents
         {
             return (clsResidentsData)MemberwiseClone();
         }
+
+        public static explicit operator clsResidentsData(OfficeServer.Residents orig)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            return new clsResidentsData
+            {
+                ResidentID = orig.ResidentID,
+                OfficeID = orig.OfficeID,
+                FirstName = orig.FirstName,
+                LastName = orig.LastName,
+                Archive = orig.Archive,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
+            };
+        }
+
+        /// <summary>Copies the fields onto the entity and returns it.</summary>
+        public OfficeServer.Residents CopyTo(OfficeServer.Residents dest)
+        {
+            dest.ResidentID = ResidentID;
+            dest.OfficeID = OfficeID;
+            dest.FirstName = FirstName;
+            dest.LastName = LastName;
+            dest.Archive = Archive;
+            dest.Revision = Revision;
+            dest.RevisionDate = RevisionDate;
+            return dest;
+        }
     }
 }

@@ -18,5 +18,34 @@ namespace Mibemex.DataAccess.Office.Specialties
         {
             return (clsSpecialtiesData)MemberwiseClone();
         }
+
+        public static explicit operator clsSpecialtiesData(OfficeServer.ProviderSpecialty orig)
+        {
+            if (orig == null)
+            {
+                return null;
+            }
+            return new clsSpecialtiesData
+            {
+                SpecialtyID = orig.SpecialtyID,
+                OfficeID = orig.OfficeID,
+                SpecialtyNumber = orig.SpecialtyNumber,
+                Specialty = orig.Specialty,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
+            };
+        }
+
+        /// <summary>Copies the fields onto the entity and returns it.</summary>
+        public OfficeServer.ProviderSpecialty CopyTo(OfficeServer.ProviderSpecialty dest)
+        {
+            dest.SpecialtyID = SpecialtyID;
+            dest.OfficeID = OfficeID;
+            dest.SpecialtyNumber = SpecialtyNumber;
+            dest.Specialty = Specialty;
+            dest.Revision = Revision;
+            dest.RevisionDate = RevisionDate;
+            return dest;
+        }
     }
 }

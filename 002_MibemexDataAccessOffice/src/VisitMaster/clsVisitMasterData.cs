@@ -1,10 +1,404 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Mibemex.Business.Patient;
+using Mibemex.DataAccess.Office.Attending_Provider;
+using Mibemex.DataAccess.Office.Calculations;
+using Mibemex.DataAccess.Office.Document;
+using Mibemex.DataAccess.Office.FeeSchedules;
+using Mibemex.DataAccess.Office.MedicalNecessity;
+using Mibemex.DataAccess.Office.NoteMacros;
+using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.Patient;
+using Mibemex.DataAccess.Office.Payors;
+using Mibemex.DataAccess.Office.ProvidersRequesting;
+using Mibemex.DataAccess.Office.Residents;
+using Mibemex.DataAccess.Office.User;
+using Mibemex.DataAccess.Office.VisitFinal;
+using Mibemex.DataAccess.Office.VisitOtherQuestions;
 using Mibemex.DataAccess.Office.VisitProcedures;
+using Mibemex.DataAccess.Provided.Questions;
 
 namespace Mibemex.DataAccess.Office.VisitMaster
 {
-    public class clsVisitMasterData
+    /// <summary>
+    /// A visit being audited: who and what it is about, what was found and billed, and its
+    /// split-visit pair (ParentVisit is the preventive, ChildVisit the sick visit). Changes are
+    /// reported through PropertyChanged as "VisitMaster.&lt;Name&gt;", those of Final and of the
+    /// decisions as "VisitMaster.VisitFinal.&lt;Name&gt;", "VisitMaster.VisitCMSDecision.&lt;Name&gt;"
+    /// and "VisitMaster.VisitAMADecision.&lt;Name&gt;".
+    /// </summary>
+    public class clsVisitMasterData : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private DateTime dtVisitDate;
+        private float fltFeeConversionFactor;
+        private clsPatientData objPatient;
+        private string strPatientID;
+        private string strStatus;
+        private int intServiceTypeID = -1;
+        private bool blnRVUFacility;
+        private clsAttendingProviderData objAttendingProvider;
+        private string strAttendingProviderID;
+        private clsAttendingProviderData objAdditionalProvider;
+        private string strAdditionalProviderID;
+        private clsProvidersRequestingData objRequestingProvider;
+        private string strRequestingProviderID;
+        private clsResidentsData objResident;
+        private string strResidentID;
+        private clsPayorsData objPayor;
+        private string strPayorID;
+        private string strGeneralUserID;
+        private string strOriginalReviewerName;
+        private bool blnHasPrimaryCareException;
+
+        public clsVisitMasterData()
+        {
+            Final = new clsVisitFinalData();
+            CMSDecision = new clsVisitCMSDecisionData();
+            AMADecision = new clsVisitAMADecisionData();
+        }
+
+        /// <summary>
+        /// A new visit of the office for the user, dated visitDate (today when not given), with the
+        /// office's RVU setting, the given fee schedule and attending provider.
+        /// </summary>
+        public clsVisitMasterData(iLoginUser user, clsOfficesData office, PropertyChangedEventHandler propertyChanged, float defaultConversionFactor, DateTime visitDate = default, clsFeeScheduleWithoutXMLData feeSchedule = null, clsAttendingProviderData attendingProvider = null, bool singleProcedure = false) : this()
+        {
+            VisitID = Guid.NewGuid().ToString("N");
+            isNewVisit = true;
+            SingleProcedure = singleProcedure;
+            Office = office;
+            OfficeID = office?.OfficeID;
+            RVUFacility = office?.RVUFacility ?? false;
+            fltFeeConversionFactor = defaultConversionFactor;
+            dtVisitDate = visitDate == default ? DateTime.Today : visitDate;
+            Final.FeeSchedule = feeSchedule;
+            objAttendingProvider = attendingProvider;
+            strAttendingProviderID = attendingProvider?.ProviderID;
+            Final.VisitID = VisitID;
+            SetUser(user);
+            if (propertyChanged != null)
+            {
+                PropertyChanged += propertyChanged;
+            }
+        }
+
         public List<clsVisitProceduresData> Procedures { get; set; } = new List<clsVisitProceduresData>();
+
+        public string VisitID { get; set; }
+        public int VisitSecondaryID { get; set; }
+        public bool isNewVisit { get; set; }
+        public bool SingleProcedure { get; set; }
+        public int Revision { get; set; }
+        public DateTime RevisionDate { get; set; }
+        public DateTime AuditDate { get; set; }
+        public string OfficeID { get; set; }
+        public clsOfficesData Office { get; set; }
+        public iLoginUser User { get; private set; }
+        public clsVisitMasterData ParentVisit { get; set; }
+        public clsVisitMasterData ChildVisit { get; set; }
+        public string AuditedDocumentID { get; set; }
+        public clsDocumentsData AuditedDocument { get; set; }
+        public string Notes { get; set; }
+        public string TeachingCode { get; set; }
+        public string SplitSharedCode { get; set; }
+        public bool? MetIncidentToRequirements { get; set; }
+        public List<clsNoteMacrosData> NoteMacros { get; set; } = new List<clsNoteMacrosData>();
+        public List<clsVisitOtherQuestionsData> OtherQuestion { get; set; } = new List<clsVisitOtherQuestionsData>();
+        public List<clsVisitMedicalNecessityData> MedicalNecessity { get; set; } = new List<clsVisitMedicalNecessityData>();
+        public VisitCalculations Calculations { get; private set; }
+
+        private clsVisitFinalData objFinal;
+        public clsVisitFinalData Final
+        {
+            get { return objFinal; }
+            set { Forward(ref objFinal, value, "VisitMaster.VisitFinal."); }
+        }
+
+        private clsVisitCMSDecisionData objCMSDecision;
+        public clsVisitCMSDecisionData CMSDecision
+        {
+            get { return objCMSDecision; }
+            set { Forward(ref objCMSDecision, value, "VisitMaster.VisitCMSDecision."); }
+        }
+
+        private clsVisitAMADecisionData objAMADecision;
+        public clsVisitAMADecisionData AMADecision
+        {
+            get { return objAMADecision; }
+            set { Forward(ref objAMADecision, value, "VisitMaster.VisitAMADecision."); }
+        }
+
+        public clsVisitTrailblazerDecisionData TrailblazerDecision { get; set; } = new clsVisitTrailblazerDecisionData();
+
+        public DateTime VisitDate
+        {
+            get { return dtVisitDate; }
+            set { if (dtVisitDate != value) { dtVisitDate = value; OnPropertyChanged(); } }
+        }
+
+        /// <summary>Percent of the fee schedule's fees that is billed (100 = the fees as they are).</summary>
+        public float FeeConversionFactor
+        {
+            get { return fltFeeConversionFactor; }
+            set { if (fltFeeConversionFactor != value) { fltFeeConversionFactor = value; OnPropertyChanged(); } }
+        }
+
+        public clsPatientData Patient
+        {
+            get { return objPatient; }
+            set
+            {
+                if (!ReferenceEquals(objPatient, value))
+                {
+                    objPatient = value;
+                    OnPropertyChanged();
+                    if (value != null)
+                    {
+                        PatientID = value.PatientID;
+                    }
+                }
+            }
+        }
+
+        public string PatientID
+        {
+            get { return strPatientID; }
+            set { if (strPatientID != value) { strPatientID = value; OnPropertyChanged(); } }
+        }
+
+        /// <summary>"New" or "Established" patient.</summary>
+        public string Status
+        {
+            get { return strStatus; }
+            set { if (strStatus != value) { strStatus = value; OnPropertyChanged(); } }
+        }
+
+        public bool IsNewPatient => Status == "New";
+
+        public int ServiceTypeID
+        {
+            get { return intServiceTypeID; }
+            set { if (intServiceTypeID != value) { intServiceTypeID = value; OnPropertyChanged(); } }
+        }
+
+        public bool RVUFacility
+        {
+            get { return blnRVUFacility; }
+            set { if (blnRVUFacility != value) { blnRVUFacility = value; OnPropertyChanged(); } }
+        }
+
+        public clsAttendingProviderData AttendingProvider
+        {
+            get { return objAttendingProvider; }
+            set { objAttendingProvider = value; AttendingProviderID = value?.ProviderID; }
+        }
+
+        public string AttendingProviderID
+        {
+            get { return strAttendingProviderID; }
+            set { if (strAttendingProviderID != value) { strAttendingProviderID = value; OnPropertyChanged(); } }
+        }
+
+        public clsAttendingProviderData AdditionalProvider
+        {
+            get { return objAdditionalProvider; }
+            set { objAdditionalProvider = value; AdditionalProviderID = value?.ProviderID; }
+        }
+
+        public string AdditionalProviderID
+        {
+            get { return strAdditionalProviderID; }
+            set { if (strAdditionalProviderID != value) { strAdditionalProviderID = value; OnPropertyChanged(); } }
+        }
+
+        public clsProvidersRequestingData RequestingProvider
+        {
+            get { return objRequestingProvider; }
+            set { objRequestingProvider = value; RequestingProviderID = value?.ProviderID; }
+        }
+
+        public string RequestingProviderID
+        {
+            get { return strRequestingProviderID; }
+            set { if (strRequestingProviderID != value) { strRequestingProviderID = value; OnPropertyChanged(); } }
+        }
+
+        public clsResidentsData Resident
+        {
+            get { return objResident; }
+            set { objResident = value; ResidentID = value?.ResidentID; }
+        }
+
+        public string ResidentID
+        {
+            get { return strResidentID; }
+            set { if (strResidentID != value) { strResidentID = value; OnPropertyChanged(); } }
+        }
+
+        public clsPayorsData Payor
+        {
+            get { return objPayor; }
+            set { objPayor = value; PayorID = value?.PayorID; }
+        }
+
+        public string PayorID
+        {
+            get { return strPayorID; }
+            set { if (strPayorID != value) { strPayorID = value; OnPropertyChanged(); } }
+        }
+
+        /// <summary>The ID of the user the visit is assigned to.</summary>
+        public string GeneralUserID
+        {
+            get { return strGeneralUserID; }
+            set { if (strGeneralUserID != value) { strGeneralUserID = value; OnPropertyChanged("UserID"); } }
+        }
+
+        /// <summary>The name of the reviewer who first saved the visit.</summary>
+        public string OriginalReviewerName
+        {
+            get { return strOriginalReviewerName; }
+            set { if (strOriginalReviewerName != value) { strOriginalReviewerName = value; OnPropertyChanged("ReviewerName"); } }
+        }
+
+        /// <summary>Whether the 2022 primary care exception for teaching physicians is met.</summary>
+        public bool HasPrimaryCareException
+        {
+            get { return blnHasPrimaryCareException; }
+            set { if (blnHasPrimaryCareException != value) { blnHasPrimaryCareException = value; OnPropertyChanged("TeachingPhysician.PrimaryCareException"); } }
+        }
+
+        /// <summary>The visit's answers by question (matched on question type and number).</summary>
+        public Dictionary<clsOtherQuestionsData, iPatientQuestionData> OtherQuestionLookup
+        {
+            get
+            {
+                var lookup = new Dictionary<clsOtherQuestionsData, iPatientQuestionData>(new QuestionComparer());
+                foreach (clsVisitOtherQuestionsData answer in OtherQuestion)
+                {
+                    lookup[new clsOtherQuestionsData { QuestionTypeId = answer.QuestionTypeID, Number = answer.QuestionNumber }] = answer;
+                }
+                return lookup;
+            }
+        }
+
+        /// <summary>Assigns the visit to the user.</summary>
+        public void SetUser(iLoginUser user)
+        {
+            User = user;
+            GeneralUserID = user?.UserID;
+        }
+
+        /// <summary>Makes the ID fields agree with the objects set, for this visit and its pair.</summary>
+        public void RunCleanup()
+        {
+            OfficeID = Office?.OfficeID ?? OfficeID;
+            PatientID = Patient?.PatientID ?? PatientID;
+            AttendingProviderID = AttendingProvider?.ProviderID;
+            AdditionalProviderID = AdditionalProvider?.ProviderID;
+            RequestingProviderID = RequestingProvider?.ProviderID;
+            ResidentID = Resident?.ResidentID;
+            PayorID = Payor?.PayorID;
+            AuditedDocumentID = AuditedDocument?.DocumentID ?? AuditedDocumentID;
+            if (Final != null)
+            {
+                Final.VisitID = VisitID;
+                Final.FeeScheduleID = Final.FeeSchedule?.FeeScheduleID ?? Final.FeeScheduleID;
+            }
+            ChildVisit?.RunCleanup();
+        }
+
+        /// <summary>Puts the procedure in place of the one with the same provider flag and ordinal, or adds it.</summary>
+        public void AddReplaceProcedure(clsVisitProceduresData procedure)
+        {
+            int index = Procedures.FindIndex(o => o.Provider == procedure.Provider && o.Ordinal == procedure.Ordinal);
+            if (index >= 0)
+            {
+                Procedures[index] = procedure;
+            }
+            else
+            {
+                Procedures.Add(procedure);
+            }
+        }
+
+        public void RemoveProcedure(clsVisitProceduresData procedure)
+        {
+            Procedures.Remove(procedure);
+        }
+
+        public void ClearProcedures()
+        {
+            Procedures.Clear();
+        }
+
+        /// <summary>Makes the visit's calculations (diagnoses by visit or by procedure).</summary>
+        public void SetCalculator(bool dxByVisit)
+        {
+            Calculations = new VisitCalculations(this, dxByVisit);
+        }
+
+        /// <summary>The stored visit (with its pair) as data, leaving out the user it is assigned to.</summary>
+        public static clsVisitMasterData CastWithoutUserProperties(OfficeServer.VisitMaster visit)
+        {
+            throw new NotImplementedException("Open visits");
+        }
+
+        public static explicit operator clsVisitMasterData(OfficeServer.VisitMaster visit)
+        {
+            throw new NotImplementedException("Open visits");
+        }
+
+        private void Forward<T>(ref T field, T value, string prefix) where T : class, INotifyPropertyChanged
+        {
+            if (ReferenceEquals(field, value))
+            {
+                return;
+            }
+            if (field != null)
+            {
+                field.PropertyChanged -= ForwardHandler(prefix);
+            }
+            field = value;
+            if (field != null)
+            {
+                field.PropertyChanged += ForwardHandler(prefix);
+            }
+        }
+
+        private readonly Dictionary<string, PropertyChangedEventHandler> forwarders = new Dictionary<string, PropertyChangedEventHandler>();
+
+        private PropertyChangedEventHandler ForwardHandler(string prefix)
+        {
+            if (!forwarders.TryGetValue(prefix, out PropertyChangedEventHandler handler))
+            {
+                handler = (sender, e) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(prefix + e.PropertyName));
+                forwarders[prefix] = handler;
+            }
+            return handler;
+        }
+
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("VisitMaster." + propertyName));
+        }
+
+        private class QuestionComparer : IEqualityComparer<clsOtherQuestionsData>
+        {
+            public bool Equals(clsOtherQuestionsData x, clsOtherQuestionsData y)
+            {
+                return x.QuestionTypeId == y.QuestionTypeId && x.Number == y.Number;
+            }
+
+            public int GetHashCode(clsOtherQuestionsData obj)
+            {
+                return obj.QuestionTypeId * 397 ^ obj.Number;
+            }
+        }
     }
 }

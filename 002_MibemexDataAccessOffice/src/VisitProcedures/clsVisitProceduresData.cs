@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Linq;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
+using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Provided.Procedures;
 
 namespace Mibemex.DataAccess.Office.VisitProcedures
 {
@@ -177,6 +179,40 @@ namespace Mibemex.DataAccess.Office.VisitProcedures
             first.DiagnosisOrdinal = second.DiagnosisOrdinal;
             second.DiagnosisOrdinal = ordinal;
             OnPropertyChanged("Diagnoses");
+        }
+
+        /// <summary>
+        /// The billed procedures of a stored procedure table (&lt;table&gt;&lt;row Ordinal ProcedureCode
+        /// Modifier/&gt;&lt;/table&gt;), keyed by ordinal (a non-negative stored ordinal is one lower;
+        /// -1 is the provider's E/M code). All but the -1 entry are put on the visit.
+        /// </summary>
+        public static Dictionary<int, clsVisitProceduresData> FromXML(Dictionary<string, clsProceduresData> procedureLookup, Dictionary<string, string> procedureDictionary, bool singleProcedure, XDocument doc, clsVisitMasterData visit)
+        {
+            var procedures = new Dictionary<int, clsVisitProceduresData>();
+            foreach (XElement row in doc.Element("table").Elements("row"))
+            {
+                int ordinal = DataConversion.ToInteger(row.Attribute("Ordinal")?.Value);
+                if (ordinal >= 0)
+                {
+                    ordinal += 1;
+                }
+                string code = row.Attribute("ProcedureCode")?.Value ?? "";
+                var procedure = new clsVisitProceduresData(true, ordinal, visit.VisitID, singleProcedure)
+                {
+                    Code = code,
+                    modifier = row.Attribute("Modifier")?.Value
+                };
+                if (procedureDictionary.TryGetValue(code, out string description))
+                {
+                    procedure.Description = description;
+                }
+                procedures[ordinal] = procedure;
+                if (ordinal != -1)
+                {
+                    visit.AddReplaceProcedure(procedure);
+                }
+            }
+            return procedures;
         }
 
         /// <summary>

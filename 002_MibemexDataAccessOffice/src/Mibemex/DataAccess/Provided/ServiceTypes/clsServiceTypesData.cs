@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Mibemex.DataAccess.Provided.ServiceTypes
 {
@@ -10,5 +11,36 @@ namespace Mibemex.DataAccess.Provided.ServiceTypes
         public byte TimeTypeID { get; set; }
         public string ServiceType { get; set; }
         public clsServiceTypesData Parent { get; set; }
+        public int ParentID { get; set; }
+        public int ServiceLevel { get; set; }
+        public int HistoryScreenID { get; set; }
+        public bool IsProblemWithDocumentation { get; set; }
+        public string HelpText { get; set; }
+
+        /// <summary>The service types above this one, by ID.</summary>
+        public Dictionary<int, clsServiceTypesData> Parents
+        {
+            get
+            {
+                var parents = new Dictionary<int, clsServiceTypesData>();
+                for (clsServiceTypesData parent = Parent; parent != null; parent = parent.Parent)
+                {
+                    parents[parent.ServiceTypeID] = parent;
+                }
+                return parents;
+            }
+        }
+
+        /// <summary>Whether this service type is the given one or lies under it.</summary>
+        public bool isChildOf(int serviceTypeID)
+        {
+            return ServiceTypeID == serviceTypeID || ParentID == serviceTypeID || Parents.ContainsKey(serviceTypeID);
+        }
+
+        /// <summary>Whether the provided service type with this ID is a "problem with documentation" service.</summary>
+        public static bool CheckProblemWithDocumentation(int serviceTypeID)
+        {
+            throw new NotImplementedException("Provided code sets");
+        }
     }
 }

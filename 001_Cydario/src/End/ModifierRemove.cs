@@ -1,0 +1,4 @@
+namespace Cydario.End
+{
+    public delegate void ModifierRemove();
+}

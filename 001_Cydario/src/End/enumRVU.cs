@@ -1,0 +1,13 @@
+namespace Cydario.End
+{
+    /// <summary>
+    /// The RVU column shown, as stored in the RVUType preference.
+    /// </summary>
+    public enum enumRVU
+    {
+        WorkRVU = 1,
+        PhysicianWork = 2,
+        Malpractice = 3,
+        TotalRVU = 4
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cydario.End
+{
+    /// <summary>
+    /// Marks the End screen's procedure entries (E&amp;M and other procedures).
+    /// </summary>
+    public interface iEndDxProc
+    {
+    }
+}

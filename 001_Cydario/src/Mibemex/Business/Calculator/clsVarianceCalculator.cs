@@ -1,0 +1,65 @@
+using System;
+using System.ComponentModel;
+
+namespace Mibemex.Business.Calculator
+{
+    /// <summary>
+    /// Works out the variance between the provider's and the reviewer's E&amp;M codes ("" when
+    /// there is none to give, -10..10, or "WC"). Every input change recalculates unless the
+    /// calculator is paused; the Resume that ends the last pause recalculates once.
+    /// </summary>
+    public class clsVarianceCalculator : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private int PauseCount;
+        private DateTime _VisitDate;
+        private string _ProviderCode;
+        private string _ReviewerCode;
+        private string _Variance = "";
+
+        public DateTime VisitDate { get { return _VisitDate; } set { _VisitDate = value; CalculateVariance(); } }
+        public string ProviderCode { get { return _ProviderCode; } set { _ProviderCode = value; CalculateVariance(); } }
+        public string ReviewerCode { get { return _ReviewerCode; } set { _ReviewerCode = value; CalculateVariance(); } }
+
+        public string Variance
+        {
+            get { return _Variance; }
+            private set
+            {
+                if (_Variance != value)
+                {
+                    _Variance = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Variance"));
+                }
+            }
+        }
+
+        public void CalculateVariance(string providerCode, string reviewerCode)
+        {
+            _ProviderCode = providerCode;
+            _ReviewerCode = reviewerCode;
+            CalculateVariance();
+        }
+
+        public void CalculateVariance()
+        {
+            if (PauseCount > 0)
+                return;
+            throw new NotImplementedException("End screen");
+        }
+
+        public void Pause()
+        {
+            PauseCount++;
+        }
+
+        public void Resume()
+        {
+            if (PauseCount > 0)
+                PauseCount--;
+            if (PauseCount == 0)
+                CalculateVariance();
+        }
+    }
+}

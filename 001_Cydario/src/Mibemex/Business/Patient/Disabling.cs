@@ -1,0 +1,4 @@
+namespace Mibemex.Business.Patient
+{
+    public delegate void Disabling(object sender);
+}

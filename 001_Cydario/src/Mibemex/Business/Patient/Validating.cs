@@ -1,0 +1,4 @@
+namespace Mibemex.Business.Patient
+{
+    public delegate void Validating(object sender, bool PreviousState);
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Mibemex.Business.ProviderSignature
+{
+    public class frmProviderSignature : Form
+    {
+    }
+}

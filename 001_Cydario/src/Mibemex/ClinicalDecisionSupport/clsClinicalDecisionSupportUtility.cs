@@ -1,0 +1,6 @@
+namespace Mibemex.ClinicalDecisionSupport
+{
+    public static class clsClinicalDecisionSupportUtility
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Mibemex.DataAccess.Downloader
+{
+    /// <summary>
+    /// Error answer of the activation server.
+    /// </summary>
+    public class ErrorJson
+    {
+        public string code;
+        public string message;
+    }
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Mibemex.DataAccess.Office.Document;
+using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.User;
+using Mibemex.DataAccess.Office.VisitAuditPrep;
+using Mibemex.DataAccess.Office.VisitMaster;
+
+namespace Mibemex.DataAccess.Office.Audit_Trail
+{
+    /// <summary>
+    /// Records and reads the audit trail: visit opens/closes and saves, management changes and
+    /// the changes of the elements of a visit.
+    /// </summary>
+    public class AuditTrail
+    {
+        /// <summary>Event classes read back by GetAuditTrails.</summary>
+        public enum OperationTypeParameters
+        {
+            UPDATE = 8
+        }
+
+        /// <summary>Tables named in audit rows.</summary>
+        public enum TableNameParameters
+        {
+            Patient = 2,
+            AttendingProvider = 3,
+            ProvidersRequesting = 4,
+            Residents = 5,
+            RiskElements = 6,
+            FeeSchedules = 7,
+            Payors = 11,
+            Users = 12
+        }
+
+        public AuditedXMLData Report { get; set; }
+
+        /// <summary>Exceptions met by the last save, newest on top.</summary>
+        public Stack<Exception> Exceptions { get; } = new Stack<Exception>();
+
+        /// <summary>The time stamp audit rows and revisions are written with (UTC unless local is asked for).</summary>
+        public static DateTime GetTimeStamp(bool local = false)
+        {
+            return local ? DateTime.Now : DateTime.UtcNow;
+        }
+
+        public static AuditTrailData CreateAuditTrailRow(string tableName, int eventClassID, int eventSourceID, int eventGroupID, XDocument primaryIds)
+        {
+            return new AuditTrailData
+            {
+                TableName = tableName,
+                EventClassID = eventClassID,
+                EventSourceID = eventSourceID,
+                EventGroupID = eventGroupID,
+                TimeStamp = GetTimeStamp(),
+                PrimaryIds = primaryIds
+            };
+        }
+
+        public static XDocument MakeUserXML(iLoginUser user)
+        {
+            return new XDocument(new XElement("User",
+                new XElement("UserID", user?.UserID),
+                new XElement("UserName", user?.UserName)));
+        }
+
+        /// <summary>
+        /// Keeps the first value seen for an element as its original value and the latest as its new value.
+        /// </summary>
+        public static void AddToChangedItems(string elementID, object value, Dictionary<string, clsChanges> changes)
+        {
+            if (changes.TryGetValue(elementID, out clsChanges change))
+            {
+                change.NewValue = value;
+            }
+            else
+            {
+                changes[elementID] = new clsChanges { ElementID = elementID, OriginalValue = value, NewValue = value };
+            }
+        }
+
+        /// <summary>Adds the rows of list that are not in lstAuditTrail yet.</summary>
+        public static void AddChanges(List<AuditTrailData> list, List<AuditTrailData> lstAuditTrail)
+        {
+            foreach (AuditTrailData row in list)
+            {
+                if (!lstAuditTrail.Contains(row))
+                {
+                    lstAuditTrail.Add(row);
+                }
+            }
+        }
+
+        public static bool handleElementChange(string ElementID, string ElementName, int ActionID, int newVal, List<AuditTrailData> lstAuditTrailData, Dictionary<string, clsChanges> Changes, Dictionary<string, AuditTrailData> Additions, int Area, XDocument PrimaryIDs)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public static void LogDocument(clsDocumentsData document, iLoginUser user)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public static AuditedXMLData generateXML(clsVisitMasterData visit, object owner)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public bool LogVisitOpen(clsVisitMasterData visit, iLoginUser user)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public bool LogVisitClose(clsVisitMasterData visit, iLoginUser user)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public bool SaveVisitAuditTrail(string reason, clsVisitMasterData visit, Action<AuditedXMLData> report, Form owner, iLoginUser user, List<AuditTrailData> rows, clsVisitAuditPrepData auditPrep)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public bool SaveManagementAuditTrail(List<AuditTrailData> rows, iLoginUser user)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public bool SaveUserAuditTrail(List<AuditTrailData> rows, bool withUser)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public void LogVisitSummaries(iLoginUser user, clsOfficesData office, string action = null)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public void LogDeletedAuditPrep(List<clsVisitAuditPrepData> deleted, iLoginUser user)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        /// <summary>Adds to affectedIDs the IDs of the rows related to data (a patient, …) of the given table.</summary>
+        public void getAffectedIDs(object data, int tableID, ref XDocument affectedIDs)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+
+        public List<AuditTrailData> GetAuditTrails(List<string> officeIDs, string tableName, int eventClassID, int tableID, DateTime from, DateTime to, object filter = null)
+        {
+            throw new NotImplementedException("Audit trail");
+        }
+    }
+}

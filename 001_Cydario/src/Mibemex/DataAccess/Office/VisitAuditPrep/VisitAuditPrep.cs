@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using OfficeServer;
+
+namespace Mibemex.DataAccess.Office.VisitAuditPrep
+{
+    /// <summary>
+    /// Reads and writes audit preps (visits set up in advance for review).
+    /// </summary>
+    public class VisitAuditPrep
+    {
+        private readonly clsOffice cls_Office = new clsOffice();
+
+        /// <summary>The office's audit preps, or with revisedAfter only those revised since then.</summary>
+        public IEnumerable<clsVisitAuditPrepData> GetVisitAuditPrep(string officeID, DateTime? revisedAfter = null)
+        {
+            throw new NotImplementedException("Audit prep");
+        }
+
+        /// <summary>Adds the audit prep, or updates it when it exists already.</summary>
+        public void SaveAuditPrep(clsVisitAuditPrepData auditPrep)
+        {
+            throw new NotImplementedException("Audit prep");
+        }
+
+        /// <summary>The IDs among the given ones that have no audit prep any more.</summary>
+        public List<string> GetDeletedAuditPrepIDs(ICollection<string> visitAuditPrepIDs)
+        {
+            List<string> ids = visitAuditPrepIDs.ToList();
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                List<string> existing = ef_Office.VisitAuditPrep.Where(o => ids.Contains(o.VisitAuditPrepID)).Select(o => o.VisitAuditPrepID).ToList();
+                return ids.Except(existing).ToList();
+            }
+        }
+
+        public void DeleteVisitAuditPrep(string visitAuditPrepID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.VisitAuditPrep row = ef_Office.VisitAuditPrep.FirstOrDefault(o => o.VisitAuditPrepID == visitAuditPrepID);
+                if (row != null)
+                {
+                    ef_Office.VisitAuditPrep.Remove(row);
+                    ef_Office.SaveChanges();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Mibemex.DataAccess.Provided.ExamSystemAreas
+{
+    /// <summary>
+    /// A body area or organ system of an exam type.
+    /// </summary>
+    public class clsExamSystemAreasData
+    {
+        public int ExamSystemAreaID { get; set; }
+        public int ExamTypeID { get; set; }
+        public string ExamSystemArea { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mibemex.UIControls
+{
+    public class ExpandedProvider
+    {
+    }
+}

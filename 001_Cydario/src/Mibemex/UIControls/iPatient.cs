@@ -1,0 +1,27 @@
+using System;
+using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Provided.ServiceTypes;
+
+namespace Mibemex.UIControls
+{
+    /// <summary>
+    /// A screen that holds a patient and visit (the Patient screen or Audit Prep), for the
+    /// documentation editor and the management forms it opens.
+    /// </summary>
+    public interface iPatient
+    {
+        event EventHandler onPatientChange;
+
+        event EventHandler onProviderListUpdate;
+
+        clsVisitMasterData Visit { get; set; }
+
+        clsServiceTypesData Service { get; set; }
+
+        void LoadOfficeData();
+
+        string getIPatientType();
+
+        void UpdateDocumentName();
+    }
+}

@@ -1,8 +1,0 @@
-namespace OfficeServer
-{
-    public class Specialties
-    {
-        public string SpecialtyID { get; set; }
-        public string Specialty { get; set; }
-    }
-}

@@ -1,0 +1,8 @@
+namespace OfficeServer
+{
+    public class VisitTrailblazerDecision
+    {
+        public string VisitID { get; set; }
+        public byte[] DecisionRisk { get; set; }
+    }
+}

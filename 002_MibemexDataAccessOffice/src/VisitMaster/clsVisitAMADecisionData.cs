@@ -1,0 +1,43 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Mibemex.DataAccess.Office.VisitMaster
+{
+    /// <summary>
+    /// The AMA (2021) medical decision making of a visit: the levels of its three parts and
+    /// the risk table (gzipped XML). Changes are reported with the property's name.
+    /// </summary>
+    public class clsVisitAMADecisionData : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private int? intProblemLevel;
+        private int? intDataLevel;
+        private int? intRiskLevel;
+
+        public int? ProblemLevel
+        {
+            get { return intProblemLevel; }
+            set { if (intProblemLevel != value) { intProblemLevel = value; OnPropertyChanged(); } }
+        }
+
+        public int? DataLevel
+        {
+            get { return intDataLevel; }
+            set { if (intDataLevel != value) { intDataLevel = value; OnPropertyChanged(); } }
+        }
+
+        public int? RiskLevel
+        {
+            get { return intRiskLevel; }
+            set { if (intRiskLevel != value) { intRiskLevel = value; OnPropertyChanged(); } }
+        }
+
+        public byte[] Risk { get; set; }
+
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
