@@ -4,7 +4,5 @@ namespace Mibemex.DataAccess.Office.FeeSchedules
     /// A fee schedule with its fee table (XML).
     /// </summary>
     public class clsFeeScheduleData : clsFeeScheduleWithoutXMLData
-    {
-        public string FeeScheduleXML { get; set; }
-    }
+    {    }
 }

@@ -30,17 +30,5 @@ namespace Mibemex.DataAccess.Office.FeeSchedules
                 RevisionDate = orig.RevisionDate
             };
         }
-
-        /// <summary>Copies the fields onto the entity and returns it.</summary>
-        public OfficeServer.FeeSchedules CopyTo(OfficeServer.FeeSchedules dest)
-        {
-            dest.FeeScheduleID = FeeScheduleID;
-            dest.OfficeID = OfficeID;
-            dest.FeeScheduleName = FeeScheduleName;
-            dest.Archive = Archive;
-            dest.Revision = Revision;
-            dest.RevisionDate = RevisionDate;
-            return dest;
-        }
     }
 }

@@ -5,6 +5,5 @@ namespace Mibemex.UIControls
     /// </summary>
     public class EMEventArg : System.EventArgs
     {
-        public string strLevel;
     }
 }

@@ -11,13 +11,9 @@ namespace Mibemex.UIControls
     {
         event EventHandler onLock;
 
-        event EventHandler onUnlock;
-
         bool Locked { get; set; }
 
         iLoginUser SelectedUser { get; set; }
-
-        void Lock(object sender, EventArgs e);
 
         void Unlock(object sender, EventArgs e);
     }

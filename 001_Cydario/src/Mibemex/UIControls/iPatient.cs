@@ -1,4 +1,3 @@
-using System;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 
@@ -10,18 +9,8 @@ namespace Mibemex.UIControls
     /// </summary>
     public interface iPatient
     {
-        event EventHandler onPatientChange;
-
-        event EventHandler onProviderListUpdate;
-
         clsVisitMasterData Visit { get; set; }
 
         clsServiceTypesData Service { get; set; }
-
-        void LoadOfficeData();
-
-        string getIPatientType();
-
-        void UpdateDocumentName();
     }
 }

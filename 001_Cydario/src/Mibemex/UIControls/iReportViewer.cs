@@ -1,5 +1,3 @@
-using System;
-
 namespace Mibemex.UIControls
 {
     /// <summary>
@@ -9,11 +7,5 @@ namespace Mibemex.UIControls
     public interface iReportViewer
     {
         void HandleReportViewer(bool ReportViewerEnabled);
-
-        void InteliNotePatientChange(object sender, EventArgs e);
-
-        void InteliNoteProviderIndexChange(object sender, EventArgs e);
-
-        void AbortMibemex(object sender, EventArgs e);
     }
 }

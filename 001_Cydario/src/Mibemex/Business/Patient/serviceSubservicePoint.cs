@@ -8,10 +8,5 @@ namespace Mibemex.Business.Patient
     public class serviceSubservicePoint
     {
         public clsServiceTypesData serviceType;
-
-        public serviceSubservicePoint(clsServiceTypesData serviceType)
-        {
-            this.serviceType = serviceType;
-        }
     }
 }

@@ -1,6 +1,3 @@
-using Mibemex.DataAccess.Office.ReportOptions;
-using Mibemex.DataAccess.Office.User;
-
 namespace Mibemex.UIControls.Reports
 {
     /// <summary>
@@ -8,12 +5,5 @@ namespace Mibemex.UIControls.Reports
     /// </summary>
     public interface iReportable
     {
-        iLoginUser SelectedUser { get; set; }
-
-        void updateControl(clsReportOptionsData thedata, bool OverrideFilter = false, bool OverrideColumnSort = false, bool UseFilteredProviders = false);
-
-        void SuspendGridSave();
-
-        void ResumeGridSave(bool DoSave = false);
     }
 }

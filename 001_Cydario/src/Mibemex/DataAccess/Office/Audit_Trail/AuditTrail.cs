@@ -30,7 +30,6 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             AttendingProvider = 3,
             ProvidersRequesting = 4,
             Residents = 5,
-            RiskElements = 6,
             FeeSchedules = 7,
             Payors = 11,
             Users = 12

@@ -9,7 +9,6 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
     /// </summary>
     public class AuditTrailData
     {
-        public string AuditTrailID { get; set; } = Guid.NewGuid().ToString("N");
         public string TableName { get; set; }
         public int EventClassID { get; set; }
         public int EventSourceID { get; set; }

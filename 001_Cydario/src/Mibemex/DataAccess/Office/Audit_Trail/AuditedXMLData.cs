@@ -8,7 +8,6 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
     public class AuditedXMLData
     {
         public string VisitID { get; set; }
-        public string Title { get; set; }
         public XDocument Data { get; set; }
     }
 }

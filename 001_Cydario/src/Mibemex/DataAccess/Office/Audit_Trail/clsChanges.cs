@@ -10,6 +10,5 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
         public object OriginalValue { get; set; }
         public object NewValue { get; set; }
 
-        public bool IsChanged => !Equals(OriginalValue, NewValue);
     }
 }

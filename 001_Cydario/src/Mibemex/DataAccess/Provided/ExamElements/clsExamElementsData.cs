@@ -9,7 +9,6 @@ namespace Mibemex.DataAccess.Provided.ExamElements
     {
         public int ExamElementID { get; set; }
         public int ExamTypeID { get; set; }
-        public int ExamSystemAreaID { get; set; }
         public string Element { get; set; }
         public int Ordinal { get; set; }
     }

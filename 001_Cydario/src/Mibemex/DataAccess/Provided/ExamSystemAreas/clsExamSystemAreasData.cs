@@ -5,8 +5,5 @@ namespace Mibemex.DataAccess.Provided.ExamSystemAreas
     /// </summary>
     public class clsExamSystemAreasData
     {
-        public int ExamSystemAreaID { get; set; }
-        public int ExamTypeID { get; set; }
-        public string ExamSystemArea { get; set; }
     }
 }

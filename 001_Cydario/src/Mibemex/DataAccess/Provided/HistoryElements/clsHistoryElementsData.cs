@@ -7,6 +7,5 @@ namespace Mibemex.DataAccess.Provided.HistoryElements
     {
         public int HistoryElementID { get; set; }
         public string Element { get; set; }
-        public int HistoryTypeID { get; set; }
     }
 }

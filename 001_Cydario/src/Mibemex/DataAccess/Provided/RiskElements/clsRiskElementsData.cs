@@ -9,8 +9,6 @@ namespace Mibemex.DataAccess.Provided.RiskElements
     {
         public int ElementID { get; set; }
         public string Element { get; set; }
-        public int RiskCategoryID { get; set; }
-        public int RiskLevelID { get; set; }
         public DateTime BeginDate { get; set; }
         public DateTime EndDate { get; set; }
     }
