@@ -27,7 +27,7 @@ namespace Cydario.Tests.DataAccess
             using (var c = new NpgsqlConnection(Server))
             {
                 c.Open();
-                using (var cmd = new NpgsqlCommand("DROP DATABASE IF EXISTS \"" + name + "\" WITH (FORCE)", c)) cmd.ExecuteNonQuery();
+                using (var cmd = new NpgsqlCommand("DROP DATABASE IF EXISTS \"" + name + "\"", c)) cmd.ExecuteNonQuery();
             }
         }
     }
