@@ -1,3 +1,6 @@
+// Stand-in for the InteliNote document editor, a separately licensed program that is not part of
+// Mibemex: a plain window that shows the patient and document it was handed and closes. It has
+// only the members Mibemex calls; it edits nothing and raises none of its events.
 using Mibemex.Business.DocumentEditor;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Document;
@@ -5,58 +8,77 @@ using Mibemex.DataAccess.Office.VisitAuditPrep;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.UIControls;
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Mibemex_Document_Editor
 {
-    /// <summary>
-    /// The InteliNote document editor, a separately licensed program; only the members its
-    /// callers use.
-    /// </summary>
     public class frmEditor : Form
     {
-        private const string NOT_LICENSED = "InteliNote editor (separately licensed)";
-
         public event EventHandler onPatientChange;
         public event EventHandler onProviderListUpdate;
         public event DataChangeEvent onDataChange;
         public event EventHandler onUnlock;
         public event EventHandler onAbort;
 
+        private readonly Label lblDocument = new Label();
+
         public frmEditor(iPatient patient, clsDocumentEditorInterface documentEditorInterface = null, clsVisitAuditPrepData selectedItem = null,
             iLockable Locker = null, System.Timers.Timer psdPollTimer = null, System.Timers.Timer psdIdleTimer = null, bool showInteliNoteCursors = false)
         {
-            throw new NotImplementedException(NOT_LICENSED);
+            Text = "InteliNote";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = MinimizeBox = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(420, 150);
+
+            var lblStandIn = new Label
+            {
+                Text = "Stand-in for InteliNote, the separately licensed document editor (not part of Mibemex).",
+                Location = new Point(12, 12),
+                Size = new Size(396, 34),
+                Font = new Font(Font, FontStyle.Bold)
+            };
+            var patientData = patient?.Visit?.Patient;
+            var lblPatient = new Label
+            {
+                Text = "Patient: " + (patientData == null ? "none" : patientData.LastName + ", " + patientData.FirstName),
+                Location = new Point(12, 54),
+                Size = new Size(396, 20)
+            };
+            lblDocument.Text = "Document: none";
+            lblDocument.Location = new Point(12, 78);
+            lblDocument.Size = new Size(396, 20);
+            var bttnClose = new Button { Text = "Close", Location = new Point(333, 113), Size = new Size(75, 26) };
+            bttnClose.Click += (s, e) => Close();
+            Controls.AddRange(new Control[] { lblStandIn, lblPatient, lblDocument, bttnClose });
+            CancelButton = bttnClose;
         }
 
         public void setDocument(clsAuditedDocumentData document, bool splitVisitMacros)
         {
-            throw new NotImplementedException(NOT_LICENSED);
+            lblDocument.Text = "Document: " + (document?.doc?.DocumentName ?? "none");
         }
 
         public void HandleVisitSave(clsVisitMasterData visit)
         {
-            throw new NotImplementedException(NOT_LICENSED);
         }
 
         public void HandleAuditPrepChanged(object sender, EventArgs e)
         {
-            throw new NotImplementedException(NOT_LICENSED);
         }
 
         public void HandleVisitChanged(bool isSwappingSplitVisits)
         {
-            throw new NotImplementedException(NOT_LICENSED);
         }
 
         public void Unlock(object sender, EventArgs e)
         {
-            throw new NotImplementedException(NOT_LICENSED);
         }
 
         public void closeForm(bool force)
         {
-            throw new NotImplementedException(NOT_LICENSED);
+            Close();
         }
     }
 }

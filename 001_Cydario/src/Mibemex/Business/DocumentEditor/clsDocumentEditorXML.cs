@@ -1,5 +1,4 @@
 using Mibemex.DataAccess.Office.Document;
-using System;
 
 namespace Mibemex.Business.DocumentEditor
 {
@@ -11,13 +10,11 @@ namespace Mibemex.Business.DocumentEditor
         public clsAuditedDocumentData AuditedDocument { get; set; }
 
         /// <summary>
-        /// Null when no document is attached.
+        /// The attached document, to be saved with the audit prep; null when none is attached.
         /// </summary>
         public clsAuditedDocumentData Save()
         {
-            if (AuditedDocument == null)
-                return null;
-            throw new NotImplementedException("InteliNote editor (separately licensed)");
+            return AuditedDocument;
         }
     }
 }

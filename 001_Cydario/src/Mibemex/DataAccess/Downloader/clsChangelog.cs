@@ -2,18 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Windows.Forms;
+using Mibemex.Dialog;
+using Mibemex.Dialog.DialogInfo;
 using Newtonsoft.Json;
 
 namespace Mibemex.DataAccess.Downloader
 {
     /// <summary>
-    /// Reads the changelog (changelog.json, a list of ChangeData, newest first) from the update
-    /// server named by the configuration value "UpdateServer".
+    /// Reads the changelog (changelog.json, a list of ChangeData) from the update server named by
+    /// the configuration value "UpdateServer". Made with an owner, a failure is also shown to the
+    /// user; without one it is only logged.
     /// </summary>
     public class clsChangelog
     {
+        private const string REGISTRY_KEY = @"Software\Mibemex\Office";
+
         private readonly clsLoadingImage loadingImage;
         private readonly Form owner;
 
@@ -29,8 +33,11 @@ namespace Mibemex.DataAccess.Downloader
 
         public bool WasError { get; private set; }
 
-        private static Version CurrentVersion => Assembly.GetEntryAssembly()?.GetName().Version ?? new Version();
+        private static Version CurrentVersion => typeof(clsChangelog).Assembly.GetName().Version;
 
+        /// <summary>
+        /// The releases of the changelog, newest first.
+        /// </summary>
         private static List<ChangeData> GetChangelog()
         {
             string site = new MibemexConfiguration().GetValue("UpdateServer", false, false);
@@ -40,7 +47,33 @@ namespace Mibemex.DataAccess.Downloader
             }
             using (var client = new WebClient())
             {
-                return JsonConvert.DeserializeObject<List<ChangeData>>(client.DownloadString(site + "/changelog.json"));
+                return JsonConvert.DeserializeObject<List<ChangeData>>(client.DownloadString(site.TrimEnd('/') + "/changelog.json"))
+                    .Where(c => Version.TryParse(c.version, out _))
+                    .OrderByDescending(c => Version.Parse(c.version))
+                    .ToList();
+            }
+        }
+
+        private void HandleError(Exception ex)
+        {
+            WasError = true;
+            frmError.logException(ex);
+            if (owner == null)
+            {
+                return;
+            }
+            loadingImage?.CloseWorkingImage();
+            using (frmError errorForm = new frmError(new DialogInfo
+            {
+                DlgButtons = DialogButtons.OK,
+                DlgProduct = DialogProduct.Mibemex,
+                DlgType = DialogType.Error,
+                DlgTitle = "Mibemex Update",
+                DlgReason = "The update information could not be read from the update server.",
+                DlgMessage = ex.Message
+            }))
+            {
+                errorForm.ShowDialog(owner);
             }
         }
 
@@ -50,38 +83,61 @@ namespace Mibemex.DataAccess.Downloader
         /// </summary>
         public ChangeData GetUpdateNotificationData()
         {
+            WasError = false;
             try
             {
-                WasError = false;
-                return GetChangelog().FirstOrDefault(c => Version.TryParse(c.version, out Version v) && v > CurrentVersion);
+                return GetChangelog().FirstOrDefault(c => Version.Parse(c.version) > CurrentVersion);
             }
             catch (Exception ex)
             {
-                WasError = true;
-                Dialog.frmError.logException(ex);
+                HandleError(ex);
                 return null;
             }
         }
 
         /// <summary>
-        /// The releases up to the running version, newest first.
+        /// The releases up to the running version, newest first (null when the changelog could not
+        /// be read). The newest of them counts as seen from then on.
         /// </summary>
         public List<ChangeData> GetPastChanges()
         {
-            return GetChangelog().Where(c => Version.TryParse(c.version, out Version v) && v <= CurrentVersion).ToList();
+            WasError = false;
+            try
+            {
+                List<ChangeData> changes = GetChangelog().Where(c => Version.Parse(c.version) <= CurrentVersion).ToList();
+                if (changes.Count > 0)
+                {
+                    Registry.Registry.SetKeyValue(REGISTRY_KEY, "ChangelogSeen", changes[0].version);
+                }
+                return changes;
+            }
+            catch (Exception ex)
+            {
+                HandleError(ex);
+                return null;
+            }
         }
 
         /// <summary>
-        /// True when the changelog has notes for the running version.
+        /// True when the user wants the notice (preference WhatsNewNotify) and the changelog holds
+        /// a release up to the running version newer than the one last seen in What's New.
         /// </summary>
         public static bool ShouldShowNotice()
         {
             try
             {
-                return GetChangelog().Any(c => Version.TryParse(c.version, out Version v) && v == CurrentVersion);
+                string notify = new MibemexConfiguration().GetValue("WhatsNewNotify", false, false);
+                if (new[] { "false", "n" }.Contains(notify.ToLower()))
+                {
+                    return false;
+                }
+                ChangeData newest = GetChangelog().FirstOrDefault(c => Version.Parse(c.version) <= CurrentVersion);
+                string seen = Registry.Registry.GetKeyValue(REGISTRY_KEY, "ChangelogSeen");
+                return newest != null && (!Version.TryParse(seen, out Version seenVersion) || Version.Parse(newest.version) > seenVersion);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                frmError.logException(ex);
                 return false;
             }
         }
