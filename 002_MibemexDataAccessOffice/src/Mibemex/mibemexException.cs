@@ -7,5 +7,7 @@ namespace Mibemex
     /// login screen answers with the database version dialog.
     /// </summary>
     public class mibemexException : Exception
-    {    }
+    {
+        public mibemexException(string message) : base(message) { }
+    }
 }

@@ -4,6 +4,7 @@ namespace OfficeServer
     {
         public string OfficeID { get; set; }
         public string Name { get; set; }
+        public int Revision { get; set; }
         public virtual PointPreferences PointPreferences { get; set; }
     }
 }

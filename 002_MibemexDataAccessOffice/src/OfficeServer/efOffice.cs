@@ -33,6 +33,10 @@ namespace OfficeServer
         public virtual DbSet<VisitAMADecision> VisitAMADecision { get; set; }
         public virtual DbSet<VisitTrailblazerDecision> VisitTrailblazerDecision { get; set; }
         public virtual DbSet<DatabaseVersion> DatabaseVersion { get; set; }
+        public virtual DbSet<Offices> Offices { get; set; }
+        public virtual DbSet<UserOffices> UserOffices { get; set; }
+        public virtual DbSet<UserPermissions> UserPermissions { get; set; }
+        public virtual DbSet<Logins> Logins { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -55,6 +59,9 @@ namespace OfficeServer
             modelBuilder.Entity<ProvidersRequesting>().HasKey(o => new { o.OfficeID, o.ProviderID });
             modelBuilder.Entity<ProviderSpecialty>().HasKey(o => o.SpecialtyID);
             modelBuilder.Entity<Users>().HasKey(o => o.UserID);
+            modelBuilder.Entity<UserOffices>().HasKey(o => new { o.UserID, o.OfficeID });
+            modelBuilder.Entity<UserPermissions>().HasKey(o => new { o.UserID, o.PermissionID });
+            modelBuilder.Entity<Logins>().HasKey(o => o.UserID);
             modelBuilder.Entity<Residents>().HasKey(o => new { o.OfficeID, o.ResidentID });
             modelBuilder.Entity<VisitAuditPrep>().HasKey(o => o.VisitAuditPrepID);
             modelBuilder.Entity<RiskElements>().HasKey(o => o.RiskElementID);

@@ -20,6 +20,19 @@ namespace Mibemex.DataAccess.Office.Versioning
         }
 
         /// <summary>
+        /// Throws a mibemexException when the office database is not at the build this program
+        /// works with (the login answers it with GenerateVersioningErrorMessage).
+        /// </summary>
+        public static void CheckDatabaseVersion(efOffice entity)
+        {
+            string version = entity.DatabaseVersion.AsNoTracking().Select(o => o.Version).FirstOrDefault();
+            if (version != CurrentVersion)
+            {
+                throw new mibemexException("The office database is at version " + (version ?? "(none)") + "; this Mibemex needs version " + CurrentVersion + ".");
+            }
+        }
+
+        /// <summary>
         /// The dialog that asks whether to bring the office database up to date after a
         /// mibemexException. reason and message replace the default texts when not empty; isRetry
         /// says an update was already run and the database still fails. Yes means run the update.
