@@ -26,27 +26,21 @@ namespace Cydario.User_Login
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            ClientSize = new System.Drawing.Size(360, 330);
 
-            var layout = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Padding = new Padding(8) };
             for (int i = 0; i < KEYS.Length; i++)
             {
-                textBoxes[i] = new TextBox { Width = 220, Text = MibemexVariables.GetData<string>(KEYS[i]) ?? "", UseSystemPasswordChar = KEYS[i].EndsWith("Password") };
-                layout.Controls.Add(new Label { Text = LABELS[i], AutoSize = true, Anchor = AnchorStyles.Left });
-                layout.Controls.Add(textBoxes[i]);
+                textBoxes[i] = new TextBox { Left = 125, Top = 12 + i * 30, Width = 220, Text = MibemexVariables.GetData<string>(KEYS[i]) ?? "", UseSystemPasswordChar = KEYS[i].EndsWith("Password") };
+                Controls.Add(new Label { Text = LABELS[i], Left = 12, Top = 15 + i * 30, AutoSize = true });
+                Controls.Add(textBoxes[i]);
             }
             chkWindowsAuthentication.Checked = MibemexVariables.GetData<bool>("IsWindowsAuthentication");
-            layout.Controls.Add(new Label());
-            layout.Controls.Add(chkWindowsAuthentication);
+            chkWindowsAuthentication.Location = new System.Drawing.Point(125, 12 + KEYS.Length * 30);
+            Controls.Add(chkWindowsAuthentication);
 
-            var bttnOK = new Button { Text = "OK" };
-            var bttnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-            var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Anchor = AnchorStyles.Right };
-            buttons.Controls.AddRange(new Control[] { bttnCancel, bttnOK });
-            layout.Controls.Add(buttons);
-            layout.SetColumnSpan(buttons, 2);
-            Controls.Add(layout);
+            var bttnOK = new Button { Text = "OK", Left = 189, Top = 290 };
+            var bttnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Left = 270, Top = 290 };
+            Controls.AddRange(new Control[] { bttnOK, bttnCancel });
             AcceptButton = bttnOK;
             CancelButton = bttnCancel;
             bttnOK.Click += bttnOK_Click;
