@@ -283,6 +283,7 @@ namespace Cydario
                 this.bwRiskElementReload.DoWork += bwRiskElementReload_DoWork;
 
                 Mibemex.MibemexVariables.SetData("ProvidedRiskElements", this.ProvidedRiskElements.Values.AsEnumerable());
+                this.LoadProvidedCodes();
 
                 // The container is made an MDI child and shown before it is docked into the panel
                 // and loaded.
@@ -310,6 +311,7 @@ namespace Cydario
 
 
                 this.ctrl_Patient = (ctrlPatient)this.frm_Container.LoadControl(ControlType.Patient);
+                this.ctrl_Patient.onVisitDateChange += (s, e) => this.FilterProvidedCodes();
                 this.HighlightScreenButton(this.bttnPatient, true);
 
                 this.ctrl_Patient.cls_DocumentEditorInterface = new clsDocumentEditorInterface(false);

@@ -649,6 +649,7 @@ namespace Cydario
 
             // Assigning Visit goes through the full load sequence of the Visit setter.
             Visit = new clsVisitMasterData(user, office, propertyChangedEventHandler, defaultConversionFactor, default, default, default, defaultProcedureExpand);
+            LoadProvidedCodes();
 
             // Risk elements and the title are refreshed after the new visit exists, because they
             // read its OfficeID.

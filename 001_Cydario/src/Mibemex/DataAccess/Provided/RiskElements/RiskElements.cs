@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Mibemex.DataAccess.Provided.ProvidedServer;
 
 namespace Mibemex.DataAccess.Provided.RiskElements
 {
@@ -10,7 +12,12 @@ namespace Mibemex.DataAccess.Provided.RiskElements
     {
         public IEnumerable<clsRiskElementsData> GetRiskElements()
         {
-            throw new NotImplementedException("Provided code sets");
+            using (efProvided ef_Provided = new clsProvided().GetEntity())
+            {
+                return ef_Provided.RiskElements.OrderBy(o => o.ElementID).ToList()
+                    .Select(o => new clsRiskElementsData { ElementID = o.ElementID, Element = o.Element, BeginDate = o.BeginDate, EndDate = o.EndDate })
+                    .ToList();
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Mibemex.DataAccess.Provided.ServiceTypes
 {
@@ -37,10 +38,14 @@ namespace Mibemex.DataAccess.Provided.ServiceTypes
             return ServiceTypeID == serviceTypeID || ParentID == serviceTypeID || Parents.ContainsKey(serviceTypeID);
         }
 
-        /// <summary>Whether the provided service type with this ID is a "problem with documentation" service.</summary>
+        /// <summary>
+        /// Whether the provided service type with this ID is a "problem with documentation" service,
+        /// from the service types read after login (MibemexVariables "ServiceTypes").
+        /// </summary>
         public static bool CheckProblemWithDocumentation(int serviceTypeID)
         {
-            throw new NotImplementedException("Provided code sets");
+            IEnumerable<clsServiceTypesData> services = MibemexVariables.GetData<IEnumerable<clsServiceTypesData>>("ServiceTypes");
+            return services != null && services.Any(o => o.ServiceTypeID == serviceTypeID && o.IsProblemWithDocumentation);
         }
     }
 }
