@@ -181,4 +181,9 @@ INSERT INTO "RiskElements" VALUES
  (6, 'Drug needing close monitoring for toxicity', '2000-01-01', '9999-12-31'),
  (7, 'Limited treatment due to social factors', '2021-01-01', '9999-12-31');
 
+-- The code-set version, which Help > Check For Updates compares with the update server's.
+CREATE TABLE IF NOT EXISTS databaseversion (version text NOT NULL);
+DELETE FROM databaseversion;
+INSERT INTO databaseversion VALUES ('1.0');
+
 COMMIT;

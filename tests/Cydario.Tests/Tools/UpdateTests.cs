@@ -1,10 +1,11 @@
 using System.Linq;
 using System.Windows.Forms;
-using Cydario.Help;
+using Cydario.Tests.MainWindow;
 using Mibemex.DataAccess.Downloader;
 using Mibemex.DataAccess.Office.Versioning;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
+using Npgsql;
 using Xunit;
 
 namespace Cydario.Tests.Tools
@@ -30,7 +31,7 @@ namespace Cydario.Tests.Tools
         public void CheckForUpdatesWithNothingNewerSaysSo()
         {
             using (var folder = new UpdateFolder())
-            using (new ProvidedDatabase("1.0"))
+            using (new ProvidedDatabase())
             using (var main = new frmMain())
             {
                 folder.Write("changelog.json", Changelog + "]");
@@ -66,19 +67,29 @@ namespace Cydario.Tests.Tools
             return (aborted, error, di);
         }
 
+        static object Query(ProvidedDatabase provided, string sql)
+        {
+            using (var c = new NpgsqlConnection("Host=localhost;Port=5432;Username=mibemex;Password=mibemex;Database=" + provided.Name))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(sql, c)) return cmd.ExecuteScalar();
+            }
+        }
+
         [Fact]
         public void CodeSetUpdateReplacesTheProvidedRows()
         {
             using (var folder = new UpdateFolder())
-            using (var provided = new ProvidedDatabase("1.0"))
+            using (var provided = new ProvidedDatabase())
             {
                 folder.Write("provided/version.txt", "2.0");
-                folder.Write("provided/update.json", "{\"Modifiers\":[{\"Modifier\":\"25\",\"Description\":\"Separate E/M\",\"EffectiveDate\":\"2026-01-01\"},"
-                    + "{\"Modifier\":\"59\",\"Description\":\"Distinct service\",\"EffectiveDate\":null}]}");
+                folder.Write("provided/update.json", "{\"Modifiers\":[{\"Modifier\":\"25\",\"BeginDate\":\"2000-01-01\",\"EndDate\":\"9999-12-31\"},"
+                    + "{\"Modifier\":\"FT\",\"BeginDate\":\"2024-01-01\",\"EndDate\":\"9999-12-31\"}],"
+                    + "\"RiskElements\":[{\"ElementID\":1,\"Element\":\"Rest\",\"BeginDate\":\"2000-01-01\",\"EndDate\":\"9999-12-31\"}]}");
                 var (aborted, error, di) = RunCodeSetUpdate();
                 Assert.True(aborted && !error && di.DlgType == DialogType.Success);
-                Assert.Equal("2.0", provided.Query("SELECT version FROM databaseversion"));
-                Assert.Equal("Separate E/M 2026-01-01 2", provided.Query("SELECT string_agg(\"Description\", '') FILTER (WHERE \"Modifier\"='25') || ' ' || max(\"EffectiveDate\")::text || ' ' || count(*) FROM \"Modifiers\""));
+                Assert.Equal("2.0 25,FT 1", Query(provided, "SELECT (SELECT version FROM databaseversion) || ' ' || string_agg(\"Modifier\", ',' ORDER BY \"Modifier\") "
+                    + "|| ' ' || (SELECT count(*) FROM \"RiskElements\") FROM \"Modifiers\""));
             }
         }
 
@@ -86,13 +97,15 @@ namespace Cydario.Tests.Tools
         public void FailedCodeSetUpdateLeavesTheRowsAsTheyWere()
         {
             using (var folder = new UpdateFolder())
-            using (var provided = new ProvidedDatabase("1.0"))
+            using (var provided = new ProvidedDatabase())
             {
+                const string state = "SELECT (SELECT version FROM databaseversion) || ' ' || count(*) FROM \"Modifiers\"";
+                object before = Query(provided, state);
                 folder.Write("provided/version.txt", "2.0");
-                folder.Write("provided/update.json", "{\"Modifiers\":[{\"Modifier\":\"59\",\"NoSuchColumn\":\"x\"}]}");
+                folder.Write("provided/update.json", "{\"Modifiers\":[{\"Modifier\":\"FT\",\"NoSuchColumn\":\"x\"}]}");
                 var (aborted, error, di) = RunCodeSetUpdate();
                 Assert.True(!aborted && error && di.DlgType == DialogType.Error);
-                Assert.Equal("1.0 Old", provided.Query("SELECT (SELECT version FROM databaseversion) || ' ' || string_agg(\"Description\", '') FROM \"Modifiers\""));
+                Assert.Equal(before, Query(provided, state));
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office.User;
@@ -93,7 +94,9 @@ namespace Mibemex.DataAccess.User_Login
 
         private void ChangePassword(string newPassword)
         {
-            throw new NotImplementedException("Change password");
+            // Saved from a fresh read, so the user's offices and permissions stay as they are now.
+            Users users = new Users();
+            users.SaveUser(users.GetUsers().First(u => u.UserID == user.UserID), newPassword);
         }
     }
 }
