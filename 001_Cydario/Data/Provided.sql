@@ -26,6 +26,11 @@ CREATE TABLE IF NOT EXISTS "QuestionTypes" ("QuestionTypeID" integer NOT NULL, "
 CREATE TABLE IF NOT EXISTS "OtherQuestions" ("QuestionTypeID" integer NOT NULL, "Number" integer NOT NULL, "MasterID" text,
   "Question" text NOT NULL, "LabelText" text, "Continue" boolean, "ProblemWithDocumentation" boolean NOT NULL,
   "BeginDate" timestamp NOT NULL, "EndDate" timestamp NOT NULL, PRIMARY KEY ("QuestionTypeID", "Number", "BeginDate"));
+-- A validation of a question type: the first row (by Ordinal) whose Answers pattern (one character
+-- per question number: Y, N or - for any) the visit's answers fit gives the result.
+CREATE TABLE IF NOT EXISTS "QuestionValidations" ("QuestionTypeID" integer NOT NULL, "Ordinal" integer NOT NULL,
+  "Answers" text NOT NULL, "Result" boolean, "ValidationString" text, "Success" text, "Fail" text,
+  "BeginDate" timestamp NOT NULL, "EndDate" timestamp NOT NULL, PRIMARY KEY ("QuestionTypeID", "Ordinal", "BeginDate"));
 CREATE TABLE IF NOT EXISTS "HistoryElements" ("HistoryElementID" integer PRIMARY KEY, "Element" text NOT NULL);
 CREATE TABLE IF NOT EXISTS "ExamElements" ("ExamElementID" integer PRIMARY KEY, "ExamTypeID" integer NOT NULL,
   "Element" text NOT NULL, "Ordinal" integer NOT NULL);
@@ -33,7 +38,7 @@ CREATE TABLE IF NOT EXISTS "RiskElements" ("ElementID" integer PRIMARY KEY, "Ele
   "BeginDate" timestamp NOT NULL, "EndDate" timestamp NOT NULL);
 
 TRUNCATE "ServiceTypes", "CPTCodes", "Procedures", "DiagnosisCodes", "Modifiers", "Addons", "AddonPrimaries",
-  "QuestionTypes", "OtherQuestions", "HistoryElements", "ExamElements", "RiskElements";
+  "QuestionTypes", "OtherQuestions", "QuestionValidations", "HistoryElements", "ExamElements", "RiskElements";
 
 -- HistoryScreenID: 1 standard history, 2 IPPE, 3 AWV. ParentID -1 is the top level.
 INSERT INTO "ServiceTypes" VALUES
@@ -134,9 +139,9 @@ INSERT INTO "AddonPrimaries" VALUES
 -- Question types by service type: 19 and 28 prolonged time, 23 split/shared, 36 first AWV,
 -- 40 preventive split, 41 teaching physician.
 INSERT INTO "QuestionTypes" VALUES
- (19, 1000, 'Prolonged Time', 'Time beyond the highest level', 'PT2021', false, '2021-01-01', '2022-12-31'),
- (28, 1000, 'Prolonged Time', 'Time beyond the highest level', 'PT2023', false, '2023-01-01', '9999-12-31'),
- (28, 1300, 'Prolonged Time', 'Time beyond the highest level', 'PT2023', false, '2023-01-01', '9999-12-31'),
+ (19, 1000, 'Prolonged Office or Other Outpatient', 'Office time past the top level', 'PT2021', false, '2021-01-01', '2022-12-31'),
+ (28, 1000, 'Prolonged Services CPT/CMS', 'Time beyond the highest level', 'PT2023', false, '2023-01-01', '9999-12-31'),
+ (28, 1300, 'Prolonged Services CPT/CMS', 'Time beyond the highest level', 'PT2023', false, '2023-01-01', '9999-12-31'),
  (23, 1000, 'Split/Shared', 'Visit shared by a physician and a practitioner', 'SS', false, '2022-01-01', '9999-12-31'),
  (23, 1300, 'Split/Shared', 'Visit shared by a physician and a practitioner', 'SS', false, '2022-01-01', '9999-12-31'),
  (36, 3020, 'Initial AWV', 'Whether this is the first wellness visit', 'AWV', true, '2011-01-01', '9999-12-31'),
@@ -158,6 +163,21 @@ INSERT INTO "OtherQuestions" VALUES
  (41, 2, 'TP', 'Did the teaching physician see the patient?', 'Saw patient', NULL, false, '2000-01-01', '9999-12-31'),
  (41, 3, 'TP', 'Is the attestation signed by the teaching physician?', 'Attested', NULL, true, '2000-01-01', '9999-12-31'),
  (41, 4, 'TP', 'Is the visit level at or below 99215 for the primary care exception?', 'Exception level', NULL, false, '2000-01-01', '9999-12-31');
+
+INSERT INTO "QuestionValidations" VALUES
+ (19, 1, 'Y', true, 'Prolonged', '99417', NULL, '2021-01-01', '2022-12-31'),
+ (19, 2, 'N', false, '', NULL, '99417', '2021-01-01', '2022-12-31'),
+ (28, 1, 'YY', true, 'Prolonged', '99417', NULL, '2023-01-01', '9999-12-31'),
+ (28, 2, 'N-', false, '', NULL, '99417', '2023-01-01', '9999-12-31'),
+ (28, 3, '-N', false, '', NULL, '99417', '2023-01-01', '9999-12-31'),
+ (23, 1, 'YY', true, 'FS', 'FS', NULL, '2022-01-01', '9999-12-31'),
+ (23, 2, 'N-', false, '', NULL, 'FS', '2022-01-01', '9999-12-31'),
+ (36, 1, 'YN', true, 'Initial', 'G0438', NULL, '2011-01-01', '9999-12-31'),
+ (36, 2, 'NY', true, 'Subsequent', 'G0439', NULL, '2011-01-01', '9999-12-31'),
+ (40, 1, 'YY', true, '25', '25', NULL, '2000-01-01', '9999-12-31'),
+ (40, 2, 'N-', false, '', NULL, '25', '2000-01-01', '9999-12-31'),
+ (41, 1, 'YYY-', true, 'GC', 'GC', NULL, '2000-01-01', '9999-12-31'),
+ (41, 2, 'N---', false, 'GE', 'GE', NULL, '2000-01-01', '9999-12-31');
 
 INSERT INTO "HistoryElements" VALUES
  (1, 'Location'), (2, 'Quality'), (3, 'Severity'), (4, 'Duration'), (5, 'Timing'), (6, 'Context'),

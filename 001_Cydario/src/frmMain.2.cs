@@ -285,10 +285,10 @@ namespace Cydario
                 Mibemex.MibemexVariables.SetData("ProvidedRiskElements", this.ProvidedRiskElements.Values.AsEnumerable());
                 this.LoadProvidedCodes();
 
-                // The container is made an MDI child and shown before it is docked into the panel
-                // and loaded.
+                // The container is made a child form (not top level: Mono refuses to put an MDI
+                // child in a panel) and shown before it is docked into the panel and loaded.
                 this.frm_Container = new frmContainer(this);
-                this.frm_Container.MdiParent = this;
+                this.frm_Container.TopLevel = false;
                 this.frm_Container.Show();
                 splitContainer1.Panel1.Controls.Add(this.frm_Container);
                 this.frm_Container.LoadFrmContainer();

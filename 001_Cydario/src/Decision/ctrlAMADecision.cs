@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Mibemex.UIControls;
 
@@ -31,24 +32,38 @@ namespace Cydario.Decision
             tabcAMA.SelectedIndex = index;
         }
 
+        /// <summary>True while the visit has no decision entered (no level, no risk).</summary>
         public bool IsClean()
         {
-            throw new NotImplementedException("Decision screens");
+            var d = frm_Main.Visit.AMADecision;
+            return d.ProblemLevel == null && d.DataLevel == null && d.RiskLevel == null && (d.Risk == null || d.Risk.Length == 0);
         }
 
+        /// <summary>
+        /// Sets the visit's decision level: the level that two of the three parts meet or exceed
+        /// (none while no part is set).
+        /// </summary>
         public void CalculateNow()
         {
-            throw new NotImplementedException("Decision screens");
+            byte[] levels = GetDecisionLevels();
+            frm_Main.Visit.Final.DecisionLevel = levels == null ? (int?)null : levels.OrderByDescending(l => l).ElementAt(1);
         }
 
+        /// <summary>The visit's decision levels (ProblemLevel, DataLevel, RiskLevel), or null while none is set.</summary>
         public byte[] GetDecisionLevels()
         {
-            throw new NotImplementedException("Decision screens");
+            var d = frm_Main.Visit.AMADecision;
+            int?[] levels = { d.ProblemLevel, d.DataLevel, d.RiskLevel };
+            return levels.All(l => l == null) ? null : levels.Select(l => (byte)(l ?? 0)).ToArray();
         }
 
         public void bringStartingTabToFocus()
         {
-            throw new NotImplementedException("Decision screens");
+            if (tabcAMA.TabCount > 0)
+            {
+                tabcAMA.SelectedIndex = 0;
+            }
+            tabcAMA.Focus();
         }
 
         private void InitializeComponent()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Mibemex.UIControls;
 
@@ -18,24 +19,38 @@ namespace Cydario.Decision
             frm_Main = MainForm;
         }
 
+        /// <summary>True while the visit has no decision entered (no level, no risk).</summary>
         public bool IsClean()
         {
-            throw new NotImplementedException("Decision screens");
+            var d = frm_Main.Visit.CMSDecision;
+            return d.OptionLevel == null && d.DataLevel == null && d.RiskLevel == null && (d.Risk == null || d.Risk.Length == 0);
         }
 
+        /// <summary>
+        /// Sets the visit's decision level: the level that two of the three parts meet or exceed
+        /// (none while no part is set).
+        /// </summary>
         public void CalculateNow()
         {
-            throw new NotImplementedException("Decision screens");
+            byte[] levels = GetDecisionLevels();
+            frm_Main.Visit.Final.DecisionLevel = levels == null ? (int?)null : levels.OrderByDescending(l => l).ElementAt(1);
         }
 
+        /// <summary>The visit's decision levels (OptionLevel, DataLevel, RiskLevel), or null while none is set.</summary>
         public byte[] GetDecisionLevels()
         {
-            throw new NotImplementedException("Decision screens");
+            var d = frm_Main.Visit.CMSDecision;
+            int?[] levels = { d.OptionLevel, d.DataLevel, d.RiskLevel };
+            return levels.All(l => l == null) ? null : levels.Select(l => (byte)(l ?? 0)).ToArray();
         }
 
         public void bringStartingTabToFocus()
         {
-            throw new NotImplementedException("Decision screens");
+            if (tabcMarshfield.TabCount > 0)
+            {
+                tabcMarshfield.SelectedIndex = 0;
+            }
+            tabcMarshfield.Focus();
         }
 
         private void InitializeComponent()

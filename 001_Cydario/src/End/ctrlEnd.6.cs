@@ -244,7 +244,7 @@ namespace Cydario.End
         private Dictionary<int, bool> dictSingleProcedures = new Dictionary<int, bool>();
 
         private IEnumerable<clsAddonData> addOns;
-        private IEnumerable<clsCPTCodeData> CPTCodes;
+        private IEnumerable<clsCPTCodeData> CPTCodes => Mibemex.MibemexVariables.GetData<IEnumerable<clsCPTCodeData>>("CPTCodes");
         private List<clsCPTCodeData> MedicalNecesityCPTCodes = new List<clsCPTCodeData>();
 
         // Texts of the decision sub-levels 0..4 shown beside the decision level.
@@ -388,7 +388,11 @@ namespace Cydario.End
         /// </summary>
         private void SetDC(bool dc, string code)
         {
-            throw new NotImplementedException("End screen");
+            Visit.Final.DC = dc;
+            if (!string.IsNullOrEmpty(code))
+            {
+                Visit.Final.UserCode = code;
+            }
         }
 
         /// <summary>
@@ -396,7 +400,13 @@ namespace Cydario.End
         /// </summary>
         private void SetTimeTypeText()
         {
-            throw new NotImplementedException("End screen");
+            // The kinds of time are those of SetFaceToFaceHelpText.
+            switch (frm_Main.Service?.TimeTypeID)
+            {
+                case 0: lblFacetoFace.Text = "Total Time"; break;
+                case 2: lblFacetoFace.Text = "Unit/Floor"; break;
+                default: lblFacetoFace.Text = "Face to Face"; break;
+            }
         }
 
         #endregion

@@ -429,7 +429,7 @@ namespace Cydario.Patient
 
             // Max over nullable dates returns null when the sequence is empty or every
             // RevisionDate is null.
-            DateTime? max = Patients.Select(o => o.RevisionDate).Max();
+            DateTime? max = Patients.Select(o => (DateTime?)o.RevisionDate).Max();
             PatientRevision = max;
         }
         #endregion

@@ -89,7 +89,23 @@ namespace Mibemex.Business.Calculator
         /// </summary>
         public void LoadVisit(clsVisitMasterData visit, clsServiceTypesData service)
         {
-            throw new NotImplementedException("Code calculator");
+            Patient = visit.Patient;
+            _VisitDate = visit.VisitDate;
+            _StatusNew = visit.IsNewPatient;
+            _ServiceType = service;
+            _HistoryLevel = visit.Final.HistoryLevel;
+            _ExamLevel = visit.Final.ExamLevel;
+            _DecisionLevel = visit.Final.DecisionLevel;
+            _IsFacility = visit.RVUFacility;
+            _RequireMDM = visit.Final.MDMRequired;
+            _PreferTime = visit.Final.PreferTime;
+            _PrimaryCareException2022 = visit.HasPrimaryCareException;
+            _FaceToFaceTime = visit.Final.FaceToFaceTime;
+            _ClinicalTime = visit.Final.ClinicalStaffTime;
+            _PsychTime = visit.Final.PsychTime;
+            _CounselingTime = visit.Final.CounselingTime;
+            _UseTypicalTimeSpent = visit.Final.TimeBased;
+            Calculate();
         }
 
         public void ClearOutputs()
@@ -121,6 +137,13 @@ namespace Mibemex.Business.Calculator
         {
             if (PauseCount > 0)
                 return;
+            // Without a service type, or with no level and no time entered yet (a new visit),
+            // there is nothing to code.
+            if (_ServiceType == null || (_HistoryLevel == null && _ExamLevel == null && _DecisionLevel == null && _FaceToFaceTime <= 0))
+            {
+                ClearOutputs();
+                return;
+            }
             throw new NotImplementedException("Code calculator");
         }
     }

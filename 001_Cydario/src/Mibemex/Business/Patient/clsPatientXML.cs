@@ -1,6 +1,8 @@
 using Cydario.Patient;
+using Mibemex.DataAccess.Provided.ServiceTypes;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Mibemex.Business.Patient
@@ -30,7 +32,16 @@ namespace Mibemex.Business.Patient
         /// </summary>
         public static TreeNode[] LoadServiceTypes(TreeView serviceTypeTree, int level, int parent, bool orderAlphabetically, int serviceYear, Dictionary<int, TreeNode> nodes)
         {
-            throw new NotImplementedException("Patient screen: service types");
+            IEnumerable<clsServiceTypesData> services = MibemexVariables.GetData<IEnumerable<clsServiceTypesData>>("ServiceTypes") ?? new clsServiceTypesData[0];
+            services = services.Where(o => o.ServiceLevel == level && o.ParentID == parent && o.BeginDate.Year <= serviceYear && o.EndDate.Year >= serviceYear);
+            services = orderAlphabetically ? services.OrderBy(o => o.ServiceType) : services.OrderBy(o => o.ServiceTypeID);
+            return services.Select(service =>
+            {
+                var node = new TreeNode(service.ServiceType) { Tag = new serviceSubservicePoint { serviceType = service } };
+                nodes[service.ServiceTypeID] = node;
+                node.Nodes.AddRange(LoadServiceTypes(serviceTypeTree, level + 1, service.ServiceTypeID, orderAlphabetically, serviceYear, nodes));
+                return node;
+            }).ToArray();
         }
     }
 }

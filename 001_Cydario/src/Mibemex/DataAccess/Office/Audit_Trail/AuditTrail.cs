@@ -71,6 +71,12 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
         /// </summary>
         public static void AddToChangedItems(string elementID, object value, Dictionary<string, clsChanges> changes)
         {
+            // Before the first visit is shown there is no change list yet (the screens record
+            // their starting values while they are built); nothing is recorded then.
+            if (changes == null)
+            {
+                return;
+            }
             if (changes.TryGetValue(elementID, out clsChanges change))
             {
                 change.NewValue = value;
@@ -93,9 +99,30 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             }
         }
 
+        /// <summary>
+        /// Compares an element's new value (by its hash) with the value it had when the visit was
+        /// opened: a changed element gets one audit row (kept in Additions and the row list), an
+        /// element changed back loses it. True when the element now differs.
+        /// </summary>
         public static bool handleElementChange(string ElementID, string ElementName, int ActionID, int newVal, List<AuditTrailData> lstAuditTrailData, Dictionary<string, clsChanges> Changes, Dictionary<string, AuditTrailData> Additions, int Area, XDocument PrimaryIDs)
         {
-            throw new NotImplementedException("Audit trail");
+            if (Changes == null || Additions == null)
+            {
+                return false;
+            }
+            bool changed = !Changes.TryGetValue(ElementID, out clsChanges change) || (change.OriginalValue?.GetHashCode() ?? "".GetHashCode()) != newVal;
+            if (Additions.TryGetValue(ElementID, out AuditTrailData row))
+            {
+                lstAuditTrailData?.Remove(row);
+                Additions.Remove(ElementID);
+            }
+            if (changed)
+            {
+                row = CreateAuditTrailRow(ElementName, ActionID, Area, Area, PrimaryIDs ?? new XDocument(new XElement("PrimaryIds", new XElement("Element", ElementID))));
+                Additions[ElementID] = row;
+                lstAuditTrailData?.Add(row);
+            }
+            return changed;
         }
 
         public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)

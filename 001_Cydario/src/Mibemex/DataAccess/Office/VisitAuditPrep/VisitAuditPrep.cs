@@ -15,7 +15,35 @@ namespace Mibemex.DataAccess.Office.VisitAuditPrep
         /// <summary>The office's audit preps, or with revisedAfter only those revised since then.</summary>
         public IEnumerable<clsVisitAuditPrepData> GetVisitAuditPrep(string officeID, DateTime? revisedAfter = null)
         {
-            throw new NotImplementedException("Audit prep");
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                IQueryable<OfficeServer.VisitAuditPrep> rows = ef_Office.VisitAuditPrep.Where(o => o.OfficeID == officeID);
+                if (revisedAfter.HasValue)
+                {
+                    rows = rows.Where(o => o.RevisionDate > revisedAfter.Value);
+                }
+                return rows.ToList().Select(o => new clsVisitAuditPrepData
+                {
+                    VisitAuditPrepID = o.VisitAuditPrepID,
+                    OfficeID = o.OfficeID,
+                    PatientID = o.PatientID,
+                    Status = o.PatientStatus,
+                    VisitDate = o.VisitDate,
+                    AttendingProviderID = o.AttendingProviderID,
+                    RequestingProviderID = o.RequestingProviderID,
+                    UserID = o.UserID,
+                    PayorID = o.PayorID,
+                    FeeScheduleID = o.FeeScheduleID,
+                    RVUFacility = o.RVUFacility,
+                    Notes = o.Notes,
+                    Procedures = o.Procedures,
+                    Diagnosis = o.Diagnosis,
+                    Modifiers = o.Modifiers,
+                    AuditedDocumentID = o.AuditedDocumentID,
+                    Revision = o.Revision,
+                    RevisionDate = o.RevisionDate
+                }).ToList();
+            }
         }
 
         /// <summary>Adds the audit prep, or updates it when it exists already.</summary>

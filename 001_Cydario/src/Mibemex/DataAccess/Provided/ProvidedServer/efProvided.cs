@@ -21,6 +21,7 @@ namespace Mibemex.DataAccess.Provided.ProvidedServer
         public virtual DbSet<AddonPrimaries> AddonPrimaries { get; set; }
         public virtual DbSet<QuestionTypes> QuestionTypes { get; set; }
         public virtual DbSet<OtherQuestions> OtherQuestions { get; set; }
+        public virtual DbSet<QuestionValidations> QuestionValidations { get; set; }
         public virtual DbSet<RiskElements> RiskElements { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
@@ -39,6 +40,7 @@ namespace Mibemex.DataAccess.Provided.ProvidedServer
             modelBuilder.Entity<AddonPrimaries>().HasKey(o => new { o.AddonCode, o.PrimaryCode });
             modelBuilder.Entity<QuestionTypes>().HasKey(o => new { o.QuestionTypeID, o.ServiceTypeID });
             modelBuilder.Entity<OtherQuestions>().HasKey(o => new { o.QuestionTypeID, o.Number, o.BeginDate });
+            modelBuilder.Entity<QuestionValidations>().HasKey(o => new { o.QuestionTypeID, o.Ordinal, o.BeginDate });
             modelBuilder.Entity<RiskElements>().HasKey(o => o.ElementID);
         }
     }
