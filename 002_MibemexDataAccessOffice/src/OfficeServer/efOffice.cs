@@ -33,6 +33,7 @@ namespace OfficeServer
         public virtual DbSet<VisitAMADecision> VisitAMADecision { get; set; }
         public virtual DbSet<VisitTrailblazerDecision> VisitTrailblazerDecision { get; set; }
         public virtual DbSet<DatabaseVersion> DatabaseVersion { get; set; }
+        public virtual DbSet<AuditTrails> AuditTrails { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -62,6 +63,7 @@ namespace OfficeServer
             modelBuilder.Entity<Modifiers>().HasKey(o => o.ModifierID);
             modelBuilder.Entity<FeeSchedulesData>().HasKey(o => new { o.FeeScheduleID, o.Code, o.Modifier });
             modelBuilder.Entity<Offices>().HasKey(o => o.OfficeID);
+            modelBuilder.Entity<AuditTrails>().HasKey(o => o.AuditTrailID);
             modelBuilder.Entity<PointPreferences>().HasKey(o => o.OfficeID);
             modelBuilder.Entity<Offices>().HasOne(o => o.PointPreferences).WithOne().HasForeignKey<PointPreferences>(o => o.OfficeID);
             modelBuilder.Entity<VisitProcedures>().HasKey(o => new { o.VisitID, o.Provider, o.Ordinal });

@@ -140,14 +140,40 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             throw new NotImplementedException("Audit trail");
         }
 
+        /// <summary>Event classes of the visit open and close rows.</summary>
+        private const int VISIT_OPEN = 1, VISIT_CLOSE = 2, VISIT_TABLE = 1;
+
         public bool LogVisitOpen(clsVisitMasterData visit, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return LogVisit(visit, user, VISIT_OPEN);
         }
 
         public bool LogVisitClose(clsVisitMasterData visit, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return LogVisit(visit, user, VISIT_CLOSE);
+        }
+
+        /// <summary>Writes who opened or closed which visit (by VisitID) and when.</summary>
+        private bool LogVisit(clsVisitMasterData visit, iLoginUser user, int eventClassID)
+        {
+            XDocument ids = new XDocument(new XElement("PrimaryIds", new XElement("table", new XAttribute("name", "VisitMaster"),
+                new XElement("row", new XElement("UID", visit.VisitID), new XElement("RevisionDate", visit.RevisionDate)))));
+            AuditTrailData row = CreateAuditTrailRow("VisitMaster", eventClassID, VISIT_TABLE, VISIT_TABLE, ids);
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(false))
+            {
+                ef_Office.AuditTrails.Add(new OfficeServer.AuditTrails
+                {
+                    OfficeID = visit.OfficeID,
+                    TableName = row.TableName,
+                    EventClassID = row.EventClassID,
+                    EventSourceID = row.EventSourceID,
+                    EventGroupID = row.EventGroupID,
+                    TimeStamp = row.TimeStamp,
+                    PrimaryIds = ids.ToString(),
+                    UserXML = MakeUserXML(user).ToString()
+                });
+                return ef_Office.SaveChanges() == 1;
+            }
         }
 
         public bool SaveVisitAuditTrail(string reason, clsVisitMasterData visit, Action<AuditedXMLData> report, Form owner, iLoginUser user, List<AuditTrailData> rows, clsVisitAuditPrepData auditPrep)
@@ -181,9 +207,29 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             throw new NotImplementedException("Audit trail");
         }
 
+        /// <summary>
+        /// The rows of the offices with this event class about this table (and table name, unless
+        /// empty) written between from and to (UTC), oldest first.
+        /// </summary>
         public List<AuditTrailData> GetAuditTrails(List<string> officeIDs, string tableName, int eventClassID, int tableID, DateTime from, DateTime to, object filter = null)
         {
-            throw new NotImplementedException("Audit trail");
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(true))
+            {
+                return ef_Office.AuditTrails
+                    .Where(o => officeIDs.Contains(o.OfficeID) && o.EventClassID == eventClassID && o.EventSourceID == tableID
+                        && (tableName == "" || o.TableName == tableName) && o.TimeStamp >= from && o.TimeStamp <= to)
+                    .OrderBy(o => o.TimeStamp).ToList()
+                    .Select(o => new AuditTrailData
+                    {
+                        TableName = o.TableName,
+                        EventClassID = o.EventClassID,
+                        EventSourceID = o.EventSourceID,
+                        EventGroupID = o.EventGroupID,
+                        TimeStamp = o.TimeStamp,
+                        PrimaryIds = XDocument.Parse(o.PrimaryIds),
+                        UserXML = o.UserXML == null ? null : XDocument.Parse(o.UserXML)
+                    }).ToList();
+            }
         }
     }
 }
