@@ -339,7 +339,7 @@ namespace Cydario
                 if (wasAborted)
                 {
                     aborting = true;
-                    Process.Start(Application.StartupPath + @"\Mibemex.exe");
+                    Process.Start(Path.Combine(Application.StartupPath, "Mibemex.exe"));
                     Application.Exit();
                 }
             }
