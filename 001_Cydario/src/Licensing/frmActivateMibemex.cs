@@ -172,7 +172,7 @@ namespace Cydario.Licensing
             // or an exception. Each of these falls through to the key-file prompt.
             this.Cursor = Cursors.Default;
 
-            MessageBox.Show(this, "Unable to activate online." + Environment.NewLine + Environment.NewLine + "You will next be prompted for a Key File. If you have received one from Mibemex, browse to its location. If you have not received one or need further assistance please contact Mibemex at 800-555-0199.", "Mibemex", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(this, "Unable to activate online." + (headers["status"] == smallRequest.NO_SERVER ? " " + smallRequest.NO_SERVER + "." : "") + Environment.NewLine + Environment.NewLine + "You will next be prompted for a Key File. If you have received one from Mibemex, browse to its location. If you have not received one or need further assistance please contact Mibemex at 800-555-0199.", "Mibemex", MessageBoxButtons.OK, MessageBoxIcon.Information);
             OpenFileDialog dialog = new OpenFileDialog();
             dialog.Title = @"Open Mibemex Activation Key File";
             dialog.Filter = @"Mibemex Activation Key File (*.tsikey)|*.tsikey";
@@ -229,6 +229,14 @@ namespace Cydario.Licensing
 
         private void emailLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            Process.Start(SupportMailto());
+        }
+
+        /// <summary>
+        /// The mailto address of the support e-mail link, with the version and the System ID.
+        /// </summary>
+        public string SupportMailto()
+        {
             string[] idparts = LicensePartitions(str_License, 5);
             // This extra line is added only in unlimited distribution mode.
             string mmativity = WasUnlimitedDistribution ? @"%0AType: 13131" : @"";
@@ -239,7 +247,7 @@ namespace Cydario.Licensing
                 @"Please fill in the first four lines.%0A%0A" +
                 @"Full Name: %0ACompany Name: %0ADesktop/Laptop/Server (D/L/S): %0APhone Number: %0A" +
                 @"Version: " + Assembly.GetExecutingAssembly().GetName().Version + @"%0ASystem ID: " + string.Join("-", idparts) + mmativity + @"%0A%0A";
-            Process.Start(@"mailto://support@softwarevendor.example?subject=Mibemex activation&body=" + emailBody);
+            return @"mailto://support@softwarevendor.example?subject=Mibemex activation&body=" + emailBody;
         }
 
         private void bttnActivateUsingFile_Click(object sender, EventArgs e)

@@ -15,13 +15,18 @@ namespace Mibemex
     /// </summary>
     public class smallRequest
     {
+        /// <summary>
+        /// The status when the site is no http address (no ActivationServer value is set).
+        /// </summary>
+        public const string NO_SERVER = "No activation server is set";
+
         public Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public smallRequest(string site, string target, NameValueCollection post)
         {
             if (!Uri.TryCreate(site + target, UriKind.Absolute, out Uri uri) || !uri.Scheme.StartsWith("http"))
             {
-                headers["status"] = "NoServer";
+                headers["status"] = NO_SERVER;
                 return;
             }
             try
