@@ -106,7 +106,7 @@ namespace Cydario.Tests.Licensing
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Address = "http://127.0.0.1:" + port;
-            string exe = Path.Combine(Path.GetDirectoryName(typeof(StandIn).Assembly.Location), "ActivationServer.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ActivationServer.exe");
             process = Process.Start(new ProcessStartInfo("mono", exe + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
             process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Requests) Requests.Add(e.Data); };
             process.BeginOutputReadLine();
