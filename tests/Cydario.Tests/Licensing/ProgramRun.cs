@@ -16,9 +16,9 @@ namespace Cydario.Tests.Licensing
     /// comes on top, the next step acts on it; once the steps are used up, each window on top is
     /// closed, which ends the program. Said holds what each window on top showed, Windows the
     /// type names of every window that opened. With a server the configuration value
-    /// ActivationServer points at it for the run. The run shows no splash: the splash has a
-    /// thread of its own, which a second start in the same process cannot run once the first
-    /// start has ended with Application.Exit.
+    /// ActivationServer points at it for the run. The run shows no splash: on a second start in
+    /// the same process the splash's own thread ends at once, and closing the splash then waits
+    /// for it forever.
     /// </summary>
     class ProgramRun
     {
@@ -35,7 +35,7 @@ namespace Cydario.Tests.Licensing
             config.SaveChanges();
             Form last = null;
             int step = 0;
-            DateTime giveUp = DateTime.Now.AddMinutes(1);
+            DateTime giveUp = DateTime.Now.AddSeconds(30);
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -43,16 +43,21 @@ namespace Cydario.Tests.Licensing
                 try { open = Application.OpenForms.Cast<Form>().ToArray(); } catch (InvalidOperationException) { return; }
                 run.Windows.UnionWith(open.Select(f => f.GetType().Name));
                 Form top = open.LastOrDefault(f => f.Visible && !(f is frmMain) && f.GetType().Name != "Splash");
-                if (DateTime.Now > giveUp)
+                if (top != null && DateTime.Now > giveUp)
                 {
                     run.Said.Add("(gave up)");
-                    Application.Exit();
+                    top.Close();
+                    return;
                 }
                 if (top == null || top == last) return;
                 last = top;
                 run.Said.Add(TextOf(top));
                 Action<Form> act = step < steps.Length ? steps[step++] : f => f.Close();
-                top.BeginInvoke(act, top);
+                top.BeginInvoke((Action)(() =>
+                {
+                    try { act(top); }
+                    catch (Exception ex) { run.Said.Add("(step failed: " + ex.Message + ")"); top.Close(); }
+                }));
             };
             timer.Start();
             try
