@@ -28,12 +28,10 @@ namespace Cydario.Licensing
                     c.Visible = true;
                     c.BringToFront();
 
-                    // Used to resize form based on control's size.
-                    Rectangle screenRect = RectangleToScreen(this.ClientRectangle);
-                    // The form is sized to fit the shown control: its width plus a 2-pixel border
-                    // and margins, and its height plus the title-bar offset (client top on screen
-                    // minus form top).
-                    this.Size = new Size(c.Width + 2 + c.Margin.Left + c.Margin.Right, c.Height + 2 + (screenRect.Top - this.Top) + c.Margin.Top + c.Margin.Bottom);
+                    // The client area is sized to fit the shown control: its size plus a 2-pixel
+                    // border and margins. (The outer size plus the title-bar offset cut the bottom
+                    // off under Mono, which reports no offset.)
+                    this.ClientSize = new Size(c.Width + 2 + c.Margin.Left + c.Margin.Right, c.Height + 2 + c.Margin.Top + c.Margin.Bottom);
                     // Moves the shown control to the top-left, since the designer places the three
                     // dialogs at different positions.
                     c.Location = new System.Drawing.Point(1, 1);
