@@ -1,7 +1,7 @@
-using System.Linq;
+using Cydario.Tests.Licensing;
 using System.Windows.Forms;
-using Cydario.Licensing;
 using Mibemex;
+using Mibemex.Dialog;
 using Xunit;
 
 namespace Cydario.Tests.Tools
@@ -9,15 +9,27 @@ namespace Cydario.Tests.Tools
     public class StartupUpdateTests
     {
         [Fact]
-        public void AutomaticUpdatesWithNoServerDoNotEndTheStart()
+        public void AutomaticUpdatesOfferANewerVersionAtTheStartBesideTheLicenceScreen()
         {
             var config = new MibemexConfiguration();
             config.SetValue("AutomaticUpdates", "Y");
             config.SaveChanges();
             try
             {
-                var shown = Modal.Answering(() => typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }), f => f.Close());
-                Assert.Contains(shown, s => s.StartsWith("Mibemex Evaluation"));
+                using (var folder = new UpdateFolder())
+                {
+                    folder.Write("changelog.json", "[{\"version\":\"99.0\",\"issues\":[\"Later\"]}]");
+                    // The offer comes from its own thread: the licence screen stays until it has come.
+                    bool offered = false;
+                    System.Action<Form> step = f =>
+                    {
+                        if (f is dlgConfirmation) offered = true;
+                        if (offered) f.Close();
+                    };
+                    var run = ProgramRun.Start(null, new string[0], step, step);
+                    Assert.True(offered);
+                    Assert.Contains("frmActivation", run.Windows);
+                }
             }
             finally
             {
