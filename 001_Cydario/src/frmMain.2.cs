@@ -224,6 +224,8 @@ namespace Cydario
                     UpdateConfigConnection();
                 }
 
+                // The office preferences are read for the office chosen at login.
+                MibemexVariables.SetData("OfficeID", frmUserLogin.SelectedOffice.OfficeID);
                 this.Preferences = frmPreferences.LoadSettings(this);
 
                 this.DecisionController.SetPreference(this.Preferences.AMADecisionDefault);
