@@ -29,7 +29,7 @@ namespace Mibemex_Document_Editor
             Text = "InteliNote";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(420, 150);
 
             var lblStandIn = new Label
