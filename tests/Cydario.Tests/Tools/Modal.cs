@@ -36,10 +36,7 @@ namespace Cydario.Tests.Tools
 
         static string Text(Control control) => string.Join(" ", control.Controls.Cast<Control>().Select(c => c.Text + " " + Text(c)));
 
-        public static Control Find(Control parent, string text) =>
-            parent.Controls.Cast<Control>().Select(c => c.Text == text ? c : Find(c, text)).FirstOrDefault(c => c != null);
-
-        public static void Click(Form form, string text) => ((Button)Find(form, text)).PerformClick();
+        public static void Click(Form form, string text) => Login.MibemexRun.Click(form, text);
 
         /// <summary>Runs a menu item's handler of the main window.</summary>
         public static void Menu(frmMain main, string handler) =>

@@ -121,7 +121,7 @@ namespace Cydario.Tests.Tools
                 string[] tabs = null;
                 Modal.Answering(() => Modal.Menu(main, "tsmiChangelog_Click"), f =>
                 {
-                    tabs = ((TabControl)Modal.Find(f, "Combined View").Parent).TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
+                    tabs = ((TabControl)Login.MibemexRun.Find(f, "Combined View").Parent).TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
                     f.Close();
                 });
                 Assert.Equal(new[] { "Combined View", "11.0", "10.5" }, tabs);
