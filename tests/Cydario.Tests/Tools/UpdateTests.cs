@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Cydario.Tests.MainWindow;
 using Mibemex.DataAccess.Downloader;
 using Mibemex.DataAccess.Office.Versioning;
-using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Npgsql;
 using Xunit;
