@@ -54,6 +54,31 @@ namespace Cydario.Tests.Login
             }
         }
 
+        /// <summary>Runs SQL on the office database.</summary>
+        public void Sql(string sql)
+        {
+            using (var c = new NpgsqlConnection(Server + Database))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(sql, c)) cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Adds a Mibemex user, in the office unless withOffice is false.</summary>
+        public void AddUser(string first, string last, string password, bool withOffice = true)
+        {
+            var user = new Mibemex.DataAccess.Office.User.clsUsersData { FirstName = first, LastName = last };
+            if (withOffice)
+            {
+                using (var entity = new Mibemex.DataAccess.Office.clsOffice().GetEntity(true))
+                {
+                    var office = entity.Offices.First();
+                    user.OfficeLookup[office.OfficeID] = new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = office.OfficeID, Name = office.Name };
+                }
+            }
+            new Mibemex.DataAccess.Office.User.Users().SaveUser(user, password);
+        }
+
         /// <summary>With MIBEMEX_TRACE set to a file, notes each step of the run there.</summary>
         static void Trace(string text)
         {
