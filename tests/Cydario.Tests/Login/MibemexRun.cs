@@ -95,6 +95,14 @@ namespace Cydario.Tests.Login
         /// <summary>Clicks the button (found by its text) once the form's pending events have run.</summary>
         public static void Click(Form form, string button) => ((Button)Find(form, button)).PerformClick();
 
+        /// <summary>The menu item (found by its text, &amp; marks left out) in the form's menus.</summary>
+        public static ToolStripMenuItem Menu(Form form, string text)
+        {
+            IEnumerable<ToolStripMenuItem> Items(ToolStripItemCollection items) =>
+                items.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(Items(i.DropDownItems)));
+            return All<MenuStrip>(form).SelectMany(m => Items(m.Items)).First(i => i.Text.Replace("&", "") == text);
+        }
+
         /// <summary>The next window to answer: the first open form of type T that matches.</summary>
         public MibemexRun Then<T>(Func<T, bool> match, Action<T> act) where T : Form
         {
