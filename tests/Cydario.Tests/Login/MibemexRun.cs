@@ -33,6 +33,7 @@ namespace Cydario.Tests.Login
 
         readonly Queue<(string name, Func<Form, bool> match, Action<Form> act)> steps = new Queue<(string, Func<Form, bool>, Action<Form>)>();
         bool ending;
+        Exception failure;
 
         /// <summary>Makes the office database; with saveConnection it is also the configuration's connection.</summary>
         public MibemexRun(bool saveConnection = true)
@@ -100,7 +101,7 @@ namespace Cydario.Tests.Login
         {
             IEnumerable<ToolStripMenuItem> Items(ToolStripItemCollection items) =>
                 items.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(Items(i.DropDownItems)));
-            return All<MenuStrip>(form).SelectMany(m => Items(m.Items)).First(i => i.Text.Replace("&", "") == text);
+            return All<MenuStrip>(form).SelectMany(m => Items(m.Items)).First(i => (i.Text ?? "").Replace("&", "") == text);
         }
 
         /// <summary>The next window to answer: the first open form of type T that matches.</summary>
@@ -127,7 +128,7 @@ namespace Cydario.Tests.Login
 
         /// <summary>The login screen: pick the user, type the password, OK.</summary>
         public MibemexRun Login(string user, string password, Action<frmUserLogin> check = null) =>
-            Then<frmUserLogin>(f => f.Visible && All<ComboBox>(f).First().Items.Count > 2, f =>
+            Then<frmUserLogin>(f => f.Visible && All<ComboBox>(f).First().FindStringExact(user) >= 0, f =>
             {
                 ComboBox users = All<ComboBox>(f).First();
                 users.SelectedIndex = users.FindStringExact(user);
@@ -154,6 +155,7 @@ namespace Cydario.Tests.Login
             Trace("run " + Database);
             var deadline = DateTime.Now + Timeout;
             bool busy = false;
+            var earlier = new HashSet<Form>(Application.OpenForms.Cast<Form>()); // left by earlier runs
             string lastForms = null;
             EventHandler idle = (s, e) =>
             {
@@ -163,7 +165,7 @@ namespace Cydario.Tests.Login
                 {
                     string forms = string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-")));
                     if (forms != lastForms) Trace("open " + (lastForms = forms));
-                    Form[] open = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed).Reverse().ToArray(); // newest first
+                    Form[] open = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed && !earlier.Contains(f)).Reverse().ToArray(); // newest first
                     if (!ending && steps.Count > 0 && DateTime.Now < deadline)
                     {
                         var step = steps.Peek();
@@ -173,7 +175,11 @@ namespace Cydario.Tests.Login
                             steps.Dequeue();
                             Done.Add(step.name + " " + form.Text);
                             Trace("step " + step.name + " " + form.Text);
-                            form.BeginInvoke(step.act, form);
+                            form.BeginInvoke((Action)(() =>
+                            {
+                                try { step.act(form); }
+                                catch (Exception ex) { failure = failure ?? ex; Trace("failed " + ex); ending = true; }
+                            }));
                             return;
                         }
                     }
@@ -218,6 +224,10 @@ namespace Cydario.Tests.Login
                 Trace("returned");
                 tick.Dispose();
                 Application.Idle -= idle;
+            }
+            if (failure != null)
+            {
+                throw new Exception("A step failed; done: " + string.Join(", ", Done), failure);
             }
             if (steps.Count > 0)
             {
