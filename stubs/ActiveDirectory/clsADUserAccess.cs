@@ -1,7 +1,10 @@
 // Stand-in for the Active Directory access: there is no directory here, so it reports the
-// operating-system user, is never on a domain, and keeps the user's confirmed name in the
-// registry (HKCU\Software\Mibemex\ActiveDirectory).
+// operating-system user, is never on a domain, keeps the user's confirmed name in the
+// registry (HKCU\Software\Mibemex\ActiveDirectory), and gives the user the offices that the
+// office database grants to its account name (UserOffices rows with that UserID).
 using System;
+using System.Linq;
+using Mibemex.DataAccess.Office.Office;
 
 namespace Mibemex.DataAccess.Office.Active_Directory
 {
@@ -19,6 +22,14 @@ namespace Mibemex.DataAccess.Office.Active_Directory
             {
                 user.FirstName = key?.GetValue("FirstName") as string;
                 user.LastName = key?.GetValue("LastName") as string;
+            }
+            using (var entity = new clsOffice().GetEntity(true))
+            {
+                user.OfficeLookup = (from uo in entity.UserOffices
+                                     join o in entity.Offices on uo.OfficeID equals o.OfficeID
+                                     where uo.UserID == user.UserName
+                                     select new { o.OfficeID, o.Name }).ToList()
+                    .ToDictionary(o => o.OfficeID, o => new clsOfficesData { OfficeID = o.OfficeID, Name = o.Name });
             }
             user.NameSet = user.FirstName != null;
             user.NameSaved = user.NameSet;

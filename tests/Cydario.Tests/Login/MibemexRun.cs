@@ -130,6 +130,7 @@ namespace Cydario.Tests.Login
         public MibemexRun Login(string user, string password, Action<frmUserLogin> check = null) =>
             Then<frmUserLogin>(f => f.Visible && All<ComboBox>(f).First().FindStringExact(user) >= 0, f =>
             {
+                All<TabControl>(f).First().SelectedIndex = 0; // the Mibemex Login tab
                 ComboBox users = All<ComboBox>(f).First();
                 users.SelectedIndex = users.FindStringExact(user);
                 All<TextBox>(f).First(t => t.UseSystemPasswordChar || t.PasswordChar != '\0').Text = password;
