@@ -33,6 +33,7 @@ namespace Cydario.Tests.Login
 
         readonly Queue<(string name, Func<Form, bool> match, Action<Form> act)> steps = new Queue<(string, Func<Form, bool>, Action<Form>)>();
         bool ending;
+        Exception failure;
 
         /// <summary>Makes the office database; with saveConnection it is also the configuration's connection.</summary>
         public MibemexRun(bool saveConnection = true)
@@ -54,6 +55,31 @@ namespace Cydario.Tests.Login
             }
         }
 
+        /// <summary>Runs SQL on the office database.</summary>
+        public void Sql(string sql)
+        {
+            using (var c = new NpgsqlConnection(Server + Database))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(sql, c)) cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Adds a Mibemex user, in the office unless withOffice is false.</summary>
+        public void AddUser(string first, string last, string password, bool withOffice = true)
+        {
+            var user = new Mibemex.DataAccess.Office.User.clsUsersData { FirstName = first, LastName = last };
+            if (withOffice)
+            {
+                using (var entity = new Mibemex.DataAccess.Office.clsOffice().GetEntity(true))
+                {
+                    var office = entity.Offices.First();
+                    user.OfficeLookup[office.OfficeID] = new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = office.OfficeID, Name = office.Name };
+                }
+            }
+            new Mibemex.DataAccess.Office.User.Users().SaveUser(user, password);
+        }
+
         /// <summary>With MIBEMEX_TRACE set to a file, notes each step of the run there.</summary>
         static void Trace(string text)
         {
@@ -69,6 +95,14 @@ namespace Cydario.Tests.Login
 
         /// <summary>Clicks the button (found by its text) once the form's pending events have run.</summary>
         public static void Click(Form form, string button) => ((Button)Find(form, button)).PerformClick();
+
+        /// <summary>The menu item (found by its text, &amp; marks left out) in the form's menus.</summary>
+        public static ToolStripMenuItem Menu(Form form, string text)
+        {
+            IEnumerable<ToolStripMenuItem> Items(ToolStripItemCollection items) =>
+                items.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(Items(i.DropDownItems)));
+            return All<MenuStrip>(form).SelectMany(m => Items(m.Items)).First(i => (i.Text ?? "").Replace("&", "") == text);
+        }
 
         /// <summary>The next window to answer: the first open form of type T that matches.</summary>
         public MibemexRun Then<T>(Func<T, bool> match, Action<T> act) where T : Form
@@ -94,8 +128,9 @@ namespace Cydario.Tests.Login
 
         /// <summary>The login screen: pick the user, type the password, OK.</summary>
         public MibemexRun Login(string user, string password, Action<frmUserLogin> check = null) =>
-            Then<frmUserLogin>(f => f.Visible && All<ComboBox>(f).First().Items.Count > 2, f =>
+            Then<frmUserLogin>(f => f.Visible && All<ComboBox>(f).First().FindStringExact(user) >= 0, f =>
             {
+                All<TabControl>(f).First().SelectedIndex = 0; // the Mibemex Login tab
                 ComboBox users = All<ComboBox>(f).First();
                 users.SelectedIndex = users.FindStringExact(user);
                 All<TextBox>(f).First(t => t.UseSystemPasswordChar || t.PasswordChar != '\0').Text = password;
@@ -121,6 +156,7 @@ namespace Cydario.Tests.Login
             Trace("run " + Database);
             var deadline = DateTime.Now + Timeout;
             bool busy = false;
+            var earlier = new HashSet<Form>(Application.OpenForms.Cast<Form>()); // left by earlier runs
             string lastForms = null;
             EventHandler idle = (s, e) =>
             {
@@ -130,7 +166,7 @@ namespace Cydario.Tests.Login
                 {
                     string forms = string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-")));
                     if (forms != lastForms) Trace("open " + (lastForms = forms));
-                    Form[] open = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed).Reverse().ToArray(); // newest first
+                    Form[] open = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed && !earlier.Contains(f)).Reverse().ToArray(); // newest first
                     if (!ending && steps.Count > 0 && DateTime.Now < deadline)
                     {
                         var step = steps.Peek();
@@ -140,7 +176,11 @@ namespace Cydario.Tests.Login
                             steps.Dequeue();
                             Done.Add(step.name + " " + form.Text);
                             Trace("step " + step.name + " " + form.Text);
-                            form.BeginInvoke(step.act, form);
+                            form.BeginInvoke((Action)(() =>
+                            {
+                                try { step.act(form); }
+                                catch (Exception ex) { failure = failure ?? ex; Trace("failed " + ex); ending = true; }
+                            }));
                             return;
                         }
                     }
@@ -185,6 +225,10 @@ namespace Cydario.Tests.Login
                 Trace("returned");
                 tick.Dispose();
                 Application.Idle -= idle;
+            }
+            if (failure != null)
+            {
+                throw new Exception("A step failed; done: " + string.Join(", ", Done), failure);
             }
             if (steps.Count > 0)
             {
