@@ -57,11 +57,13 @@ namespace Cydario
             // A saved visit's diagnoses are looked up by their code alone.
             diagnoses.Where(o => !DiagnosisLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => DiagnosisLookup.Add(o.Code.ToUpper(), o.Data));
 
-            Modifiers = new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(date);
+            // The provided modifiers and the office's own, after an empty entry (no modifier).
+            Modifiers = new[] { "" }.Concat(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(date)
+                .Union(new Mibemex.DataAccess.Office.Modifiers.Modifiers().GetModifierCodes(Visit.OfficeID)).OrderBy(o => o)).ToList();
 
             string feeScheduleID = Visit.Final?.FeeScheduleID;
             FeeSchedule = string.IsNullOrEmpty(feeScheduleID) ? null
-                : new FeeSchedules().getFeesAndRVUs(emCodes.Concat(ProcedureDictionary.Keys), new[] { "" }.Concat(Modifiers), feeScheduleID);
+                : new FeeSchedules().getFeesAndRVUs(emCodes.Concat(ProcedureDictionary.Keys), Modifiers, feeScheduleID);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -294,6 +295,7 @@ namespace Cydario.End
 
             // The E&M entries read the add-ons from the shared variables when they are made.
             GetAddons();
+            LoadProcedures();
 
             ProviderEM = new ctrlEndDxEM(frm_Main, this, true);
             ReviewerEM = new ctrlEndDxEM(frm_Main, this, false);
@@ -363,9 +365,18 @@ namespace Cydario.End
 
         #region Lists and codes
 
+        /// <summary>
+        /// Fills the provider's E/M list with the E/M codes in effect on the visit date (each code
+        /// once, by code), after an empty entry that leaves the code blank.
+        /// </summary>
         private void LoadProcedures()
         {
-            throw new NotImplementedException("End screen");
+            List<clsCPTCodeData> codes = CPTCodes.Where(o => o.BeginDate <= Visit.VisitDate && o.EndDate >= Visit.VisitDate)
+                .GroupBy(o => o.Code).Select(o => o.First()).OrderBy(o => o.Code).ToList();
+            codes.Insert(0, new clsCPTCodeData { Code = "", Description = "" });
+            lbxProviderEM.Tag = codes.ToDictionary(o => o.Code);
+            lbxProviderEM.Items.Clear();
+            lbxProviderEM.Items.AddRange(codes.ToArray());
         }
 
         private void LoadDiagnoses()

@@ -76,6 +76,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             RVUFacility = office?.RVUFacility ?? false;
             fltFeeConversionFactor = defaultConversionFactor;
             dtVisitDate = visitDate == default ? DateTime.Today : visitDate;
+            AuditDate = DateTime.Today;
             Final.FeeSchedule = feeSchedule;
             objAttendingProvider = attendingProvider;
             strAttendingProviderID = attendingProvider?.ProviderID;
@@ -103,7 +104,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
         public clsVisitMasterData ChildVisit { get; set; }
         public string AuditedDocumentID { get; set; }
         public clsDocumentsData AuditedDocument { get; set; }
-        public string Notes { get; set; }
+        public string Notes { get; set; } = "";
         public string TeachingCode { get; set; }
         public string SplitSharedCode { get; set; }
         public bool? MetIncidentToRequirements { get; set; }

@@ -46,6 +46,12 @@ namespace Mibemex.Business.Calculator
         {
             if (PauseCount > 0)
                 return;
+            // Without both codes there is no variance to give.
+            if (string.IsNullOrEmpty(_ProviderCode) || string.IsNullOrEmpty(_ReviewerCode))
+            {
+                Variance = "";
+                return;
+            }
             throw new NotImplementedException("End screen");
         }
 

@@ -34,6 +34,15 @@ namespace Mibemex.DataAccess.Office.Modifiers
             }
         }
 
+        /// <summary>The codes of the office's modifiers.</summary>
+        public List<string> GetModifierCodes(string officeID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                return ef_Office.Modifiers.Where(o => o.OfficeID == officeID).Select(o => o.Modifier).ToList();
+            }
+        }
+
         public void AddModifier(clsModifiersData modifier)
         {
             using (efOffice ef_Office = cls_Office.GetEntity(false))
