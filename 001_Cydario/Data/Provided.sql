@@ -31,9 +31,25 @@ CREATE TABLE IF NOT EXISTS "ExamElements" ("ExamElementID" integer PRIMARY KEY, 
   "Element" text NOT NULL, "Ordinal" integer NOT NULL);
 CREATE TABLE IF NOT EXISTS "RiskElements" ("ElementID" integer PRIMARY KEY, "Element" text NOT NULL,
   "BeginDate" timestamp NOT NULL, "EndDate" timestamp NOT NULL);
+-- Exam types and their body areas/organ systems; an exam element with no system area is an
+-- area or system of its own (the 1995 exam counts them).
+CREATE TABLE IF NOT EXISTS "ExamTypes" ("ExamTypeID" integer PRIMARY KEY, "ExamType" text NOT NULL);
+CREATE TABLE IF NOT EXISTS "ExamSystemAreas" ("SystemAreaID" integer PRIMARY KEY, "ExamTypeID" integer NOT NULL,
+  "SystemArea" text NOT NULL, "Ordinal" integer NOT NULL);
+ALTER TABLE "ExamElements" ADD COLUMN IF NOT EXISTS "SystemAreaID" integer;
+-- The history, exam and decision levels (1 to 4) and the minutes an E/M code asks for, over a
+-- period; an empty level is not asked for.
+CREATE TABLE IF NOT EXISTS "CPTCodeLevels" ("Code" text NOT NULL, "ServiceTypeID" integer NOT NULL,
+  "HistoryLevel" integer, "ExamLevel" integer, "DecisionLevel" integer, "Minutes" integer,
+  "BeginDate" timestamp NOT NULL, "EndDate" timestamp NOT NULL, PRIMARY KEY ("Code", "ServiceTypeID", "BeginDate"));
+-- The risk table's category (1 presenting problem, 2 diagnostic procedure, 3 management) and
+-- level (1 minimal to 4 high) of a risk element.
+CREATE TABLE IF NOT EXISTS "RiskElementLevels" ("ElementID" integer PRIMARY KEY, "CategoryID" integer NOT NULL,
+  "LevelID" integer NOT NULL);
 
 TRUNCATE "ServiceTypes", "CPTCodes", "Procedures", "DiagnosisCodes", "Modifiers", "Addons", "AddonPrimaries",
-  "QuestionTypes", "OtherQuestions", "HistoryElements", "ExamElements", "RiskElements";
+  "QuestionTypes", "OtherQuestions", "HistoryElements", "ExamElements", "RiskElements",
+  "ExamTypes", "ExamSystemAreas", "CPTCodeLevels", "RiskElementLevels";
 
 -- HistoryScreenID: 1 standard history, 2 IPPE, 3 AWV. ParentID -1 is the top level.
 INSERT INTO "ServiceTypes" VALUES
@@ -180,5 +196,54 @@ INSERT INTO "RiskElements" VALUES
  (5, 'Decision about hospital admission', '2000-01-01', '9999-12-31'),
  (6, 'Drug needing close monitoring for toxicity', '2000-01-01', '9999-12-31'),
  (7, 'Limited treatment due to social factors', '2021-01-01', '9999-12-31');
+
+-- History elements of the preventive screens: 50-59 IPPE, 60-69 AWV.
+INSERT INTO "HistoryElements" VALUES
+ (50, 'Medical and surgical history'), (51, 'Current medicines and supplements'), (52, 'Family history'),
+ (53, 'Risk factors for depression'), (54, 'Functional ability and safety'),
+ (60, 'Health risk assessment'), (61, 'Medical and family history'), (62, 'List of current providers and suppliers'),
+ (63, 'Cognitive function'), (64, 'Depression screening'), (65, 'Functional ability and safety');
+
+INSERT INTO "ExamTypes" VALUES (1, '1995 Body Areas and Organ Systems'), (2, '1997 General Multi-System');
+INSERT INTO "ExamSystemAreas" VALUES
+ (101, 2, 'Constitutional', 1), (102, 2, 'Eyes', 2), (103, 2, 'Ears, nose, mouth, throat', 3), (104, 2, 'Neck', 4),
+ (105, 2, 'Respiratory', 5), (106, 2, 'Cardiovascular', 6), (107, 2, 'Gastrointestinal', 7), (108, 2, 'Skin', 8),
+ (109, 2, 'Neurologic', 9), (110, 2, 'Psychiatric', 10);
+INSERT INTO "ExamElements" VALUES
+ (201, 2, 'Three vital signs', 1, 101), (202, 2, 'General appearance', 2, 101),
+ (203, 2, 'Conjunctivae and lids', 1, 102), (204, 2, 'Pupils and irises', 2, 102),
+ (205, 2, 'External ears and nose', 1, 103), (206, 2, 'Ear canals and drums', 2, 103), (207, 2, 'Lips, teeth and gums', 3, 103),
+ (208, 2, 'Neck masses and symmetry', 1, 104), (209, 2, 'Thyroid', 2, 104),
+ (210, 2, 'Respiratory effort', 1, 105), (211, 2, 'Listening to the lungs', 2, 105),
+ (212, 2, 'Listening to the heart', 1, 106), (213, 2, 'Foot pulses', 2, 106), (214, 2, 'Legs for swelling', 3, 106),
+ (215, 2, 'Abdomen for masses or tenderness', 1, 107), (216, 2, 'Liver and spleen', 2, 107),
+ (217, 2, 'Looking at the skin', 1, 108), (218, 2, 'Feeling the skin', 2, 108),
+ (219, 2, 'Cranial nerves', 1, 109), (220, 2, 'Deep tendon reflexes', 2, 109),
+ (221, 2, 'Orientation', 1, 110), (222, 2, 'Mood and affect', 2, 110);
+
+-- Levels: history 1 problem focused .. 4 comprehensive; exam the same; decision 1 straightforward .. 4 high.
+INSERT INTO "CPTCodeLevels" VALUES
+ ('99203', 1100, 3, 3, 2, 30, '2000-01-01', '2020-12-31'), ('99204', 1100, 4, 4, 3, 45, '2000-01-01', '2020-12-31'),
+ ('99205', 1100, 4, 4, 4, 60, '2000-01-01', '2020-12-31'),
+ ('99202', 1100, NULL, NULL, 1, 15, '2021-01-01', '9999-12-31'), ('99203', 1100, NULL, NULL, 2, 30, '2021-01-01', '9999-12-31'),
+ ('99204', 1100, NULL, NULL, 3, 45, '2021-01-01', '9999-12-31'), ('99205', 1100, NULL, NULL, 4, 60, '2021-01-01', '9999-12-31'),
+ ('99212', 1200, 1, 1, 1, 10, '2000-01-01', '2020-12-31'), ('99213', 1200, 2, 2, 2, 15, '2000-01-01', '2020-12-31'),
+ ('99214', 1200, 3, 3, 3, 25, '2000-01-01', '2020-12-31'), ('99215', 1200, 4, 4, 4, 40, '2000-01-01', '2020-12-31'),
+ ('99212', 1200, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 1200, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
+ ('99214', 1200, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31'), ('99215', 1200, NULL, NULL, 4, 40, '2021-01-01', '9999-12-31'),
+ ('99221', 1310, 3, 3, 1, 30, '2000-01-01', '9999-12-31'), ('99222', 1310, 4, 4, 3, 50, '2000-01-01', '9999-12-31'),
+ ('99223', 1310, 4, 4, 4, 70, '2000-01-01', '9999-12-31'),
+ ('99231', 1320, 1, 1, 1, 15, '2000-01-01', '9999-12-31'), ('99232', 1320, 2, 2, 3, 25, '2000-01-01', '9999-12-31'),
+ ('99233', 1320, 3, 3, 4, 35, '2000-01-01', '9999-12-31'),
+ ('99212', 4110, 1, 1, 1, 10, '2020-03-01', '2020-12-31'), ('99213', 4110, 2, 2, 2, 15, '2020-03-01', '2020-12-31'),
+ ('99214', 4110, 3, 3, 3, 25, '2020-03-01', '2020-12-31'),
+ ('99212', 4110, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 4110, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
+ ('99214', 4110, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31');
+
+-- A risk element retired at the end of 2022.
+INSERT INTO "RiskElements" VALUES
+ (8, 'Decision about emergency major surgery (wording before 2023)', '2000-01-01', '2022-12-31');
+INSERT INTO "RiskElementLevels" VALUES
+ (1, 3, 1), (2, 3, 2), (3, 3, 3), (4, 3, 2), (5, 3, 4), (6, 3, 4), (7, 3, 3), (8, 3, 4);
 
 COMMIT;

@@ -1,17 +1,12 @@
-using System.Windows.Forms;
-
 namespace Cydario.History
 {
     /// <summary>
     /// The Annual Wellness Visit (AWV) history screen; frmContainer shows it for the services whose HistoryScreenID asks for it.
     /// </summary>
-    public class ctrlAWVHistory : UserControl
+    public class ctrlAWVHistory : ctrlChecklistHistory
     {
-        private frmMain frm_Main;
-
-        public ctrlAWVHistory(frmMain main)
+        public ctrlAWVHistory(frmMain main) : base(main, "Annual Wellness Visit History", "AWV", 60, 69, "AWVHistoryControl")
         {
-            frm_Main = main;
         }
     }
 }

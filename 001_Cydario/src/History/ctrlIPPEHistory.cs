@@ -1,17 +1,12 @@
-using System.Windows.Forms;
-
 namespace Cydario.History
 {
     /// <summary>
     /// The Initial Preventive Physical Exam (IPPE) history screen; frmContainer shows it for the services whose HistoryScreenID asks for it.
     /// </summary>
-    public class ctrlIPPEHistory : UserControl
+    public class ctrlIPPEHistory : ctrlChecklistHistory
     {
-        private frmMain frm_Main;
-
-        public ctrlIPPEHistory(frmMain main)
+        public ctrlIPPEHistory(frmMain main) : base(main, "Initial Preventive Physical Exam History", "IPPE", 50, 59, "IPPEHistoryControl")
         {
-            frm_Main = main;
         }
     }
 }

@@ -96,7 +96,12 @@ namespace Mibemex.DataAccess.Office.VisitFinal
 
         public string Variance { get; set; }
         public int HistoryTypeID { get; set; }
-        public int ExamTypeID { get; set; }
+        private int intExamTypeID = -1;
+        public int ExamTypeID
+        {
+            get { return intExamTypeID; }
+            set { if (intExamTypeID != value) { intExamTypeID = value; OnPropertyChanged(); } }
+        }
         public bool MultipleHPI { get; set; }
         public bool DC { get; set; }
         public bool TimeBased { get; set; }

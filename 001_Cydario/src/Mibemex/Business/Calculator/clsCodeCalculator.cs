@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Mibemex.Business.Questions;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Provided.CPTCodes;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 
 namespace Mibemex.Business.Calculator
@@ -34,6 +37,8 @@ namespace Mibemex.Business.Calculator
         private int _CounselingTime;
         private bool _UseTypicalTimeSpent;
         private string _Code = "";
+        private List<clsCPTCodeData> CPTCodes;
+        private List<clsCPTCodeLevelsData> CPTCodeLevels;
 
         /// <summary>
         /// The calculated code; bound to the code labels.
@@ -89,7 +94,24 @@ namespace Mibemex.Business.Calculator
         /// </summary>
         public void LoadVisit(clsVisitMasterData visit, clsServiceTypesData service)
         {
-            throw new NotImplementedException("Code calculator");
+            Patient = visit.Patient;
+            _StatusNew = visit.IsNewPatient;
+            _VisitDate = visit.VisitDate;
+            _ServiceType = service;
+            _IsFacility = visit.RVUFacility;
+            _PrimaryCareException2022 = visit.HasPrimaryCareException;
+            _HistoryLevel = visit.Final.HistoryLevel;
+            _ExamLevel = visit.Final.ExamLevel;
+            _DecisionLevel = visit.Final.DecisionLevel;
+            _RequireMDM = visit.Final.MDMRequired;
+            _PreferTime = visit.Final.PreferTime;
+            _UseTypicalTimeSpent = visit.Final.TimeBased;
+            // Blank times are stored as -1.
+            _FaceToFaceTime = Math.Max(visit.Final.FaceToFaceTime, 0);
+            _ClinicalTime = Math.Max(visit.Final.ClinicalStaffTime, 0);
+            _PsychTime = Math.Max(visit.Final.PsychTime, 0);
+            _CounselingTime = Math.Max(visit.Final.CounselingTime, 0);
+            Calculate();
         }
 
         public void ClearOutputs()
@@ -121,7 +143,63 @@ namespace Mibemex.Business.Calculator
         {
             if (PauseCount > 0)
                 return;
-            throw new NotImplementedException("Code calculator");
+            if (_ServiceType == null)
+            {
+                ClearOutputs();
+                return;
+            }
+            CPTCodes = CPTCodes ?? new CPTCodes().GetCPTCodes();
+            CPTCodeLevels = CPTCodeLevels ?? new CPTCodes().GetCPTCodeLevels();
+            BaseCode = PickCode(CPTCodes, CPTCodeLevels, _ServiceType.ServiceTypeID, _VisitDate, _StatusNew,
+                _HistoryLevel ?? 0, _ExamLevel ?? 0, _DecisionLevel ?? 0, _FaceToFaceTime, _PreferTime || _UseTypicalTimeSpent, _RequireMDM);
+            Code = BaseCode;
+        }
+
+        /// <summary>
+        /// The highest code of the service type, on the visit date, whose levels the visit meets:
+        /// all three for a code of a new patient or initial service, two of three (the decision
+        /// among them when MDM is required) otherwise, and the decision alone where the code asks
+        /// for no history or exam (2021 office codes). With byTime the minutes decide instead.
+        /// Codes of the patient's status are taken when there are any; a service whose codes ask
+        /// for no levels gives its only code.
+        /// </summary>
+        public static string PickCode(IEnumerable<clsCPTCodeData> codes, IEnumerable<clsCPTCodeLevelsData> levels, int serviceTypeID, DateTime visitDate, bool isNew,
+            int history, int exam, int decision, int minutes, bool byTime, bool requireMDM)
+        {
+            var serviceCodes = codes.Where(o => o.ServiceTypeID == serviceTypeID && o.BeginDate <= visitDate && o.EndDate >= visitDate).ToList();
+            if (serviceCodes.Any(o => isNew ? o.New : o.Established))
+                serviceCodes = serviceCodes.Where(o => isNew ? o.New : o.Established).ToList();
+
+            var candidates = (from c in serviceCodes
+                              join l in levels.Where(o => o.ServiceTypeID == serviceTypeID && o.BeginDate <= visitDate && o.EndDate >= visitDate) on c.Code equals l.Code
+                              select new { c, l }).ToList();
+            if (candidates.Count == 0)
+                return serviceCodes.Count == 1 ? serviceCodes[0].Code : "";
+
+            string best = "";
+            foreach (var o in candidates.OrderBy(o => o.l.Minutes ?? 0).ThenBy(o => o.c.Code))
+            {
+                bool met;
+                if (byTime)
+                {
+                    met = minutes > 0 && minutes >= (o.l.Minutes ?? int.MaxValue);
+                }
+                else if (o.l.HistoryLevel == null && o.l.ExamLevel == null)
+                {
+                    met = decision >= (o.l.DecisionLevel ?? 0);
+                }
+                else
+                {
+                    bool historyMet = history >= (o.l.HistoryLevel ?? 0);
+                    bool examMet = exam >= (o.l.ExamLevel ?? 0);
+                    bool decisionMet = decision >= (o.l.DecisionLevel ?? 0);
+                    int count = (historyMet ? 1 : 0) + (examMet ? 1 : 0) + (decisionMet ? 1 : 0);
+                    met = o.c.New ? count == 3 : count >= 2 && (decisionMet || !requireMDM);
+                }
+                if (met)
+                    best = o.c.Code;
+            }
+            return best;
         }
     }
 }

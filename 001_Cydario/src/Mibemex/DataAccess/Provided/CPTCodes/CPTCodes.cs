@@ -25,5 +25,23 @@ namespace Mibemex.DataAccess.Provided.CPTCodes
                 }).ToList();
             }
         }
+    
+        public List<clsCPTCodeLevelsData> GetCPTCodeLevels()
+        {
+            using (efProvided ef_Provided = new clsProvided().GetEntity())
+            {
+                return ef_Provided.CPTCodeLevels.ToList().Select(o => new clsCPTCodeLevelsData
+                {
+                    Code = o.Code,
+                    ServiceTypeID = o.ServiceTypeID,
+                    HistoryLevel = o.HistoryLevel,
+                    ExamLevel = o.ExamLevel,
+                    DecisionLevel = o.DecisionLevel,
+                    Minutes = o.Minutes,
+                    BeginDate = o.BeginDate,
+                    EndDate = o.EndDate
+                }).ToList();
+            }
+        }
     }
 }

@@ -11,5 +11,7 @@ namespace Mibemex.DataAccess.Provided.ExamElements
         public int ExamTypeID { get; set; }
         public string Element { get; set; }
         public int Ordinal { get; set; }
+        /// <summary>The body area or organ system it belongs to; none when it is one of its own.</summary>
+        public int? SystemAreaID { get; set; }
     }
 }

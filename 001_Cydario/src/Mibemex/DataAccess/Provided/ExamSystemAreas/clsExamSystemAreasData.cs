@@ -5,5 +5,8 @@ namespace Mibemex.DataAccess.Provided.ExamSystemAreas
     /// </summary>
     public class clsExamSystemAreasData
     {
+        public int SystemAreaID { get; set; }
+        public int ExamTypeID { get; set; }
+        public string SystemArea { get; set; }
     }
 }

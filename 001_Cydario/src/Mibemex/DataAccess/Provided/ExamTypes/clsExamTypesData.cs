@@ -5,5 +5,7 @@ namespace Mibemex.DataAccess.Provided.ExamTypes
     /// </summary>
     public class clsExamTypesData
     {
+        public int ExamTypeID { get; set; }
+        public string ExamType { get; set; }
     }
 }

@@ -22,6 +22,12 @@ namespace Mibemex.DataAccess.Provided.ProvidedServer
         public virtual DbSet<QuestionTypes> QuestionTypes { get; set; }
         public virtual DbSet<OtherQuestions> OtherQuestions { get; set; }
         public virtual DbSet<RiskElements> RiskElements { get; set; }
+        public virtual DbSet<RiskElementLevels> RiskElementLevels { get; set; }
+        public virtual DbSet<HistoryElements> HistoryElements { get; set; }
+        public virtual DbSet<ExamTypes> ExamTypes { get; set; }
+        public virtual DbSet<ExamSystemAreas> ExamSystemAreas { get; set; }
+        public virtual DbSet<ExamElements> ExamElements { get; set; }
+        public virtual DbSet<CPTCodeLevels> CPTCodeLevels { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -40,6 +46,12 @@ namespace Mibemex.DataAccess.Provided.ProvidedServer
             modelBuilder.Entity<QuestionTypes>().HasKey(o => new { o.QuestionTypeID, o.ServiceTypeID });
             modelBuilder.Entity<OtherQuestions>().HasKey(o => new { o.QuestionTypeID, o.Number, o.BeginDate });
             modelBuilder.Entity<RiskElements>().HasKey(o => o.ElementID);
+            modelBuilder.Entity<RiskElementLevels>().HasKey(o => o.ElementID);
+            modelBuilder.Entity<HistoryElements>().HasKey(o => o.HistoryElementID);
+            modelBuilder.Entity<ExamTypes>().HasKey(o => o.ExamTypeID);
+            modelBuilder.Entity<ExamSystemAreas>().HasKey(o => o.SystemAreaID);
+            modelBuilder.Entity<ExamElements>().HasKey(o => o.ExamElementID);
+            modelBuilder.Entity<CPTCodeLevels>().HasKey(o => new { o.Code, o.ServiceTypeID, o.BeginDate });
         }
     }
 }

@@ -14,8 +14,14 @@ namespace Mibemex.DataAccess.Provided.RiskElements
         {
             using (efProvided ef_Provided = new clsProvided().GetEntity())
             {
+                var levels = ef_Provided.RiskElementLevels.ToList().ToDictionary(o => o.ElementID);
                 return ef_Provided.RiskElements.OrderBy(o => o.ElementID).ToList()
-                    .Select(o => new clsRiskElementsData { ElementID = o.ElementID, Element = o.Element, BeginDate = o.BeginDate, EndDate = o.EndDate })
+                    .Select(o => new clsRiskElementsData
+                    {
+                        ElementID = o.ElementID, Element = o.Element, BeginDate = o.BeginDate, EndDate = o.EndDate,
+                        RiskCategoryID = levels.TryGetValue(o.ElementID, out var l) ? l.CategoryID : 0,
+                        RiskLevelID = levels.TryGetValue(o.ElementID, out var m) ? m.LevelID : 0
+                    })
                     .ToList();
             }
         }

@@ -11,5 +11,8 @@ namespace Mibemex.DataAccess.Provided.RiskElements
         public string Element { get; set; }
         public DateTime BeginDate { get; set; }
         public DateTime EndDate { get; set; }
+        /// <summary>The risk table's category and level (1 minimal to 4 high); 0 when none is given.</summary>
+        public int RiskCategoryID { get; set; }
+        public int RiskLevelID { get; set; }
     }
 }
