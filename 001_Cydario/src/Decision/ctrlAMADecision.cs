@@ -63,34 +63,38 @@ namespace Cydario.Decision
             tabcAMA.SelectedIndex = index;
         }
 
-        public int ProblemLevel
+        public int ProblemLevel => ProblemLevelOf((int)nudMinor.Value, (int)nudStableChronic.Value, (int)nudAcuteUncomplicated.Value, (int)nudChronicWorse.Value, (int)nudUndiagnosed.Value, (int)nudSevere.Value);
+
+        public int DataLevel => DataLevelOf((int)nudNotes.Value, (int)nudResults.Value, (int)nudOrdered.Value, cbxHistorian.Checked, cbxInterpretation.Checked, cbxDiscussion.Checked);
+
+        /// <summary>
+        /// High: a severe exacerbation or a threat to life; moderate: a chronic illness that is
+        /// worse, an undiagnosed new problem (or acute with systemic symptoms) or two stable
+        /// chronic illnesses; low: two minor problems, a stable chronic or an acute uncomplicated
+        /// one; minimal otherwise.
+        /// </summary>
+        public static int ProblemLevelOf(int minor, int stableChronic, int acuteUncomplicated, int chronicWorse, int undiagnosed, int severe)
         {
-            get
-            {
-                if (nudSevere.Value > 0) return 4;
-                if (nudChronicWorse.Value > 0 || nudUndiagnosed.Value > 0 || nudStableChronic.Value > 1) return 3;
-                if (nudMinor.Value > 1 || nudStableChronic.Value > 0 || nudAcuteUncomplicated.Value > 0) return 2;
-                return 1;
-            }
+            if (severe > 0) return 4;
+            if (chronicWorse > 0 || undiagnosed > 0 || stableChronic > 1) return 3;
+            if (minor > 1 || stableChronic > 0 || acuteUncomplicated > 0) return 2;
+            return 1;
         }
 
         /// <summary>
         /// Extensive: two of the three categories; moderate: one (category 1 is three of notes,
         /// results, tests ordered and an independent historian); limited: two of notes, results
-        /// and tests ordered, or an independent historian.
+        /// and tests ordered, or an independent historian; minimal otherwise.
         /// </summary>
-        public int DataLevel
+        public static int DataLevelOf(int notes, int results, int ordered, bool historian, bool interpretation, bool discussion)
         {
-            get
-            {
-                int sources = (int)(nudNotes.Value + nudResults.Value + nudOrdered.Value);
-                bool category1 = sources + (cbxHistorian.Checked ? 1 : 0) >= 3;
-                int categories = (category1 ? 1 : 0) + (cbxInterpretation.Checked ? 1 : 0) + (cbxDiscussion.Checked ? 1 : 0);
-                if (categories >= 2) return 4;
-                if (categories == 1) return 3;
-                if (sources >= 2 || cbxHistorian.Checked) return 2;
-                return 1;
-            }
+            int sources = notes + results + ordered;
+            bool category1 = sources + (historian ? 1 : 0) >= 3;
+            int categories = (category1 ? 1 : 0) + (interpretation ? 1 : 0) + (discussion ? 1 : 0);
+            if (categories >= 2) return 4;
+            if (categories == 1) return 3;
+            if (sources >= 2 || historian) return 2;
+            return 1;
         }
 
         private NumericUpDown[] Counts => new[] { nudMinor, nudStableChronic, nudAcuteUncomplicated, nudChronicWorse, nudUndiagnosed, nudSevere, nudNotes, nudResults, nudOrdered };
