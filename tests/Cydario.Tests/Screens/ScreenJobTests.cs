@@ -1,0 +1,183 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Cydario.Decision;
+using Cydario.Exam;
+using Cydario.History;
+using Mibemex.Business.Patient;
+using Mibemex.UIControls;
+using Xunit;
+using static Cydario.Tests.Screens.ProgramSession;
+
+namespace Cydario.Tests.Screens
+{
+    /// <summary>The History, Exam and Decision screens and the code shown, from the program's start.</summary>
+    public class ScreenJobTests
+    {
+        static void Click(frmMain main, string button) => Find<Button>(main, button).PerformClick();
+
+        static void SetVisitDate(frmMain main, DateTime date) => Find<DateTimePicker>(main, "dtpVisitDate").Value = date;
+
+        static void SelectService(frmMain main, int serviceTypeID)
+        {
+            var tree = Find<TreeView>(main, "lbxServiceType");
+            TreeNode node = All(tree.Nodes).First(n => (n.Tag as serviceSubservicePoint)?.serviceType?.ServiceTypeID == serviceTypeID);
+            tree.SelectedNode = node;
+        }
+
+        static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes) =>
+            nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+
+        static void Count(Control screen, string label, int value) =>
+            FindAll<NumericUpDown>(screen).First(n => n.Top + 2 == FindAll<Label>(screen).First(l => l.Text.StartsWith(label)).Top && n.Parent == FindAll<Label>(screen).First(l => l.Text.StartsWith(label)).Parent).Value = value;
+
+        static void CheckRisk(Control screen, string element) =>
+            FindAll<ListView>(screen).Single().Items.Cast<ListViewItem>().First(i => i.Text.StartsWith(element)).Checked = true;
+
+        [Fact]
+        public void HistoryElementsGiveTheLevelAndPreventiveServicesOpenTheirScreen()
+        {
+            new ProgramSession().Run(main =>
+            {
+                SelectService(main, 1200);
+                Click(main, "bttnHistory");
+                var history = Find<ctrlHistory>(main);
+                Assert.True(history.Visible);
+                history.cbxChiefComplaintDocumented.Checked = true;
+                var hpi = FindAll<ctrlHPI>(history).ToList();
+                hpi[0].intValue = 1;
+                Assert.Equal("Problem Focused", main.HistoryValue);
+                hpi.Take(4).ToList().ForEach(h => h.intValue = 1);
+                var boxes = FindAll<CheckBox>(history).Where(c => c.Tag is HistoryTag).ToList();
+                boxes.Where(c => ((HistoryTag)c.Tag).HistoryType == "ROS").Take(10).ToList().ForEach(c => c.Checked = true);
+                boxes.Where(c => ((HistoryTag)c.Tag).HistoryType == "PFSH").Take(2).ToList().ForEach(c => c.Checked = true);
+                Assert.Equal("Comprehensive", main.HistoryValue);
+                Assert.Equal(4, main.Visit.Final.HistoryLevel);
+
+                SelectService(main, 3010);
+                Click(main, "bttnHistory");
+                Assert.True(Find<ctrlIPPEHistory>(main).Visible);
+                SelectService(main, 3020);
+                Click(main, "bttnHistory");
+                Assert.True(Find<ctrlAWVHistory>(main).Visible);
+            });
+        }
+
+        [Fact]
+        public void ExamLevelsPerTypeAndTheHighestIsOfferedAtTheEnd()
+        {
+            var session = new ProgramSession();
+            session.Run(main =>
+            {
+                SelectService(main, 1200);
+                Click(main, "bttnExam");
+                var exam = Find<ctrlExam>(main);
+                var lists = FindAll<ExamListView>(exam).ToList();
+                exam.tabcExam.SelectedIndex = 1;
+                lists[1].Items.Cast<ListViewItem>().Take(12).ToList().ForEach(i => i.Checked = true);  // 2 bullets in 6 areas
+                Assert.Equal("Detailed", main.ExamValue);
+                exam.tabcExam.SelectedIndex = 0;
+                lists[0].Items[0].Checked = true;
+                Assert.Equal("Problem Focused", main.ExamValue);
+                Assert.Equal(2, main.HighestExamID);
+
+                Click(main, "bttnEnd");
+                Assert.Contains(session.Dialogs, d => d.Contains("not the highest coded Exam"));
+                Assert.Equal(2, main.Visit.Final.ExamTypeID);
+                Assert.Equal("Detailed", main.ExamValue);
+            });
+        }
+
+        [Fact]
+        public void DecisionLevelsOfTheThreeScreensAndTheInvalidAMAPrompt()
+        {
+            var session = new ProgramSession { Answer = f => DialogResult.No };
+            session.Run(main =>
+            {
+                SelectService(main, 1200);
+                Click(main, "bttnDecision");
+                var ama = Find<ctrlAMADecision>(main);
+                Assert.True(ama.Visible);
+                Count(ama, "Stable chronic", 2);
+                Count(ama, "Prior external notes", 1);
+                Count(ama, "Results of unique tests", 2);
+                CheckRisk(ama, "Prescription drug management");
+                Assert.Equal("Moderate", main.DecisionValue);
+                Assert.Equal(new byte[] { 3, 3, 3 }, main.GetDecisionLevels());
+
+                CheckRisk(ama, "Decision about emergency major surgery");
+                Assert.True(ama.HasInvalidElement);
+                Click(main, "bttnFinish");
+                Assert.Contains(session.Dialogs, d => d.Contains("not valid for the current date or service"));
+
+                main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
+                var cms = Find<ctrlMarshfieldDecision>(main);
+                Assert.True(cms.Visible);
+                Count(cms, "Established problems, worsening", 1);
+                Assert.Equal("Straightforward", main.DecisionValue);   // options limited, data and risk minimal
+                FindAll<CheckBox>(cms).Where(c => c.Text.Contains("radiology") || c.Text.Contains("clinical lab")).ToList().ForEach(c => c.Checked = true);
+                Assert.Equal("Low", main.DecisionValue);
+
+                main.Visit.Final.DecisionTypeID = (int)DecisionType.TrailBlazer;
+                var tb = Find<ctrlTrailblazerDecision>(main);
+                Assert.True(tb.Visible);
+                var grid = Find<DataGridView>(tb);
+                grid.Rows.Add("Cough", "3", "1");
+                CheckRisk(tb, "Drug needing close monitoring");
+                Assert.Equal("High", main.DecisionValue);
+            });
+        }
+
+        [Fact]
+        public void DecisionTypeSwitchAndRecommendedTypePrompt()
+        {
+            var session = new ProgramSession();
+            session.Run(main =>
+            {
+                SelectService(main, 1200);
+                SetVisitDate(main, new DateTime(2022, 6, 1));
+                Click(main, "bttnDecision");
+                Assert.True(Find<ctrlMarshfieldDecision>(main).Visible);
+                Click(main, "bttnDecision");
+                Assert.True(Find<Panel>(main, "pnlDecisionType").Visible);
+                Find<RadioButton>(main, "rbtnAMA").Checked = true;
+                Assert.True(Find<ctrlAMADecision>(main).Visible);
+                Find<RadioButton>(main, "rbtnMarshfield").Checked = true;
+                var cms = Find<ctrlMarshfieldDecision>(main);
+                Assert.True(cms.Visible);
+                Count(cms, "Established problems, stable", 1);
+
+                Click(main, "bttnPatient");
+                SetVisitDate(main, new DateTime(2023, 6, 1));
+                Click(main, "bttnDecision");
+                Assert.Contains(session.Dialogs, d => d.Length > 0);
+                Assert.Equal((int)DecisionType.AMA, main.Visit.Final.DecisionTypeID);
+                Assert.True(Find<ctrlAMADecision>(main).Visible);
+            });
+        }
+
+        [Fact]
+        public void TheCodeFollowsTheLevelsAndTheTimeWhereTheVisitPrefersIt()
+        {
+            new ProgramSession().Run(main =>
+            {
+                SelectService(main, 1200);
+                SetVisitDate(main, new DateTime(2022, 6, 1));
+                main.Visit.Final.DecisionTypeID = (int)DecisionType.AMA;
+                Click(main, "bttnDecision");
+                var ama = Find<ctrlAMADecision>(main);
+                Count(ama, "Stable chronic", 1);
+                CheckRisk(ama, "Over-the-counter medicine");
+                Assert.Equal("99213", main.lblCPTCode.Text);
+                Count(ama, "Stable chronic", 2);
+                CheckRisk(ama, "Prescription drug management");
+                Assert.Equal("99214", main.lblCPTCode.Text);
+
+                Click(main, "bttnEnd");
+                main.Visit.Final.PreferTime = true;
+                Find<TextBox>(main, "txtFaceToFace").Text = "42";
+                Assert.Equal("99215", main.lblCPTCode.Text);
+            });
+        }
+    }
+}
