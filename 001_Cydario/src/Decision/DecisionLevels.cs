@@ -20,6 +20,9 @@ namespace Cydario.Decision
         /// <summary>Decision levels 0 (none) to 4.</summary>
         public static readonly string[] Names = { "", "Straightforward", "Low", "Moderate", "High" };
 
+        /// <summary>Risk levels 0 (none) to 4.</summary>
+        public static readonly string[] RiskNames = { "", "Minimal", "Low", "Moderate", "High" };
+
         /// <summary>The decision level is the one that two of the three parts reach (the middle one).</summary>
         public static int TwoOfThree(int a, int b, int c)
         {
@@ -82,7 +85,7 @@ namespace Cydario.Decision
             foreach (var element in elements)
             {
                 var item = new ListViewItem(element.Item1.Description) { Tag = element, Name = (int)element.Item2 + ":" + element.Item1.ElementID };
-                item.SubItems.Add(Names[Math.Max(0, Math.Min(4, element.Item1.LevelID))]);
+                item.SubItems.Add(RiskNames[Math.Max(0, Math.Min(4, element.Item1.LevelID))]);
                 item.SubItems.Add(element.Item2 == RiskElementType.User ? "Office" : "Provided");
                 item.Checked = checkedKeys.Contains(item.Name);
                 lsv.Items.Add(item);

@@ -40,8 +40,8 @@ namespace Cydario.History
 
             var elements = new HistoryElements().GetHistoryElements();
             AddGroup("History of Present Illness", elements.Where(o => o.HistoryElementID < 20), 10, true);
-            AddGroup("Review of Systems", elements.Where(o => o.HistoryElementID >= 20 && o.HistoryElementID < 40), 290, false);
-            AddGroup("Past, Family, Social History", elements.Where(o => o.HistoryElementID >= 40 && o.HistoryElementID < 50), 570, false);
+            AddGroup("Review of Systems", elements.Where(o => o.HistoryElementID >= 20 && o.HistoryElementID < 40), 320, false);
+            AddGroup("Past, Family, Social History", elements.Where(o => o.HistoryElementID >= 40 && o.HistoryElementID < 50), 600, false);
 
             frm_Main.OnVisitChange += HandleVisitChange;
             MibemexVariables.SetData("HistoryControl", this);
@@ -55,7 +55,7 @@ namespace Cydario.History
             {
                 if (hpi)
                 {
-                    var hpiControl = new ctrlHPI { ElementID = element.HistoryElementID, Text = element.Element, AutoSize = false, Size = new Size(260, 28), Location = new Point(x, y) };
+                    var hpiControl = new ctrlHPI { ElementID = element.HistoryElementID, Text = element.Element, AutoSize = false, Size = new Size(290, 28), Location = new Point(x, y) };
                     hpiControl.Items.AddRange(new object[] { "", "1", "2", "3", "4" });
                     hpiControl.SetTag(element, frm_Main, Element_PropertyChanged);
                     HistoryTag tag = (HistoryTag)hpiControl.Tag;
@@ -66,7 +66,7 @@ namespace Cydario.History
                 else
                 {
                     var cbx = new CheckBox { Text = element.Element, Location = new Point(x, y), Size = new Size(260, 24) };
-                    var tag = new HistoryTag { ID = element.HistoryElementID, Owner = cbx, frm_Main = frm_Main, HistoryType = x < 500 ? "ROS" : "PFSH", ElementName = element.Element };
+                    var tag = new HistoryTag { ID = element.HistoryElementID, Owner = cbx, frm_Main = frm_Main, HistoryType = x < 550 ? "ROS" : "PFSH", ElementName = element.Element };
                     tag.Data = new clsVisitHistoryData { HistoryItemID = element.HistoryElementID };
                     tag.PropertyChanged += Element_PropertyChanged;
                     cbx.Tag = tag;
