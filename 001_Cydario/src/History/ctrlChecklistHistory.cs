@@ -49,7 +49,7 @@ namespace Cydario.History
         }
 
         /// <summary>The visit's history rows: the elements documented.</summary>
-        public List<clsVisitHistoryData> VisitHistory => Tags.Select(t => t.Data).Where(d => d.HistoryElementValue != null).ToList();
+        private List<clsVisitHistoryData> VisitHistory => Tags.Select(t => t.Data).Where(d => d.HistoryElementValue != null).ToList();
 
         private void Element_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {

@@ -78,9 +78,6 @@ namespace Cydario.History
             }
         }
 
-        /// <summary>The visit's history rows: the elements given a value.</summary>
-        public List<clsVisitHistoryData> VisitHistory => Tags.Select(t => t.Data).Where(d => d.HistoryElementValue != null).ToList();
-
         private void Element_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             Calculate();
