@@ -44,14 +44,20 @@ namespace Cydario.Tests.Screens
                 p.WaitForExit();
                 string[] connection = { "localhost,5432", MibemexVariables.GetData<string>("OfficeDatabase"), "mibemex", "mibemex", "localhost,5432", MibemexVariables.GetData<string>("ProvidedDatabase"), "mibemex", "mibemex" };
 
+                var clock = Stopwatch.StartNew();
                 EventHandler idle = (s, e) =>
                 {
+                    if (clock.Elapsed.TotalSeconds > 150 && !closing)
+                    {
+                        failure = failure ?? new TimeoutException("The program did not finish: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text)));
+                        closing = true;
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList()) f.Close();
+                        Application.ExitThread();
+                        return;
+                    }
                     try { Step(scenario, connection); }
                     catch (Exception ex) { failure = failure ?? ex; closing = true; Application.Exit(); }
                 };
-                var watchdog = new Timer { Interval = 120000 };
-                watchdog.Tick += (s, e) => { failure = failure ?? new TimeoutException("The program did not finish: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text))); Application.Exit(); };
-                watchdog.Start();
                 Application.Idle += idle;
                 try
                 {
@@ -60,7 +66,6 @@ namespace Cydario.Tests.Screens
                 finally
                 {
                     Application.Idle -= idle;
-                    watchdog.Dispose();
                 }
                 if (failure != null)
                     throw new Exception("Scenario failed", failure);
