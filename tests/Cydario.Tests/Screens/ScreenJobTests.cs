@@ -7,14 +7,33 @@ using Cydario.History;
 using Mibemex.Business.Patient;
 using Mibemex.UIControls;
 using Xunit;
-using static Cydario.Tests.Screens.ProgramSession;
+using Cydario.Tests.Login;
 
 namespace Cydario.Tests.Screens
 {
     /// <summary>The History, Exam and Decision screens and the code shown, from the program's start.</summary>
     public class ScreenJobTests
     {
+        static T Find<T>(Control parent, string name = null) where T : Control =>
+            MibemexRun.All<T>(parent).FirstOrDefault(c => name == null || c.Name == name)
+            ?? MibemexRun.All<T>(Mibemex.MibemexVariables.GetData<frmContainer>("ControlContainer")).FirstOrDefault(c => name == null || c.Name == name);
+
+        static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) => MibemexRun.All<T>(parent);
+
         static void Click(frmMain main, string button) => Find<Button>(main, button).PerformClick();
+
+        /// <summary>Runs the program to the main window, the scenario there, then the further steps; rethrows what the scenario threw.</summary>
+        static void Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
+        {
+            Exception failure = null;
+            using (var run = new MibemexRun())
+            {
+                run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, f => { try { scenario(f); } catch (Exception e) { failure = e; } });
+                after?.Invoke(run);
+                run.Run();
+                if (failure != null) throw new Exception("Scenario failed; other windows: " + string.Join(" | ", run.Unexpected), failure);
+            }
+        }
 
         static void SetVisitDate(frmMain main, DateTime date) => Find<DateTimePicker>(main, "dtpVisitDate").Value = date;
 
@@ -37,9 +56,8 @@ namespace Cydario.Tests.Screens
         [Fact]
         public void HistoryElementsGiveTheLevelAndPreventiveServicesOpenTheirScreen()
         {
-            new ProgramSession().Run(main =>
+            Run(main =>
             {
-                SelectService(main, 1200);
                 Click(main, "bttnHistory");
                 var history = Find<ctrlHistory>(main);
                 Assert.True(history.Visible);
@@ -66,10 +84,9 @@ namespace Cydario.Tests.Screens
         [Fact]
         public void ExamLevelsPerTypeAndTheHighestIsOfferedAtTheEnd()
         {
-            var session = new ProgramSession();
-            session.Run(main =>
+            bool prompted = false;
+            Run(main =>
             {
-                SelectService(main, 1200);
                 Click(main, "bttnExam");
                 var exam = Find<ctrlExam>(main);
                 var lists = FindAll<ExamListView>(exam).ToList();
@@ -82,19 +99,18 @@ namespace Cydario.Tests.Screens
                 Assert.Equal(2, main.HighestExamID);
 
                 Click(main, "bttnEnd");
-                Assert.Contains(session.Dialogs, d => d.Contains("not the highest coded Exam"));
+                Assert.True(prompted);
                 Assert.Equal(2, main.Visit.Final.ExamTypeID);
                 Assert.Equal("Detailed", main.ExamValue);
-            });
+            }, run => run.Error("Mibemex", "&Yes", f => prompted = MibemexRun.All<Label>(f).Any(l => l.Text.Contains("not the highest coded Exam"))));
         }
 
         [Fact]
         public void DecisionLevelsOfTheThreeScreensAndTheInvalidAMAPrompt()
         {
-            var session = new ProgramSession { Answer = f => DialogResult.No };
-            session.Run(main =>
+            bool prompted = false;
+            Run(main =>
             {
-                SelectService(main, 1200);
                 Click(main, "bttnDecision");
                 var ama = Find<ctrlAMADecision>(main);
                 Assert.True(ama.Visible);
@@ -108,7 +124,7 @@ namespace Cydario.Tests.Screens
                 CheckRisk(ama, "Decision about emergency major surgery");
                 Assert.True(ama.HasInvalidElement);
                 Click(main, "bttnFinish");
-                Assert.Contains(session.Dialogs, d => d.Contains("not valid for the current date or service"));
+                Assert.True(prompted);
 
                 main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
                 var cms = Find<ctrlMarshfieldDecision>(main);
@@ -125,14 +141,14 @@ namespace Cydario.Tests.Screens
                 grid.Rows.Add("Cough", "3", "1");
                 CheckRisk(tb, "Drug needing close monitoring");
                 Assert.Equal("High", main.DecisionValue);
-            });
+            }, run => run.Error("Invalid Decision Data", "&Yes", f => prompted = true));
         }
 
         [Fact]
         public void DecisionTypeSwitchAndRecommendedTypePrompt()
         {
-            var session = new ProgramSession();
-            session.Run(main =>
+            bool prompted = false;
+            Run(main =>
             {
                 SelectService(main, 1200);
                 SetVisitDate(main, new DateTime(2022, 6, 1));
@@ -150,16 +166,16 @@ namespace Cydario.Tests.Screens
                 Click(main, "bttnPatient");
                 SetVisitDate(main, new DateTime(2023, 6, 1));
                 Click(main, "bttnDecision");
-                Assert.Contains(session.Dialogs, d => d.Length > 0);
+                Assert.True(prompted);
                 Assert.Equal((int)DecisionType.AMA, main.Visit.Final.DecisionTypeID);
                 Assert.True(Find<ctrlAMADecision>(main).Visible);
-            });
+            }, run => run.Error("Decision Change Recommended", "&Yes", f => prompted = true));
         }
 
         [Fact]
         public void TheCodeFollowsTheLevelsAndTheTimeWhereTheVisitPrefersIt()
         {
-            new ProgramSession().Run(main =>
+            Run(main =>
             {
                 SelectService(main, 1200);
                 SetVisitDate(main, new DateTime(2022, 6, 1));
