@@ -81,6 +81,14 @@ namespace Mibemex.UIControls
                 }
                 return true;
             }
+            if (keyData == (Keys.Control | Keys.Shift | Keys.V))
+            {
+                if (!ReadOnly)
+                {
+                    PasteText();
+                }
+                return true;
+            }
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
