@@ -45,7 +45,7 @@ namespace Mibemex
 
         private void LoadPage(string htmFile)
         {
-            string path = Path.Combine(Application.StartupPath, "Help", htmFile);
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", htmFile);
             if (!File.Exists(path))
             {
                 Text = "Mibemex Help";

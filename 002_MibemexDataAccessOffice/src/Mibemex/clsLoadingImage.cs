@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Mibemex
@@ -8,6 +9,8 @@ namespace Mibemex
     /// <summary>
     /// The "working" picture shown over a form while it loads or saves: a small borderless window
     /// titled "Mibemex Loading Image" (frmMain finds stray ones by that title and closes them).
+    /// Callers show it and then do their work on their own thread, so the window runs its own
+    /// message loop on a thread of its own and keeps painting meanwhile.
     /// </summary>
     public class clsLoadingImage
     {
@@ -29,51 +32,51 @@ namespace Mibemex
         }
 
         /// <summary>
-        /// Shows the picture centred over the owner, or over MainForm when onMainForm is true.
+        /// Shows the picture centred over the owner, or over MainForm when onMainForm is true, and
+        /// returns once it is on screen.
         /// </summary>
         public void ShowWorkingImage(bool onMainForm = false)
         {
             Form anchor = onMainForm && MainForm != null && !MainForm.IsDisposed ? MainForm : owner;
-            if (anchor != null && !anchor.IsDisposed && anchor.InvokeRequired)
+            Rectangle? over = anchor != null && !anchor.IsDisposed && anchor.Visible ? anchor.Bounds : (Rectangle?)null;
+
+            Form form = workingForm;
+            if (form != null && !form.IsDisposed)
             {
-                anchor.Invoke(new Action(() => ShowWorkingImage(onMainForm)));
+                form.BeginInvoke(new Action(() => Place(form, over)));
                 return;
             }
 
-            if (workingForm == null || workingForm.IsDisposed)
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
             {
-                workingForm = CreateWorkingForm();
-            }
-
-            if (anchor != null && !anchor.IsDisposed && anchor.Visible)
-            {
-                workingForm.StartPosition = FormStartPosition.Manual;
-                workingForm.Location = new Point(anchor.Left + (anchor.Width - workingForm.Width) / 2,
-                    anchor.Top + (anchor.Height - workingForm.Height) / 2);
-            }
-
-            if (!workingForm.Visible)
-            {
-                workingForm.Show();
-            }
-            workingForm.BringToFront();
-            workingForm.Update();
+                Form created = CreateWorkingForm();
+                Place(created, over);
+                created.Shown += (s, e) => shown.Set();
+                workingForm = created;
+                Application.Run(created);
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            shown.WaitOne(5000);
         }
 
         public void CloseWorkingImage()
         {
-            Form form = workingForm;
+            Form form = Interlocked.Exchange(ref workingForm, null);
             if (form == null || form.IsDisposed)
             {
                 return;
             }
-            if (form.InvokeRequired)
+            try
             {
-                form.Invoke(new Action(CloseWorkingImage));
-                return;
+                form.BeginInvoke(new Action(form.Close));
             }
-            form.Close();
-            workingForm = null;
+            catch (InvalidOperationException)
+            {
+                // The window's thread has already ended.
+            }
         }
 
         /// <summary>
@@ -89,6 +92,16 @@ namespace Mibemex
             foreach (clsLoadingImage loadingImage in all)
             {
                 loadingImage.CloseWorkingImage();
+            }
+        }
+
+        private static void Place(Form form, Rectangle? over)
+        {
+            if (over.HasValue)
+            {
+                form.StartPosition = FormStartPosition.Manual;
+                form.Location = new Point(over.Value.Left + (over.Value.Width - form.Width) / 2,
+                    over.Value.Top + (over.Value.Height - form.Height) / 2);
             }
         }
 
