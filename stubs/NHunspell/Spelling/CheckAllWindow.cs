@@ -12,6 +12,8 @@ namespace NHunspellComponent.Spelling
     /// </summary>
     internal class CheckAllWindow : Form
     {
+        internal const string Title = "Spelling";
+        internal const string Complete = "The spelling check is complete.";
         private readonly TextBoxBase editor;
         private readonly Label lblWord = new Label { Dock = DockStyle.Top, Height = 24 };
         private readonly ListBox lstSuggestions = new ListBox { Dock = DockStyle.Fill };
@@ -20,7 +22,7 @@ namespace NHunspellComponent.Spelling
         public CheckAllWindow(TextBoxBase editor)
         {
             this.editor = editor;
-            Text = "Spelling";
+            Text = Title;
             Width = 320;
             Height = 260;
             FormBorderStyle = FormBorderStyle.FixedToolWindow;
@@ -44,7 +46,7 @@ namespace NHunspellComponent.Spelling
             current = NHunspellWrapper.Instance.Misspelled(editor.Text).FirstOrDefault(m => m.Index >= from);
             if (current == null)
             {
-                MessageBox.Show(this, "The spelling check is complete.", Text);
+                MessageBox.Show(this, Complete, Text);
                 Close();
                 return;
             }

@@ -33,7 +33,8 @@ namespace NHunspellComponent.Spelling
         }
 
         /// <summary>
-        /// Opens the check-all window for the focused editor; with none focused nothing opens.
+        /// Opens the check-all window for the focused editor; with none focused nothing opens, and
+        /// with no misspelled word only the "complete" message shows.
         /// </summary>
         public void ShowCheckAllWindow()
         {
@@ -41,6 +42,11 @@ namespace NHunspellComponent.Spelling
             if (editor == null)
                 return;
             CloseCheckAllWindow();
+            if (!Misspelled(editor.Text).Any())
+            {
+                MessageBox.Show(editor.FindForm(), CheckAllWindow.Complete, CheckAllWindow.Title);
+                return;
+            }
             checkAllWindow = new CheckAllWindow(editor);
             checkAllWindow.Show(editor.FindForm());
         }
