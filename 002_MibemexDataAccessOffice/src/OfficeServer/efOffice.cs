@@ -33,6 +33,11 @@ namespace OfficeServer
         public virtual DbSet<VisitAMADecision> VisitAMADecision { get; set; }
         public virtual DbSet<VisitTrailblazerDecision> VisitTrailblazerDecision { get; set; }
         public virtual DbSet<DatabaseVersion> DatabaseVersion { get; set; }
+        public virtual DbSet<AuditTrails> AuditTrails { get; set; }
+        public virtual DbSet<Offices> Offices { get; set; }
+        public virtual DbSet<UserOffices> UserOffices { get; set; }
+        public virtual DbSet<UserPermissions> UserPermissions { get; set; }
+        public virtual DbSet<Logins> Logins { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -55,6 +60,9 @@ namespace OfficeServer
             modelBuilder.Entity<ProvidersRequesting>().HasKey(o => new { o.OfficeID, o.ProviderID });
             modelBuilder.Entity<ProviderSpecialty>().HasKey(o => o.SpecialtyID);
             modelBuilder.Entity<Users>().HasKey(o => o.UserID);
+            modelBuilder.Entity<UserOffices>().HasKey(o => new { o.UserID, o.OfficeID });
+            modelBuilder.Entity<UserPermissions>().HasKey(o => new { o.UserID, o.PermissionID });
+            modelBuilder.Entity<Logins>().HasKey(o => o.UserID);
             modelBuilder.Entity<Residents>().HasKey(o => new { o.OfficeID, o.ResidentID });
             modelBuilder.Entity<VisitAuditPrep>().HasKey(o => o.VisitAuditPrepID);
             modelBuilder.Entity<RiskElements>().HasKey(o => o.RiskElementID);
@@ -62,6 +70,7 @@ namespace OfficeServer
             modelBuilder.Entity<Modifiers>().HasKey(o => o.ModifierID);
             modelBuilder.Entity<FeeSchedulesData>().HasKey(o => new { o.FeeScheduleID, o.Code, o.Modifier });
             modelBuilder.Entity<Offices>().HasKey(o => o.OfficeID);
+            modelBuilder.Entity<AuditTrails>().HasKey(o => o.AuditTrailID);
             modelBuilder.Entity<PointPreferences>().HasKey(o => o.OfficeID);
             modelBuilder.Entity<Offices>().HasOne(o => o.PointPreferences).WithOne().HasForeignKey<PointPreferences>(o => o.OfficeID);
             modelBuilder.Entity<VisitProcedures>().HasKey(o => new { o.VisitID, o.Provider, o.Ordinal });

@@ -71,6 +71,12 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
         /// </summary>
         public static void AddToChangedItems(string elementID, object value, Dictionary<string, clsChanges> changes)
         {
+            // Before the first visit is shown there is no change list yet (the screens record
+            // their starting values while they are built); nothing is recorded then.
+            if (changes == null)
+            {
+                return;
+            }
             if (changes.TryGetValue(elementID, out clsChanges change))
             {
                 change.NewValue = value;
@@ -93,9 +99,30 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             }
         }
 
+        /// <summary>
+        /// Compares an element's new value (by its hash) with the value it had when the visit was
+        /// opened: a changed element gets one audit row (kept in Additions and the row list), an
+        /// element changed back loses it. True when the element now differs.
+        /// </summary>
         public static bool handleElementChange(string ElementID, string ElementName, int ActionID, int newVal, List<AuditTrailData> lstAuditTrailData, Dictionary<string, clsChanges> Changes, Dictionary<string, AuditTrailData> Additions, int Area, XDocument PrimaryIDs)
         {
-            throw new NotImplementedException("Audit trail");
+            if (Changes == null || Additions == null)
+            {
+                return false;
+            }
+            bool changed = !Changes.TryGetValue(ElementID, out clsChanges change) || (change.OriginalValue?.GetHashCode() ?? "".GetHashCode()) != newVal;
+            if (Additions.TryGetValue(ElementID, out AuditTrailData row))
+            {
+                lstAuditTrailData?.Remove(row);
+                Additions.Remove(ElementID);
+            }
+            if (changed)
+            {
+                row = CreateAuditTrailRow(ElementName, ActionID, Area, Area, PrimaryIDs ?? new XDocument(new XElement("PrimaryIds", new XElement("Element", ElementID))));
+                Additions[ElementID] = row;
+                lstAuditTrailData?.Add(row);
+            }
+            return changed;
         }
 
         public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)
@@ -113,14 +140,40 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             throw new NotImplementedException("Audit trail");
         }
 
+        /// <summary>Event classes of the visit open and close rows.</summary>
+        private const int VISIT_OPEN = 1, VISIT_CLOSE = 2, VISIT_TABLE = 1;
+
         public bool LogVisitOpen(clsVisitMasterData visit, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return LogVisit(visit, user, VISIT_OPEN);
         }
 
         public bool LogVisitClose(clsVisitMasterData visit, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return LogVisit(visit, user, VISIT_CLOSE);
+        }
+
+        /// <summary>Writes who opened or closed which visit (by VisitID) and when.</summary>
+        private bool LogVisit(clsVisitMasterData visit, iLoginUser user, int eventClassID)
+        {
+            XDocument ids = new XDocument(new XElement("PrimaryIds", new XElement("table", new XAttribute("name", "VisitMaster"),
+                new XElement("row", new XElement("UID", visit.VisitID), new XElement("RevisionDate", visit.RevisionDate)))));
+            AuditTrailData row = CreateAuditTrailRow("VisitMaster", eventClassID, VISIT_TABLE, VISIT_TABLE, ids);
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(false))
+            {
+                ef_Office.AuditTrails.Add(new OfficeServer.AuditTrails
+                {
+                    OfficeID = visit.OfficeID,
+                    TableName = row.TableName,
+                    EventClassID = row.EventClassID,
+                    EventSourceID = row.EventSourceID,
+                    EventGroupID = row.EventGroupID,
+                    TimeStamp = row.TimeStamp,
+                    PrimaryIds = ids.ToString(),
+                    UserXML = MakeUserXML(user).ToString()
+                });
+                return ef_Office.SaveChanges() == 1;
+            }
         }
 
         public bool SaveVisitAuditTrail(string reason, clsVisitMasterData visit, Action<AuditedXMLData> report, Form owner, iLoginUser user, List<AuditTrailData> rows, clsVisitAuditPrepData auditPrep)
@@ -154,9 +207,29 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             throw new NotImplementedException("Audit trail");
         }
 
+        /// <summary>
+        /// The rows of the offices with this event class about this table (and table name, unless
+        /// empty) written between from and to (UTC), oldest first.
+        /// </summary>
         public List<AuditTrailData> GetAuditTrails(List<string> officeIDs, string tableName, int eventClassID, int tableID, DateTime from, DateTime to, object filter = null)
         {
-            throw new NotImplementedException("Audit trail");
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(true))
+            {
+                return ef_Office.AuditTrails
+                    .Where(o => officeIDs.Contains(o.OfficeID) && o.EventClassID == eventClassID && o.EventSourceID == tableID
+                        && (tableName == "" || o.TableName == tableName) && o.TimeStamp >= from && o.TimeStamp <= to)
+                    .OrderBy(o => o.TimeStamp).ToList()
+                    .Select(o => new AuditTrailData
+                    {
+                        TableName = o.TableName,
+                        EventClassID = o.EventClassID,
+                        EventSourceID = o.EventSourceID,
+                        EventGroupID = o.EventGroupID,
+                        TimeStamp = o.TimeStamp,
+                        PrimaryIds = XDocument.Parse(o.PrimaryIds),
+                        UserXML = o.UserXML == null ? null : XDocument.Parse(o.UserXML)
+                    }).ToList();
+            }
         }
     }
 }
