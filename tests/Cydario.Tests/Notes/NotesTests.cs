@@ -2,8 +2,10 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using System.Xml;
+using Cydario.Tests.Login;
 using Mibemex;
 using Mibemex.UIControls;
 using Xunit;
@@ -11,8 +13,9 @@ using Xunit;
 namespace Cydario.Tests.Notes
 {
     /// <summary>
-    /// The jobs of the notes area of the main window (issue 8, jobs 3 to 6), run on the main window
-    /// that the program shows after login.
+    /// The notes area of the main window (issue 8, jobs 3 to 6), from the program's start through
+    /// the evaluation and login. A job runs in the main window's step; the windows it opens are the
+    /// steps after it. A failed check inside a step is kept and thrown once the run has ended.
     /// </summary>
     public class NotesTests
     {
@@ -23,33 +26,33 @@ namespace Cydario.Tests.Notes
 
         static void Key(Control control, Keys keys) => Raise(control, "OnKeyDown", new KeyEventArgs(keys));
 
-        /// <summary>Clicks a button of the program, answering the modal window it opens with answer.</summary>
-        static void ClickAnswering(Button button, Action<Form> answer)
-        {
-            Form owner = button.FindForm();
-            bool answered = false;
-            EventHandler idle = (s, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != owner && f.Visible && f.Modal);
-                if (dialog == null || answered) return;
-                answered = true;
-                answer(dialog);
-            };
-            Application.Idle += idle;
-            try { button.PerformClick(); }
-            finally { Application.Idle -= idle; }
-            Assert.True(answered);
-        }
-
-        static void Press(Form dialog, string text) => ((Button)Find(dialog, c => c is Button && c.Text == text)).PerformClick();
-
         static Control Find(Control parent, Func<Control, bool> match) =>
             parent.Controls.Cast<Control>().Select(c => match(c) ? c : Find(c, match)).FirstOrDefault(c => c != null);
+
+        /// <summary>Logs in, runs job on the main window, answers the windows of then, and ends.</summary>
+        static void RunJob(Action<frmMain> job, Func<MibemexRun, MibemexRun> then = null)
+        {
+            Exception failure = null;
+            using (var run = new MibemexRun())
+            {
+                // The job starts on the main window's own thread once frmMain_Load has ended (the
+                // idle timer starts at its end) and no dialog is open: under Mono Application.Idle
+                // also fires on the loading image's thread and inside the login's modal loop.
+                run.LogIn().Then<frmMain>(f => !f.InvokeRequired && f.IdleTimer != null && f.IdleTimer.Enabled && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), main =>
+                {
+                    try { job(main); }
+                    catch (Exception e) { failure = failure ?? e; }
+                });
+                then?.Invoke(run);
+                run.Run();
+            }
+            if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+        }
 
         [Fact]
         public void NotesEditorFormatsCutsCopiesAndPastes()
         {
-            MainWindow.Run(main =>
+            RunJob(main =>
             {
                 var notes = Get<NoImageRichTextBox>(main, "rtxtNotes");
                 notes.Text = "Review chart";
@@ -68,22 +71,9 @@ namespace Cydario.Tests.Notes
                 Key(notes, Keys.Control | Keys.L);
                 Assert.Equal(HorizontalAlignment.Left, notes.SelectionAlignment);
 
-                // Colour: the red swatch of the colour dialog.
-                ClickAnswering(Get<Button>(main, "bttnFontColorMain"), d =>
-                {
-                    Control red = Find(d, c => c.GetType().Name == "SmallColorControl" && (Color)c.GetType().GetProperty("InternalColor").GetValue(c) == Color.Red);
-                    Raise(red, "OnClick", EventArgs.Empty);
-                    Press(d, "OK");
-                });
+                Get<Button>(main, "bttnFontColorMain").PerformClick();
                 Assert.Equal(Color.Red.ToArgb(), notes.SelectionColor.ToArgb());
-
-                // Font: size 14 in the font dialog, kept as the font preference.
-                ClickAnswering(Get<Button>(main, "bttnFont"), d =>
-                {
-                    var sizes = (ListBox)Find(d, c => c is ListBox l && l.Items.Cast<object>().Any(i => i.ToString() == "14"));
-                    sizes.SelectedIndex = sizes.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "14");
-                    Press(d, "OK");
-                });
+                Get<Button>(main, "bttnFont").PerformClick();
                 Assert.Equal(14f, notes.SelectionFont.Size);
                 Assert.Contains("14", Mibemex.DataAccess.Registry.Registry.GetKeyValue("Software\\Mibemex\\Office\\Settings", "Font"));
 
@@ -111,13 +101,26 @@ namespace Cydario.Tests.Notes
                 notes.Select(0, 8);
                 Get<Button>(main, "bttnCopy").PerformClick();
                 Assert.Equal("SeenSeen", Clipboard.GetText());
-            });
+            }, run => run
+                // The colour dialog: the red swatch; the font dialog: size 14.
+                .Then<Form>(f => f.Text == "Color", d =>
+                {
+                    Control red = Find(d, c => c.GetType().Name == "SmallColorControl" && (Color)c.GetType().GetProperty("InternalColor").GetValue(c) == Color.Red);
+                    Raise(red, "OnClick", EventArgs.Empty);
+                    MibemexRun.Click(d, "OK");
+                })
+                .Then<Form>(f => f.Text == "Font", d =>
+                {
+                    var sizes = (ListBox)Find(d, c => c is ListBox l && l.Items.Cast<object>().Any(i => i.ToString() == "14"));
+                    sizes.SelectedIndex = sizes.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "14");
+                    MibemexRun.Click(d, "OK");
+                }));
         }
 
         [Fact]
         public void SpellCheckUnderlinesAndCheckAllCorrects()
         {
-            MainWindow.Run(main =>
+            RunJob(main =>
             {
                 var notes = Get<NoImageRichTextBox>(main, "rtxtNotes");
                 notes.Focus();
@@ -127,23 +130,20 @@ namespace Cydario.Tests.Notes
 
                 Get<Button>(main, "bttnSpell").PerformClick();
                 Form spelling = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Spelling");
-                string word = Find(spelling, c => c is Label).Text;
+                Assert.Contains("paitent", Find(spelling, c => c is Label).Text);
                 var list = (ListBox)Find(spelling, c => c is ListBox);
-                string[] suggestions = list.Items.Cast<string>().ToArray();
+                Assert.Contains("patient", list.Items.Cast<string>());
                 list.SelectedItem = "patient";
-                // After the last word the check says it is complete.
-                ClickAnswering((Button)Find(spelling, c => c.Text == "Change"), d => Press(d, "OK"));
-                Assert.Contains("paitent", word);
-                Assert.Contains("patient", suggestions);
+                MibemexRun.Click(spelling, "Change");
                 Assert.Equal("The patient was seen", notes.Text);
                 Assert.Empty(notes.UnderlinedSections);
-            });
+            }, run => run.Message("The spelling check is complete."));
         }
 
         [Fact]
         public void ModifiersButtonShowsWhileTheListHasModifiers()
         {
-            MainWindow.Run(main =>
+            RunJob(main =>
             {
                 var button = Get<Button>(main, "bttnModifiers");
                 Assert.False(button.Visible);
@@ -162,7 +162,7 @@ namespace Cydario.Tests.Notes
         [Fact]
         public void HoverShowsEZhelpAndF1OpensTheScreensHelp()
         {
-            MainWindow.Run(main =>
+            RunJob(main =>
             {
                 var help = Get<RichTextBox>(main, "rtxtHelp");
                 var bold = Get<Button>(main, "bttnBold");
@@ -176,6 +176,7 @@ namespace Cydario.Tests.Notes
                 Raise(main, "OnKeyDown", new KeyEventArgs(Keys.F1));
                 Form page = Application.OpenForms.OfType<frmHelp>().Single();
                 Assert.Equal("Mibemex Help - Patient Screen", page.Text);
+                Assert.Contains("Patient Screen", Find(page, c => c is RichTextBox).Text);
                 page.Close();
             });
         }
