@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Xml.Linq;
+using Mibemex.DataAccess.Office;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.UIControls;
+using OfficeServer;
 
 namespace Mibemex.Security
 {
@@ -91,6 +95,7 @@ namespace Mibemex.Security
 
             Controls.AddRange(new Control[] { Redacted, lblFrom, dtpFrom, lblTo, dtpTo, bttnSearch, grdAuditLog, bttnClose });
             Redacted.SendToBack();
+            Shown += bttnSearch_Click;
         }
 
         public bool Locked
@@ -145,9 +150,30 @@ namespace Mibemex.Security
             LoadAuditLog(dtpFrom.Value.Date, dtpTo.Value.Date.AddDays(1));
         }
 
+        /// <summary>
+        /// Lists the offices' audit rows written between from and to (local days; the rows are
+        /// stamped in UTC), oldest first; with visit IDs, only the rows that name one of them.
+        /// </summary>
         private void LoadAuditLog(DateTime from, DateTime to)
         {
-            throw new NotImplementedException("Audit log");
+            List<string> officeIDs = offices.Select(o => o.OfficeID).ToList();
+            DateTime fromUtc = from.ToUniversalTime(), toUtc = to.ToUniversalTime();
+            using (efOffice ef_Office = new clsOffice().GetEntity(true))
+            {
+                grdAuditLog.DataSource = ef_Office.AuditTrails
+                    .Where(o => officeIDs.Contains(o.OfficeID) && o.TimeStamp >= fromUtc && o.TimeStamp < toUtc)
+                    .OrderBy(o => o.TimeStamp).ToList()
+                    .Where(o => visitIDs == null || visitIDs.Any(v => (o.PrimaryIds ?? "").Contains(v)))
+                    .Select(o => new
+                    {
+                        Time = DateTime.SpecifyKind(o.TimeStamp, DateTimeKind.Utc).ToLocalTime(),
+                        Office = offices.First(x => x.OfficeID == o.OfficeID).Name,
+                        User = o.UserXML == null ? "" : (string)XDocument.Parse(o.UserXML).Descendants("UserName").FirstOrDefault(),
+                        Table = o.TableName,
+                        Event = o.EventClassID,
+                        Record = o.PrimaryIds == null ? "" : string.Join(", ", XDocument.Parse(o.PrimaryIds).Descendants().Where(e => !e.HasElements).Select(e => e.Name.LocalName + " " + e.Value))
+                    }).ToList();
+            }
         }
     }
 }
