@@ -171,7 +171,7 @@ namespace Mibemex.Business
                         {
                             conflicts.Add(new frmSyncConflictInterface.conflict
                             {
-                                columns = new[] { "ID", "Record" }.Concat(row.Metadata.GetProperties().Select(p => p.Name)).Concat(new[] { "Data", "Display" }).ToArray(),
+                                columns = new[] { "ID", "Record" }.Concat(row.Metadata.GetProperties().Where(p => !p.IsPrimaryKey()).Select(p => p.Name)).Concat(new[] { "Data", "Display" }).ToArray(),
                                 target = Values(to.Entry(existing)),
                                 source = Values(row)
                             });
@@ -246,12 +246,12 @@ namespace Mibemex.Business
             target.Metadata.GetProperties().Where(p => except == null || !except.Properties.Contains(p))
                 .All(p => StructuralComparisons.StructuralEqualityComparer.Equals(target.Property(p.Name).CurrentValue, source.Property(p.Name).CurrentValue));
 
-        /// <summary>A row as the conflict window shows it: ID, record type, values, the row, its name.</summary>
+        /// <summary>A row as the conflict window shows it: ID, record type, other values, the row, its name.</summary>
         private static object[] Values(EntityEntry row)
         {
             object[] key = KeyOf(row, null);
             return new[] { key.Last(), row.Metadata.ClrType.Name }
-                .Concat(row.Metadata.GetProperties().Select(p => row.Property(p.Name).CurrentValue))
+                .Concat(row.Metadata.GetProperties().Where(p => !p.IsPrimaryKey()).Select(p => row.Property(p.Name).CurrentValue))
                 .Concat(new object[] { row, Name(row.Metadata, key) }).ToArray();
         }
 
