@@ -31,7 +31,7 @@ namespace Cydario.Tests.Office
                 }
                 string[] rows = null;
                 run.LogIn()
-                    .Then<frmMain>(f => f.Visible && f.Text.Contains(MibemexRun.Office), f => OfficeExportMergeTests.Menu(f, "View Audit Lo&g..."))
+                    .Then<frmMain>(f => f.Visible && f.Text.Contains(MibemexRun.Office), f => MibemexRun.Menu(f, "View Audit Log...").PerformClick())
                     .Then<frmAuditLog>(f => f.Visible && MibemexRun.All<DataGridView>(f).Single().Rows.Count > 0, f =>
                     {
                         rows = MibemexRun.All<DataGridView>(f).Single().Rows.Cast<DataGridViewRow>()

@@ -40,11 +40,6 @@ namespace Cydario.Tests.Office
 
         static bool Idle(frmMain f) => f.Visible && f.Text.Contains(MibemexRun.Office) && !Application.OpenForms.Cast<Form>().Any(o => o.Modal);
 
-        /// <summary>Clicks the Tools menu item with this text.</summary>
-        public static void Menu(Form main, string text) =>
-            MibemexRun.All<MenuStrip>(main).SelectMany(m => m.Items.OfType<ToolStripMenuItem>())
-                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(m => m.Text == text).PerformClick();
-
         /// <summary>Mono's file dialog with this title: the file name typed, then Save/Open.</summary>
         static MibemexRun File(MibemexRun run, string title, string file) =>
             run.Then<Form>(f => f.Visible && f.GetType().Name == "DialogForm" && f.Text == title, f =>
@@ -53,11 +48,18 @@ namespace Cydario.Tests.Office
                 MibemexRun.All<Button>(f).First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
             });
 
+        /// <summary>The end of a run: the poll and idle timers stopped, so no query holds the database the test drops.</summary>
+        static void Stop(frmMain f)
+        {
+            f.PollTimer.Stop();
+            f.IdleTimer.Stop();
+        }
+
         static MibemexRun Export(MibemexRun run, string file) =>
-            File(run.Then<frmMain>(Idle, f => Menu(f, "&Export Office…")), "Export Office", file);
+            File(run.Then<frmMain>(Idle, f => MibemexRun.Menu(f, "Export Office…").PerformClick()), "Export Office", file);
 
         static MibemexRun Merge(MibemexRun run, string file) =>
-            File(run.Then<frmMain>(Idle, f => Menu(f, "Mer&ge Office…")), "Merge Office", file);
+            File(run.Then<frmMain>(Idle, f => MibemexRun.Menu(f, "Merge Office…").PerformClick()), "Merge Office", file);
 
         [Fact]
         public void ExportWritesTheOfficeToAFileThatMergeAddsToAnotherDatabase()
@@ -81,7 +83,7 @@ namespace Cydario.Tests.Office
                 }
                 using (var run = new MibemexRun())
                 {
-                    Merge(run.LogIn(), file).Then<frmMain>(Idle, f => { }).Run();
+                    Merge(run.LogIn(), file).Then<frmMain>(Idle, Stop).Run();
                     NoErrors(run);
                     Assert.True(System.IO.File.Exists(file));
                     using (var db = Db(run))
@@ -109,6 +111,7 @@ namespace Cydario.Tests.Office
                 {
                     Seed(run);
                     string shown = null;
+                    DateTime merged = DateTime.MaxValue;
                     Merge(Export(run.LogIn(), file).Then<Form>(f => f.GetType().Name == "MessageBoxForm" && MibemexRun.MessageText(f).Contains("Export completed"), f =>
                     {
                         MibemexRun.Click(f, "OK");
@@ -126,8 +129,10 @@ namespace Cydario.Tests.Office
                             row.Cells[2].Value = "Keep incoming with ID";
                             row.Cells[3].Value = "P2";
                             MibemexRun.Click(f, "OK");
+                            merged = DateTime.Now;
                         })
-                        .Then<frmMain>(Idle, f => { }).Run();
+                        // The merged office's lists reload on background workers: the run ends after them.
+                        .Then<frmMain>(f => Idle(f) && DateTime.Now > merged.AddSeconds(3), Stop).Run();
                     NoErrors(run);
                     Assert.Contains("Changed", shown);
                     using (var db = Db(run))
@@ -154,7 +159,7 @@ namespace Cydario.Tests.Office
                 using (var run = new MibemexRun())
                 {
                     Merge(Export(run.LogIn(), "/proc/office.sqlite").Error("Export Error"), notAnOffice).Error("Merge Error")
-                        .Then<frmMain>(Idle, f => { }).Run();
+                        .Then<frmMain>(Idle, Stop).Run();
                     NoErrors(run);
                     Assert.False(System.IO.File.Exists("/proc/office.sqlite"));
                     Assert.True(System.IO.File.Exists(notAnOffice));
