@@ -74,6 +74,7 @@ namespace Mibemex.Security.Administration
             ShowInTaskbar = false;
 
             Redacted.Dock = DockStyle.Fill;
+            Redacted.Visible = false;
             Redacted.BackColor = Color.Gray;
             Label lblUnlock = new Label
             {
@@ -225,6 +226,7 @@ namespace Mibemex.Security.Administration
             set
             {
                 _locked = value;
+                Redacted.Visible = value;
                 if (value)
                 {
                     Redacted.BringToFront();
