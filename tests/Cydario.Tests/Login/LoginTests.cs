@@ -32,6 +32,12 @@ namespace Cydario.Tests.Login
                 Assert.Equal("Administrator, Mibemex", user.UserDisplay);
                 Assert.Equal(MibemexRun.Office, office);
                 Assert.Equal(run.Database, new MibemexConfiguration().GetValue("OfficeDatabase", true));
+                using (var entity = new Mibemex.DataAccess.Office.clsOffice().GetEntity(true))
+                {
+                    var login = entity.Logins.Single(); // the login row the keep-alive renews
+                    Assert.Equal(user.UserID, login.UserID);
+                    Assert.Equal(entity.Offices.Single().OfficeID, login.OfficeID);
+                }
             }
         }
     }
