@@ -20,22 +20,33 @@ namespace Cydario.Tests.Screens
 
         static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) => MibemexRun.All<T>(parent);
 
-        static void Click(frmMain main, string button) => Find<Button>(main, button).PerformClick();
+        static void Click(frmMain main, string button) => FindAll<Button>(main).First(b => b.Name == button || b.Text == button).PerformClick();
 
         /// <summary>Runs the program to the main window, the scenario there, then the further steps; rethrows what the scenario threw.</summary>
         static void Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
         {
             Exception failure = null;
+            using (var provided = new Cydario.Tests.MainWindow.ProvidedDatabase())
             using (var run = new MibemexRun())
             {
+                // A Provided database of this test's own, loaded from the shipped data file.
+                new Mibemex.Security.Administration.clsAdministrationXML(null).SetConnection("localhost,5432", run.Database, "mibemex", "mibemex", "localhost,5432", provided.Name, "mibemex", "mibemex", true, false);
                 run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, f => { try { scenario(f); } catch (Exception e) { failure = e; } });
                 after?.Invoke(run);
-                run.Run();
+                try { run.Run(); }
+                catch (Exception e) when (failure != null) { throw new Exception("Scenario failed", failure); }
                 if (failure != null) throw new Exception("Scenario failed; other windows: " + string.Join(" | ", run.Unexpected), failure);
             }
         }
 
-        static void SetVisitDate(frmMain main, DateTime date) => Find<DateTimePicker>(main, "dtpVisitDate").Value = date;
+        /// <summary>The Patient screen's required fields: an established male patient and the service.</summary>
+        static void Ready(frmMain main, int serviceTypeID)
+        {
+            Find<TextBox>(main, "txtPatientID").Text = "P100";
+            FindAll<RadioButton>(main).First(r => r.Text == "Established").Checked = true;
+            FindAll<RadioButton>(main).First(r => r.Text == "Male").Checked = true;
+            SelectService(main, serviceTypeID);
+        }
 
         static void SelectService(frmMain main, int serviceTypeID)
         {
@@ -58,6 +69,7 @@ namespace Cydario.Tests.Screens
         {
             Run(main =>
             {
+                Ready(main, 1200);
                 Click(main, "bttnHistory");
                 var history = Find<ctrlHistory>(main);
                 Assert.True(history.Visible);
@@ -72,9 +84,11 @@ namespace Cydario.Tests.Screens
                 Assert.Equal("Comprehensive", main.HistoryValue);
                 Assert.Equal(4, main.Visit.Final.HistoryLevel);
 
+                Click(main, "Patient");
                 SelectService(main, 3010);
                 Click(main, "bttnHistory");
                 Assert.True(Find<ctrlIPPEHistory>(main).Visible);
+                Click(main, "Patient");
                 SelectService(main, 3020);
                 Click(main, "bttnHistory");
                 Assert.True(Find<ctrlAWVHistory>(main).Visible);
@@ -87,7 +101,8 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                Click(main, "bttnExam");
+                Ready(main, 1200);
+                Click(main, "Exam");
                 var exam = Find<ctrlExam>(main);
                 var lists = FindAll<ExamListView>(exam).ToList();
                 exam.tabcExam.SelectedIndex = 1;
@@ -98,7 +113,7 @@ namespace Cydario.Tests.Screens
                 Assert.Equal("Problem Focused", main.ExamValue);
                 Assert.Equal(2, main.HighestExamID);
 
-                Click(main, "bttnEnd");
+                Click(main, "End");
                 Assert.True(prompted);
                 Assert.Equal(2, main.Visit.Final.ExamTypeID);
                 Assert.Equal("Detailed", main.ExamValue);
@@ -111,7 +126,8 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                Click(main, "bttnDecision");
+                Ready(main, 1200);
+                Click(main, "Decision");
                 var ama = Find<ctrlAMADecision>(main);
                 Assert.True(ama.Visible);
                 Count(ama, "Stable chronic", 2);
@@ -123,7 +139,7 @@ namespace Cydario.Tests.Screens
 
                 CheckRisk(ama, "Decision about emergency major surgery");
                 Assert.True(ama.HasInvalidElement);
-                Click(main, "bttnFinish");
+                Click(main, "Finish");
                 Assert.True(prompted);
 
                 main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
@@ -150,22 +166,22 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                SelectService(main, 1200);
-                SetVisitDate(main, new DateTime(2022, 6, 1));
-                Click(main, "bttnDecision");
-                Assert.True(Find<ctrlMarshfieldDecision>(main).Visible);
-                Click(main, "bttnDecision");
+                Ready(main, 1200);
+                Click(main, "Decision");
+                Assert.True(Find<ctrlAMADecision>(main).Visible);
+                Click(main, "Decision");
                 Assert.True(Find<Panel>(main, "pnlDecisionType").Visible);
+                Find<RadioButton>(main, "rbtnMarshfield").Checked = true;
+                Assert.True(Find<ctrlMarshfieldDecision>(main).Visible);
                 Find<RadioButton>(main, "rbtnAMA").Checked = true;
                 Assert.True(Find<ctrlAMADecision>(main).Visible);
-                Find<RadioButton>(main, "rbtnMarshfield").Checked = true;
-                var cms = Find<ctrlMarshfieldDecision>(main);
-                Assert.True(cms.Visible);
-                Count(cms, "Established problems, stable", 1);
 
-                Click(main, "bttnPatient");
-                SetVisitDate(main, new DateTime(2023, 6, 1));
-                Click(main, "bttnDecision");
+                // A visit kept with Marshfield decisions, which a new service recommends against.
+                main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
+                Count(Find<ctrlMarshfieldDecision>(main), "Established problems, stable", 1);
+                Click(main, "Patient");
+                SelectService(main, 1100);
+                Click(main, "Decision");
                 Assert.True(prompted);
                 Assert.Equal((int)DecisionType.AMA, main.Visit.Final.DecisionTypeID);
                 Assert.True(Find<ctrlAMADecision>(main).Visible);
@@ -177,10 +193,8 @@ namespace Cydario.Tests.Screens
         {
             Run(main =>
             {
-                SelectService(main, 1200);
-                SetVisitDate(main, new DateTime(2022, 6, 1));
-                main.Visit.Final.DecisionTypeID = (int)DecisionType.AMA;
-                Click(main, "bttnDecision");
+                Ready(main, 1200);
+                Click(main, "Decision");
                 var ama = Find<ctrlAMADecision>(main);
                 Count(ama, "Stable chronic", 1);
                 CheckRisk(ama, "Over-the-counter medicine");
@@ -189,7 +203,7 @@ namespace Cydario.Tests.Screens
                 CheckRisk(ama, "Prescription drug management");
                 Assert.Equal("99214", main.lblCPTCode.Text);
 
-                Click(main, "bttnEnd");
+                Click(main, "End");
                 main.Visit.Final.PreferTime = true;
                 Find<TextBox>(main, "txtFaceToFace").Text = "42";
                 Assert.Equal("99215", main.lblCPTCode.Text);

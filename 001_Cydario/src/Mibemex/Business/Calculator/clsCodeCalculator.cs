@@ -19,6 +19,9 @@ namespace Mibemex.Business.Calculator
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Raised with PropertyChanged("Code"): Mono's data binding of the code label listens for it.</summary>
+        public event EventHandler CodeChanged;
+
         private int PauseCount;
         private clsPatientData Patient;
         private DateTime _VisitDate;
@@ -52,6 +55,7 @@ namespace Mibemex.Business.Calculator
                 {
                     _Code = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Code"));
+                    CodeChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }

@@ -52,7 +52,14 @@ namespace Mibemex.Business.Calculator
                 Variance = "";
                 return;
             }
-            throw new NotImplementedException("End screen");
+            // The base codes (before any "/add-on") of one E&M family (same first four characters)
+            // differ by their level digit, provider less reviewer; other codes are "WC".
+            string provider = _ProviderCode.Split('/')[0].Trim();
+            string reviewer = _ReviewerCode.Split('/')[0].Trim();
+            if (provider.Length == 5 && reviewer.Length == 5 && provider.Substring(0, 4) == reviewer.Substring(0, 4) && char.IsDigit(provider[4]) && char.IsDigit(reviewer[4]))
+                Variance = (provider[4] - reviewer[4]).ToString();
+            else
+                Variance = "WC";
         }
 
         public void Pause()
