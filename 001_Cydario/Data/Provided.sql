@@ -266,4 +266,9 @@ INSERT INTO "RiskElements" VALUES
 INSERT INTO "RiskElementLevels" VALUES
  (1, 3, 1), (2, 3, 2), (3, 3, 3), (4, 3, 2), (5, 3, 4), (6, 3, 4), (7, 3, 3), (8, 3, 4);
 
+-- The code-set version, which Help > Check For Updates compares with the update server's.
+CREATE TABLE IF NOT EXISTS databaseversion (version text NOT NULL);
+DELETE FROM databaseversion;
+INSERT INTO databaseversion VALUES ('1.0');
+
 COMMIT;
