@@ -139,7 +139,8 @@ namespace Cydario.Tests.Screens
 
                 CheckRisk(ama, "Decision about emergency major surgery");
                 Assert.True(ama.HasInvalidElement);
-                Click(main, "Finish");
+                // What Finish asks first (the button itself opens only once the visit can be saved).
+                Assert.True(main.RunPreSavePrompts());
                 Assert.True(prompted);
 
                 main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
