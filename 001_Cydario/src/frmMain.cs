@@ -449,8 +449,8 @@ namespace Cydario
         public void closeSplash()
         {
             // The splash is closed through Invoke because it runs on its own UI thread. It is only
-            // closed while it is visible and has a handle.
-            if (Program.mysplash.Visible && Program.mysplash.IsHandleCreated)
+            // closed while it is visible and has a handle, and not once closed already.
+            if (Program.mysplash.Visible && Program.mysplash.IsHandleCreated && !Program.mysplash.IsDisposed)
                 Program.mysplash.Invoke(new closeForm(() => Program.mysplash.closeForm()));
         }
         #endregion
