@@ -26,11 +26,8 @@ namespace Cydario.Tests.Screens
         static void Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
         {
             Exception failure = null;
-            using (var provided = new Cydario.Tests.MainWindow.ProvidedDatabase())
             using (var run = new MibemexRun())
             {
-                // A Provided database of this test's own, loaded from the shipped data file.
-                new Mibemex.Security.Administration.clsAdministrationXML(null).SetConnection("localhost,5432", run.Database, "mibemex", "mibemex", "localhost,5432", provided.Name, "mibemex", "mibemex", true, false);
                 run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, f => { try { scenario(f); } catch (Exception e) { failure = e; } });
                 after?.Invoke(run);
                 try { run.Run(); }
