@@ -52,7 +52,24 @@ namespace Mibemex
             {
                 Form created = CreateWorkingForm();
                 Place(created, over);
-                created.Shown += (s, e) => shown.Set();
+                // CloseWorkingImage marks the window through its Tag and the window's own timer
+                // closes it, so closing does not rest on a message sent across threads. The timer
+                // starts once the window is shown: Mono drops a timer started on a thread that has
+                // no message queue yet.
+                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+                closer.Tick += (s, e) =>
+                {
+                    if (created.Tag != null)
+                    {
+                        closer.Stop();
+                        created.Close();
+                    }
+                };
+                created.Shown += (s, e) =>
+                {
+                    closer.Start();
+                    shown.Set();
+                };
                 workingForm = created;
                 Application.Run(created);
             });
@@ -69,14 +86,7 @@ namespace Mibemex
             {
                 return;
             }
-            try
-            {
-                form.BeginInvoke(new Action(form.Close));
-            }
-            catch (InvalidOperationException)
-            {
-                // The window's thread has already ended.
-            }
+            form.Tag = true;
         }
 
         /// <summary>
