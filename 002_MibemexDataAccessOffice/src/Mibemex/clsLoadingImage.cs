@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace Mibemex
@@ -9,8 +8,6 @@ namespace Mibemex
     /// <summary>
     /// The "working" picture shown over a form while it loads or saves: a small borderless window
     /// titled "Mibemex Loading Image" (frmMain finds stray ones by that title and closes them).
-    /// Callers show it and then do their work on their own thread, so the window runs its own
-    /// message loop on a thread of its own and keeps painting meanwhile.
     /// </summary>
     public class clsLoadingImage
     {
@@ -32,61 +29,51 @@ namespace Mibemex
         }
 
         /// <summary>
-        /// Shows the picture centred over the owner, or over MainForm when onMainForm is true, and
-        /// returns once it is on screen.
+        /// Shows the picture centred over the owner, or over MainForm when onMainForm is true.
         /// </summary>
         public void ShowWorkingImage(bool onMainForm = false)
         {
             Form anchor = onMainForm && MainForm != null && !MainForm.IsDisposed ? MainForm : owner;
-            Rectangle? over = anchor != null && !anchor.IsDisposed && anchor.Visible ? anchor.Bounds : (Rectangle?)null;
-
-            Form form = workingForm;
-            if (form != null && !form.IsDisposed)
+            if (anchor != null && !anchor.IsDisposed && anchor.InvokeRequired)
             {
-                form.BeginInvoke(new Action(() => Place(form, over)));
+                anchor.Invoke(new Action(() => ShowWorkingImage(onMainForm)));
                 return;
             }
 
-            ManualResetEvent shown = new ManualResetEvent(false);
-            Thread thread = new Thread(() =>
+            if (workingForm == null || workingForm.IsDisposed)
             {
-                Form created = CreateWorkingForm();
-                Place(created, over);
-                // CloseWorkingImage marks the window through its Tag and the window's own timer
-                // closes it, so closing does not rest on a message sent across threads. The timer
-                // starts once the window is shown: Mono drops a timer started on a thread that has
-                // no message queue yet.
-                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
-                closer.Tick += (s, e) =>
-                {
-                    if (created.Tag != null)
-                    {
-                        closer.Stop();
-                        created.Close();
-                    }
-                };
-                created.Shown += (s, e) =>
-                {
-                    closer.Start();
-                    shown.Set();
-                };
-                workingForm = created;
-                Application.Run(created);
-            });
-            thread.IsBackground = true;
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            shown.WaitOne(5000);
+                workingForm = CreateWorkingForm();
+            }
+
+            if (anchor != null && !anchor.IsDisposed && anchor.Visible)
+            {
+                workingForm.StartPosition = FormStartPosition.Manual;
+                workingForm.Location = new Point(anchor.Left + (anchor.Width - workingForm.Width) / 2,
+                    anchor.Top + (anchor.Height - workingForm.Height) / 2);
+            }
+
+            if (!workingForm.Visible)
+            {
+                workingForm.Show();
+            }
+            workingForm.BringToFront();
+            workingForm.Update();
         }
 
         public void CloseWorkingImage()
         {
-            Form form = Interlocked.Exchange(ref workingForm, null);
+            Form form = workingForm;
             if (form == null || form.IsDisposed)
             {
                 return;
             }
-            form.Tag = true;
+            if (form.InvokeRequired)
+            {
+                form.Invoke(new Action(CloseWorkingImage));
+                return;
+            }
+            form.Close();
+            workingForm = null;
         }
 
         /// <summary>
@@ -102,16 +89,6 @@ namespace Mibemex
             foreach (clsLoadingImage loadingImage in all)
             {
                 loadingImage.CloseWorkingImage();
-            }
-        }
-
-        private static void Place(Form form, Rectangle? over)
-        {
-            if (over.HasValue)
-            {
-                form.StartPosition = FormStartPosition.Manual;
-                form.Location = new Point(over.Value.Left + (over.Value.Width - form.Width) / 2,
-                    over.Value.Top + (over.Value.Height - form.Height) / 2);
             }
         }
 
