@@ -8,6 +8,7 @@ namespace OfficeServer
         public string DOB { get; set; }
         public string OfficeID { get; set; }
         public string Gender { get; set; }
+        public bool Archive { get; set; }
         public int Revision { get; set; }
         public System.DateTime RevisionDate { get; set; }
     }

@@ -32,8 +32,15 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             Residents = 5,
             FeeSchedules = 7,
             Payors = 11,
-            Users = 12
+            Users = 12,
+            Specialties = 8,
+            NoteMacros = 9,
+            Modifiers = 10,
+            RiskElements = 13
         }
+
+        /// <summary>Event classes of the rows this class writes itself (management rows use UPDATE).</summary>
+        private const int INSERT = 4, USED = 13, DELETED = 14, VIEWED = 15, AUDIT_PREP_TABLE = 16, DOCUMENT_TABLE = 18;
 
         public AuditedXMLData Report { get; set; }
 
@@ -125,14 +132,33 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             return changed;
         }
 
-        public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)
+        /// <summary>A PrimaryIds document with one row of the given IDs.</summary>
+        private static XDocument PrimaryRow(string uid, string officeID, string displayedName, object revisionDate)
         {
-            throw new NotImplementedException("Audit trail");
+            return new XDocument(new XElement("PrimaryIds", new XElement("table", new XElement("row",
+                new XElement("UID", uid), new XElement("OfficeID", officeID),
+                new XElement("displayedName", displayedName), new XElement("RevisionDate", revisionDate)))));
         }
 
+        /// <summary>Records that the audit prep became the visit with this secondary ID.</summary>
+        public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)
+        {
+            AuditTrailData row = CreateAuditTrailRow("VisitAuditPrep", USED, AUDIT_PREP_TABLE, 2,
+                PrimaryRow(auditPrep.VisitAuditPrepID, auditPrep.OfficeID, auditPrep.PatientID, auditPrep.VisitDate));
+            row.AffectedIDs = new XDocument(new XElement("table", new XElement("row", new XElement("SecondaryID", visitSecondaryID))));
+            new AuditTrail().SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
+        }
+
+        /// <summary>Records the saving of an audited document (a new one with revision 1, else an edit).</summary>
         public static void LogDocument(clsDocumentsData document, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            if (document == null)
+            {
+                return;
+            }
+            AuditTrailData row = CreateAuditTrailRow("Audited Document", document.Revision > 1 ? (int)OperationTypeParameters.UPDATE : INSERT, DOCUMENT_TABLE, DOCUMENT_TABLE,
+                PrimaryRow(document.DocumentID, document.OfficeID, document.DocumentName, document.RevisionDate));
+            new AuditTrail().SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
         public static AuditedXMLData generateXML(clsVisitMasterData visit, object owner)
@@ -181,30 +207,81 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             throw new NotImplementedException("Audit trail");
         }
 
+        /// <summary>
+        /// Writes the rows (each in the office named in its PrimaryIds) with the user; false, with the
+        /// exception on Exceptions, when the database refused them (then none is written).
+        /// </summary>
         public bool SaveManagementAuditTrail(List<AuditTrailData> rows, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return Save(rows, user == null ? null : MakeUserXML(user));
         }
 
+        /// <summary>Writes the rows with the user XML they carry (withUser) or none.</summary>
         public bool SaveUserAuditTrail(List<AuditTrailData> rows, bool withUser)
         {
-            throw new NotImplementedException("Audit trail");
+            return Save(rows, null, withUser);
         }
 
+        private bool Save(List<AuditTrailData> rows, XDocument userXML, bool rowUser = false)
+        {
+            try
+            {
+                using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(false))
+                {
+                    foreach (AuditTrailData row in rows)
+                    {
+                        ef_Office.AuditTrails.Add(new OfficeServer.AuditTrails
+                        {
+                            OfficeID = row.PrimaryIds?.Descendants("OfficeID").FirstOrDefault()?.Value ?? row.OfficeXML?.Descendants("OfficeID").FirstOrDefault()?.Value,
+                            TableName = row.TableName,
+                            EventClassID = row.EventClassID,
+                            EventSourceID = row.EventSourceID,
+                            EventGroupID = row.EventGroupID,
+                            TimeStamp = row.TimeStamp,
+                            PrimaryIds = row.PrimaryIds?.ToString(),
+                            UserXML = (rowUser ? row.UserXML : userXML)?.ToString()
+                        });
+                    }
+                    ef_Office.SaveChanges();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Exceptions.Push(ex);
+                return false;
+            }
+        }
+
+        /// <summary>Records that the user opened Visit Summaries in the office, or archived/deleted visits there (action).</summary>
         public void LogVisitSummaries(iLoginUser user, clsOfficesData office, string action = null)
         {
-            throw new NotImplementedException("Audit trail");
+            int eventClass = action == "Archived" ? (int)OperationTypeParameters.UPDATE : action == "Deleted" ? DELETED : VIEWED;
+            AuditTrailData row = CreateAuditTrailRow("Visit Summaries", eventClass, VISIT_TABLE, 2, PrimaryRow(office.OfficeID, office.OfficeID, office.Name, office.Revision));
+            SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
         public void LogDeletedAuditPrep(List<clsVisitAuditPrepData> deleted, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            SaveManagementAuditTrail(deleted.Select(o => CreateAuditTrailRow("VisitAuditPrep", DELETED, AUDIT_PREP_TABLE, 2,
+                PrimaryRow(o.VisitAuditPrepID, o.OfficeID, o.PatientID, o.VisitDate))).ToList(), user);
         }
 
-        /// <summary>Adds to affectedIDs the IDs of the rows related to data (a patient, …) of the given table.</summary>
+        /// <summary>Adds to affectedIDs (a "table" root) the visits of the patient (table 2: Patient).</summary>
         public void getAffectedIDs(object data, int tableID, ref XDocument affectedIDs)
         {
-            throw new NotImplementedException("Audit trail");
+            if (!(data is Patient.clsPatientData patient) || tableID != (int)TableNameParameters.Patient)
+            {
+                return;
+            }
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(true))
+            {
+                foreach (OfficeServer.VisitMaster visit in ef_Office.VisitMaster.Where(o => o.OfficeID == patient.OfficeID
+                    && Microsoft.EntityFrameworkCore.EF.Property<string>(o, "PatientID") == patient.PatientID).ToList())
+                {
+                    affectedIDs.Root.Add(new XElement("row", new XElement("visitID", visit.VisitID), new XElement("SecondaryID", visit.VisitSecondaryID)));
+                }
+            }
         }
 
         /// <summary>

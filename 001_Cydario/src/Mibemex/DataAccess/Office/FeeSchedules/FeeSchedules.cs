@@ -88,5 +88,25 @@ namespace Mibemex.DataAccess.Office.FeeSchedules
                     }).ToList();
             }
         }
-    }
+    
+        /// <summary>Adds the fee schedule, or updates it when it exists already.</summary>
+        public void SaveFeeSchedule(clsFeeScheduleWithoutXMLData feeSchedule)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.FeeSchedules row = ef_Office.FeeSchedules.FirstOrDefault(o => o.FeeScheduleID == feeSchedule.FeeScheduleID);
+                if (row == null)
+                {
+                    row = new OfficeServer.FeeSchedules { FeeScheduleID = feeSchedule.FeeScheduleID };
+                    ef_Office.FeeSchedules.Add(row);
+                }
+                row.OfficeID = feeSchedule.OfficeID;
+                row.FeeScheduleName = feeSchedule.FeeScheduleName;
+                row.Archive = feeSchedule.Archive;
+                row.Revision = feeSchedule.Revision;
+                row.RevisionDate = feeSchedule.RevisionDate;
+                ef_Office.SaveChanges();
+            }
+        }
+}
 }

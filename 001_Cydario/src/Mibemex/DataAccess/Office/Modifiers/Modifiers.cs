@@ -50,5 +50,63 @@ namespace Mibemex.DataAccess.Office.Modifiers
                 ef_Office.SaveChanges();
             }
         }
-    }
+    
+        /// <summary>Archives (or restores) the row, as a new revision.</summary>
+        public void SetArchive(string officeID, string id, bool archive)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.Modifiers row = ef_Office.Modifiers.First(o => o.OfficeID == officeID && o.ModifierID == id);
+                row.Archive = archive;
+                row.Revision++;
+                row.RevisionDate = Audit_Trail.AuditTrail.GetTimeStamp();
+                ef_Office.SaveChanges();
+            }
+        }
+
+        /// <summary>The IDs of the office's archived rows.</summary>
+        public HashSet<string> GetArchivedIDs(string officeID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                return new HashSet<string>(ef_Office.Modifiers.Where(o => o.OfficeID == officeID && o.Archive).Select(o => o.ModifierID));
+            }
+        }
+    
+        public IEnumerable<clsModifiersData> GetModifiers(string officeID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                return ef_Office.Modifiers.Where(o => o.OfficeID == officeID).ToList().Select(row => new clsModifiersData
+                {
+                    ModifierID = row.ModifierID,
+                    OfficeID = row.OfficeID,
+                    Modifier = row.Modifier,
+                    Description = row.Description,
+                    Revision = row.Revision,
+                    RevisionDate = row.RevisionDate
+                }).ToList();
+            }
+        }
+
+        /// <summary>Adds the modifier, or updates it when it exists already.</summary>
+        public void SaveModifier(clsModifiersData modifier)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.Modifiers row = ef_Office.Modifiers.FirstOrDefault(o => o.ModifierID == modifier.ModifierID);
+                if (row == null)
+                {
+                    row = new OfficeServer.Modifiers { ModifierID = modifier.ModifierID };
+                    ef_Office.Modifiers.Add(row);
+                }
+                row.OfficeID = modifier.OfficeID;
+                row.Modifier = modifier.Modifier;
+                row.Description = modifier.Description;
+                row.Revision = modifier.Revision;
+                row.RevisionDate = modifier.RevisionDate;
+                ef_Office.SaveChanges();
+            }
+        }
+}
 }

@@ -73,5 +73,23 @@ namespace Mibemex.DataAccess.Office.NoteMacros
             row.RevisionDate = data.RevisionDate;
             return row;
         }
-    }
+    
+        /// <summary>The office's own macros (those not kept with a visit).</summary>
+        public List<clsNoteMacrosData> GetOfficeNoteMacros(string officeID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                return ef_Office.NoteMacros.Where(o => o.OfficeID == officeID && Microsoft.EntityFrameworkCore.EF.Property<string>(o, "VisitID") == null).ToList().Select(ToData).ToList();
+            }
+        }
+
+        public void DeleteNoteMacro(string noteMacroID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                ef_Office.NoteMacros.Remove(ef_Office.NoteMacros.First(o => o.NoteMacroID == noteMacroID));
+                ef_Office.SaveChanges();
+            }
+        }
+}
 }

@@ -79,5 +79,26 @@ namespace Mibemex.DataAccess.Office.RiskElements
                 RevisionDate = row.RevisionDate
             };
         }
-    }
+    
+        /// <summary>Adds the risk element, or updates it when it exists already.</summary>
+        public void SaveRiskElement(clsRiskElementsData riskElement)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.RiskElements row = ef_Office.RiskElements.FirstOrDefault(o => o.RiskElementID == riskElement.RiskElementID);
+                if (row == null)
+                {
+                    AddRiskElements(riskElement);
+                    return;
+                }
+                row.RiskDescription = riskElement.RiskDescription;
+                row.RiskCategoryID = riskElement.RiskCategoryID;
+                row.RiskLevelID = riskElement.RiskLevelID;
+                row.Archive = riskElement.Archive;
+                row.Revision = riskElement.Revision;
+                row.RevisionDate = riskElement.RevisionDate;
+                ef_Office.SaveChanges();
+            }
+        }
+}
 }

@@ -70,5 +70,27 @@ namespace Mibemex.DataAccess.Office.Specialties
         {
             throw new NotImplementedException("Send visits");
         }
+    
+        /// <summary>Archives (or restores) the row, as a new revision.</summary>
+        public void SetArchive(string officeID, string id, bool archive)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                ProviderSpecialty row = ef_Office.Specialties.First(o => o.OfficeID == officeID && o.SpecialtyID == id);
+                row.Archive = archive;
+                row.Revision++;
+                row.RevisionDate = Audit_Trail.AuditTrail.GetTimeStamp();
+                ef_Office.SaveChanges();
+            }
+        }
+
+        /// <summary>The IDs of the office's archived rows.</summary>
+        public HashSet<string> GetArchivedIDs(string officeID)
+        {
+            using (efOffice ef_Office = cls_Office.GetEntity(true))
+            {
+                return new HashSet<string>(ef_Office.Specialties.Where(o => o.OfficeID == officeID && o.Archive).Select(o => o.SpecialtyID));
+            }
+        }
     }
 }
