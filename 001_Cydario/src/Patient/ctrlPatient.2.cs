@@ -743,7 +743,7 @@ namespace Cydario.Patient
               return;
             dt_Residents.Rows.Remove(row);
           }
-          if (!cboResident.Items.Contains(currentSelection))
+          if (currentSelection != null && !cboResident.Items.Contains(currentSelection))
           {
             cboResident.SelectedIndex = 0;
           }

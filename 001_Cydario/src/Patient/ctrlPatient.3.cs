@@ -78,7 +78,7 @@ namespace Cydario.Patient
                             return;
                         dt_AttendingProviders.Rows.Remove(item);
                     }
-                    if (!cboAttendingProvider.Items.Contains(selectedItemTemp))
+                    if (selectedItemTemp != null && !cboAttendingProvider.Items.Contains(selectedItemTemp))
                     {
                         this.cboAttendingProvider.SelectedIndex = 0;
                     }
@@ -436,7 +436,7 @@ namespace Cydario.Patient
                             return;
                         dt_RequestingProviders.Rows.Remove(item);
                     }
-                    if (!cboRequestingProvider.Items.Contains(selectedItemTemp))
+                    if (selectedItemTemp != null && !cboRequestingProvider.Items.Contains(selectedItemTemp))
                     {
                         this.cboRequestingProvider.SelectedIndex = 0;
                     }

@@ -86,7 +86,7 @@ namespace Cydario.Patient
                         }
                         frm_Main.dt_FeeSchedules.Rows.Remove(dr);
                     }
-                    if (!cboFeeSchedule.Items.Contains(SelectedItemBackup))
+                    if (SelectedItemBackup != null && !cboFeeSchedule.Items.Contains(SelectedItemBackup))
                     {
                         cboFeeSchedule.SelectedIndex = 0;
                     }
@@ -706,7 +706,7 @@ namespace Cydario.Patient
                     }
                     // If the selected payor was removed, the combo falls back to the blank first
                     // row.
-                    if (!cboPayor.Items.Contains(SelectedItemBackup)) cboPayor.SelectedIndex = 0;
+                    if (SelectedItemBackup != null && !cboPayor.Items.Contains(SelectedItemBackup)) cboPayor.SelectedIndex = 0;
                 }
 
                 //Now, Get data and tack on new AND changed items.

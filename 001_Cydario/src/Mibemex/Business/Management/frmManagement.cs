@@ -51,7 +51,7 @@ namespace Mibemex.Business.Management
 
         private readonly clsOfficesData office;
         private readonly iLoginUser user;
-        private readonly TabControl tabs = new TabControl { Location = new Point(8, 8), Size = new Size(744, 424) };
+        private readonly TabControl tabs = new TabControl { Location = new Point(8, 8), Size = new Size(744, 448), Multiline = true };
         private readonly Dictionary<TabPage, clsManagementTab> tabData = new Dictionary<TabPage, clsManagementTab>();
 
         public frmManagement(string tabName, clsOfficesData office, iLoginUser user, iPatient patient, object visit, object service, iLockable locker, System.Timers.Timer pollTimer, System.Timers.Timer idleTimer, bool isUpdatingVisit)
@@ -62,8 +62,8 @@ namespace Mibemex.Business.Management
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(760, 472);
-            Button close = new Button { Text = "Close", Location = new Point(672, 440), Size = new Size(80, 26), DialogResult = DialogResult.Cancel };
+            ClientSize = new Size(760, 496);
+            Button close = new Button { Text = "Close", Location = new Point(672, 464), Size = new Size(80, 26), DialogResult = DialogResult.Cancel };
             Controls.Add(tabs);
             Controls.Add(close);
             CancelButton = close;

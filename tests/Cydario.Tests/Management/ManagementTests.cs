@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Cydario.Preferences;
+using Cydario.Tests.Login;
+using Mibemex.Business.Management;
+using Npgsql;
+using Xunit;
+
+namespace Cydario.Tests.Management
+{
+    public class ManagementTests
+    {
+        static readonly string[] numbers = { "ExamTypeID", "MacroTypeID", "RiskCategoryID", "RiskLevelID" };
+
+        static object Scalar(MibemexRun run, string sql)
+        {
+            using (var c = new NpgsqlConnection("Host=localhost;Port=5432;Username=mibemex;Password=mibemex;Database=" + run.Database))
+            {
+                c.Open();
+                using (var cmd = new NpgsqlCommand(sql, c)) return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>Clicks the main window's menu item with this text.</summary>
+        static void Menu(Form main, string text) =>
+            MibemexRun.All<MenuStrip>(main).SelectMany(m => m.Items.Cast<ToolStripItem>()).OfType<ToolStripMenuItem>()
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(m => m.Text == text).PerformClick();
+
+        /// <summary>The main window once the office's Patient screen is shown.</summary>
+        static bool Loaded(frmMain f) => f.Visible && f.Text.Contains(MibemexRun.Office) && Combo(f, "cboAttendingProvider") != null;
+
+        /// <summary>Whether the combo box lists an item starting with the text (read while the screen may be reloading it).</summary>
+        static bool Lists(ComboBox combo, string text)
+        {
+            try { return combo.Items.Cast<object>().ToArray().Any(o => combo.GetItemText(o).StartsWith(text)); }
+            catch (InvalidOperationException) { return false; }
+        }
+
+        static ComboBox Combo(Control parent, string name) => MibemexRun.All<ComboBox>(parent).FirstOrDefault(c => c.Name == name);
+
+        /// <summary>Fills the shown fields of a tab (texts named after the field with the suffix, numbers 1, last list value).</summary>
+        static void Fill(TabPage page, string suffix)
+        {
+            foreach (Control box in page.Controls)
+            {
+                if (box is TextBox && box.Enabled) box.Text = numbers.Contains(box.Name) ? "1" : box.Name == "DOB" ? "1970-01-02" : box.Name + suffix;
+                if (box is ComboBox combo && combo.Items.Count > 0) combo.SelectedIndex = combo.Items.Count - 1;
+            }
+        }
+
+        static void Press(TabPage page, string button) => ((Button)MibemexRun.Find(page, button)).PerformClick();
+
+        [Fact]
+        public void EachTabAddsEditsAndArchivesWithAuditRowsAndThePatientScreenReloads()
+        {
+            using (var run = new MibemexRun())
+            {
+                var lists = new Dictionary<string, string[]>();
+                run.LogIn()
+                    .Then<frmMain>(Loaded, f => Menu(f, "&Attending Provider"))
+                    .Then<frmManagement>(f => f.Visible, f =>
+                    {
+                        var tabs = MibemexRun.All<TabControl>(f).First();
+                        Assert.Equal("Attending Provider", tabs.SelectedTab.Text);
+                        foreach (TabPage page in tabs.TabPages)
+                        {
+                            tabs.SelectedTab = page;
+                            var list = MibemexRun.All<ListBox>(page).First();
+                            foreach (string n in new[] { "1", "2" })
+                            {
+                                Press(page, "New");
+                                Fill(page, n);
+                                Press(page, "Save");
+                            }
+                            TextBox first = page.Controls.OfType<TextBox>().First(t => t.Enabled && !t.Name.EndsWith("ID"));
+                            list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString().Contains(first.Name + "1"));
+                            first.Text += "x";
+                            Press(page, "Save");
+                            list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString().Contains(first.Name + "2"));
+                            Press(page, page.Text == "Note Macros" ? "Delete" : "Archive");
+                            lists[page.Text] = list.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                        }
+                        MibemexRun.Click(f, "Close");
+                    })
+                    .Then<frmMain>(f => Lists(Combo(f, "cboAttendingProvider"), "LastName1x, FirstName1 #ProviderID1"), f => { })
+                    .Run();
+                Assert.Equal(10, lists.Count);
+                foreach (var tab in lists)
+                {
+                    Assert.Contains(tab.Value, o => o.Contains("1x"));
+                    if (tab.Key == "Note Macros") Assert.Single(tab.Value);
+                    else Assert.Contains(tab.Value, o => o.Contains("2") && o.EndsWith("(Archived)"));
+                }
+                // Per tab: two insert rows, an edit row, an archive row.
+                Assert.Equal(20L, Scalar(run, "SELECT count(*) FROM \"AuditTrails\" WHERE \"EventClassID\" = 4 AND \"EventGroupID\" = 2"));
+                Assert.Equal(20L, Scalar(run, "SELECT count(*) FROM \"AuditTrails\" WHERE \"EventClassID\" = 8 AND \"EventGroupID\" = 2"));
+                Assert.Equal(0L, Scalar(run, "SELECT count(*) FROM \"AuditTrails\" WHERE \"EventGroupID\" = 2 AND \"UserXML\" NOT LIKE '%<UserID>%'"));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyRequiredFieldATakenIDABadNumberOrDateIsRefused()
+        {
+            using (var run = new MibemexRun())
+            {
+                run.LogIn()
+                    .Then<frmMain>(Loaded, f => Menu(f, "&Patient"))
+                    .Then<frmManagement>(f => f.Visible, f =>
+                    {
+                        var tabs = MibemexRun.All<TabControl>(f).First();
+                        TabPage patient = tabs.SelectedTab;
+                        Fill(patient, "1");
+                        patient.Controls["LastName"].Text = "";
+                        Press(patient, "Save");
+                        Fill(patient, "1");
+                        patient.Controls["DOB"].Text = "02/01/1970";
+                        Press(patient, "Save");
+                        Fill(patient, "1");
+                        Press(patient, "Save");
+                        Press(patient, "New");
+                        Fill(patient, "1");
+                        Press(patient, "Save");
+                        tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Risk Elements");
+                        Fill(tabs.SelectedTab, "1");
+                        tabs.SelectedTab.Controls["RiskLevelID"].Text = "high";
+                        Press(tabs.SelectedTab, "Save");
+                        MibemexRun.Click(f, "Close");
+                    })
+                    .Run();
+                Assert.Equal(new[] { "Last Name is required.", "DOB (yyyy-mm-dd) is not a date.", "The ID PatientID1 is in use already.", "Level must be a whole number." },
+                    run.Unexpected.Where(o => o.StartsWith("Management:")).Select(o => o.Substring(o.IndexOf(": ") + 2).Trim()));
+                Assert.Equal(1L, Scalar(run, "SELECT count(*) FROM \"Patients\""));
+                Assert.Equal(0L, Scalar(run, "SELECT count(*) FROM \"RiskElements\""));
+            }
+        }
+
+        [Fact]
+        public void PointPreferencesSaveAndTheReauditListShowsTheProvidersDue()
+        {
+            using (var run = new MibemexRun())
+            {
+                string officeID = (string)Scalar(run, "SELECT \"OfficeID\" FROM \"Offices\"");
+                Scalar(run, "INSERT INTO \"ProvidersAttending\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"ExamTypeID\", \"Archive\", \"ReauditDate\", \"Revision\", \"RevisionDate\") VALUES ('" + officeID + "', 'A1', 'Due', 'Dana', 1, false, '2000-01-01', 1, now());"
+                    + "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES ('" + officeID + "', 'P1', false, 1, now());"
+                    + "INSERT INTO \"VisitMaster\" (\"VisitID\", \"OfficeID\", \"VisitSecondaryID\", \"VisitDate\", \"PatientID\", \"AttendingProviderID\") VALUES ('v1', '" + officeID + "', 1, now(), 'P1', 'A1'), ('v2', '" + officeID + "', 2, now(), 'P1', 'A1');"
+                    + "INSERT INTO \"VisitFinal\" (\"VisitID\", \"ExamTypeID\", \"DC\", \"ProviderCode\", \"UserCode\") VALUES ('v1', 1, false, '99213', '99213'), ('v2', 1, false, '99214', '99213')");
+                string[] reaudit = null;
+                run.LogIn()
+                    .Then<frmMain>(Loaded, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnPreferences")).PerformClick())
+                    .Then<frmPointPreferences>(f => f.Visible, f =>
+                    {
+                        var tiers = MibemexRun.All<NumericUpDown>(f).ToArray();
+                        tiers[2].Value = 10;     // tier one from 10 % …
+                        tiers[3].Value = 5;      // … to 5 %: refused
+                        MibemexRun.Click(f, "OK");
+                        tiers[2].Value = 40;     // 50 points of 100 fall in tier one (40-60 %): 12 months
+                        tiers[3].Value = 60;
+                        MibemexRun.Click(f, "OK");
+                    })
+                    .Then<frmMain>(f => MibemexRun.All<ListBox>(f).First(l => l.Name == "lbxReauditProviders").Items.Count > 0,
+                        f => reaudit = MibemexRun.All<ListBox>(f).First(l => l.Name == "lbxReauditProviders").Items.Cast<System.Data.DataRowView>().Select(r => r["Name"] + " " + r["Months"]).ToArray())
+                    .Run();
+                Assert.Equal(new[] { "Due, Dana #A1 12" }, reaudit);
+                Assert.Contains("<One Min=\"40\" Max=\"60\" Months=\"12\" />", (string)Scalar(run, "SELECT \"PercentagesXML\" FROM \"PointPreferences\""));
+                Assert.Contains(run.Unexpected, o => o.Contains("Tier 1: the minimum is above the maximum."));
+            }
+        }
+    }
+}
