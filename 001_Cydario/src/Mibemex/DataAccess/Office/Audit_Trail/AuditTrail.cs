@@ -161,9 +161,35 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             new AuditTrail().SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
+        /// <summary>
+        /// The visit's audit data for its Encounter Detail report: its own text, number, date and
+        /// flag values, its patient and providers, its final codes and its procedures (with the
+        /// child visit of a split visit).
+        /// </summary>
         public static AuditedXMLData generateXML(clsVisitMasterData visit, object owner)
         {
-            throw new NotImplementedException("Audit trail");
+            return new AuditedXMLData { VisitID = visit.VisitID, Data = new XDocument(VisitElement(visit)) };
+        }
+
+        private static XElement VisitElement(clsVisitMasterData visit)
+        {
+            XElement element = Values("Visit", visit);
+            element.Add(Values("Patient", visit.Patient), Values("AttendingProvider", visit.AttendingProvider), Values("AdditionalProvider", visit.AdditionalProvider),
+                Values("RequestingProvider", visit.RequestingProvider), Values("Resident", visit.Resident), Values("Payor", visit.Payor), Values("Final", visit.Final),
+                new XElement("Procedures", visit.Procedures.Select(o => Values("Procedure", o))));
+            if (visit.ChildVisit != null)
+            {
+                element.Add(new XElement("ChildVisit", VisitElement(visit.ChildVisit)));
+            }
+            return element;
+        }
+
+        /// <summary>An element holding the item's text, number, date and flag properties (none for a null item).</summary>
+        private static XElement Values(string name, object item)
+        {
+            return new XElement(name, item?.GetType().GetProperties().Where(o => o.GetIndexParameters().Length == 0
+                    && (o.PropertyType == typeof(string) || (Nullable.GetUnderlyingType(o.PropertyType) ?? o.PropertyType).IsPrimitive || (Nullable.GetUnderlyingType(o.PropertyType) ?? o.PropertyType) == typeof(DateTime)))
+                .Select(o => new XElement(o.Name, o.GetValue(item))));
         }
 
         /// <summary>Event classes of the visit open and close rows.</summary>
@@ -202,9 +228,31 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             }
         }
 
+        /// <summary>
+        /// Writes the saving of the visit (a new one, or a change with the user's reason) and the
+        /// rows of its changed elements, in the visit's office; then hands the visit's report data
+        /// (Report) to report. A report that fails is kept on Exceptions without undoing the save.
+        /// </summary>
         public bool SaveVisitAuditTrail(string reason, clsVisitMasterData visit, Action<AuditedXMLData> report, Form owner, iLoginUser user, List<AuditTrailData> rows, clsVisitAuditPrepData auditPrep)
         {
-            throw new NotImplementedException("Audit trail");
+            XDocument ids = PrimaryRow(visit.VisitID, visit.OfficeID, visit.Patient == null ? visit.PatientID : visit.Patient.LastName + ", " + visit.Patient.FirstName, visit.RevisionDate);
+            ids.Root.Element("table").Element("row").Add(new XElement("SecondaryID", visit.VisitSecondaryID), new XElement("Reason", reason), new XElement("VisitAuditPrepID", auditPrep?.VisitAuditPrepID));
+            List<AuditTrailData> all = new List<AuditTrailData> { CreateAuditTrailRow("VisitMaster", visit.Revision > 1 ? (int)OperationTypeParameters.UPDATE : INSERT, VISIT_TABLE, VISIT_TABLE, ids) };
+            all.AddRange(rows ?? new List<AuditTrailData>());
+            if (!Save(all, MakeUserXML(user), false, visit.OfficeID))
+            {
+                return false;
+            }
+            Report = generateXML(visit, owner);
+            try
+            {
+                report?.Invoke(Report);
+            }
+            catch (Exception ex)
+            {
+                Exceptions.Push(ex);
+            }
+            return true;
         }
 
         /// <summary>
@@ -222,7 +270,7 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             return Save(rows, null, withUser);
         }
 
-        private bool Save(List<AuditTrailData> rows, XDocument userXML, bool rowUser = false)
+        private bool Save(List<AuditTrailData> rows, XDocument userXML, bool rowUser = false, string officeID = null)
         {
             try
             {
@@ -232,7 +280,7 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
                     {
                         ef_Office.AuditTrails.Add(new OfficeServer.AuditTrails
                         {
-                            OfficeID = row.PrimaryIds?.Descendants("OfficeID").FirstOrDefault()?.Value ?? row.OfficeXML?.Descendants("OfficeID").FirstOrDefault()?.Value,
+                            OfficeID = row.PrimaryIds?.Descendants("OfficeID").FirstOrDefault()?.Value ?? row.OfficeXML?.Descendants("OfficeID").FirstOrDefault()?.Value ?? officeID,
                             TableName = row.TableName,
                             EventClassID = row.EventClassID,
                             EventSourceID = row.EventSourceID,
