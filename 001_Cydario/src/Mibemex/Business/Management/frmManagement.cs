@@ -473,9 +473,108 @@ namespace Mibemex.Business.Management
             onDataChange?.Invoke(sender, new DataChangeEventArg { Area = tab.Area, Action = action });
         }
 
+        /// <summary>The fields each import fills, as the importing code names its columns.</summary>
+        private static readonly Dictionary<string, string[]> importFields = new Dictionary<string, string[]>
+        {
+            ["AuditPrep"] = new[] { "PatientID", "Patient Last Name", "Patient First Name", "Patient DOB", "Patient Gender", "Patient Status", "Visit Date",
+                "Attending ProviderID", "Requesting ProviderID", "PayorID", "Fee Schedule Name", "RVU Place Of Service", "UserID", "Provider EM Code", "Notes" }
+        };
+
+        /// <summary>
+        /// Reads a CSV file the user picks (its first line names the columns) and lets the user match
+        /// the import's fields to the file's columns (same names are matched already). The rows come
+        /// back with the matched fields as columns; null when the user cancels either step.
+        /// </summary>
         public static DataTable doDataImport(frmMain main, string importType, bool option)
         {
-            throw new NotImplementedException("Management");
+            List<List<string>> lines;
+            using (OpenFileDialog open = new OpenFileDialog { Filter = "CSV files (*.csv)|*.csv|All files (*.*)|*.*", Title = "Import" })
+            {
+                if (open.ShowDialog(main) != DialogResult.OK)
+                {
+                    return null;
+                }
+                lines = ReadCsv(System.IO.File.ReadAllText(open.FileName));
+            }
+            if (lines.Count == 0)
+            {
+                MessageBox.Show(main, "The file is empty.", "Import", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return null;
+            }
+            string[] fields = importFields[importType];
+            List<string> header = lines[0];
+            using (Form match = new Form { Text = "Match Import Fields", FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, StartPosition = FormStartPosition.CenterParent, ClientSize = new Size(440, 50 + 28 * fields.Length) })
+            {
+                ComboBox[] boxes = new ComboBox[fields.Length];
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    match.Controls.Add(new Label { Text = fields[i], Location = new Point(12, 15 + 28 * i), Size = new Size(160, 20) });
+                    boxes[i] = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(180, 12 + 28 * i), Width = 248 };
+                    boxes[i].Items.Add("");
+                    boxes[i].Items.AddRange(header.ToArray());
+                    boxes[i].SelectedIndex = header.FindIndex(o => string.Equals(o.Trim(), fields[i], StringComparison.OrdinalIgnoreCase)) + 1;
+                    match.Controls.Add(boxes[i]);
+                }
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(260, 18 + 28 * fields.Length), Size = new Size(80, 26) };
+                Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(348, 18 + 28 * fields.Length), Size = new Size(80, 26) };
+                match.Controls.AddRange(new Control[] { ok, cancel });
+                match.AcceptButton = ok;
+                match.CancelButton = cancel;
+                if (match.ShowDialog(main) != DialogResult.OK)
+                {
+                    return null;
+                }
+                DataTable table = new DataTable(importType);
+                List<int> columns = new List<int>();
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    if (boxes[i].SelectedIndex > 0)
+                    {
+                        table.Columns.Add(fields[i]);
+                        columns.Add(boxes[i].SelectedIndex - 1);
+                    }
+                }
+                foreach (List<string> line in lines.Skip(1).Where(o => o.Any(v => v.Trim() != "")))
+                {
+                    table.Rows.Add(columns.Select(c => (object)(c < line.Count ? line[c] : "")).ToArray());
+                }
+                return table;
+            }
+        }
+
+        /// <summary>The lines of CSV text, each a list of its values (quoted values may hold commas, "" and line breaks).</summary>
+        private static List<List<string>> ReadCsv(string text)
+        {
+            List<List<string>> lines = new List<List<string>>();
+            List<string> line = new List<string>();
+            System.Text.StringBuilder value = new System.Text.StringBuilder();
+            bool quoted = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (quoted)
+                {
+                    if (c == '"' && i + 1 < text.Length && text[i + 1] == '"') { value.Append('"'); i++; }
+                    else if (c == '"') quoted = false;
+                    else value.Append(c);
+                }
+                else if (c == '"') quoted = true;
+                else if (c == ',') { line.Add(value.ToString()); value.Clear(); }
+                else if (c == '\n' || c == '\r')
+                {
+                    if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n') i++;
+                    line.Add(value.ToString()); value.Clear();
+                    lines.Add(line);
+                    line = new List<string>();
+                }
+                else value.Append(c);
+            }
+            if (value.Length > 0 || line.Count > 0)
+            {
+                line.Add(value.ToString());
+                lines.Add(line);
+            }
+            return lines;
         }
     }
 }
