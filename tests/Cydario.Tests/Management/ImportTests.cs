@@ -16,20 +16,23 @@ namespace Cydario.Tests.Management
         {
             string file = Path.GetTempFileName() + ".csv";
             File.WriteAllText(file, "patientid,Visit Date,Chart Notes\r\nP1,2026-01-02,\"said \"\"hi\"\", left\"\r\n,,\r\nP2,2026-01-03,x");
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            var deadline = DateTime.Now.AddSeconds(30);
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) =>
             {
-                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !before.Contains(f));
                 if (form == null) return;
-                if (form.Text == "Match Import Fields")
+                if (DateTime.Now > deadline) form.Close();
+                else if (form.Text == "Match Import Fields")
                 {
                     MibemexRun.All<ComboBox>(form).ElementAt(14).SelectedItem = "Chart Notes";   // Notes
                     MibemexRun.Click(form, "OK");
                 }
-                else
+                else if (MibemexRun.All<Button>(form).FirstOrDefault(b => b.Text.Replace("&", "") == "Open") is Button open)
                 {
                     MibemexRun.All<ComboBox>(form).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    MibemexRun.All<Button>(form).First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                    open.PerformClick();
                 }
             };
             timer.Start();
