@@ -418,12 +418,12 @@ namespace Mibemex.Business.Management
             else
             {
                 var archive = tab.DataType.GetProperty("Archive");
+                var revision = tab.DataType.GetProperty("Revision");
+                revision.SetValue(selected.Data, (int)revision.GetValue(selected.Data) + 1);
+                tab.DataType.GetProperty("RevisionDate").SetValue(selected.Data, AuditTrail.GetTimeStamp());
                 if (archive != null)
                 {
                     archive.SetValue(selected.Data, !selected.Archived);
-                    var revision = tab.DataType.GetProperty("Revision");
-                    revision.SetValue(selected.Data, (int)revision.GetValue(selected.Data) + 1);
-                    tab.DataType.GetProperty("RevisionDate").SetValue(selected.Data, AuditTrail.GetTimeStamp());
                     tab.Save(selected.Data);
                 }
                 else
