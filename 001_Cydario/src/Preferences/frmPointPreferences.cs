@@ -10,7 +10,7 @@ namespace Cydario.Preferences
 {
     /// <summary>
     /// The point preferences window opened from the Patient screen: the period whose audited
-    /// visits count, the possible points, the five point tiers with their reaudit periods (months
+    /// visits count, the points a visit earns by its variance, the possible points, the five point tiers with their reaudit periods (months
     /// for the first three, days for the last two) and how many days before a provider's reaudit
     /// date the provider is listed.
     /// </summary>
@@ -32,6 +32,8 @@ namespace Cydario.Preferences
         private readonly NumericUpDown nudPossible = new NumericUpDown { Maximum = 100000, Location = new Point(170, 72), Width = 120 };
         private readonly NumericUpDown nudReaudit = new NumericUpDown { Maximum = 3650, Location = new Point(170, 102), Width = 120 };
         private readonly NumericUpDown[,] nudTiers = new NumericUpDown[5, 3];
+        private static readonly string[] visitPoints = { "Accurate", "OffByOne", "OffByMore", "WrongCategory" };
+        private readonly NumericUpDown[] nudVisitPoints = new NumericUpDown[4];
 
         public frmPointPreferences(frmMain main)
         {
@@ -40,7 +42,7 @@ namespace Cydario.Preferences
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(440, 370);
+            ClientSize = new Size(440, 430);
             string[] labels = { "Audited from", "Audited to", "Possible points", "Reaudit (days before)" };
             for (int i = 0; i < labels.Length; i++)
             {
@@ -62,8 +64,16 @@ namespace Cydario.Preferences
                 }
                 Controls.Add(new Label { Text = t < 3 ? "months" : "days", Location = new Point(360, 167 + 28 * t), Size = new Size(70, 20) });
             }
-            Button ok = new Button { Text = "OK", Location = new Point(262, 330), Size = new Size(80, 26) };
-            Button cancel = new Button { Text = "Cancel", Location = new Point(350, 330), Size = new Size(80, 26), DialogResult = DialogResult.Cancel };
+            string[] pointHeads = { "Accurate", "Off by 1", "Off by more", "Wrong cat." };
+            Controls.Add(new Label { Text = "Visit points", Location = new Point(12, 339), Size = new Size(75, 20) });
+            for (int i = 0; i < 4; i++)
+            {
+                Controls.Add(new Label { Text = pointHeads[i], Location = new Point(90 + 85 * i, 314), Size = new Size(80, 20) });
+                nudVisitPoints[i] = new NumericUpDown { Maximum = 1000, Location = new Point(90 + 85 * i, 336), Width = 75 };
+                Controls.Add(nudVisitPoints[i]);
+            }
+            Button ok = new Button { Text = "OK", Location = new Point(262, 392), Size = new Size(80, 26) };
+            Button cancel = new Button { Text = "Cancel", Location = new Point(350, 392), Size = new Size(80, 26), DialogResult = DialogResult.Cancel };
             ok.Click += bttnOK_Click;
             Controls.AddRange(new Control[] { ok, cancel });
             AcceptButton = ok;
@@ -71,7 +81,7 @@ namespace Cydario.Preferences
             ShowPreferences(new PointPreferences().GetPointPreferences(main.SelectedOffice.OfficeID)?.PercentagesXML);
         }
 
-        /// <summary>Shows the stored preferences, or for an office without any a year to today, 100 points and 30 days.</summary>
+        /// <summary>Shows the stored preferences, or for an office without any a year to today, 100 points, 30 days and 10/5/0/0 visit points.</summary>
         private void ShowPreferences(string percentagesXML)
         {
             XElement root = percentagesXML == null ? null : XDocument.Parse(percentagesXML).Root;
@@ -79,6 +89,11 @@ namespace Cydario.Preferences
             dtpEnd.Value = root?.Element("EndDate") != null ? DataConversion.ToDateTime(root.Element("EndDate").Value) : DateTime.Today;
             nudPossible.Value = root?.Element("PossiblePoints") != null ? DataConversion.ToInteger(root.Element("PossiblePoints").Value) : 100;
             nudReaudit.Value = root?.Element("Reaudit") != null ? DataConversion.ToInteger(root.Element("Reaudit").Value) : 30;
+            int[] pointDefaults = { 10, 5, 0, 0 };
+            for (int i = 0; i < 4; i++)
+            {
+                nudVisitPoints[i].Value = root?.Element("VisitPoints")?.Attribute(visitPoints[i]) != null ? DataConversion.ToInteger(root.Element("VisitPoints").Attribute(visitPoints[i]).Value) : pointDefaults[i];
+            }
             int[,] defaults = { { 90, 100, 12 }, { 75, 89, 6 }, { 60, 74, 3 }, { 50, 59, 60 }, { 0, 49, 30 } };
             for (int t = 0; t < 5; t++)
             {
@@ -112,7 +127,8 @@ namespace Cydario.Preferences
                 new XElement("Reaudit", (int)nudReaudit.Value),
                 Enumerable.Range(0, 5).Select(t => new XElement(tiers[t],
                     new XAttribute("Min", (int)nudTiers[t, 0].Value), new XAttribute("Max", (int)nudTiers[t, 1].Value),
-                    new XAttribute(t < 3 ? "Months" : "Days", (int)nudTiers[t, 2].Value))));
+                    new XAttribute(t < 3 ? "Months" : "Days", (int)nudTiers[t, 2].Value))),
+                new XElement("VisitPoints", Enumerable.Range(0, 4).Select(i => new XAttribute(visitPoints[i], (int)nudVisitPoints[i].Value))));
             string xml = root.ToString();
             new PointPreferences().SavePointPreferences(main.SelectedOffice.OfficeID, xml);
             main.SelectedOffice.PointPreferences = new clsPointPreferencesData { PercentagesXML = xml };

@@ -151,12 +151,13 @@ namespace Cydario.Tests.Management
                     .Then<frmMain>(Loaded, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnPreferences")).PerformClick())
                     .Then<frmPointPreferences>(f => f.Visible, f =>
                     {
-                        var tiers = MibemexRun.All<NumericUpDown>(f).ToArray();
-                        tiers[2].Value = 10;     // tier one from 10 % …
-                        tiers[3].Value = 5;      // … to 5 %: refused
+                        var values = MibemexRun.All<NumericUpDown>(f).ToArray();   // possible points, reaudit, the tiers row by row, visit points
+                        values[2].Value = 10;     // tier one from 10 % …
+                        values[3].Value = 5;      // … to 5 %: refused
                         MibemexRun.Click(f, "OK");
-                        tiers[2].Value = 40;     // 50 points of 100 fall in tier one (40-60 %): 12 months
-                        tiers[3].Value = 60;
+                        values[0].Value = 20;     // the accurate visit's 10 points of 20 fall in tier one (40-60 %): 12 months
+                        values[2].Value = 40;
+                        values[3].Value = 60;
                         MibemexRun.Click(f, "OK");
                     })
                     .Then<frmMain>(f => MibemexRun.All<ListBox>(f).First(l => l.Name == "lbxReauditProviders").Items.Count > 0,

@@ -29,22 +29,25 @@ namespace Mibemex.DataAccess.Office.PointPreferences
         /// <summary>
         /// The points each provider of the office earned with visits audited between begin and end
         /// (columns ProviderID, Points and Data, the provider).
+        /// A visit earns the points its variance is worth (PercentagesXML VisitPoints: Accurate for 0,
+        /// OffByOne for ±1, OffByMore for a larger one, WrongCategory for WC and anything else; 10, 5,
+        /// 0 and 0 without them); a visit without a stored variance counts as 0 when the provider's
+        /// and the reviewer's codes agree, else as WC. A provider's points are those of their visits
+        /// in the period. An end of DateTime.MinValue leaves the period open at the end.
         /// </summary>
-        /// A provider's points are the share of their audited visits whose billed code the
-        /// auditor's code confirmed, on the scale of the office's PossiblePoints (100 without one).
-        /// An end of DateTime.MinValue leaves the period open at the end.
         public DataTable GetAppliedPoints(DateTime begin, DateTime end, clsOfficesData office, CancellationTokenSource cancellation)
         {
             DataTable points = new DataTable();
             points.Columns.Add("ProviderID", typeof(string));
             points.Columns.Add("Points", typeof(double));
             points.Columns.Add("Data", typeof(clsAttendingProviderData));
-            XElement possible = office.PointPreferences?.PercentagesXML == null ? null : XDocument.Parse(office.PointPreferences.PercentagesXML).Root.Element("PossiblePoints");
-            double scale = possible == null || DataConversion.ToInteger(possible.Value) <= 0 ? 100 : DataConversion.ToInteger(possible.Value);
+            XElement values = office.PointPreferences?.PercentagesXML == null ? null : XDocument.Parse(office.PointPreferences.PercentagesXML).Root.Element("VisitPoints");
+            Func<string, int, int> value = (name, fallback) => values?.Attribute(name) == null ? fallback : DataConversion.ToInteger(values.Attribute(name).Value);
+            int accurate = value("Accurate", 10), offByOne = value("OffByOne", 5), offByMore = value("OffByMore", 0), wrongCategory = value("WrongCategory", 0);
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
                 var visits = ef_Office.VisitMaster.Where(o => o.OfficeID == office.OfficeID && o.VisitDate >= begin && (end == DateTime.MinValue || o.VisitDate <= end) && o.VisitFinal != null)
-                    .Select(o => new { ProviderID = EF.Property<string>(o, "AttendingProviderID"), o.VisitFinal.ProviderCode, o.VisitFinal.UserCode })
+                    .Select(o => new { ProviderID = EF.Property<string>(o, "AttendingProviderID"), o.VisitFinal.ProviderCode, o.VisitFinal.UserCode, o.VisitFinal.Variance })
                     .Where(o => o.ProviderID != null).ToList();
                 foreach (var provider in visits.GroupBy(o => o.ProviderID))
                 {
@@ -52,8 +55,14 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                     {
                         break;
                     }
+                    int sum = 0;
+                    foreach (var visit in provider)
+                    {
+                        string variance = string.IsNullOrEmpty(visit.Variance) ? (visit.ProviderCode == visit.UserCode ? "0" : "WC") : visit.Variance;
+                        sum += !int.TryParse(variance, out int steps) ? wrongCategory : steps == 0 ? accurate : Math.Abs(steps) == 1 ? offByOne : offByMore;
+                    }
                     clsAttendingProviderData data = (clsAttendingProviderData)ef_Office.ProvidersAttending.FirstOrDefault(o => o.OfficeID == office.OfficeID && o.ProviderID == provider.Key);
-                    points.Rows.Add(provider.Key, scale * provider.Count(o => o.ProviderCode == o.UserCode) / provider.Count(), data);
+                    points.Rows.Add(provider.Key, sum, data);
                 }
             }
             return points;
