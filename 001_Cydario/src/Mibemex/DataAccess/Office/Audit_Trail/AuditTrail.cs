@@ -32,8 +32,15 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             Residents = 5,
             FeeSchedules = 7,
             Payors = 11,
-            Users = 12
+            Users = 12,
+            Specialties = 8,
+            NoteMacros = 9,
+            Modifiers = 10,
+            RiskElements = 13
         }
+
+        /// <summary>Event classes of the rows this class writes itself (management rows use UPDATE).</summary>
+        private const int INSERT = 4, USED = 13, DELETED = 14, VIEWED = 15, AUDIT_PREP_TABLE = 16, DOCUMENT_TABLE = 18;
 
         public AuditedXMLData Report { get; set; }
 
@@ -125,19 +132,64 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             return changed;
         }
 
+        /// <summary>A PrimaryIds document with one row of the given IDs.</summary>
+        private static XDocument PrimaryRow(string uid, string officeID, string displayedName, object revisionDate)
+        {
+            return new XDocument(new XElement("PrimaryIds", new XElement("table", new XElement("row",
+                new XElement("UID", uid), new XElement("OfficeID", officeID),
+                new XElement("displayedName", displayedName), new XElement("RevisionDate", revisionDate)))));
+        }
+
+        /// <summary>Records that the audit prep became the visit with this secondary ID.</summary>
         public static void LogUsedAuditPrep(clsVisitAuditPrepData auditPrep, iLoginUser user, int visitSecondaryID)
         {
-            throw new NotImplementedException("Audit trail");
+            AuditTrailData row = CreateAuditTrailRow("VisitAuditPrep", USED, AUDIT_PREP_TABLE, 2,
+                PrimaryRow(auditPrep.VisitAuditPrepID, auditPrep.OfficeID, auditPrep.PatientID, auditPrep.VisitDate));
+            row.AffectedIDs = new XDocument(new XElement("table", new XElement("row", new XElement("SecondaryID", visitSecondaryID))));
+            new AuditTrail().SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
+        /// <summary>Records the saving of an audited document (a new one with revision 1, else an edit).</summary>
         public static void LogDocument(clsDocumentsData document, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            if (document == null)
+            {
+                return;
+            }
+            AuditTrailData row = CreateAuditTrailRow("Audited Document", document.Revision > 1 ? (int)OperationTypeParameters.UPDATE : INSERT, DOCUMENT_TABLE, DOCUMENT_TABLE,
+                PrimaryRow(document.DocumentID, document.OfficeID, document.DocumentName, document.RevisionDate));
+            new AuditTrail().SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
+        /// <summary>
+        /// The visit's audit data for its Encounter Detail report: its own text, number, date and
+        /// flag values, its patient and providers, its final codes and its procedures (with the
+        /// child visit of a split visit).
+        /// </summary>
         public static AuditedXMLData generateXML(clsVisitMasterData visit, object owner)
         {
-            throw new NotImplementedException("Audit trail");
+            return new AuditedXMLData { VisitID = visit.VisitID, Data = new XDocument(VisitElement(visit)) };
+        }
+
+        private static XElement VisitElement(clsVisitMasterData visit)
+        {
+            XElement element = Values("Visit", visit);
+            element.Add(Values("Patient", visit.Patient), Values("AttendingProvider", visit.AttendingProvider), Values("AdditionalProvider", visit.AdditionalProvider),
+                Values("RequestingProvider", visit.RequestingProvider), Values("Resident", visit.Resident), Values("Payor", visit.Payor), Values("Final", visit.Final),
+                new XElement("Procedures", visit.Procedures.Select(o => Values("Procedure", o))));
+            if (visit.ChildVisit != null)
+            {
+                element.Add(new XElement("ChildVisit", VisitElement(visit.ChildVisit)));
+            }
+            return element;
+        }
+
+        /// <summary>An element holding the item's text, number, date and flag properties (none for a null item).</summary>
+        private static XElement Values(string name, object item)
+        {
+            return new XElement(name, item?.GetType().GetProperties().Where(o => o.GetIndexParameters().Length == 0
+                    && (o.PropertyType == typeof(string) || (Nullable.GetUnderlyingType(o.PropertyType) ?? o.PropertyType).IsPrimitive || (Nullable.GetUnderlyingType(o.PropertyType) ?? o.PropertyType) == typeof(DateTime)))
+                .Select(o => new XElement(o.Name, o.GetValue(item))));
         }
 
         /// <summary>Event classes of the visit open and close rows.</summary>
@@ -176,35 +228,108 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             }
         }
 
+        /// <summary>
+        /// Writes the saving of the visit (a new one, or a change with the user's reason) and the
+        /// rows of its changed elements, in the visit's office; then hands the visit's report data
+        /// (Report) to report. A report that fails is kept on Exceptions without undoing the save.
+        /// </summary>
         public bool SaveVisitAuditTrail(string reason, clsVisitMasterData visit, Action<AuditedXMLData> report, Form owner, iLoginUser user, List<AuditTrailData> rows, clsVisitAuditPrepData auditPrep)
         {
-            throw new NotImplementedException("Audit trail");
+            XDocument ids = PrimaryRow(visit.VisitID, visit.OfficeID, visit.Patient == null ? visit.PatientID : visit.Patient.LastName + ", " + visit.Patient.FirstName, visit.RevisionDate);
+            ids.Root.Element("table").Element("row").Add(new XElement("SecondaryID", visit.VisitSecondaryID), new XElement("Reason", reason), new XElement("VisitAuditPrepID", auditPrep?.VisitAuditPrepID));
+            List<AuditTrailData> all = new List<AuditTrailData> { CreateAuditTrailRow("VisitMaster", visit.Revision > 1 ? (int)OperationTypeParameters.UPDATE : INSERT, VISIT_TABLE, VISIT_TABLE, ids) };
+            all.AddRange(rows ?? new List<AuditTrailData>());
+            if (!Save(all, MakeUserXML(user), false, visit.OfficeID))
+            {
+                return false;
+            }
+            Report = generateXML(visit, owner);
+            try
+            {
+                report?.Invoke(Report);
+            }
+            catch (Exception ex)
+            {
+                Exceptions.Push(ex);
+            }
+            return true;
         }
 
+        /// <summary>
+        /// Writes the rows (each in the office named in its PrimaryIds) with the user; false, with the
+        /// exception on Exceptions, when the database refused them (then none is written).
+        /// </summary>
         public bool SaveManagementAuditTrail(List<AuditTrailData> rows, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            return Save(rows, user == null ? null : MakeUserXML(user));
         }
 
+        /// <summary>Writes the rows with the user XML they carry (withUser) or none.</summary>
         public bool SaveUserAuditTrail(List<AuditTrailData> rows, bool withUser)
         {
-            throw new NotImplementedException("Audit trail");
+            return Save(rows, null, withUser);
         }
 
+        private bool Save(List<AuditTrailData> rows, XDocument userXML, bool rowUser = false, string officeID = null)
+        {
+            try
+            {
+                using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(false))
+                {
+                    foreach (AuditTrailData row in rows)
+                    {
+                        ef_Office.AuditTrails.Add(new OfficeServer.AuditTrails
+                        {
+                            OfficeID = row.PrimaryIds?.Descendants("OfficeID").FirstOrDefault()?.Value ?? row.OfficeXML?.Descendants("OfficeID").FirstOrDefault()?.Value ?? officeID,
+                            TableName = row.TableName,
+                            EventClassID = row.EventClassID,
+                            EventSourceID = row.EventSourceID,
+                            EventGroupID = row.EventGroupID,
+                            TimeStamp = row.TimeStamp,
+                            PrimaryIds = row.PrimaryIds?.ToString(),
+                            UserXML = (rowUser ? row.UserXML : userXML)?.ToString()
+                        });
+                    }
+                    ef_Office.SaveChanges();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Exceptions.Push(ex);
+                return false;
+            }
+        }
+
+        /// <summary>Records that the user opened Visit Summaries in the office, or archived/deleted visits there (action).</summary>
         public void LogVisitSummaries(iLoginUser user, clsOfficesData office, string action = null)
         {
-            throw new NotImplementedException("Audit trail");
+            int eventClass = action == "Archived" ? (int)OperationTypeParameters.UPDATE : action == "Deleted" ? DELETED : VIEWED;
+            AuditTrailData row = CreateAuditTrailRow("Visit Summaries", eventClass, VISIT_TABLE, 2, PrimaryRow(office.OfficeID, office.OfficeID, office.Name, office.Revision));
+            SaveManagementAuditTrail(new List<AuditTrailData> { row }, user);
         }
 
         public void LogDeletedAuditPrep(List<clsVisitAuditPrepData> deleted, iLoginUser user)
         {
-            throw new NotImplementedException("Audit trail");
+            SaveManagementAuditTrail(deleted.Select(o => CreateAuditTrailRow("VisitAuditPrep", DELETED, AUDIT_PREP_TABLE, 2,
+                PrimaryRow(o.VisitAuditPrepID, o.OfficeID, o.PatientID, o.VisitDate))).ToList(), user);
         }
 
-        /// <summary>Adds to affectedIDs the IDs of the rows related to data (a patient, …) of the given table.</summary>
+        /// <summary>Adds to affectedIDs (a "table" root) the visits of the patient (table 2: Patient).</summary>
         public void getAffectedIDs(object data, int tableID, ref XDocument affectedIDs)
         {
-            throw new NotImplementedException("Audit trail");
+            if (!(data is Patient.clsPatientData patient) || tableID != (int)TableNameParameters.Patient)
+            {
+                return;
+            }
+            using (OfficeServer.efOffice ef_Office = new clsOffice().GetEntity(true))
+            {
+                foreach (OfficeServer.VisitMaster visit in ef_Office.VisitMaster.Where(o => o.OfficeID == patient.OfficeID
+                    && Microsoft.EntityFrameworkCore.EF.Property<string>(o, "PatientID") == patient.PatientID).ToList())
+                {
+                    affectedIDs.Root.Add(new XElement("row", new XElement("visitID", visit.VisitID), new XElement("SecondaryID", visit.VisitSecondaryID)));
+                }
+            }
         }
 
         /// <summary>
