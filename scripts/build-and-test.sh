@@ -17,7 +17,7 @@ for test in $(for f in $(grep -rlE "\[(Fact|Theory)" tests/Cydario.Tests --inclu
   HOME="$(mktemp -d)" timeout 600 xvfb-run -a dotnet test tests/Cydario.Tests --no-build -nologo --filter "FullyQualifiedName~.$test" > /tmp/dotnet-test.log 2>&1 || true
   cat /tmp/dotnet-test.log
   grep -q "No test matches" /tmp/dotnet-test.log && continue
-  line=$(grep -E "Failed: +[0-9]+, Passed: +[0-9]+" /tmp/dotnet-test.log | tail -1)
+  line=$(grep -E "Failed: +[0-9]+, Passed: +[0-9]+" /tmp/dotnet-test.log | tail -1 || true)
   if [ -z "$line" ]; then echo "$test: no result (timed out or crashed)"; failed=$((failed + 1)); continue; fi
   failed=$((failed + $(echo "$line" | sed -E 's/.*Failed: +([0-9]+).*/\1/')))
   passed=$((passed + $(echo "$line" | sed -E 's/.*Passed: +([0-9]+).*/\1/')))

@@ -33,6 +33,7 @@ namespace Cydario.Tests.Login
 
         readonly Queue<(string name, Func<Form, bool> match, Action<Form> act)> steps = new Queue<(string, Func<Form, bool>, Action<Form>)>();
         bool ending;
+        int acting; // step actions still running (one may hold a modal loop open)
         Exception failure;
 
         /// <summary>Makes the office database; with saveConnection it is also the configuration's connection.</summary>
@@ -178,8 +179,10 @@ namespace Cydario.Tests.Login
                             Trace("step " + step.name + " " + form.Text);
                             form.BeginInvoke((Action)(() =>
                             {
+                                acting++;
                                 try { step.act(form); }
                                 catch (Exception ex) { failure = failure ?? ex; Trace("failed " + ex); ending = true; }
+                                finally { acting--; }
                             }));
                             return;
                         }
@@ -203,6 +206,7 @@ namespace Cydario.Tests.Login
                             f.BeginInvoke((Action)(() => { f.DialogResult = DialogResult.Cancel; }));
                             return;
                         }
+                        if (acting > 0) return;
                         Trace("exit");
                         Application.ExitThread();
                     }

@@ -149,7 +149,7 @@ namespace Cydario.Tests.Office
             }
         }
 
-        [Fact(Skip = "Hung in the full run of 14 December (passes alone); to be looked at")]
+        [Fact]
         public void AFailedExportOrMergeShowsItsErrorAndLeavesNoFileBehind()
         {
             string notAnOffice = Path.GetTempFileName();
