@@ -1,14 +1,7 @@
-using Mibemex.DataAccess.Office;
-
 namespace OfficeServerSqlite
 {
-    public class BilledFrequency : iBilledFrequency
+    /// <summary>The billed frequency row of the SQLite office copy: the office database's own record.</summary>
+    public class BilledFrequency : OfficeServer.BilledFrequency
     {
-        public string BilledFrequencyID { get; set; }
-        public string OfficeID { get; set; }
-        public string ProviderID { get; set; }
-        public string SpecialtyID { get; set; }
-        public string BilledFrequencyListName { get; set; }
-        public byte[] BilledFrequencyData { get; set; }
     }
 }
