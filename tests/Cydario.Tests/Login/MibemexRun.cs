@@ -33,7 +33,7 @@ namespace Cydario.Tests.Login
 
         readonly Queue<(string name, Func<Form, bool> match, Action<Form> act)> steps = new Queue<(string, Func<Form, bool>, Action<Form>)>();
         bool ending;
-        int acting; // step actions still running (one may hold a modal loop open)
+        readonly List<Form> acting = new List<Form>(); // forms whose step is still running (it may hold a modal loop open)
         Exception failure;
 
         /// <summary>Makes the office database; with saveConnection it is also the configuration's connection.</summary>
@@ -171,7 +171,7 @@ namespace Cydario.Tests.Login
                     if (!ending && steps.Count > 0 && DateTime.Now < deadline)
                     {
                         var step = steps.Peek();
-                        Form form = open.FirstOrDefault(f => step.match(f));
+                        Form form = open.FirstOrDefault(f => !acting.Contains(f) && step.match(f)); // a form's next step waits for its last
                         if (form != null)
                         {
                             steps.Dequeue();
@@ -179,10 +179,10 @@ namespace Cydario.Tests.Login
                             Trace("step " + step.name + " " + form.Text);
                             form.BeginInvoke((Action)(() =>
                             {
-                                acting++;
+                                acting.Add(form);
                                 try { step.act(form); }
                                 catch (Exception ex) { failure = failure ?? ex; Trace("failed " + ex); ending = true; }
-                                finally { acting--; }
+                                finally { acting.Remove(form); }
                             }));
                             return;
                         }
@@ -206,7 +206,7 @@ namespace Cydario.Tests.Login
                             f.BeginInvoke((Action)(() => { f.DialogResult = DialogResult.Cancel; }));
                             return;
                         }
-                        if (acting > 0) return;
+                        if (acting.Count > 0) return;
                         Trace("exit");
                         Application.ExitThread();
                     }
