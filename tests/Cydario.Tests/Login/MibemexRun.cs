@@ -246,6 +246,12 @@ namespace Cydario.Tests.Login
             using (var c = new NpgsqlConnection(Server + "postgres"))
             {
                 c.Open();
+                // The program's own background work (poll, keep-alive) may still hold a connection.
+                using (var cmd = new NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = @db AND pid <> pg_backend_pid()", c))
+                {
+                    cmd.Parameters.AddWithValue("db", Database);
+                    cmd.ExecuteNonQuery();
+                }
                 using (var cmd = new NpgsqlCommand("DROP DATABASE IF EXISTS \"" + Database + "\"", c)) cmd.ExecuteNonQuery();
             }
         }
