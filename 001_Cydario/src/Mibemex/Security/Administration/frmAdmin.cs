@@ -107,7 +107,7 @@ namespace Mibemex.Security.Administration
         /// <summary>
         /// Opened for the connection settings (no database yet), the panel shows only them: OK
         /// there counts as a successful administrator login with a changed connection. Tab 3 is
-        /// the user page; the rest of the panel is not written yet.
+        /// the user page alone; tab 0 the whole panel: the user page and the connection settings.
         /// </summary>
         private void LoadPanel(int tab)
         {
@@ -125,12 +125,40 @@ namespace Mibemex.Security.Administration
             }
             else if (tab == 3)
             {
-                LoadUserPage();
+                LoadUserPage(this, isNew);
             }
             else
             {
-                throw new NotImplementedException("Administrator panel");
+                LoadPanelPages();
             }
+        }
+
+        /// <summary>
+        /// The whole panel: a Users page (any user may be picked, or a new one added) and a
+        /// Connection page whose button opens the connection settings.
+        /// </summary>
+        private void LoadPanelPages()
+        {
+            var tabs = new TabControl { Dock = DockStyle.Fill };
+            var users = new TabPage("Users");
+            var connection = new TabPage("Connection");
+            tabs.TabPages.AddRange(new[] { users, connection });
+            Controls.Add(tabs);
+            LoadUserPage(users, false);
+            ClientSize = new Size(380, 360);
+
+            var bttnConnection = new Button { Text = "Connection Settings...", Left = 12, Top = 12, Width = 180 };
+            bttnConnection.Click += (s, e) =>
+            {
+                using (var connectionOptions = new Cydario.User_Login.frmConnectionOptions(office, lockSource?.SelectedUser, null, lockSource is Cydario.frmMain, false))
+                {
+                    if (connectionOptions.ShowDialog(this) == DialogResult.OK)
+                    {
+                        connectionHasChanged = LoginSuccess = true;
+                    }
+                }
+            };
+            connection.Controls.Add(bttnConnection);
         }
 
         private readonly ComboBox cbxUser = new ComboBox { Left = 110, Top = 12, Width = 250, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "UserDisplay" };
@@ -144,7 +172,7 @@ namespace Mibemex.Security.Administration
         /// The user page: a new user (isNew) or one picked from the list, with name, password
         /// (left blank, an existing user's stays) and the offices the user may log into.
         /// </summary>
-        private void LoadUserPage()
+        private void LoadUserPage(Control host, bool newOnly)
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = false;
@@ -154,9 +182,9 @@ namespace Mibemex.Security.Administration
             string[] labels = { "User:", "First Name:", "Last Name:", "Password:", "Confirm:", "Offices:" };
             for (int i = 0; i < labels.Length; i++)
             {
-                Controls.Add(new Label { Text = labels[i], Left = 12, Top = 15 + i * 30, AutoSize = true });
+                host.Controls.Add(new Label { Text = labels[i], Left = 12, Top = 15 + i * 30, AutoSize = true });
             }
-            Controls.AddRange(new Control[] { cbxUser, txtFirstName, txtLastName, txtPassword, txtConfirm, clbOffices, bttnSave, bttnCancel });
+            host.Controls.AddRange(new Control[] { cbxUser, txtFirstName, txtLastName, txtPassword, txtConfirm, clbOffices, bttnSave, bttnCancel });
             CancelButton = bttnCancel;
 
             using (var entity = new clsOffice().GetEntity(true))
@@ -172,8 +200,8 @@ namespace Mibemex.Security.Administration
             cbxUser.Items.Add(newUser);
             cbxUser.Items.AddRange(UserLookup.Values.ToArray());
             cbxUser.SelectedIndexChanged += (s, e) => ShowUser(cbxUser.SelectedItem as clsUsersData);
-            cbxUser.SelectedItem = isNew ? newUser : (lockSource?.SelectedUser is clsUsersData current && UserLookup.ContainsKey(current.UserID) ? UserLookup[current.UserID] : newUser);
-            cbxUser.Enabled = !isNew;
+            cbxUser.SelectedItem = newOnly ? newUser : (lockSource?.SelectedUser is clsUsersData current && UserLookup.ContainsKey(current.UserID) ? UserLookup[current.UserID] : newUser);
+            cbxUser.Enabled = !newOnly;
             bttnSave.Click += bttnSave_Click;
             Redacted.SendToBack();
         }
@@ -217,6 +245,7 @@ namespace Mibemex.Security.Administration
             new Users().SaveUser(user, txtPassword.Text == "" ? null : txtPassword.Text);
             UserLookup[user.UserID] = user;
             OnUserDataChanged?.Invoke();
+            LoginSuccess = true;
             DialogResult = DialogResult.OK;
         }
 

@@ -50,5 +50,19 @@ namespace Mibemex.DataAccess.Office.OfficePreferences
                 };
             }
         }
+
+        /// <summary>Stores a new value for the named preference of the current office.</summary>
+        public void SaveOfficePreference(string preferenceName, string preferenceValue)
+        {
+            string officeID = MibemexVariables.GetData<string>("OfficeID");
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.OfficePreferences row = ef_Office.OfficePreferences.First(o => o.OfficeID == officeID && o.PreferenceName == preferenceName);
+                row.PreferenceValue = preferenceValue;
+                row.Revision++;
+                row.RevisionDate = DateTime.UtcNow;
+                ef_Office.SaveChanges();
+            }
+        }
     }
 }
