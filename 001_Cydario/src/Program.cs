@@ -191,13 +191,9 @@ namespace Cydario
                             {
                                 if (!checkForUpdates())
                                 {
-                                    // The main form is touched only through Invoke, because this
-                                    // code runs on the worker thread. If checkForUpdates returns
-                                    // before the form's handle exists, Invoke throws.
-                                    mainform.Invoke((MethodInvoker)delegate
-                                    {
-                                        mainform.RaiseProvidedCheckFlag();
-                                    });
+                                    // Mended: Invoke before the form's handle exists threw on this
+                                    // thread and ended the program; the flag is set under its own lock.
+                                    mainform.RaiseProvidedCheckFlag();
                                 }
                             })
                         );

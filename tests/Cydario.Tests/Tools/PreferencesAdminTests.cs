@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Cydario.Preferences;
 using Cydario.Tests.Login;
+using Mibemex;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Security.Administration;
 using Xunit;
@@ -55,6 +56,20 @@ namespace Cydario.Tests.Tools
                     .Run();
                 clsUsersData added = new Users().GetUsers().Single(u => u.LastName == "Office");
                 Assert.Equal(MibemexRun.Office, added.OfficeLookup.Values.Single().Name);
+            }
+        }
+    
+        [Fact]
+        public void TheUpdateCheckAtStartWithNoServerLeavesTheProgramRunning()
+        {
+            using (var run = new MibemexRun())
+            {
+                var config = new MibemexConfiguration();
+                config.SetValue("AutomaticUpdates", "Y");
+                config.SaveChanges();
+                bool shown = false;
+                run.LogIn().Then<frmMain>(Shown, f => shown = true).Run();
+                Assert.True(shown);
             }
         }
     }
