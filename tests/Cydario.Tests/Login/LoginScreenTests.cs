@@ -23,15 +23,7 @@ namespace Cydario.Tests.Login
                         ComboBox users = MibemexRun.All<ComboBox>(f).First();
                         users.SelectedIndex = users.FindStringExact("--Add New User--");
                     })
-                    .Then<frmAdmin>(f => f.Visible, f =>
-                    {
-                        var boxes = MibemexRun.All<TextBox>(f).ToArray();
-                        boxes[0].Text = "Nora";
-                        boxes[1].Text = "Newman";
-                        boxes[2].Text = boxes[3].Text = "n0ra";
-                        MibemexRun.All<CheckedListBox>(f).First().SetItemChecked(0, true);
-                        MibemexRun.Click(f, "Save");
-                    })
+                    .Then<frmAdmin>(f => f.Visible, f => MibemexRun.SaveUser(f, "Nora", "Newman", "n0ra"))
                     .Login("Newman, Nora", "n0ra")
                     .ChooseOffice()
                     .Then<frmMain>(f => f.SelectedUser != null, f => user = f.SelectedUser.UserDisplay)

@@ -81,6 +81,17 @@ namespace Cydario.Tests.Login
             new Mibemex.DataAccess.Office.User.Users().SaveUser(user, password);
         }
 
+        /// <summary>On the administrator panel's user page: name and password, the first office, Save.</summary>
+        public static void SaveUser(Form admin, string first, string last, string password)
+        {
+            var boxes = All<TextBox>(admin).ToArray();
+            boxes[0].Text = first;
+            boxes[1].Text = last;
+            boxes[2].Text = boxes[3].Text = password;
+            All<CheckedListBox>(admin).First().SetItemChecked(0, true);
+            Click(admin, "Save");
+        }
+
         /// <summary>With MIBEMEX_TRACE set to a file, notes each step of the run there.</summary>
         static void Trace(string text)
         {

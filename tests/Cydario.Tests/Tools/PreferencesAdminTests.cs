@@ -44,14 +44,8 @@ namespace Cydario.Tests.Tools
                     .Then<frmMain>(Shown, f => Modal.Menu(f, "administratorPanelToolStripMenuItem_Click"))
                     .Then<frmAdmin>(f => f.Visible, f =>
                     {
-                        ComboBox users = MibemexRun.All<ComboBox>(f).First();
-                        users.SelectedIndex = 0; // the new user
-                        var boxes = MibemexRun.All<TextBox>(f).ToArray();
-                        boxes[0].Text = "Otto";
-                        boxes[1].Text = "Office";
-                        boxes[2].Text = boxes[3].Text = "0tt0";
-                        MibemexRun.All<CheckedListBox>(f).First().SetItemChecked(0, true);
-                        MibemexRun.Click(f, "Save");
+                        MibemexRun.All<ComboBox>(f).First().SelectedIndex = 0; // the new user
+                        MibemexRun.SaveUser(f, "Otto", "Office", "0tt0");
                     })
                     .Run();
                 clsUsersData added = new Users().GetUsers().Single(u => u.LastName == "Office");
