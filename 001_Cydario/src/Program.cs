@@ -191,8 +191,8 @@ namespace Cydario
                             {
                                 if (!checkForUpdates())
                                 {
-                                    // Mended: Invoke before the form's handle exists threw on this
-                                    // thread and ended the program; the flag is set under its own lock.
+                                    // This runs on the worker thread, maybe before the form's handle
+                                    // exists: the flag is set under its own lock, without Invoke.
                                     mainform.RaiseProvidedCheckFlag();
                                 }
                             })
