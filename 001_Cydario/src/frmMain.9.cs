@@ -56,6 +56,8 @@ namespace Cydario
             FillCodeList(diagnoses, IsDxDescription, o => o.Data, o => o.CodeFirstDefault, o => o.DescriptionFirstDefault, CodeFirstDx, DescriptionFirstDx, DiagnosisLookup);
             // A saved visit's diagnoses are looked up by their code alone.
             diagnoses.Where(o => !DiagnosisLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => DiagnosisLookup.Add(o.Code.ToUpper(), o.Data));
+            // An audit prep's diagnoses by code and description, in the order its Save writes them.
+            diagnoses.SelectMany(o => new[] { o.Code + " " + o.Data.Description, o.Data.Description + " " + o.Code }.Select(k => (key: k.ToUpper(), o.Data))).ToList().ForEach(o => { if (!DiagnosisLookup.ContainsKey(o.key)) DiagnosisLookup.Add(o.key, o.Data); });
 
             // The provided modifiers and the office's own, after an empty entry (no modifier).
             Modifiers = new[] { "" }.Concat(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(date)

@@ -1438,7 +1438,8 @@ namespace Cydario.Audit_Prep
             label1.Visible = isEnabled;
 
             //hotfix for AttendingProvider cannot be null.
-            cls_VisitAuditPrepData.AttendingProviderID = PatientID != "" ? PatientID : null;
+            // Mended: the patient ID was stored here as the attending provider ID (the combo's value is the provider's data).
+            cls_VisitAuditPrepData.AttendingProviderID = (cboAttendingProvider.SelectedValue as clsAttendingProviderData)?.ProviderID;
             cls_VisitAuditPrepData.FeeScheduleID = null;
             cls_VisitAuditPrepData.Notes = rtxNoteMacros.Text;
             cls_VisitAuditPrepData.PatientID = null;

@@ -184,7 +184,8 @@ namespace Mibemex.DataAccess.Office.VisitProcedures
         /// <summary>
         /// The billed procedures of a stored procedure table (&lt;table&gt;&lt;row Ordinal ProcedureCode
         /// Modifier/&gt;&lt;/table&gt;), keyed by ordinal (a non-negative stored ordinal is one lower;
-        /// -1 is the provider's E/M code). All but the -1 entry are put on the visit.
+        /// -1 is the provider's E/M code). Each is put on the visit, the E/M row with its modifiers and
+        /// the diagnoses the caller adds to it.
         /// </summary>
         public static Dictionary<int, clsVisitProceduresData> FromXML(Dictionary<string, clsProceduresData> procedureLookup, Dictionary<string, string> procedureDictionary, bool singleProcedure, XDocument doc, clsVisitMasterData visit)
         {
@@ -207,10 +208,7 @@ namespace Mibemex.DataAccess.Office.VisitProcedures
                     procedure.Description = description;
                 }
                 procedures[ordinal] = procedure;
-                if (ordinal != -1)
-                {
-                    visit.AddReplaceProcedure(procedure);
-                }
+                visit.AddReplaceProcedure(procedure);
             }
             return procedures;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.VisitAuditPrep
@@ -39,6 +40,7 @@ namespace Mibemex.DataAccess.Office.VisitAuditPrep
                     Procedures = o.Procedures,
                     Diagnosis = o.Diagnosis,
                     Modifiers = o.Modifiers,
+                    NoteMacros = ReadNoteMacros(o.NoteMacros),
                     AuditedDocumentID = o.AuditedDocumentID,
                     Revision = o.Revision,
                     RevisionDate = o.RevisionDate
@@ -49,7 +51,42 @@ namespace Mibemex.DataAccess.Office.VisitAuditPrep
         /// <summary>Adds the audit prep, or updates it when it exists already.</summary>
         public void SaveAuditPrep(clsVisitAuditPrepData auditPrep)
         {
-            throw new NotImplementedException("Audit prep");
+            using (efOffice ef_Office = cls_Office.GetEntity(false))
+            {
+                OfficeServer.VisitAuditPrep row = ef_Office.VisitAuditPrep.FirstOrDefault(o => o.VisitAuditPrepID == auditPrep.VisitAuditPrepID);
+                if (row == null)
+                {
+                    row = new OfficeServer.VisitAuditPrep { VisitAuditPrepID = auditPrep.VisitAuditPrepID };
+                    ef_Office.VisitAuditPrep.Add(row);
+                }
+                row.OfficeID = auditPrep.OfficeID;
+                row.PatientID = auditPrep.PatientID;
+                row.PatientStatus = auditPrep.Status;
+                row.VisitDate = auditPrep.VisitDate;
+                row.AttendingProviderID = auditPrep.AttendingProviderID;
+                row.RequestingProviderID = auditPrep.RequestingProviderID;
+                row.UserID = auditPrep.UserID;
+                row.PayorID = auditPrep.PayorID;
+                row.FeeScheduleID = auditPrep.FeeScheduleID;
+                row.RVUFacility = auditPrep.RVUFacility;
+                row.Notes = auditPrep.Notes;
+                row.Procedures = auditPrep.Procedures;
+                row.Diagnosis = auditPrep.Diagnosis;
+                row.Modifiers = auditPrep.Modifiers ?? DataConversion.StringToGZip("<table />");
+                row.NoteMacros = DataConversion.StringToGZip(VisitSummaries.clsVisitSummaries.makeXML(auditPrep.NoteMacros ?? new List<NoteMacros.clsNoteMacrosData>()));
+                row.AuditedDocumentID = auditPrep.AuditedDocumentID;
+                row.Revision = auditPrep.Revision;
+                row.RevisionDate = auditPrep.RevisionDate;
+                ef_Office.SaveChanges();
+            }
+        }
+
+        /// <summary>The office's note macros named in the stored note-macro XML (&lt;table&gt;&lt;row&gt;&lt;NoteMacroID/&gt;...).</summary>
+        private static List<NoteMacros.clsNoteMacrosData> ReadNoteMacros(byte[] noteMacros)
+        {
+            string xml = noteMacros == null ? "" : DataConversion.GZipToString(noteMacros);
+            List<string> ids = xml == "" ? new List<string>() : XDocument.Parse(xml).Root.Elements("row").Select(o => (string)o.Element("NoteMacroID")).ToList();
+            return ids.Count == 0 ? new List<NoteMacros.clsNoteMacrosData>() : new NoteMacros.NoteMacros().GetNoteMacros(ids);
         }
 
         /// <summary>The IDs among the given ones that have no audit prep any more.</summary>

@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cydario.Audit_Prep;
+using Cydario.End;
+using Cydario.Tests.Login;
+using Mibemex.DataAccess.Office.Attending_Provider;
+using Mibemex.DataAccess.Office.FeeSchedules;
+using Mibemex.DataAccess.Office.Patient;
+using Mibemex.DataAccess.Office.Payors;
+using Mibemex.DataAccess.Office.VisitAuditPrep;
+using Xunit;
+
+namespace Cydario.Tests.AuditPrep
+{
+    /// <summary>The Patient screen's Audit Prep wizard, its list and its CSV import, from the program's start.</summary>
+    public class AuditPrepTests
+    {
+        static T Get<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+
+        static void Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+
+        static void Enter(object control, string handler) => Call(control, handler, control, new KeyEventArgs(Keys.Return));
+
+        static Control Patient(frmMain main) => MibemexRun.All<Control>(Mibemex.MibemexVariables.GetData<Form>("ControlContainer") ?? (Control)main).First(c => c.GetType().Name == "ctrlPatient");
+
+        /// <summary>An office with a fee schedule, a payor defaulting to it, an attending provider and a known patient.</summary>
+        static string Seed()
+        {
+            string office;
+            using (var entity = new Mibemex.DataAccess.Office.clsOffice().GetEntity(true)) office = entity.Offices.First().OfficeID;
+            var now = DateTime.UtcNow;
+            new FeeSchedules().SaveFeeSchedule(new clsFeeScheduleWithoutXMLData { FeeScheduleID = "FS1", OfficeID = office, FeeScheduleName = "Standard", Revision = 1, RevisionDate = now });
+            new Payors().SavePayor(new clsPayorsData { PayorID = "PY1", OfficeID = office, PayorName = "Medicare", DefaultFeeScheduleID = "FS1", Revision = 1, RevisionDate = now });
+            new AttendingProvider().SaveAttendingProvider(new clsAttendingProviderData { ProviderID = "AP1", OfficeID = office, FirstName = "Ann", LastName = "Smith", ExamTypeID = 1, Revision = 1, RevisionDate = now });
+            new Mibemex.DataAccess.Office.Patient.Patient().SavePatient(new clsPatientData { PatientID = "P1", OfficeID = office, FirstName = "Kay", LastName = "Known", Gender = "Female", DOB = "1970-01-02", Revision = 1, RevisionDate = now });
+            return office;
+        }
+
+        static void Shot(string name)
+        {
+            for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(30); }
+            var p = System.Diagnostics.Process.Start("import-im6.q16", "-window root /tmp/i12-" + name + ".png");
+            p.WaitForExit();
+        }
+
+        [Fact]
+        public void AnAuditPrepIsEnteredSavedListedLoadedAsAVisitAndDeleted()
+        {
+            using (var run = new MibemexRun())
+            {
+                string office = Seed();
+                run.Timeout = TimeSpan.FromSeconds(150);
+                Exception failure = null;
+                void Try(Action a) { try { a(); } catch (Exception e) { failure = failure ?? e; throw; } }
+                run.LogIn()
+                    .Then<frmMain>(f => f.Visible && f.Visit != null, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrep")).PerformClick())
+                    .Then<frmAuditPrep>(f => f.Visible, f => Try(() =>
+                    {
+                        Shot("open");
+                        Assert.False(Get<Button>(f, "bttnSave").Enabled);
+                        Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
+                        ComboBox attending = Get<ComboBox>(f, "cboAttendingProvider"), payor = Get<ComboBox>(f, "cboPayor");
+                        Get<TextBox>(f, "txtPatientID").Text = "P9";
+                        Assert.True(Get<Button>(f, "bttnSave").Enabled);
+                        Get<TextBox>(f, "txtFirstName").Text = "Nora";
+                        Get<TextBox>(f, "txtLastName").Text = "New";
+                        Get<RadioButton>(f, "rbtnFemale").Checked = true;
+                        attending.SelectedIndex = attending.FindString("Smith");
+                        payor.SelectedIndex = payor.FindString("Medicare");
+                        Assert.Equal("Standard", Get<ComboBox>(f, "cboFeeSchedule").Text);
+                        var em = MibemexRun.All<ctrlEndDxEM>(f).First();
+                        ComboBox code = Get<ComboBox>(em, "cboProcedure");
+                        code.SelectedIndex = code.FindString("99213");
+                        Get<ComboBox>(em, "cboModifier").Text = "25";
+                        Enter(em, "cboModifier_KeyUp");
+                        var dx = Get<TextBox>(em, "txtDiagnosis");
+                        dx.Text = dx.AutoCompleteCustomSource.Cast<string>().First(t => t.Contains("E11.9"));
+                        Enter(em, "txtDiagnosis_KeyUp");
+                        var notes = Get<RichTextBox>(f, "rtbNotes");
+                        notes.Text = "Seen today";
+                        notes.SelectAll();
+                        Get<Button>(f, "bttnBold").PerformClick();
+                        Shot("filled");
+                        Get<Button>(f, "bttnSave").PerformClick();
+                        Shot("saved");
+                        Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
+                        var saved = new VisitAuditPrep().GetVisitAuditPrep(office).Single();
+                        Assert.Equal(new[] { "P9", "AP1", "PY1", "FS1", "New" }, new[] { saved.PatientID, saved.AttendingProviderID, saved.PayorID, saved.FeeScheduleID, saved.Status });
+                        Assert.Contains("\\b", saved.Notes);
+                        Assert.Equal("New", new Mibemex.DataAccess.Office.Patient.Patient().GetPatient(office, "P9").LastName);
+                        Get<Button>(f, "bttnCancel").PerformClick();
+                    }))
+                    .Then<frmMain>(f => !Application.OpenForms.OfType<frmAuditPrep>().Any() && f.ctrl_Patient.dgrAuditPrep.Rows.Count == 1, f => Try(() =>
+                    {
+                        Shot("list");
+                        var grid = f.ctrl_Patient.dgrAuditPrep;
+                        Assert.Equal("New, Nora #P9", grid.Rows[0].Cells["Patient_name"].Value);
+                        grid.Rows[0].Selected = true;
+                        f.ctrl_Patient.LoadAuditPrep();
+                        Shot("loaded");
+                        Assert.Equal("P9", f.Visit.PatientID);
+                        Assert.Equal("AP1", f.Visit.AttendingProviderID);
+                        Assert.Equal("99213", f.Visit.Final.ProviderCode);
+                        var em = f.Visit.Procedures.First(p => p.Provider && p.Code == "99213");
+                        Assert.Contains("25", em.modifier);
+                        Assert.Equal("E11.9", em.Diagnoses.Single().DiagnosisCode);
+                        Assert.Contains("Seen today", f.Visit.Notes);
+                        grid.Rows[0].Selected = true;
+                        Call(f.ctrl_Patient, "DeleteAuditPreps");
+                        Assert.Empty(new VisitAuditPrep().GetVisitAuditPrep(office));
+                        Assert.Equal(0, grid.Rows.Count);
+                    }));
+                run.Run();
+                if (failure != null) throw failure;
+            }
+        }
+    }
+}
