@@ -118,5 +118,64 @@ namespace Cydario.Tests.AuditPrep
                 if (failure != null) throw failure;
             }
         }
-    }
+    
+        /// <summary>Runs the Patient screen's CSV import of the file's text, answering the file window and the field matching.</summary>
+        static MibemexRun Import(MibemexRun run, string csv)
+        {
+            string file = System.IO.Path.GetTempFileName() + ".csv";
+            System.IO.File.WriteAllText(file, csv);
+            return run.LogIn()
+                .Then<frmMain>(f => f.Visible && f.Visit != null, f => MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrepImport").PerformClick())
+                .Then<Form>(f => MibemexRun.All<Button>(f).Any(b => b.Text.Replace("&", "") == "Open"), f =>
+                {
+                    MibemexRun.All<ComboBox>(f).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    MibemexRun.All<Button>(f).First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                })
+                .Then<Form>(f => f.Text == "Match Import Fields", f => MibemexRun.Click(f, "OK"));
+        }
+
+        const string Header = "PatientID,Patient Last Name,Patient First Name,Patient Gender,Patient Status,Visit Date,Attending ProviderID,PayorID,Provider EM Code,Notes\r\n";
+
+        [Fact]
+        public void ImportedRowsAreStoredAndAConflictingPatientIsResolvedInTheConflictWindow()
+        {
+            using (var run = new MibemexRun())
+            {
+                string office = Seed();
+                bool asked = false;
+                Import(run, Header + "P1,Other,Kay,F,established,2024-03-04,AP1,PY1,99213,hello\r\nP5,Fresh,Fred,M,new,3/5/2024,AP1,,,\r\n")
+                    .Then<Mibemex.Business.frmSyncConflictInterface>(f => f.Visible, f =>
+                    {
+                        var grid = MibemexRun.All<DataGridView>(f).Single();
+                        asked = grid.Rows.Count == 1 && ((string)grid.Rows[0].Cells[1].Value).StartsWith("P1 | Kay | Other");
+                        grid.Rows[0].Cells[2].Value = "Keep incoming with ID";
+                        grid.Rows[0].Cells[3].Value = "P1B";
+                        MibemexRun.Click(f, "OK");
+                    })
+                    .Message("Import Complete")
+                    .Then<frmMain>(f => f.ctrl_Patient.dgrAuditPrep.Rows.Count == 2, f => { });
+                run.Run();
+                Assert.True(asked);
+                var preps = new VisitAuditPrep().GetVisitAuditPrep(office).OrderBy(o => o.PatientID).ToList();
+                Assert.Equal(new[] { "P1B Established AP1 PY1 FS1", "P5 New AP1  " }, preps.Select(o => string.Join(" ", o.PatientID, o.Status, o.AttendingProviderID, o.PayorID, o.FeeScheduleID)));
+                Assert.Contains("99213", Mibemex.DataConversion.GZipToString(preps[0].Procedures));
+                var patients = new Mibemex.DataAccess.Office.Patient.Patient();
+                Assert.Equal("Other", patients.GetPatient(office, "P1B").LastName);
+                Assert.Equal("Known", patients.GetPatient(office, "P1").LastName);
+                Assert.Equal("Fresh", patients.GetPatient(office, "P5").LastName);
+            }
+        }
+
+        [Fact]
+        public void AnImportWithAnInvalidVisitDateIsRefusedWithoutStoringVisits()
+        {
+            using (var run = new MibemexRun())
+            {
+                string office = Seed();
+                Import(run, Header + "P6,Late,Lou,M,new,someday,,,,\r\n").Message("Invalid Visit Date");
+                run.Run();
+                Assert.Empty(new VisitAuditPrep().GetVisitAuditPrep(office));
+            }
+        }
+}
 }
