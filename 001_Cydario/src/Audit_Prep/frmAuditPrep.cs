@@ -805,8 +805,9 @@ namespace Cydario.Audit_Prep
             }
             else
             {
-                rbtnEstablished.Checked = false;
+                // Mended: New is checked first; unchecking Established first stored the status "Established".
                 rbtnNew.Checked = true;
+                rbtnEstablished.Checked = false;
             }
             _isLoading = false;
         }

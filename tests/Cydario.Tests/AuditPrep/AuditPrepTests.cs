@@ -36,6 +36,7 @@ namespace Cydario.Tests.AuditPrep
             new FeeSchedules().SaveFeeSchedule(new clsFeeScheduleWithoutXMLData { FeeScheduleID = "FS1", OfficeID = office, FeeScheduleName = "Standard", Revision = 1, RevisionDate = now });
             new Payors().SavePayor(new clsPayorsData { PayorID = "PY1", OfficeID = office, PayorName = "Medicare", DefaultFeeScheduleID = "FS1", Revision = 1, RevisionDate = now });
             new AttendingProvider().SaveAttendingProvider(new clsAttendingProviderData { ProviderID = "AP1", OfficeID = office, FirstName = "Ann", LastName = "Smith", ExamTypeID = 1, Revision = 1, RevisionDate = now });
+            new Mibemex.DataAccess.Office.NoteMacros.NoteMacros().AddNoteMacro(new Mibemex.DataAccess.Office.NoteMacros.clsNoteMacrosData { NoteMacroID = "NM1", OfficeID = office, MacroTypeID = 1, MacroName = "Labs", MacroContents = "Order labs", Revision = 1 });
             new Mibemex.DataAccess.Office.Patient.Patient().SavePatient(new clsPatientData { PatientID = "P1", OfficeID = office, FirstName = "Kay", LastName = "Known", Gender = "Female", DOB = "1970-01-02", Revision = 1, RevisionDate = now });
             return office;
         }
@@ -64,7 +65,11 @@ namespace Cydario.Tests.AuditPrep
                         Assert.False(Get<Button>(f, "bttnSave").Enabled);
                         Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
                         ComboBox attending = Get<ComboBox>(f, "cboAttendingProvider"), payor = Get<ComboBox>(f, "cboPayor");
+                        Get<TextBox>(f, "txtPatientID").Text = "P1";
+                        Assert.Equal("Known", Get<TextBox>(f, "txtLastName").Text);
+                        Assert.True(Get<RadioButton>(f, "rbtnEstablished").Checked);
                         Get<TextBox>(f, "txtPatientID").Text = "P9";
+                        Assert.True(Get<RadioButton>(f, "rbtnNew").Checked);
                         Assert.True(Get<Button>(f, "bttnSave").Enabled);
                         Get<TextBox>(f, "txtFirstName").Text = "Nora";
                         Get<TextBox>(f, "txtLastName").Text = "New";
@@ -84,6 +89,7 @@ namespace Cydario.Tests.AuditPrep
                         notes.Text = "Seen today";
                         notes.SelectAll();
                         Get<Button>(f, "bttnBold").PerformClick();
+                        f.SetNoteMacros(new Mibemex.DataAccess.Office.NoteMacros.NoteMacros().GetOfficeNoteMacros(office));   // as Note Macros' management hands them back
                         Shot("filled");
                         Get<Button>(f, "bttnSave").PerformClick();
                         Shot("saved");
@@ -109,6 +115,7 @@ namespace Cydario.Tests.AuditPrep
                         Assert.Contains("25", em.modifier);
                         Assert.Equal("E11.9", em.Diagnoses.Single().DiagnosisCode);
                         Assert.Contains("Seen today", f.Visit.Notes);
+                        Assert.Equal("Labs", f.Visit.NoteMacros.Single().MacroName);
                         grid.Rows[0].Selected = true;
                         Call(f.ctrl_Patient, "DeleteAuditPreps");
                         Assert.Empty(new VisitAuditPrep().GetVisitAuditPrep(office));
@@ -148,6 +155,7 @@ namespace Cydario.Tests.AuditPrep
                     {
                         var grid = MibemexRun.All<DataGridView>(f).Single();
                         asked = grid.Rows.Count == 1 && ((string)grid.Rows[0].Cells[1].Value).StartsWith("P1 | Kay | Other");
+                        Shot("conflict");
                         grid.Rows[0].Cells[2].Value = "Keep incoming with ID";
                         grid.Rows[0].Cells[3].Value = "P1B";
                         MibemexRun.Click(f, "OK");
