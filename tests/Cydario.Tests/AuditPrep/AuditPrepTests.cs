@@ -25,8 +25,6 @@ namespace Cydario.Tests.AuditPrep
 
         static void Enter(object control, string handler) => Call(control, handler, control, new KeyEventArgs(Keys.Return));
 
-        static Control Patient(frmMain main) => MibemexRun.All<Control>(Mibemex.MibemexVariables.GetData<Form>("ControlContainer") ?? (Control)main).First(c => c.GetType().Name == "ctrlPatient");
-
         /// <summary>An office with a fee schedule, a payor defaulting to it, an attending provider and a known patient.</summary>
         static string Seed()
         {
@@ -41,12 +39,6 @@ namespace Cydario.Tests.AuditPrep
             return office;
         }
 
-        static void Shot(string name)
-        {
-            for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(30); }
-            var p = System.Diagnostics.Process.Start("import-im6.q16", "-window root /tmp/i12-" + name + ".png");
-            p.WaitForExit();
-        }
 
         [Fact]
         public void AnAuditPrepIsEnteredSavedListedLoadedAsAVisitAndDeleted()
@@ -61,7 +53,6 @@ namespace Cydario.Tests.AuditPrep
                     .Then<frmMain>(f => f.Visible && f.Visit != null, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrep")).PerformClick())
                     .Then<frmAuditPrep>(f => f.Visible, f => Try(() =>
                     {
-                        Shot("open");
                         Assert.False(Get<Button>(f, "bttnSave").Enabled);
                         Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
                         ComboBox attending = Get<ComboBox>(f, "cboAttendingProvider"), payor = Get<ComboBox>(f, "cboPayor");
@@ -90,9 +81,7 @@ namespace Cydario.Tests.AuditPrep
                         notes.SelectAll();
                         Get<Button>(f, "bttnBold").PerformClick();
                         f.SetNoteMacros(new Mibemex.DataAccess.Office.NoteMacros.NoteMacros().GetOfficeNoteMacros(office));   // as Note Macros' management hands them back
-                        Shot("filled");
                         Get<Button>(f, "bttnSave").PerformClick();
-                        Shot("saved");
                         Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
                         var saved = new VisitAuditPrep().GetVisitAuditPrep(office).Single();
                         Assert.Equal(new[] { "P9", "AP1", "PY1", "FS1", "New" }, new[] { saved.PatientID, saved.AttendingProviderID, saved.PayorID, saved.FeeScheduleID, saved.Status });
@@ -102,12 +91,10 @@ namespace Cydario.Tests.AuditPrep
                     }))
                     .Then<frmMain>(f => !Application.OpenForms.OfType<frmAuditPrep>().Any() && f.ctrl_Patient.dgrAuditPrep.Rows.Count == 1, f => Try(() =>
                     {
-                        Shot("list");
                         var grid = f.ctrl_Patient.dgrAuditPrep;
                         Assert.Equal("New, Nora #P9", grid.Rows[0].Cells["Patient_name"].Value);
                         grid.Rows[0].Selected = true;
                         f.ctrl_Patient.LoadAuditPrep();
-                        Shot("loaded");
                         Assert.Equal("P9", f.Visit.PatientID);
                         Assert.Equal("AP1", f.Visit.AttendingProviderID);
                         Assert.Equal("99213", f.Visit.Final.ProviderCode);
@@ -155,7 +142,6 @@ namespace Cydario.Tests.AuditPrep
                     {
                         var grid = MibemexRun.All<DataGridView>(f).Single();
                         asked = grid.Rows.Count == 1 && ((string)grid.Rows[0].Cells[1].Value).StartsWith("P1 | Kay | Other");
-                        Shot("conflict");
                         grid.Rows[0].Cells[2].Value = "Keep incoming with ID";
                         grid.Rows[0].Cells[3].Value = "P1B";
                         MibemexRun.Click(f, "OK");
