@@ -805,8 +805,9 @@ namespace Cydario.Audit_Prep
             }
             else
             {
-                rbtnEstablished.Checked = false;
+                // Mended: New is checked first; unchecking Established first stored the status "Established".
                 rbtnNew.Checked = true;
+                rbtnEstablished.Checked = false;
             }
             _isLoading = false;
         }
@@ -1438,7 +1439,8 @@ namespace Cydario.Audit_Prep
             label1.Visible = isEnabled;
 
             //hotfix for AttendingProvider cannot be null.
-            cls_VisitAuditPrepData.AttendingProviderID = PatientID != "" ? PatientID : null;
+            // Mended: the patient ID was stored here as the attending provider ID (the combo's value is the provider's data).
+            cls_VisitAuditPrepData.AttendingProviderID = (cboAttendingProvider.SelectedValue as clsAttendingProviderData)?.ProviderID;
             cls_VisitAuditPrepData.FeeScheduleID = null;
             cls_VisitAuditPrepData.Notes = rtxNoteMacros.Text;
             cls_VisitAuditPrepData.PatientID = null;
