@@ -805,7 +805,7 @@ namespace Cydario.Audit_Prep
             }
             else
             {
-                // Mended: New is checked first; unchecking Established first stored the status "Established".
+                // New is checked before Established is cleared, so the status stored is "New".
                 rbtnNew.Checked = true;
                 rbtnEstablished.Checked = false;
             }
@@ -1439,7 +1439,7 @@ namespace Cydario.Audit_Prep
             label1.Visible = isEnabled;
 
             //hotfix for AttendingProvider cannot be null.
-            // Mended: the patient ID was stored here as the attending provider ID (the combo's value is the provider's data).
+            // The attending provider is the one chosen (the combo's value is the provider's data).
             cls_VisitAuditPrepData.AttendingProviderID = (cboAttendingProvider.SelectedValue as clsAttendingProviderData)?.ProviderID;
             cls_VisitAuditPrepData.FeeScheduleID = null;
             cls_VisitAuditPrepData.Notes = rtxNoteMacros.Text;
