@@ -8,16 +8,21 @@ using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.Residents;
 using Mibemex.DataAccess.Office.Specialties;
+using Mibemex.DataAccess.Office.NoteMacros;
+using Mibemex.DataAccess.Office.VisitSummaries;
+using Mibemex.Business.Reports.Reporting;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using System.Xml.Linq;
 
 namespace Cydario.Visit_Summaries
 {
@@ -273,7 +278,40 @@ namespace Cydario.Visit_Summaries
 
         private void frmVisitSummaries_Load(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            bool_IsLoading = true;
+            switch (summary_Type)
+            {
+                case SummaryType.VisitSummaryArchive:
+                    Text = "Visit Summaries - Archive";
+                    break;
+                case SummaryType.DeletedVisits:
+                    Text = "Deleted Visits";
+                    break;
+                default:
+                    Text = "Visit Summaries";
+                    break;
+            }
+            dateBegin.Value = DateTime.Today.AddMonths(-1);
+            dateEnd.Value = DateTime.Today;
+            beginDate = dateBegin.Value.Date;
+            endDate = dateEnd.Value.Date;
+
+            // The user's offices, the current one selected.
+            lbxVisitMasterOffices.DisplayMember = "Name";
+            foreach (clsOfficesData office in SelectedUser.OfficeLookup.Values.OrderBy(o => o.Name))
+            {
+                int index = lbxVisitMasterOffices.Items.Add(office);
+                if (office.OfficeID == frm_Main.SelectedOffice.OfficeID)
+                    lbxVisitMasterOffices.SetSelected(index, true);
+            }
+            mddAttending.DisplayMember = mddRequesting.DisplayMember = "Name";
+            mddAttending.ValueMember = mddRequesting.ValueMember = "ProviderID";
+
+            cls_VisitSummary = new clsVisitSummary(clsVisitSummary.SummaryType.Standard, SelectedUser, this);
+            cls_VisitSummary.SetControls(Controls);
+            bool_IsLoading = false;
+
+            ExecuteQuery();
         }
 
         private void frmVisitSummaries_FormClosed(object sender, FormClosedEventArgs e)
@@ -282,64 +320,226 @@ namespace Cydario.Visit_Summaries
             ScrollTimer.Dispose();
         }
 
+        /// <summary>
+        /// A filter changed: the grid shows the visits that pass every filter. In manual mode a
+        /// user's change waits for Query Now; a call without a sender (a query, a saved report
+        /// option) filters at once.
+        /// </summary>
         private void FilterData(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            if (bool_IsLoading || cls_VisitSummary == null)
+                return;
+            if (isClearing || (!bool_AutoQuery && sender != null))
+            {
+                shouldQuery = true;
+                return;
+            }
+            bool_isFilter = true;
+            cls_VisitSummary.FilterVisits(false);
+            bool_isFilter = false;
         }
 
         private void bttnClearAllFilters_Click(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            isClearing = true;
+            foreach (ComboBox combo in new[] { cboStatus, cboVariance, cboBilledEM, cboServiceCategory, cboSubCategory, cboSpecialty, cboReviewerUser, cboNoteMacro })
+            {
+                combo.SelectedIndex = combo.Items.Count > 0 ? 0 : -1;
+            }
+            mddAttending.SelectedItems = null;
+            mddRequesting.SelectedItems = null;
+            isClearing = false;
+            if (bool_AutoQuery)
+                FilterData(null, null);
         }
 
+        /// <summary>The report options for the visits the grid shows.</summary>
         private void bttnReports_Click(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            using (var entity = cls_Office.GetEntity(false))
+            using (frmReportOptionsMin frmReports = new frmReportOptionsMin(grdVisits, "Visit Summaries Reports", entity, this))
+            {
+                if (!frmReports.IsDisposed)
+                {
+                    frmReports.onUnlock += Unlock;
+                    if (frmReports.ShowDialog(this) == DialogResult.Abort)
+                    {
+                        DialogResult = DialogResult.Abort;
+                        Close();
+                    }
+                    frmReports.onUnlock -= Unlock;
+                }
+            }
         }
 
+        /// <summary>Shows the first selected visit's notes and the names of its note macros.</summary>
         private void grdVisits_SelectionChanged(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            DataRow row = grdVisits.SelectedRows.Count == 0 ? null : (grdVisits.SelectedRows[0].DataBoundItem as DataRowView)?.Row;
+            string notes = row?["Notes"] as string ?? "";
+            if (notes.StartsWith(@"{\rtf"))
+                rtbxSelectedVisitNotes.Rtf = notes;
+            else
+                rtbxSelectedVisitNotes.Text = notes;
+            string macros = row?["issuesAndRecommendations"] as string;
+            rtxNoteMacros.Text = string.IsNullOrEmpty(macros) ? "" : string.Join(Environment.NewLine, XElement.Parse(macros).Elements("row").Select(o => (string)o.Element("macroName")));
         }
 
         private void lbxVisitMasterOffices_SelectedIndexChanged(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            if (bool_IsLoading || cls_VisitSummary == null)
+                return;
+            if (bool_AutoQuery && !isClearing)
+                ExecuteQuery();
+            else
+                shouldQuery = true;
         }
 
         private void handleOfficeChange()
         {
-            throw new NotImplementedException("Visit Summaries");
+            LoadVisits();
         }
 
         private void HandleDateChange()
         {
-            throw new NotImplementedException("Visit Summaries");
+            LoadVisits();
         }
 
         /// <summary>
-        /// Hides the grid columns the user may not see. A grid without columns has nothing to hide.
+        /// Reads the visits of the selected offices and dates (audit or visit date) for this view
+        /// into the grid, and fills the filter lists from them; a failed query is shown and marked,
+        /// so the next query reloads in full.
+        /// </summary>
+        private void LoadVisits()
+        {
+            DataTable table;
+            try
+            {
+                table = new clsVisitSummaries(cls_Office).GetVisitSummaries(selectedOffices.Select(o => o.OfficeID), beginDate, endDate, rbtnVisitDate.Checked,
+                    summary_Type == SummaryType.VisitSummaryArchive, summary_Type == SummaryType.DeletedVisits, null);
+                QueryError = false;
+            }
+            catch (Exception ex)
+            {
+                QueryError = true;
+                cls_LoadingImage.CloseWorkingImage();
+                ShowError("Visit Summaries", "The visits could not be read.", "If the error persists, please restart Mibemex.", ex);
+                return;
+            }
+            bool_IsLoading = true;
+            try
+            {
+                grdVisits.DataSource = table;
+                FillFilterLists(table);
+            }
+            finally
+            {
+                bool_IsLoading = false;
+            }
+            hideUnallowedColumns();
+        }
+
+        /// <summary>Fills each filter list with the values the visits hold, keeping a choice that is still there.</summary>
+        private void FillFilterLists(DataTable table)
+        {
+            List<DataRow> rows = table.Rows.Cast<DataRow>().ToList();
+            void Strings(ComboBox combo, string column)
+            {
+                object selected = combo.SelectedItem;
+                combo.Items.Clear();
+                combo.Items.Add("");
+                combo.Items.AddRange(rows.Select(o => o[column] as string).Where(o => !string.IsNullOrEmpty(o)).Distinct().OrderBy(o => o).ToArray());
+                combo.SelectedItem = selected != null && combo.Items.Contains(selected) ? selected : "";
+            }
+            Strings(cboBilledEM, "Provider Code");
+            Strings(cboServiceCategory, "Service Type");
+            Strings(cboSubCategory, "SubService Type");
+
+            string specialty = (cboSpecialty.SelectedItem as clsSpecialtiesData)?.SpecialtyID;
+            cboSpecialty.Items.Clear();
+            cboSpecialty.Items.Add(new clsSpecialtiesData { Specialty = "" });
+            cboSpecialty.Items.AddRange(rows.Where(o => o["SpecialtyID"] is string).GroupBy(o => (string)o["SpecialtyID"])
+                .Select(o => new clsSpecialtiesData { SpecialtyID = o.Key, Specialty = o.First()["Specialty"] as string ?? "" }).OrderBy(o => o.Specialty).ToArray());
+            cboSpecialty.SelectedItem = cboSpecialty.Items.Cast<clsSpecialtiesData>().FirstOrDefault(o => o.SpecialtyID == specialty) ?? cboSpecialty.Items[0];
+
+            string macro = (cboNoteMacro.SelectedItem as clsNoteMacrosData)?.NoteMacroID;
+            cboNoteMacro.Items.Clear();
+            cboNoteMacro.Items.Add(new clsNoteMacrosData { MacroName = "" });
+            cboNoteMacro.Items.AddRange(rows.Select(o => o["issuesAndRecommendations"] as string).Where(o => !string.IsNullOrEmpty(o))
+                .SelectMany(o => XElement.Parse(o).Elements("row")).GroupBy(o => (string)o.Element("NoteMacroID"))
+                .Select(o => new clsNoteMacrosData { NoteMacroID = o.Key, MacroName = (string)o.First().Element("macroName") }).OrderBy(o => o.MacroName).ToArray());
+            cboNoteMacro.SelectedItem = cboNoteMacro.Items.Cast<clsNoteMacrosData>().FirstOrDefault(o => o.NoteMacroID == macro) ?? cboNoteMacro.Items[0];
+
+            DataTable People(string idColumn, string nameColumn, string id, bool blank)
+            {
+                DataTable people = new DataTable();
+                people.Columns.Add(id);
+                people.Columns.Add("Name");
+                if (blank)
+                    people.Rows.Add("", "");
+                foreach (var person in rows.Where(o => o[idColumn] is string).GroupBy(o => (string)o[idColumn]).OrderBy(o => o.First()[nameColumn] as string))
+                    people.Rows.Add(person.Key, person.First()[nameColumn] as string ?? person.Key);
+                return people;
+            }
+            string reviewer = (cboReviewerUser.SelectedItem as DataRowView)?["UserID"] as string;
+            cboReviewerUser.DisplayMember = "Name";
+            cboReviewerUser.DataSource = People("ReviewerID", "Reviewer", "UserID", true);
+            cboReviewerUser.SelectedIndex = Math.Max(0, cboReviewerUser.Items.Cast<DataRowView>().ToList().FindIndex(o => (string)o["UserID"] == reviewer));
+
+            foreach (var (mdd, idColumn, nameColumn) in new[] { (mddAttending, "ProviderID", "Provider"), (mddRequesting, "RequestingProviderID", "Requester") })
+            {
+                List<string> chosen = mdd.SelectedItems.OfType<DataRowView>().Select(o => (string)o["ProviderID"]).ToList();
+                mdd.DataSource = People(idColumn, nameColumn, "ProviderID", false);
+                mdd.SetSelectedItems("ProviderID", chosen);
+            }
+        }
+
+        /// <summary>
+        /// Hides the grid columns the user may not see: those holding the visits' data objects and
+        /// XML rather than values. A grid without columns has nothing to hide.
         /// </summary>
         private void hideUnallowedColumns()
         {
             if (grdVisits.Columns.Count == 0)
                 return;
-            throw new NotImplementedException("Visit Summaries");
+            Type[] shown = { typeof(string), typeof(DateTime), typeof(int), typeof(float), typeof(byte), typeof(object) };
+            foreach (DataGridViewColumn column in grdVisits.Columns)
+            {
+                if (column.ValueType != null && !shown.Contains(column.ValueType))
+                    column.Visible = false;
+            }
         }
 
         private void mnuResetGrid_Click(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            cls_VisitSummary.ResetGridLayout();
         }
 
         private void mnuExportGridLayout_Click(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            using (SaveFileDialog dialog = new SaveFileDialog { Title = "Export Grid Layout", Filter = "Grid Layout (*.xml)|*.xml", FileName = "VisitSummariesLayout.xml" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    cls_VisitSummary.GetGridLayout().Save(dialog.FileName);
+            }
         }
 
         private void mnuImportGridLayout_Click(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Visit Summaries");
+            using (OpenFileDialog dialog = new OpenFileDialog { Title = "Import Grid Layout", Filter = "Grid Layout (*.xml)|*.xml" })
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    cls_VisitSummary.LoadGridLayout(XElement.Load(dialog.FileName));
+                    cls_VisitSummary.SaveGridLayout();
+                }
+                catch (Exception ex)
+                {
+                    ShowError("Import Grid Layout", "The file holds no grid layout.", "Choose a file exported by Export Grid Layout.", ex);
+                }
+            }
         }
 
         #region Date Range

@@ -23,6 +23,10 @@ namespace OfficeServer
         public string ChildVisitID { get; set; }
         public string RequestingProviderID { get; set; }
         public string OfficeID { get; set; }
+        /// <summary>Archived visits show only in Visit Summaries' archive view.</summary>
+        public bool Archive { get; set; }
+        /// <summary>Deleted visits show only in the Deleted Visits view until they are restored or removed.</summary>
+        public bool Deleted { get; set; }
 
         public virtual VisitFinal VisitFinal { get; set; }
         public virtual VisitCMSDecision VisitCMSDecision { get; set; }

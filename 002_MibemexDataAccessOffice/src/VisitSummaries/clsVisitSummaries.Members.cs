@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Microsoft.EntityFrameworkCore;
 using Mibemex.DataAccess.Office.PointPreferences;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
@@ -16,9 +21,73 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             return last.Trim() + ", " + first.Trim();
         }
 
+        /// <summary>
+        /// The points the visit's variance is worth (the office's PercentagesXML VisitPoints: Accurate
+        /// for 0, OffByOne for ±1, OffByMore for a larger one, WrongCategory otherwise; 10, 5, 0 and 0
+        /// without them).
+        /// </summary>
         private int CalculatePoints(clsPointPreferencesData points, OfficeServer.VisitMaster visit, string variance)
         {
-            throw new NotImplementedException("visit points");
+            XElement values = points?.PercentagesXML == null ? null : XDocument.Parse(points.PercentagesXML).Root.Element("VisitPoints");
+            int Value(string name, int fallback) => values?.Attribute(name) == null ? fallback : DataConversion.ToInteger(values.Attribute(name).Value);
+            if (!int.TryParse(variance, out int steps))
+                return Value("WrongCategory", 0);
+            return steps == 0 ? Value("Accurate", 10) : Math.Abs(steps) == 1 ? Value("OffByOne", 5) : Value("OffByMore", 0);
+        }
+
+        /// <summary>
+        /// The summary table of the offices' visits (the archived ones, the deleted ones, or the others)
+        /// whose audit date, or visit date with byVisitDate, falls between from and to (whole days; a null
+        /// end is open), or of the one visit visitID with its split-visit pair. Besides the columns of
+        /// FillVisitSummariesDataTable, each row holds ParentVisitID and its VisitSummariesObject.
+        /// </summary>
+        public DataTable GetVisitSummaries(IEnumerable<string> officeIDs, DateTime? from, DateTime? to, bool byVisitDate, bool archived, bool deleted, string visitID)
+        {
+            List<string> offices = officeIDs.ToList();
+            DateTime? end = to?.Date.AddDays(1);
+            IQueryable<OfficeServer.VisitMaster> query = globef_Office.VisitMaster
+                .Include(o => o.VisitFinal).ThenInclude(o => o.FeeSchedules)
+                .Include(o => o.ChildVisit).Include(o => o.ParentVisit)
+                .Include(o => o.Patients).Include(o => o.Payors).Include(o => o.Documents)
+                .Include(o => o.ProvidersAttending).ThenInclude(o => o.Specialties)
+                .Include(o => o.AdditionalProvider).Include(o => o.ProvidersRequesting)
+                .Include(o => o.Users).Include(o => o.Residents)
+                .Include(o => o.Offices).ThenInclude(o => o.PointPreferences)
+                .Include(o => o.VisitProcedures).Include(o => o.VisitDiagnosis).Include(o => o.NoteMacros)
+                .Where(o => offices.Contains(o.OfficeID));
+            if (visitID != null)
+            {
+                query = query.Where(o => o.VisitID == visitID || o.ChildVisitID == visitID || o.ParentVisit.VisitID == visitID);
+            }
+            else
+            {
+                query = query.Where(o => o.Archive == archived && o.Deleted == deleted);
+                if (byVisitDate)
+                    query = query.Where(o => (from == null || o.VisitDate >= from.Value.Date) && (end == null || o.VisitDate < end));
+                else
+                    query = query.Where(o => (from == null || o.AuditDate >= from.Value.Date) && (end == null || o.AuditDate < end));
+            }
+            List<OfficeServer.VisitMaster> visits = query.OrderBy(o => o.VisitSecondaryID).ToList();
+
+            DataTable table = FillVisitSummariesDataTable(visits);
+            table.Columns.Add("ParentVisitID", typeof(string));
+            table.Columns.Add("VisitSummariesObject", typeof(VisitSummariesObjects));
+            foreach (DataRow row in table.Rows)
+            {
+                OfficeServer.VisitMaster visit = (OfficeServer.VisitMaster)row["EntityObject"];
+                row["ParentVisitID"] = visit.ParentVisit?.VisitID;
+                row["VisitSummariesObject"] = new VisitSummariesObjects
+                {
+                    VisitID = visit.VisitID,
+                    VisitSecondaryID = visit.VisitSecondaryID,
+                    OfficeID = visit.OfficeID,
+                    ParentVisitID = visit.ParentVisit?.VisitID,
+                    ChildVisitID = visit.ChildVisitID,
+                    FeeScheduleName = visit.VisitFinal?.FeeSchedules?.FeeScheduleName,
+                    AuditedDocumentID = visit.AuditedDocumentID,
+                };
+            }
+            return table;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Mibemex.DataAccess.Office.VisitMaster;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
@@ -12,11 +13,17 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
     {
         /// <summary>
         /// The summaries of the offices' visits audited between from and to, or only of the given
-        /// visit (with its split-visit pair).
+        /// visit (with its split-visit pair when withSplitPair is set).
         /// </summary>
         public DataTable GetVisitSummaries(IEnumerable<string> officeIDs, bool withSplitPair, DateTime? from, DateTime? to, clsVisitMasterData visit)
         {
-            throw new NotImplementedException("Visit summaries");
+            DataTable table = new clsVisitSummaries(new clsOffice()).GetVisitSummaries(officeIDs, from, to, false, false, false, visit?.VisitID);
+            if (visit != null && !withSplitPair)
+            {
+                foreach (DataRow row in table.Rows.Cast<DataRow>().Where(o => (string)o["VisitMasterID"] != visit.VisitID).ToList())
+                    table.Rows.Remove(row);
+            }
+            return table;
         }
     }
 }
