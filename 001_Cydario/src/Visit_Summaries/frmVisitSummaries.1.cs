@@ -430,6 +430,9 @@ namespace Cydario.Visit_Summaries
             try
             {
                 grdVisits.DataSource = table;
+                // Under Mono GetRowCount(None) in grdVisits_DataSourceChanged counts no rows, so
+                // the buttons that need visits are set here from the grid's rows.
+                bttnReports.Enabled = bttnPrintSelected.Enabled = grdVisits.Rows.Count > 0;
                 FillFilterLists(table);
             }
             finally

@@ -8,7 +8,7 @@ namespace Mibemex.Business.Reports.Reporting
     /// <summary>
     /// Output options for a report (the Encounter Detail Report) and its generation.
     /// </summary>
-    public class frmReportOptionsMin : Form
+    public partial class frmReportOptionsMin : Form
     {
         public event EventHandler onUnlock;
 
@@ -25,7 +25,7 @@ namespace Mibemex.Business.Reports.Reporting
         /// </summary>
         public frmReportOptionsMin(DataGridView grid, string title, OfficeServer.efOffice entity, iReportable owner)
         {
-            throw new NotImplementedException("Reports");
+            ShowGridReports(grid, title);
         }
 
         /// <summary>
