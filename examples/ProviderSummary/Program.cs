@@ -66,46 +66,9 @@ namespace ProviderSummary
                 p.totalPoints += N(12);
                 p.totalPossiblePoints += N(13);
             }
-            foreach (var p in providers.Values)
-            {
-                p.percentAccuratelyCoded = Percent(p.totalAccuratelyCoded, p.totalVisits);
-                p.percentUnderCoded = Percent(p.totalUnderCoded, p.totalVisits);
-                p.percentOverCoded = Percent(p.totalOverCoded, p.totalVisits);
-                p.percentWrongCategory = Percent(p.totalWrongCategory, p.totalVisits);
-                p.percentDiagnosesCorrect = Percent(p.totalDiagnosesCorrect, p.totalDiagnoses);
-                p.percentDiagnosesIncorrect = Percent(p.totalDiagnosesIncorrect, p.totalDiagnoses);
-                p.percentProceduresCorrect = Percent(p.totalProceduresCorrect, p.totalProcedures);
-                p.percentProceduresIncorrect = Percent(p.totalProceduresIncorrect, p.totalProcedures);
-                p.percentTotalPoints = Percent(p.totalPoints, p.totalPossiblePoints);
-            }
-            var all = providers.Values;
-            r.totalVisits = all.Sum(p => p.totalVisits);
-            r.totalAccuratelyCoded = all.Sum(p => p.totalAccuratelyCoded);
-            r.totalUnderCoded = all.Sum(p => p.totalUnderCoded);
-            r.totalOverCoded = all.Sum(p => p.totalOverCoded);
-            r.totalWrongCategory = all.Sum(p => p.totalWrongCategory);
-            r.totalDiagnosisAccuracy = all.Sum(p => p.totalDiagnoses);
-            r.totalDiagnosisCorrect = all.Sum(p => p.totalDiagnosesCorrect);
-            r.totalDiagnosisIncorrect = all.Sum(p => p.totalDiagnosesIncorrect);
-            r.totalProcedureAccuracy = all.Sum(p => p.totalProcedures);
-            r.totalProceduresCorrect = all.Sum(p => p.totalProceduresCorrect);
-            r.totalProceduresIncorrect = all.Sum(p => p.totalProceduresIncorrect);
-            r.providerRVUTotal = all.Sum(p => p.providerRVUs);
-            r.userRVUTotal = all.Sum(p => p.userRVUs);
-            r.totalPointsAchieved = all.Sum(p => p.totalPoints);
-            r.totalPointsPossible = all.Sum(p => p.totalPossiblePoints);
-            r.percentAccuratelyCoded = Percent(r.totalAccuratelyCoded, r.totalVisits);
-            r.percentUnderCoded = Percent(r.totalUnderCoded, r.totalVisits);
-            r.percentOverCoded = Percent(r.totalOverCoded, r.totalVisits);
-            r.percentWrongCategory = Percent(r.totalWrongCategory, r.totalVisits);
-            r.percentDiagnosisCorrect = Percent(r.totalDiagnosisCorrect, r.totalDiagnosisAccuracy);
-            r.percentDiagnosisIncorrect = Percent(r.totalDiagnosisIncorrect, r.totalDiagnosisAccuracy);
-            r.percentProceduresCorrect = Percent(r.totalProceduresCorrect, r.totalProcedureAccuracy);
-            r.percentProceduresIncorrect = Percent(r.totalProceduresIncorrect, r.totalProcedureAccuracy);
-            r.percentPointsAchieved = Percent(r.totalPointsAchieved, r.totalPointsPossible);
+            data.SetTotals();
             return data;
         }
 
-        static double Percent(int part, int whole) => whole == 0 ? 0 : Math.Round(100.0 * part / whole, 2);
     }
 }

@@ -50,8 +50,6 @@ namespace Mibemex.Business.Reports.Reporting
             }
         }
 
-        private static double Percent(int part, int whole) => whole == 0 ? 0 : Math.Round(100.0 * part / whole, 2);
-
         private static decimal Number(object value) => (decimal)DataConversion.ToDouble(Convert.ToString(value).Replace("$", ""));
 
         /// <summary>The points a visit can earn at most in its office (its Accurate points, 10 without preferences).</summary>
@@ -75,7 +73,6 @@ namespace Mibemex.Business.Reports.Reporting
             report.calculationTypeIsEM = report.byOffice = report.displayWorkRVUTotals = report.displayPoints = true;
             data.headerColumns.AddRange(new[] { "Visit Dt.", "Patient", "Provider Code", "Reviewer Code", "Provider RVU", "Reviewer RVU", "Points" });
             Dictionary<string, int> possible = new Dictionary<string, int>();
-            List<providerSummaryData.providerTotalsClass> providers = new List<providerSummaryData.providerTotalsClass>();
             foreach (var office in visits.GroupBy(o => o["Office"] as string ?? ""))
             {
                 officeInfo info = new officeInfo { name = office.Key };
@@ -110,43 +107,10 @@ namespace Mibemex.Business.Reports.Reporting
                         p.totalPoints += points;
                         p.totalPossiblePoints += possible[officeID];
                     }
-                    p.percentAccuratelyCoded = Percent(p.totalAccuratelyCoded, p.totalVisits);
-                    p.percentUnderCoded = Percent(p.totalUnderCoded, p.totalVisits);
-                    p.percentOverCoded = Percent(p.totalOverCoded, p.totalVisits);
-                    p.percentWrongCategory = Percent(p.totalWrongCategory, p.totalVisits);
-                    p.percentDiagnosesCorrect = Percent(p.totalDiagnosesCorrect, p.totalDiagnoses);
-                    p.percentDiagnosesIncorrect = Percent(p.totalDiagnosesIncorrect, p.totalDiagnoses);
-                    p.percentProceduresCorrect = Percent(p.totalProceduresCorrect, p.totalProcedures);
-                    p.percentProceduresIncorrect = Percent(p.totalProceduresIncorrect, p.totalProcedures);
-                    p.percentTotalPoints = Percent(p.totalPoints, p.totalPossiblePoints);
                     info.providerVisitList.Add(p);
-                    providers.Add(p);
                 }
             }
-            report.totalVisits = providers.Sum(o => o.totalVisits);
-            report.totalAccuratelyCoded = providers.Sum(o => o.totalAccuratelyCoded);
-            report.totalUnderCoded = providers.Sum(o => o.totalUnderCoded);
-            report.totalOverCoded = providers.Sum(o => o.totalOverCoded);
-            report.totalWrongCategory = providers.Sum(o => o.totalWrongCategory);
-            report.totalDiagnosisAccuracy = providers.Sum(o => o.totalDiagnoses);
-            report.totalDiagnosisCorrect = providers.Sum(o => o.totalDiagnosesCorrect);
-            report.totalDiagnosisIncorrect = providers.Sum(o => o.totalDiagnosesIncorrect);
-            report.totalProcedureAccuracy = providers.Sum(o => o.totalProcedures);
-            report.totalProceduresCorrect = providers.Sum(o => o.totalProceduresCorrect);
-            report.totalProceduresIncorrect = providers.Sum(o => o.totalProceduresIncorrect);
-            report.providerRVUTotal = providers.Sum(o => o.providerRVUs);
-            report.userRVUTotal = providers.Sum(o => o.userRVUs);
-            report.totalPointsAchieved = providers.Sum(o => o.totalPoints);
-            report.totalPointsPossible = providers.Sum(o => o.totalPossiblePoints);
-            report.percentAccuratelyCoded = Percent(report.totalAccuratelyCoded, report.totalVisits);
-            report.percentUnderCoded = Percent(report.totalUnderCoded, report.totalVisits);
-            report.percentOverCoded = Percent(report.totalOverCoded, report.totalVisits);
-            report.percentWrongCategory = Percent(report.totalWrongCategory, report.totalVisits);
-            report.percentDiagnosisCorrect = Percent(report.totalDiagnosisCorrect, report.totalDiagnosisAccuracy);
-            report.percentDiagnosisIncorrect = Percent(report.totalDiagnosisIncorrect, report.totalDiagnosisAccuracy);
-            report.percentProceduresCorrect = Percent(report.totalProceduresCorrect, report.totalProcedureAccuracy);
-            report.percentProceduresIncorrect = Percent(report.totalProceduresIncorrect, report.totalProcedureAccuracy);
-            report.percentPointsAchieved = Percent(report.totalPointsAchieved, report.totalPointsPossible);
+            data.SetTotals();
             return data;
         }
     }
