@@ -177,10 +177,10 @@ namespace Mibemex.Business.Visit_Summary
             Count("txtNonCompliantTP", rows.Count(o => (o["TP"] as string) == "N"));
             Ratio("txtProcedureAccuracy", "ProceduresAccurate", "ProceduresTotal");
             Ratio("txtDiagnosisAccuracy", "DiagnosisAccurate", "DiagnosisTotal");
-            Show("txtUnderBilledAmount", (-under.Sum(o => Money(o["Diff"]))).ToString("C"));
-            Show("txtOverBilledAmount", over.Sum(o => Money(o["Diff"])).ToString("C"));
-            Show("txtTotalBilled", rows.Sum(o => Money(o["ProviderFee"])).ToString("C"));
-            Show("txtFinancialError", rows.Sum(o => Math.Abs(Money(o["Diff"]))).ToString("C"));
+            Show("txtUnderBilledAmount", (-under.Sum(o => Money(o["Diff"]))).ToString("0.00"));
+            Show("txtOverBilledAmount", over.Sum(o => Money(o["Diff"])).ToString("0.00"));
+            Show("txtTotalBilled", rows.Sum(o => Money(o["ProviderFee"])).ToString("0.00"));
+            Show("txtFinancialError", rows.Sum(o => Math.Abs(Money(o["Diff"]))).ToString("0.00"));
             Show("txtProvRVU", rows.Sum(o => Money(o["ProviderRVU"])).ToString("0.00"));
             Show("txtUserRVU", rows.Sum(o => Money(o["UserRVU"])).ToString("0.00"));
             Show("txtTotalPoints", rows.Sum(o => o["Points"] as int? ?? 0).ToString());
