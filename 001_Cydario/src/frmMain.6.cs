@@ -662,7 +662,8 @@ namespace Cydario
             {
                 if (theVisit.ChildVisit.isNewVisit)
                 {
-                    theVisit.AuditDate = DateTime.Now;
+                    // Mended: the sick visit's own audit date was meant here (the parent's was set instead).
+                    theVisit.ChildVisit.AuditDate = DateTime.Now;
                     theVisit.ChildVisit.OriginalReviewerName = SelectedUser.UserName;
                 }
                 if (theVisit.ChildVisit.PatientID != theVisit.PatientID)

@@ -23,6 +23,15 @@ namespace OfficeServer
         public string ChildVisitID { get; set; }
         public string RequestingProviderID { get; set; }
         public string OfficeID { get; set; }
+        public string PatientID { get; set; }
+        public string PayorID { get; set; }
+        public string AttendingProviderID { get; set; }
+        public string AdditionalProviderID { get; set; }
+        public string ResidentID { get; set; }
+        public string UserID { get; set; }
+        public bool RVUFacility { get; set; }
+        public bool HasPrimaryCareException { get; set; }
+        public int Revision { get; set; }
 
         public virtual VisitFinal VisitFinal { get; set; }
         public virtual VisitCMSDecision VisitCMSDecision { get; set; }
@@ -42,5 +51,7 @@ namespace OfficeServer
         public virtual ICollection<VisitProcedures> VisitProcedures { get; set; } = new HashSet<VisitProcedures>();
         public virtual ICollection<VisitDiagnosis> VisitDiagnosis { get; set; } = new HashSet<VisitDiagnosis>();
         public virtual ICollection<NoteMacros> NoteMacros { get; set; } = new HashSet<NoteMacros>();
+        public virtual ICollection<VisitMedicalNecessity> VisitMedicalNecessity { get; set; } = new HashSet<VisitMedicalNecessity>();
+        public virtual ICollection<VisitOtherQuestions> VisitOtherQuestions { get; set; } = new HashSet<VisitOtherQuestions>();
     }
 }

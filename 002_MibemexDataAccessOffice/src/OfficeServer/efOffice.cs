@@ -75,7 +75,9 @@ namespace OfficeServer
             modelBuilder.Entity<Offices>().HasOne(o => o.PointPreferences).WithOne().HasForeignKey<PointPreferences>(o => o.OfficeID);
             modelBuilder.Entity<VisitProcedures>().HasKey(o => new { o.VisitID, o.Provider, o.Ordinal });
             modelBuilder.Entity<VisitDiagnosis>().HasKey(o => new { o.VisitID, o.Provider, o.Ordinal, o.DiagnosisOrdinal });
-            modelBuilder.Entity<VisitFinal>().HasOne(o => o.FeeSchedules).WithMany().HasForeignKey("FeeScheduleID");
+            modelBuilder.Entity<VisitFinal>().HasOne(o => o.FeeSchedules).WithMany().HasForeignKey(o => o.FeeScheduleID);
+            modelBuilder.Entity<VisitMedicalNecessity>().HasKey(o => new { o.VisitID, o.QuestionNumber });
+            modelBuilder.Entity<VisitOtherQuestions>().HasKey(o => new { o.VisitID, o.QuestionTypeID, o.QuestionNumber });
 
             // Lower-case names, so the versioning scripts' unquoted "DatabaseVersion"/"Version" find them.
             modelBuilder.Entity<DatabaseVersion>().ToTable("databaseversion").HasKey(o => o.Version);
@@ -88,18 +90,20 @@ namespace OfficeServer
             visit.HasOne(o => o.VisitAMADecision).WithOne().HasForeignKey<VisitAMADecision>(o => o.VisitID);
             visit.HasOne(o => o.VisitTrailblazerDecision).WithOne().HasForeignKey<VisitTrailblazerDecision>(o => o.VisitID);
             visit.HasOne(o => o.ChildVisit).WithOne(o => o.ParentVisit).HasForeignKey<VisitMaster>(o => o.ChildVisitID);
-            visit.HasOne(o => o.Patients).WithMany().HasForeignKey("OfficeID", "PatientID");
-            visit.HasOne(o => o.Payors).WithMany().HasForeignKey("OfficeID", "PayorID");
+            visit.HasOne(o => o.Patients).WithMany().HasForeignKey(o => new { o.OfficeID, o.PatientID });
+            visit.HasOne(o => o.Payors).WithMany().HasForeignKey(o => new { o.OfficeID, o.PayorID });
             visit.HasOne(o => o.Documents).WithMany().HasForeignKey(o => o.AuditedDocumentID);
-            visit.HasOne(o => o.ProvidersAttending).WithMany().HasForeignKey("OfficeID", "AttendingProviderID");
-            visit.HasOne(o => o.AdditionalProvider).WithMany().HasForeignKey("OfficeID", "AdditionalProviderID");
+            visit.HasOne(o => o.ProvidersAttending).WithMany().HasForeignKey(o => new { o.OfficeID, o.AttendingProviderID });
+            visit.HasOne(o => o.AdditionalProvider).WithMany().HasForeignKey(o => new { o.OfficeID, o.AdditionalProviderID });
             visit.HasOne(o => o.ProvidersRequesting).WithMany().HasForeignKey(o => new { o.OfficeID, o.RequestingProviderID });
-            visit.HasOne(o => o.Users).WithMany().HasForeignKey("UserID");
-            visit.HasOne(o => o.Residents).WithMany().HasForeignKey("OfficeID", "ResidentID");
+            visit.HasOne(o => o.Users).WithMany().HasForeignKey(o => o.UserID);
+            visit.HasOne(o => o.Residents).WithMany().HasForeignKey(o => new { o.OfficeID, o.ResidentID });
             visit.HasOne(o => o.Offices).WithMany().HasForeignKey(o => o.OfficeID);
             visit.HasMany(o => o.VisitProcedures).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitDiagnosis).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.NoteMacros).WithOne().HasForeignKey("VisitID");
+            visit.HasMany(o => o.VisitMedicalNecessity).WithOne().HasForeignKey(o => o.VisitID);
+            visit.HasMany(o => o.VisitOtherQuestions).WithOne().HasForeignKey(o => o.VisitID);
         }
     }
 }

@@ -16,6 +16,7 @@ using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.Residents;
 using Mibemex.DataAccess.Office.User;
+using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitFinal;
 using Mibemex.DataAccess.Office.VisitOtherQuestions;
 using Mibemex.DataAccess.Office.VisitProcedures;
@@ -347,12 +348,137 @@ namespace Mibemex.DataAccess.Office.VisitMaster
         /// <summary>The stored visit (with its pair) as data, leaving out the user it is assigned to.</summary>
         public static clsVisitMasterData CastWithoutUserProperties(OfficeServer.VisitMaster visit)
         {
-            throw new NotImplementedException("Open visits");
+            if (visit == null)
+            {
+                return null;
+            }
+            clsVisitMasterData data = FromStored(visit);
+            if (visit.ChildVisit != null)
+            {
+                data.ChildVisit = FromStored(visit.ChildVisit);
+                data.ChildVisit.ParentVisit = data;
+            }
+            return data;
         }
 
         public static explicit operator clsVisitMasterData(OfficeServer.VisitMaster visit)
         {
-            throw new NotImplementedException("Open visits");
+            clsVisitMasterData data = CastWithoutUserProperties(visit);
+            if (data != null)
+            {
+                data.strGeneralUserID = visit.UserID;
+                if (data.ChildVisit != null)
+                {
+                    data.ChildVisit.strGeneralUserID = visit.ChildVisit.UserID;
+                }
+            }
+            return data;
+        }
+
+        /// <summary>One stored visit with what was loaded of its rows (the related rows that were not loaded stay null).</summary>
+        private static clsVisitMasterData FromStored(OfficeServer.VisitMaster visit)
+        {
+            var data = new clsVisitMasterData
+            {
+                VisitID = visit.VisitID,
+                VisitSecondaryID = visit.VisitSecondaryID,
+                Revision = visit.Revision,
+                RevisionDate = visit.RevisionDate ?? default,
+                AuditDate = visit.AuditDate ?? default,
+                OfficeID = visit.OfficeID,
+                Office = visit.Offices == null ? null : new clsOfficesData { OfficeID = visit.Offices.OfficeID, Name = visit.Offices.Name, Revision = visit.Offices.Revision, RVUFacility = visit.RVUFacility },
+                AuditedDocumentID = visit.AuditedDocumentID,
+                Notes = visit.Notes ?? "",
+                TeachingCode = visit.TeachingCode,
+                SplitSharedCode = visit.SplitSharedCode,
+                MetIncidentToRequirements = visit.MetIncidentToRequirements,
+                dtVisitDate = visit.VisitDate ?? default,
+                fltFeeConversionFactor = (float)(visit.FeeConversionFactor ?? 100),
+                objPatient = (clsPatientData)visit.Patients,
+                strPatientID = visit.PatientID,
+                strStatus = visit.Status,
+                intServiceTypeID = visit.ServiceTypeID ?? -1,
+                blnRVUFacility = visit.RVUFacility,
+                objAttendingProvider = (clsAttendingProviderData)visit.ProvidersAttending,
+                strAttendingProviderID = visit.AttendingProviderID,
+                objAdditionalProvider = (clsAttendingProviderData)visit.AdditionalProvider,
+                strAdditionalProviderID = visit.AdditionalProviderID,
+                objRequestingProvider = (clsProvidersRequestingData)visit.ProvidersRequesting,
+                strRequestingProviderID = visit.RequestingProviderID,
+                objResident = (clsResidentsData)visit.Residents,
+                strResidentID = visit.ResidentID,
+                objPayor = (clsPayorsData)visit.Payors,
+                strPayorID = visit.PayorID,
+                strOriginalReviewerName = visit.ReviewerName,
+                blnHasPrimaryCareException = visit.HasPrimaryCareException
+            };
+            OfficeServer.VisitFinal final = visit.VisitFinal;
+            if (final != null)
+            {
+                data.Final = new clsVisitFinalData
+                {
+                    VisitID = visit.VisitID,
+                    FeeSchedule = (clsFeeScheduleWithoutXMLData)final.FeeSchedules,
+                    FeeScheduleID = final.FeeScheduleID,
+                    DecisionTypeID = final.DecisionTypeID,
+                    UserCode = final.UserCode,
+                    ProviderCode = final.ProviderCode,
+                    PreferTime = final.PreferTime,
+                    MDMRequired = final.MDMRequired,
+                    HistoryLevel = final.HistoryLevel,
+                    ExamLevel = final.ExamLevel,
+                    DecisionLevel = final.DecisionLevel,
+                    Variance = final.Variance,
+                    HistoryTypeID = final.HistoryTypeID,
+                    ExamTypeID = final.ExamTypeID,
+                    MultipleHPI = final.MultipleHPI,
+                    DC = final.DC,
+                    TimeBased = final.TimeBased,
+                    FaceToFaceTime = final.FaceToFaceTime,
+                    PsychTime = final.PsychTime ?? -1,
+                    ProlongedTime = final.ProlongedTime ?? -1,
+                    CounselingTime = final.CounselingTime,
+                    ClinicalStaffTime = final.ClinicalStaffTime,
+                    ProlongedClinicalStaffTime = final.ProlongedClinicalStaffTime,
+                    ProcedureAccurate = final.ProcedureAccurate,
+                    ProcedureTotal = final.ProcedureTotal,
+                    DiagnosisAccurate = final.DiagnosisAccurate,
+                    DiagnosisTotal = final.DiagnosisTotal
+                };
+            }
+            if (visit.VisitCMSDecision != null)
+            {
+                data.CMSDecision = new clsVisitCMSDecisionData { OptionLevel = visit.VisitCMSDecision.OptionLevel, DataLevel = visit.VisitCMSDecision.DataLevel, RiskLevel = visit.VisitCMSDecision.RiskLevel, Risk = visit.VisitCMSDecision.Risk };
+            }
+            if (visit.VisitAMADecision != null)
+            {
+                data.AMADecision = new clsVisitAMADecisionData { ProblemLevel = visit.VisitAMADecision.ProblemLevel, DataLevel = visit.VisitAMADecision.DataLevel, RiskLevel = visit.VisitAMADecision.RiskLevel, Risk = visit.VisitAMADecision.Risk };
+            }
+            if (visit.VisitTrailblazerDecision != null)
+            {
+                data.TrailblazerDecision = new clsVisitTrailblazerDecisionData { DecisionRisk = visit.VisitTrailblazerDecision.DecisionRisk };
+            }
+            foreach (OfficeServer.VisitProcedures procedure in visit.VisitProcedures.OrderBy(o => o.Ordinal).ThenByDescending(o => o.Provider))
+            {
+                var item = new clsVisitProceduresData(procedure.Provider, procedure.Ordinal, visit.VisitID, procedure.SingleProcedure)
+                {
+                    Code = procedure.Code ?? "",
+                    Description = procedure.Description ?? "",
+                    modifier = procedure.modifier,
+                    Units = procedure.Units,
+                    dblFee = (double)procedure.fee,
+                    dblRVU = (double)procedure.RVU
+                };
+                item.Diagnoses = visit.VisitDiagnosis.Where(o => o.Provider == procedure.Provider && o.Ordinal == procedure.Ordinal).OrderBy(o => o.DiagnosisOrdinal)
+                    .Select(o => new clsVisitDiagnosisData { VisitID = visit.VisitID, Provider = o.Provider, Ordinal = o.Ordinal, ProcedureCode = o.ProcedureCode, DiagnosisCode = o.DiagnosisCode, DiagnosisDescription = o.DiagnosisDescription, Version = o.Version, DiagnosisOrdinal = o.DiagnosisOrdinal }).ToList();
+                data.Procedures.Add(item);
+            }
+            data.MedicalNecessity = visit.VisitMedicalNecessity.OrderBy(o => o.QuestionNumber)
+                .Select(o => new clsVisitMedicalNecessityData { VisitID = visit.VisitID, QuestionNumber = o.QuestionNumber, Selection = o.Selection }).ToList();
+            data.OtherQuestion = visit.VisitOtherQuestions
+                .Select(o => new clsVisitOtherQuestionsData { VisitID = visit.VisitID, QuestionTypeID = o.QuestionTypeID, QuestionNumber = o.QuestionNumber, Continue = o.Continue }).ToList();
+            data.NoteMacros = visit.NoteMacros.Select(o => new clsNoteMacrosData { NoteMacroID = o.NoteMacroID, OfficeID = o.OfficeID, MacroTypeID = o.MacroTypeID, MacroName = o.MacroName, MacroContents = o.MacroContents, Revision = o.Revision, RevisionDate = o.RevisionDate }).ToList();
+            return data;
         }
 
         private void Forward<T>(ref T field, T value, string prefix) where T : class, INotifyPropertyChanged
