@@ -282,6 +282,7 @@ namespace Cydario.End
 
         public ctrlEnd(frmMain MainForm)
         {
+            VisibleChanged += LoadFirstVisit;
             InitializeComponent();
             frm_Main = MainForm;
 
@@ -328,6 +329,18 @@ namespace Cydario.End
         private void ctrlEnd_Load(object sender, EventArgs e)
         {
             pnlMedicalNecessity_VisibleChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The first visit is made before this control listens for visit changes: it is loaded
+        /// when the screen first shows (before the screen's own VisibleChanged work).
+        /// </summary>
+        private void LoadFirstVisit(object sender, EventArgs e)
+        {
+            if (Visible && ProviderEM.Data == null)
+            {
+                HandleVisitChange(Visit);
+            }
         }
 
         /// <summary>

@@ -82,6 +82,9 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             objAttendingProvider = attendingProvider;
             strAttendingProviderID = attendingProvider?.ProviderID;
             Final.VisitID = VisitID;
+            // The provider's and the reviewer's E/M rows (ordinal -1) that the End screen shows.
+            Procedures.Add(new clsVisitProceduresData(true, -1, VisitID, false));
+            Procedures.Add(new clsVisitProceduresData(false, -1, VisitID, false));
             SetUser(user);
             if (propertyChanged != null)
             {

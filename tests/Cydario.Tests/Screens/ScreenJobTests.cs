@@ -14,16 +14,16 @@ namespace Cydario.Tests.Screens
     /// <summary>The History, Exam and Decision screens and the code shown, from the program's start.</summary>
     public class ScreenJobTests
     {
-        static T Find<T>(Control parent, string name = null) where T : Control =>
+        internal static T Find<T>(Control parent, string name = null) where T : Control =>
             MibemexRun.All<T>(parent).FirstOrDefault(c => name == null || c.Name == name)
             ?? MibemexRun.All<T>(Mibemex.MibemexVariables.GetData<frmContainer>("ControlContainer")).FirstOrDefault(c => name == null || c.Name == name);
 
-        static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) => MibemexRun.All<T>(parent);
+        internal static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) => MibemexRun.All<T>(parent);
 
-        static void Click(frmMain main, string button) => FindAll<Button>(main).First(b => b.Name == button || b.Text == button).PerformClick();
+        internal static void Click(frmMain main, string button) => FindAll<Button>(main).First(b => b.Name == button || b.Text == button).PerformClick();
 
         /// <summary>Runs the program to the main window, the scenario there, then the further steps; rethrows what the scenario threw.</summary>
-        static void Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
+        internal static void Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
         {
             Exception failure = null;
             using (var run = new MibemexRun())
@@ -37,7 +37,7 @@ namespace Cydario.Tests.Screens
         }
 
         /// <summary>The Patient screen's required fields: an established male patient and the service.</summary>
-        static void Ready(frmMain main, int serviceTypeID)
+        internal static void Ready(frmMain main, int serviceTypeID)
         {
             Find<TextBox>(main, "txtPatientID").Text = "P100";
             FindAll<RadioButton>(main).First(r => r.Text == "Established").Checked = true;
