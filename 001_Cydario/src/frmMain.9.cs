@@ -58,12 +58,18 @@ namespace Cydario
             diagnoses.Where(o => !DiagnosisLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => DiagnosisLookup.Add(o.Code.ToUpper(), o.Data));
 
             // The provided modifiers and the office's own, after an empty entry (no modifier).
-            Modifiers = new[] { "" }.Concat(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(date)
-                .Union(new Mibemex.DataAccess.Office.Modifiers.Modifiers().GetModifierCodes(Visit.OfficeID)).OrderBy(o => o)).ToList();
+            Modifiers = ModifierList(date, Visit.OfficeID);
 
             string feeScheduleID = Visit.Final?.FeeScheduleID;
             FeeSchedule = string.IsNullOrEmpty(feeScheduleID) ? null
                 : new FeeSchedules().getFeesAndRVUs(emCodes.Concat(ProcedureDictionary.Keys), Modifiers, feeScheduleID);
+        }
+
+        /// <summary>The provided modifiers in effect on the date and the office's own, after an empty entry.</summary>
+        internal static List<string> ModifierList(DateTime date, string officeID)
+        {
+            return new[] { "" }.Concat(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(date)
+                .Union(new Mibemex.DataAccess.Office.Modifiers.Modifiers().GetModifierCodes(officeID)).OrderBy(o => o)).ToList();
         }
 
         /// <summary>

@@ -8,9 +8,12 @@ namespace Cydario.End
     /// </summary>
     public class clsEndXML
     {
+        /// <summary>The modifiers in effect today, after an empty entry.</summary>
         public void LoadModifiers(ComboBox combo)
         {
-            throw new NotImplementedException("End screen");
+            combo.Items.Clear();
+            combo.Items.Add("");
+            combo.Items.AddRange(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(DateTime.Today).ToArray());
         }
     }
 }

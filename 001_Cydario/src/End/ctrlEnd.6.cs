@@ -6,7 +6,9 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Mibemex.Business.Calculator;
 using Mibemex.DataAccess.Office.MedicalNecessity;
+using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
 
@@ -297,6 +299,7 @@ namespace Cydario.End
             // The E&M entries read the add-ons from the shared variables when they are made.
             GetAddons();
             LoadProcedures();
+            LoadDiagnoses();
 
             ProviderEM = new ctrlEndDxEM(frm_Main, this, true);
             ReviewerEM = new ctrlEndDxEM(frm_Main, this, false);
@@ -311,6 +314,19 @@ namespace Cydario.End
             ReviewerOtherProcRoot.Dock = DockStyle.Top;
             pnlProviderProcedures.Controls.Add(ProviderOtherProcRoot);
             pnlReviewerProcedures.Controls.Add(ReviewerOtherProcRoot);
+            foreach (ctrlEndDxEM entry in new[] { ProviderEM, ReviewerEM })
+            {
+                entry.OnFeeChange += Entry_FeeChange;
+                entry.ProcAgree_Click += Entry_ProcAgree;
+                entry.DxAgree_Click += Entry_DxAgree;
+            }
+            foreach (ctrlEndDxProc entry in new[] { ProviderOtherProcRoot, ReviewerOtherProcRoot })
+            {
+                entry.OnFeeChange += Entry_FeeChange;
+                entry.ProcAgree_Click += Entry_ProcAgree;
+                entry.DxAgree_Click += Entry_DxAgree;
+                entry.SingleProcedure_Change += Entry_SingleProcedureChange;
+            }
 
             ctrlEndQuestion1.Data = new clsVisitMedicalNecessityData { QuestionNumber = ctrlEndQuestion1.QuestionNumber };
             ctrlEndQuestion2.Data = new clsVisitMedicalNecessityData { QuestionNumber = ctrlEndQuestion2.QuestionNumber };
@@ -392,19 +408,177 @@ namespace Cydario.End
             lbxProviderEM.Items.AddRange(codes.ToArray());
         }
 
+        /// <summary>
+        /// The diagnoses offered while typing: those in effect on the visit date, code or
+        /// description first as the main form shows them.
+        /// </summary>
         private void LoadDiagnoses()
         {
-            throw new NotImplementedException("End screen");
+            DiagnosisDateFilter filter = new DiagnosisDateFilter { Date = Visit.VisitDate };
+            Diagnoses.Clear();
+            Diagnoses.AddRange(frm_Main.ProvidedDiagnoses.Where(filter.IsActiveOn)
+                .Select(o => frm_Main.IsDxDescription ? o.DescriptionFirstDefault : o.CodeFirstDefault).ToArray());
         }
 
+        /// <summary>
+        /// Gives every E&amp;M and procedure entry the main form's modifier list again (with
+        /// refresh, as after a change of visit date).
+        /// </summary>
         private void LoadModifiers(bool refresh)
         {
-            throw new NotImplementedException("End screen");
+            ProviderEM.refreshDataSources(refresh);
+            ReviewerEM.refreshDataSources(refresh);
+            foreach (ctrlEndDxProc entry in pnlProviderProcedures.Controls.OfType<ctrlEndDxProc>().Concat(pnlReviewerProcedures.Controls.OfType<ctrlEndDxProc>()))
+            {
+                entry.refreshDataSources(refresh);
+            }
         }
 
+        /// <summary>
+        /// The office's modifiers changed (here or on another computer): the modifier list is read
+        /// again and the entries are given it.
+        /// </summary>
         private void bwModifierReload_DoWork(object sender, DoWorkEventArgs e)
         {
-            throw new NotImplementedException("End screen");
+            List<string> modifiers = frmMain.ModifierList(Visit.VisitDate, Visit.OfficeID);
+            BeginInvoke((Action)(() =>
+            {
+                frm_Main.Modifiers = modifiers;
+                LoadModifiers(false);
+            }));
+        }
+
+        #endregion
+
+        #region Fees, statistics and "Same as Provider"
+
+        /// <summary>
+        /// An entry's fee or RVU was recalculated: its procedure goes into the visit's
+        /// calculations and the differences and the Statistics tab are shown again.
+        /// </summary>
+        private void Entry_FeeChange(object sender, FeeChangeEventArgs e)
+        {
+            clsVisitProceduresData data = sender is ctrlEndDxEM em ? em.Data : (sender as ctrlEndDxProc)?.Data;
+            if (data != null && VisitCalculations != null)
+            {
+                VisitCalculations.SetProcedure(data);
+            }
+            ShowStatistics();
+        }
+
+        private void ShowStatistics()
+        {
+            if (VisitCalculations == null)
+            {
+                return;
+            }
+            var c = VisitCalculations;
+            txtEMFee.Text = c.EMFeeDiff.ToString("N2");
+            txtProcedureFee.Text = c.OtherFeeDiff.ToString("N2");
+            txtTotalFee.Text = c.TotalFeeDiff.ToString("N2");
+            txtEMRVU.Text = c.EMRVUDiff.ToString("N2");
+            txtProcedureRVU.Text = c.OtherRVUDiff.ToString("N2");
+            txtTotalRVU.Text = c.TotalRVUDiff.ToString("N2");
+            txtProviderEMFee.Text = c.ProviderEMFee.ToString("N2");
+            txtProviderOtherFee.Text = c.ProviderOtherFee.ToString("N2");
+            txtProviderTotalFee.Text = c.ProviderTotalFee.ToString("N2");
+            txtProviderEMRVU.Text = c.ProviderEMRVU.ToString("N2");
+            txtProviderOtherRVU.Text = c.ProviderOtherRVU.ToString("N2");
+            txtProviderTotalRVU.Text = c.ProviderTotalRVU.ToString("N2");
+            txtUserEMFee.Text = c.UserEMFee.ToString("N2");
+            txtUserOtherFee.Text = c.UserOtherFee.ToString("N2");
+            txtUserTotalFee.Text = c.UserTotalFee.ToString("N2");
+            txtUserEMRVU.Text = c.UserEMRVU.ToString("N2");
+            txtUserOtherRVU.Text = c.UserOtherRVU.ToString("N2");
+            txtUserTotalRVU.Text = c.UserTotalRVU.ToString("N2");
+            txtEMFeeDiffTab.Text = txtEMFee.Text;
+            txtOtherFeeDiffTab.Text = txtProcedureFee.Text;
+            txtTotalFeeDiffTab.Text = txtTotalFee.Text;
+            txtEMRVUDiffTab.Text = txtEMRVU.Text;
+            txtOtherRVUDiffTab.Text = txtProcedureRVU.Text;
+            txtTotalRVUDiffTab.Text = txtTotalRVU.Text;
+            txtProcAccurate.Text = c.ProcedureAccurate.ToString();
+            txtProcTotal.Text = c.ProcedureTotal.ToString();
+            txtProcPercent.Text = c.ProcedureAccuratePercent.ToString("0") + "%";
+            txtModAccurate.Text = c.ModAccurate.ToString();
+            txtModTotal.Text = c.ModTotal.ToString();
+            txtModPercent.Text = c.ModAccuratePercent.ToString("0") + "%";
+            txtDxAccurate.Text = c.DxAccurate.ToString();
+            txtDxTotal.Text = c.DxTotal.ToString();
+            txtDxPercent.Text = c.DxAccuratePercent.ToString("0") + "%";
+        }
+
+        /// <summary>The provider's procedure entry with the reviewer entry's ordinal.</summary>
+        private ctrlEndDxProc ProviderEntry(ctrlEndDxProc reviewer)
+        {
+            return pnlProviderProcedures.Controls.OfType<ctrlEndDxProc>().FirstOrDefault(o => o.ProcedureOrdinal == reviewer.ProcedureOrdinal);
+        }
+
+        private static List<clsVisitDiagnosisData> ReviewerCopy(clsVisitProceduresData provider)
+        {
+            List<clsVisitDiagnosisData> copy = provider.CopyDiagnosisList(true);
+            copy.ForEach(o => o.Provider = false);
+            return copy;
+        }
+
+        /// <summary>
+        /// "Same as Provider": the reviewer entry takes the provider's modifiers and diagnoses, and
+        /// for other procedures the code and units too (the reviewer's E&amp;M code is the calculated one).
+        /// </summary>
+        private void Entry_ProcAgree(object sender, EventArgs e)
+        {
+            if (sender is ctrlEndDxProc reviewer)
+            {
+                ctrlEndDxProc provider = ProviderEntry(reviewer);
+                if (provider?.Data == null)
+                {
+                    return;
+                }
+                reviewer.Procedure = provider.Procedure;
+                reviewer.Units = provider.Units;
+                reviewer.LoadModifiers(provider.Data.CopyModifierList());
+                reviewer.LoadDiagnoses(ReviewerCopy(provider.Data));
+            }
+            else
+            {
+                ReviewerEM.LoadModifiers(ProviderEM.Data.CopyModifierList());
+                ReviewerEM.LoadDiagnoses(ReviewerCopy(ProviderEM.Data));
+                ReviewerEM.SetFeesAndRVUs();
+            }
+        }
+
+        /// <summary>"Same" beside the reviewer's diagnoses: they become the provider's.</summary>
+        private void Entry_DxAgree(object sender, EventArgs e)
+        {
+            if (sender is ctrlEndDxProc reviewer)
+            {
+                ctrlEndDxProc provider = ProviderEntry(reviewer);
+                if (provider?.Data != null)
+                {
+                    reviewer.LoadDiagnoses(ReviewerCopy(provider.Data));
+                }
+            }
+            else
+            {
+                ReviewerEM.LoadDiagnoses(ReviewerCopy(ProviderEM.Data));
+            }
+            CalculateAccuracy();
+            ShowStatistics();
+        }
+
+        /// <summary>
+        /// An entry's single procedure box changed: the entry of the other side with that ordinal
+        /// shows the shared state too.
+        /// </summary>
+        private void Entry_SingleProcedureChange(object sender, EventArgs e)
+        {
+            var changed = (ctrlEndDxProc)sender;
+            bool single = GetSingleProcedureState(changed.ProcedureOrdinal) ?? changed.SingleProcedure;
+            foreach (ctrlEndDxProc entry in pnlProviderProcedures.Controls.OfType<ctrlEndDxProc>().Concat(pnlReviewerProcedures.Controls.OfType<ctrlEndDxProc>())
+                .Where(o => o != changed && o.ProcedureOrdinal == changed.ProcedureOrdinal))
+            {
+                entry.SingleProcedure = single;
+            }
         }
 
         /// <summary>

@@ -23,6 +23,52 @@ namespace Cydario.Tests.End
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
         }
 
+        /// <summary>Types the text into the entry's box and presses Enter (and, with leave, leaves the box).</summary>
+        internal static void Enter(Control entry, string box, string text, bool leave = false)
+        {
+            Control c = Find<Control>(entry, box);
+            c.Text = text;
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new KeyEventArgs(Keys.Return) });
+            if (leave) typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ProviderEntriesAndTheReviewersSameAsProvider()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99214");
+                var provider = FindAll<ctrlEndDxEM>(end).First(o => o.Data.Provider);
+                var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
+                Enter(provider, "cboModifier", "25");
+                Enter(provider, "txtDiagnosis", "E11.9");
+                Enter(provider, "txtDiagnosis", "my own words");       // free text
+                Assert.Equal("25", provider.Data.modifier);
+                Assert.Equal(new[] { 10, -1 }, provider.Data.Diagnoses.Select(o => o.Version));
+                Find<Button>(reviewer, "bttnDxAgree").PerformClick();
+                Assert.Equal(new[] { "E11.9", "my own words" }, reviewer.Data.Diagnoses.Select(o => o.DiagnosisCode));
+
+                Find<TabControl>(end, "tabcServices").SelectedIndex = 1;
+                var providerProc = FindAll<ctrlEndDxProc>(end).First(o => o.Data.Provider);
+                var reviewerProc = FindAll<ctrlEndDxProc>(end).First(o => !o.Data.Provider);
+                Enter(providerProc, "txtProcedure", "20610", true);
+                Assert.Equal("20610", providerProc.Data.Code);
+                Assert.Equal(providerProc.ProcedureOrdinal, reviewerProc.ProcedureOrdinal);
+                Enter(providerProc, "txtDiagnosis", "B34.9");
+                Find<Button>(reviewerProc, "bttnProcAgree").PerformClick();
+                Assert.Equal("20610", reviewerProc.Data.Code);
+                Assert.Equal("B34.9", reviewerProc.Data.Diagnoses.Single().DiagnosisCode);
+                Assert.Equal(2, FindAll<ctrlEndDxProc>(end).Count(o => !o.Data.Provider));   // a new blank row after it
+
+                main.CallCleanup();   // the End screen's save hook
+                Assert.Equal(1, main.Visit.Final.ProcedureAccurate);
+                Assert.Equal("1", Find<TextBox>(end, "txtProcAccurate").Text);
+            });
+        }
+
         [Fact]
         public void FinishSavesTheVisitAndItReopensWithItsValues()
         {
