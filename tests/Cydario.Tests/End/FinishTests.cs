@@ -98,5 +98,19 @@ namespace Cydario.Tests.End
                 Assert.Equal("P100", Find<TextBox>(end, "txtPatientID").Text);
             }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
         }
+
+        [Fact]
+        public void ClosingTheMainWindowWithYesSavesTheVisit()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99212");
+                string id = main.Visit.VisitID, office = main.SelectedOffice.OfficeID;
+                main.Close();
+                Assert.Equal("99212", new VisitMaster().GetVisitMaster(id, office).Final.ProviderCode);
+            }, run => run.Error("Mibemex", "&Yes"));
+        }
     }
 }
