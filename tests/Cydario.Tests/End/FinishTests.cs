@@ -112,5 +112,32 @@ namespace Cydario.Tests.End
                 Assert.Equal("99212", new VisitMaster().GetVisitMaster(id, office).Final.ProviderCode);
             }, run => run.Error("Mibemex", "&Yes"));
         }
+
+        [Fact]
+        public void SaveAndPrintWritesTheEncounterDetailReport()
+        {
+            string file = null;
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99213");
+                Click(main, "bttnFinish");
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save and Print…"))
+                .Then<Mibemex.Business.Reports.Reporting.frmReportOptionsMin>(f => f.Visible, f =>
+                {
+                    MibemexRun.All<CheckBox>(f).Single().Checked = false;
+                    file = MibemexRun.All<TextBox>(f).Single().Text;
+                    MibemexRun.Click(f, "Generate");
+                }));
+            using (var document = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(file, false))
+            {
+                var cells = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Row>()
+                    .Select(r => string.Join("|", r.Elements<DocumentFormat.OpenXml.Spreadsheet.Cell>().Select(c => c.CellValue?.Text))).ToList();
+                Assert.Equal("Encounter Detail Report||", cells[0]);
+                Assert.Contains("Final|ProviderCode|99213", cells);
+                Assert.Contains("Patient|PatientID|P100", cells);
+            }
+        }
     }
 }

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
+using ReportsGenerator.ExcelReports;
+
+namespace Mibemex.Business.Reports.Reporting
+{
+    /// <summary>
+    /// A report as one Excel sheet: its title, then its rows (the first row of a grid report holds
+    /// the column headers).
+    /// </summary>
+    public class EncounterDetailSpreadsheet : BaseSpreadsheet
+    {
+        public void Write(string path, string title, List<string[]> rows)
+        {
+            MakeSpreadsheet(path, new[] { "Report" }, new MakeSheet[] { part => MakeSheet(part, title, rows) });
+        }
+
+        private void MakeSheet(WorksheetPart worksheetPart, string title, List<string[]> rows)
+        {
+            var worksheet = new Worksheet();
+            AddContentPartNamespaces(worksheet);
+            var sheetData = new SheetData();
+            int rowIdx = 1, col = 0;
+            var titleRow = new Row();
+            AddMergedCell(titleRow, title, 3, ref col, rowIdx, CellStyleType.Header, CellValues.String, bold: true);
+            sheetData.Append(titleRow);
+            foreach (string[] values in rows)
+            {
+                rowIdx++;
+                col = 0;
+                var row = new Row();
+                foreach (string value in values)
+                {
+                    AddCell(row, value, ref col, rowIdx, CellStyleType.Default, CellValues.String);
+                }
+                sheetData.Append(row);
+            }
+            SetSheetDimensions(worksheet, rowIdx + 1);
+            FinishSheet(worksheetPart, worksheet, sheetData, false);
+        }
+    }
+}
