@@ -55,6 +55,9 @@ namespace OfficeServer
             modelBuilder.Entity<Patients>().HasKey(o => new { o.OfficeID, o.PatientID });
             modelBuilder.Entity<Payors>().HasKey(o => new { o.OfficeID, o.PayorID });
             modelBuilder.Entity<Documents>().HasKey(o => o.DocumentID);
+            modelBuilder.Entity<Pages>().HasKey(o => o.PageID);
+            modelBuilder.Entity<Images>().HasKey(o => o.ImageID);
+            modelBuilder.Entity<Points>().HasKey(o => o.PointID);
             modelBuilder.Entity<ProvidersAttending>().HasKey(o => new { o.OfficeID, o.ProviderID });
             modelBuilder.Entity<ProvidersAttending>().HasOne(o => o.Specialties).WithMany().HasForeignKey(o => o.SpecialtyID);
             modelBuilder.Entity<ProvidersRequesting>().HasKey(o => new { o.OfficeID, o.ProviderID });

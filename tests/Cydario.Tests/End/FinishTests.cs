@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -138,6 +139,39 @@ namespace Cydario.Tests.End
                 Assert.Contains("Final|ProviderCode|99213", cells);
                 Assert.Contains("Patient|PatientID|P100", cells);
             }
+        }
+
+        [Fact]
+        public void AuditedDocumentsKeepTheirPagesAndPoints()
+        {
+            Run(main =>
+            {
+                var documents = new Mibemex.DataAccess.Office.Documents.Document();
+                string office = main.SelectedOffice.OfficeID;
+                var point = new Mibemex.DataAccess.Office.Pages.clsPointsData { PointID = "pt1", ElementTypeID = 2, ElementID = 7 };
+                documents.AddDocument(new Mibemex.DataAccess.Office.Document.clsDocumentsData
+                {
+                    DocumentID = "doc1", DocumentName = "Note", OfficeID = office, VisitID = main.Visit.VisitID, Revision = 1,
+                    Pages = new List<Mibemex.DataAccess.Office.Pages.clsPagesData> { new Mibemex.DataAccess.Office.Pages.clsPagesData
+                    {
+                        PageID = "pg1", PageNumber = 1, Image = new Mibemex.DataAccess.Office.Pages.clsImagesData { ImageID = "im1", Image = new byte[] { 1, 2 } },
+                        Points = new List<Mibemex.DataAccess.Office.Pages.clsPointsData> { point }
+                    } }
+                });
+                Assert.Null(documents.getDocument("doc1", "another office"));
+                var stored = documents.getDocument("doc1", office);
+                Assert.Equal(new byte[] { 1, 2 }, stored.Pages.Single().Image.Image);
+                Assert.Equal(7, stored.Pages.Single().Points.Single().ElementID);
+
+                new Mibemex.DataAccess.Office.Points.clsPoints().DeleteNote("pt1");
+                stored = documents.getDocument("doc1");
+                Assert.Empty(stored.Pages.Single().Points);
+                stored.DocumentName = "Renamed";
+                documents.UpdateDocument(stored);
+                Assert.Equal("Renamed", documents.getDocument("doc1").DocumentName);
+                documents.DeleteAuditedDocument("doc1");
+                Assert.Null(documents.getDocument("doc1"));
+            });
         }
     }
 }

@@ -1,4 +1,5 @@
-using System;
+using System.Linq;
+using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.Points
 {
@@ -10,7 +11,11 @@ namespace Mibemex.DataAccess.Office.Points
         /// <summary>Deletes the point (a note on a page).</summary>
         public void DeleteNote(string pointID)
         {
-            throw new NotImplementedException("InteliNote documents");
+            using (efOffice ef_Office = new clsOffice().GetEntity(false))
+            {
+                ef_Office.RemoveRange(ef_Office.Set<OfficeServer.Points>().Where(o => o.PointID == pointID));
+                ef_Office.SaveChanges();
+            }
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace OfficeServer
+{
+    public class Images
+    {
+        public string ImageID { get; set; }
+        public byte[] Image { get; set; }
+    }
+}
