@@ -337,6 +337,7 @@ namespace Cydario.End
             lbxMNQCodes.DataSource = MedicalNecesityCPTCodes;
 
             frm_Main.OnVisitChange += HandleVisitChange;
+            frm_Main.OnSave += LoadFirstVisit;
             frm_Main.OnSave += Save;
             frm_Main.VisitPropertyChanged += Visit_PropertyChanged;
             frm_Main.OnDataChanged += frm_Main_OnDataChanged;
@@ -349,11 +350,20 @@ namespace Cydario.End
 
         /// <summary>
         /// The first visit is made before this control listens for visit changes: it is loaded
-        /// when the screen first shows (before the screen's own VisibleChanged work).
+        /// when the screen first shows (before the screen's own VisibleChanged work), or before
+        /// it is saved when the screen never showed.
         /// </summary>
         private void LoadFirstVisit(object sender, EventArgs e)
         {
-            if (Visible && ProviderEM.Data == null)
+            if (Visible)
+            {
+                LoadFirstVisit(Visit);
+            }
+        }
+
+        private void LoadFirstVisit(clsVisitMasterData visit)
+        {
+            if (ProviderEM.Data == null)
             {
                 HandleVisitChange(Visit);
             }

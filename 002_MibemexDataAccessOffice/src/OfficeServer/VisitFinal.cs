@@ -21,7 +21,7 @@ namespace OfficeServer
         public bool MDMRequired { get; set; }
         public bool MultipleHPI { get; set; }
         public bool TimeBased { get; set; }
-        public int FaceToFaceTime { get; set; }
+        public int? FaceToFaceTime { get; set; }
         public int CounselingTime { get; set; }
         public int ClinicalStaffTime { get; set; }
         public int ProlongedClinicalStaffTime { get; set; }

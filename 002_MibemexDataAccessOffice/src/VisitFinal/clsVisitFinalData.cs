@@ -105,7 +105,8 @@ namespace Mibemex.DataAccess.Office.VisitFinal
         public bool MultipleHPI { get; set; }
         public bool DC { get; set; }
         public bool TimeBased { get; set; }
-        public int FaceToFaceTime { get; set; } = -1;
+        // Null while no face-to-face time was entered (the End screen shows it blank).
+        public int? FaceToFaceTime { get; set; }
         public int PsychTime { get; set; } = -1;
         public int ProlongedTime { get; set; } = -1;
         public int CounselingTime { get; set; } = -1;

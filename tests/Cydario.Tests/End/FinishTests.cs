@@ -173,5 +173,38 @@ namespace Cydario.Tests.End
                 Assert.Null(documents.getDocument("doc1"));
             });
         }
+
+        [Fact]
+        public void AnEditedVisitIsSavedOnlyWithTheReasonTheOfficeRequires()
+        {
+            bool refused = false;
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99213");
+                string id = main.Visit.VisitID;
+                Click(main, "bttnFinish");                      // new visit: no reason asked
+                main.Visit = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
+                Click(main, "End");
+                Find<TextBox>(Find<ctrlEnd>(main), "txtFaceToFace").Text = "30";
+                Click(main, "bttnFinish");
+                Assert.True(refused);
+                clsVisitMasterData saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
+                Assert.Equal(2, saved.Revision);
+                Assert.Equal(30, saved.Final.FaceToFaceTime);
+            }, run =>
+            {
+                run.Sql("INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'RequireReason', '1', 1, now() FROM \"Offices\"");
+                run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                    .Then<frmFinish>(f => f.Visible, f =>
+                    {
+                        MibemexRun.Click(f, "Save");             // refused: the reason is empty
+                        refused = f.DialogResult == DialogResult.None;   // its message is answered by the run
+                        MibemexRun.All<RichTextBox>(f).First().Text = "Time added";
+                        MibemexRun.Click(f, "Save");
+                    });
+            });
+        }
     }
 }

@@ -111,7 +111,7 @@ namespace Mibemex.Business.Calculator
             _PreferTime = visit.Final.PreferTime;
             _UseTypicalTimeSpent = visit.Final.TimeBased;
             // Blank times are stored as -1.
-            _FaceToFaceTime = Math.Max(visit.Final.FaceToFaceTime, 0);
+            _FaceToFaceTime = Math.Max(visit.Final.FaceToFaceTime ?? 0, 0);
             _ClinicalTime = Math.Max(visit.Final.ClinicalStaffTime, 0);
             _PsychTime = Math.Max(visit.Final.PsychTime, 0);
             _CounselingTime = Math.Max(visit.Final.CounselingTime, 0);

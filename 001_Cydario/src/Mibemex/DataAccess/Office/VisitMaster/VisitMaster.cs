@@ -98,7 +98,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             row.FeeConversionFactor = (decimal)visit.FeeConversionFactor;
             row.RVUFacility = visit.RVUFacility;
             row.HasPrimaryCareException = visit.HasPrimaryCareException;
-            row.AuditedDocumentID = visit.AuditedDocumentID;
+            row.AuditedDocumentID = string.IsNullOrEmpty(visit.AuditedDocumentID) ? null : visit.AuditedDocumentID;   // "" is no document
             row.ReviewerName = visit.OriginalReviewerName;
             row.TeachingCode = visit.TeachingCode;
             row.SplitSharedCode = visit.SplitSharedCode;
