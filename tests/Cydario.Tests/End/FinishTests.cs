@@ -206,5 +206,28 @@ namespace Cydario.Tests.End
                     });
             });
         }
+
+        [Fact]
+        public void MedicalNecessityQuestionTwoYesPicksTheCodeAndAddsDC()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99214");
+                Find<Button>(end, "bttnMedicalNecessity").PerformClick();
+                var questions = FindAll<Mibemex.Business.End.ctrlEndQuestion>(end).OrderBy(o => o.QuestionNumber).ToList();
+                Find<Button>(questions[0], "bttnNo").PerformClick();
+                Find<Button>(questions[1], "bttnYes").PerformClick();
+                var codes = Find<ListBox>(end, "lbxMNQCodes");
+                Assert.True(codes.Visible);
+                codes.SelectedIndex = codes.Items.Cast<clsCPTCodeData>().ToList().FindIndex(o => o.Code == "99213");
+                Assert.True(main.Visit.Final.DC);
+                Assert.Equal("99213", main.Visit.Final.UserCode);
+                Assert.Contains("DC", main.lstModifiers);
+                Assert.Equal(new[] { false, true }, main.Visit.MedicalNecessity.OrderBy(o => o.QuestionNumber).Select(o => o.Selection));
+            });
+        }
     }
 }
