@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cydario.End;
+using Cydario.Finish;
+using Cydario.Tests.Login;
+using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Provided.CPTCodes;
+using Xunit;
+using static Cydario.Tests.Screens.ScreenJobTests;
+
+namespace Cydario.Tests.End
+{
+    /// <summary>The End screen, Finish and the saved visit, from the program's start.</summary>
+    public class FinishTests
+    {
+        /// <summary>Picks the provider's E/M code the way a click in the list does.</summary>
+        internal static void PickProviderCode(ctrlEnd end, string code)
+        {
+            var list = Find<ListBox>(end, "lbxProviderEM");
+            list.SelectedIndex = list.Items.Cast<clsCPTCodeData>().ToList().FindIndex(c => c.Code == code);
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Types the text into the entry's box and presses Enter (and, with leave, leaves the box).</summary>
+        internal static void Enter(Control entry, string box, string text, bool leave = false)
+        {
+            Control c = Find<Control>(entry, box);
+            c.Text = text;
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new KeyEventArgs(Keys.Return) });
+            if (leave) typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ProviderEntriesAndTheReviewersSameAsProvider()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99214");
+                var provider = FindAll<ctrlEndDxEM>(end).First(o => o.Data.Provider);
+                var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
+                Enter(provider, "cboModifier", "25");
+                Enter(provider, "txtDiagnosis", "E11.9");
+                Enter(provider, "txtDiagnosis", "my own words");       // free text
+                Assert.Equal("25", provider.Data.modifier);
+                Assert.Equal(new[] { 10, -1 }, provider.Data.Diagnoses.Select(o => o.Version));
+                Find<Button>(reviewer, "bttnDxAgree").PerformClick();
+                Assert.Equal(new[] { "E11.9", "my own words" }, reviewer.Data.Diagnoses.Select(o => o.DiagnosisCode));
+
+                Find<TabControl>(end, "tabcServices").SelectedIndex = 1;
+                var providerProc = FindAll<ctrlEndDxProc>(end).First(o => o.Data.Provider);
+                var reviewerProc = FindAll<ctrlEndDxProc>(end).First(o => !o.Data.Provider);
+                Enter(providerProc, "txtProcedure", "20610", true);
+                Assert.Equal("20610", providerProc.Data.Code);
+                Assert.Equal(providerProc.ProcedureOrdinal, reviewerProc.ProcedureOrdinal);
+                Enter(providerProc, "txtDiagnosis", "B34.9");
+                Find<Button>(reviewerProc, "bttnProcAgree").PerformClick();
+                Assert.Equal("20610", reviewerProc.Data.Code);
+                Assert.Equal("B34.9", reviewerProc.Data.Diagnoses.Single().DiagnosisCode);
+                Assert.Equal(2, FindAll<ctrlEndDxProc>(end).Count(o => !o.Data.Provider));   // a new blank row after it
+
+                main.CallCleanup();   // the End screen's save hook
+                Assert.Equal(1, main.Visit.Final.ProcedureAccurate);
+                Assert.Equal("1", Find<TextBox>(end, "txtProcAccurate").Text);
+            });
+        }
+
+        [Fact]
+        public void FinishSavesTheVisitAndItReopensWithItsValues()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99213");
+                Find<TextBox>(end, "txtFaceToFace").Text = "25";
+                string id = main.Visit.VisitID;
+                string feeSchedule = main.Visit.Final.FeeScheduleID;
+                Click(main, "bttnFinish");
+
+                Assert.NotEqual(id, main.Visit.VisitID);     // a new blank visit, same office and fee schedule
+                Assert.Equal(feeSchedule, main.Visit.Final.FeeScheduleID);
+                clsVisitMasterData saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
+                Assert.Equal("P100", saved.PatientID);
+                Assert.Equal(1200, saved.ServiceTypeID);
+                Assert.Equal("99213", saved.Final.ProviderCode);
+                Assert.Equal(25, saved.Final.FaceToFaceTime);
+                Assert.Contains(saved.Procedures, p => p.Provider && p.Ordinal == -1 && p.Code == "99213");
+
+                main.Visit = saved;
+                Click(main, "End");
+                Assert.Equal("25", Find<TextBox>(end, "txtFaceToFace").Text);
+                Assert.Equal("P100", Find<TextBox>(end, "txtPatientID").Text);
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+        }
+
+        [Fact]
+        public void ClosingTheMainWindowWithYesSavesTheVisit()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99212");
+                string id = main.Visit.VisitID, office = main.SelectedOffice.OfficeID;
+                main.Close();
+                Assert.Equal("99212", new VisitMaster().GetVisitMaster(id, office).Final.ProviderCode);
+            }, run => run.Error("Mibemex", "&Yes"));
+        }
+
+        [Fact]
+        public void SaveAndPrintWritesTheEncounterDetailReport()
+        {
+            string file = null;
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99213");
+                Click(main, "bttnFinish");
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save and Print…"))
+                .Then<Mibemex.Business.Reports.Reporting.frmReportOptionsMin>(f => f.Visible, f =>
+                {
+                    MibemexRun.All<CheckBox>(f).Single().Checked = false;
+                    file = MibemexRun.All<TextBox>(f).Single().Text;
+                    MibemexRun.Click(f, "Generate");
+                }));
+            using (var document = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(file, false))
+            {
+                var cells = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Row>()
+                    .Select(r => string.Join("|", r.Elements<DocumentFormat.OpenXml.Spreadsheet.Cell>().Select(c => c.CellValue?.Text))).ToList();
+                Assert.Equal("Encounter Detail Report||", cells[0]);
+                Assert.Contains("Final|ProviderCode|99213", cells);
+                Assert.Contains("Patient|PatientID|P100", cells);
+            }
+        }
+
+        [Fact]
+        public void AuditedDocumentsKeepTheirPagesAndPoints()
+        {
+            Run(main =>
+            {
+                var documents = new Mibemex.DataAccess.Office.Documents.Document();
+                string office = main.SelectedOffice.OfficeID;
+                var point = new Mibemex.DataAccess.Office.Pages.clsPointsData { PointID = "pt1", ElementTypeID = 2, ElementID = 7 };
+                documents.AddDocument(new Mibemex.DataAccess.Office.Document.clsDocumentsData
+                {
+                    DocumentID = "doc1", DocumentName = "Note", OfficeID = office, VisitID = main.Visit.VisitID, Revision = 1,
+                    Pages = new List<Mibemex.DataAccess.Office.Pages.clsPagesData> { new Mibemex.DataAccess.Office.Pages.clsPagesData
+                    {
+                        PageID = "pg1", PageNumber = 1, Image = new Mibemex.DataAccess.Office.Pages.clsImagesData { ImageID = "im1", Image = new byte[] { 1, 2 } },
+                        Points = new List<Mibemex.DataAccess.Office.Pages.clsPointsData> { point }
+                    } }
+                });
+                Assert.Null(documents.getDocument("doc1", "another office"));
+                var stored = documents.getDocument("doc1", office);
+                Assert.Equal(new byte[] { 1, 2 }, stored.Pages.Single().Image.Image);
+                Assert.Equal(7, stored.Pages.Single().Points.Single().ElementID);
+
+                new Mibemex.DataAccess.Office.Points.clsPoints().DeleteNote("pt1");
+                stored = documents.getDocument("doc1");
+                Assert.Empty(stored.Pages.Single().Points);
+                stored.DocumentName = "Renamed";
+                documents.UpdateDocument(stored);
+                Assert.Equal("Renamed", documents.getDocument("doc1").DocumentName);
+                documents.DeleteAuditedDocument("doc1");
+                Assert.Null(documents.getDocument("doc1"));
+            });
+        }
+
+        [Fact]
+        public void AnEditedVisitIsSavedOnlyWithTheReasonTheOfficeRequires()
+        {
+            bool refused = false;
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99213");
+                string id = main.Visit.VisitID;
+                Click(main, "bttnFinish");                      // new visit: no reason asked
+                main.Visit = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
+                Click(main, "End");
+                Find<TextBox>(Find<ctrlEnd>(main), "txtFaceToFace").Text = "30";
+                Click(main, "bttnFinish");
+                Assert.True(refused);
+                clsVisitMasterData saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
+                Assert.Equal(2, saved.Revision);
+                Assert.Equal(30, saved.Final.FaceToFaceTime);
+            }, run =>
+            {
+                run.Sql("INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'RequireReason', '1', 1, now() FROM \"Offices\"");
+                run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                    .Then<frmFinish>(f => f.Visible, f =>
+                    {
+                        MibemexRun.Click(f, "Save");             // refused: the reason is empty
+                        refused = f.DialogResult == DialogResult.None;   // its message is answered by the run
+                        MibemexRun.All<RichTextBox>(f).First().Text = "Time added";
+                        MibemexRun.Click(f, "Save");
+                    });
+            });
+        }
+
+        [Fact]
+        public void MedicalNecessityQuestionTwoYesPicksTheCodeAndAddsDC()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99214");
+                Find<Button>(end, "bttnMedicalNecessity").PerformClick();
+                var questions = FindAll<Mibemex.Business.End.ctrlEndQuestion>(end).OrderBy(o => o.QuestionNumber).ToList();
+                Find<Button>(questions[0], "bttnNo").PerformClick();
+                Find<Button>(questions[1], "bttnYes").PerformClick();
+                var codes = Find<ListBox>(end, "lbxMNQCodes");
+                Assert.True(codes.Visible);
+                codes.SelectedIndex = codes.Items.Cast<clsCPTCodeData>().ToList().FindIndex(o => o.Code == "99213");
+                Assert.True(main.Visit.Final.DC);
+                Assert.Equal("99213", main.Visit.Final.UserCode);
+                Assert.Contains("DC", main.lstModifiers);
+                Assert.Equal(new[] { false, true }, main.Visit.MedicalNecessity.OrderBy(o => o.QuestionNumber).Select(o => o.Selection));
+            });
+        }
+    }
+}
