@@ -662,7 +662,6 @@ namespace Cydario
             {
                 if (theVisit.ChildVisit.isNewVisit)
                 {
-                    // Mended: the sick visit's own audit date was meant here (the parent's was set instead).
                     theVisit.ChildVisit.AuditDate = DateTime.Now;
                     theVisit.ChildVisit.OriginalReviewerName = SelectedUser.UserName;
                 }

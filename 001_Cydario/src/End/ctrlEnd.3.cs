@@ -258,9 +258,6 @@ namespace Cydario.End
                         frm_Main.handleElementChange(null, "ctrlEnd." + "ctrlEndQuestion3",
                             "End - Medical Necessity - Question 3", 10, ("").GetHashCode());
                     }
-                    // This entry is labelled "Question 2" even though it is built from the
-                    // answering question's number, which is 1 in this case.
-                    // Mended: it is labelled with the answering question's number (1).
                     frm_Main.handleElementChange(null, "ctrlEnd." + "ctrlEndQuestion" + ctrl.Data.QuestionNumber.ToString(),
                         "End - Medical Necessity - Question " + ctrl.Data.QuestionNumber,
                         9, true.GetHashCode());
