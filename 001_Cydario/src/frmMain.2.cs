@@ -407,6 +407,10 @@ namespace Cydario
 
                 cls_Users = new Mibemex.DataAccess.Office.User.Users();
                 lstAuditTrail = new List<AuditTrailData>();
+                // Mended: the first visit after login is set without handleVisitChange, so its
+                // change lists were never made and its screen changes went unlogged.
+                ChangedItem = new Dictionary<string, clsChanges>();
+                AddedItems = new Dictionary<string, AuditTrailData>();
 
                 Application.AddMessageFilter(new MyFilter());
 

@@ -462,8 +462,9 @@ namespace Cydario.Patient
                     {
                         if (tpTP is QuestionTab tp)
                         {
-                            // The loop starts at 1, so the answer at index 0 is never reset.
-                            for (int i = 1; i < tp.QuestionCount; i++)
+                            // Mended: questions are numbered 1..QuestionCount, so the loop runs
+                            // to QuestionCount; it stopped one short and left the last answer set.
+                            for (int i = 1; i <= tp.QuestionCount; i++)
                             {
                                 tp.SetAnswer(i, false);
                             }

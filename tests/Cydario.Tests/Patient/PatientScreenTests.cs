@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cydario.Tests.Login;
+using Mibemex.Business.Patient;
+using Mibemex.DataAccess.Office.Audit_Trail;
+using Xunit;
+
+namespace Cydario.Tests.Patient
+{
+    /// <summary>The Patient screen's jobs from the program's start, on an office with a patient, providers, fee schedules, a payor and a resident.</summary>
+    public class PatientScreenTests
+    {
+        const string Seed =
+            "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"LastName\", \"FirstName\", \"DOB\", \"Gender\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'P1', 'Doe', 'Jane', '1970-02-03', 'Female', false, 1, now());" +
+            "INSERT INTO \"ProvidersAttending\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"ExamTypeID\", \"Archive\", \"ReauditDate\", \"Revision\", \"RevisionDate\") VALUES (@office, 'A1', 'Smith', 'Al', 1, false, now(), 1, now());" +
+            "INSERT INTO \"ProvidersRequesting\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'R1', 'Ref', 'Ray', false, 1, now());" +
+            "INSERT INTO \"FeeSchedules\" (\"OfficeID\", \"FeeScheduleID\", \"FeeScheduleName\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'F1', 'Fees One', false, 1, now()), (@office, 'F2', 'Fees Two', false, 1, now());" +
+            "INSERT INTO \"Payors\" (\"OfficeID\", \"PayorID\", \"PayorName\", \"DefaultFeeScheduleID\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'Y1', 'Payor One', 'F2', false, 1, now());" +
+            "INSERT INTO \"Residents\" (\"OfficeID\", \"ResidentID\", \"LastName\", \"FirstName\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'D1', 'Res', 'Rita', false, 1, now());";
+
+        static T C<T>(frmMain f, string name) where T : Control => MibemexRun.All<T>(f.ctrl_Patient).First(c => c.Name == name);
+
+        static void Pick(ComboBox combo, string text) => combo.SelectedIndex = combo.FindString(text);
+
+        static void Service(frmMain f, int id) => C<TreeView>(f, "lbxServiceType").SelectedNode = Nodes(C<TreeView>(f, "lbxServiceType").Nodes)
+            .First(n => (n.Tag as serviceSubservicePoint)?.serviceType?.ServiceTypeID == id);
+
+        static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+
+        static string Tabs(frmMain f) => string.Join(";", C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().Select(t => t.Text));
+
+        /// <summary>A click as the user gives it (CheckBox.PerformClick does not exist; a hidden button's PerformClick does nothing).</summary>
+        static void Click(Control c) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+
+        static void Answer(TabPage tab, int number, bool yes) =>
+            Click(MibemexRun.All<Button>(MibemexRun.All<ctrlPatientQuestion>(tab).First(q => q.QuestionNumber == number)).First(b => b.Text == (yes ? "Y" : "N")));
+
+        static string Answers(TabPage tab) => string.Join("", MibemexRun.All<ctrlPatientQuestion>(tab).OrderBy(q => q.QuestionNumber).Select(q => q.IsYes ? "Y" : q.IsNo ? "N" : "-"));
+
+        /// <summary>The names of the audit rows the main window holds for the visit.</summary>
+        static string[] Logged(frmMain f) =>
+            ((List<AuditTrailData>)typeof(frmMain).GetField("lstAuditTrail", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).Select(r => r.TableName).ToArray();
+
+        /// <summary>Runs the program to the Patient screen and the scenario there, then the further steps; rethrows what the scenario threw.</summary>
+        static MibemexRun Run(Action<frmMain> scenario, Action<MibemexRun> after = null)
+        {
+            Exception failure = null;
+            using (var run = new MibemexRun())
+            {
+                run.Sql(Seed.Replace("@office", "(SELECT \"OfficeID\" FROM \"Offices\")"));
+                run.LogIn().Then<frmMain>(f => f.Visible && f.ctrl_Patient?.Visible == true, f => { try { scenario(f); } catch (Exception e) { failure = e; } });
+                after?.Invoke(run);
+                try { run.Run(); }
+                catch (Exception) when (failure != null) { }
+                if (failure != null) throw new Exception("Scenario failed; other windows: " + string.Join(" | ", run.Unexpected), failure);
+                return run;
+            }
+        }
+
+        [Fact]
+        public void AKnownPatientIDFillsThePatientANewOneStartsANewPatientAndAnEmptyOneCannotGoOn()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                string Shown() => C<TextBox>(f, "txtFirstName").Text + " " + C<TextBox>(f, "txtLastName").Text + " " + f.Visit.Patient?.DOB + " " + f.Visit.Patient?.Gender + " "
+                    + f.Visit.Status + (C<RadioButton>(f, "rbtnFemale").Checked ? " female" : "") + (C<RadioButton>(f, "rbtnEstablished").Checked ? " established" : "");
+                Service(f, 1200);
+                foreach (string id in new[] { "P1", "P9", "" })
+                {
+                    C<TextBox>(f, "txtPatientID").Text = id;
+                    seen.Add(Shown() + (f.bttnHistory.Enabled ? " can go on" : ""));
+                }
+            });
+            Assert.Equal(new[] { "Jane Doe 02/03/1970 Female Established female established can go on", "   Unknown New can go on", "   Unknown New" }, seen);
+        }
+
+        [Fact]
+        public void DemographicsAndProviderPayorAndFeeScheduleChoicesGoToTheVisitAndEachIsLoggedOnce()
+        {
+            string visit = null, feeAfterPayor = null;
+            string[] logged = null;
+            Run(f =>
+            {
+                C<TextBox>(f, "txtPatientID").Text = "P1";
+                C<TextBox>(f, "txtFirstName").Text = "Janet";
+                Pick(C<ComboBox>(f, "cboAttendingProvider"), "Smith");
+                Pick(C<ComboBox>(f, "cboRequestingProvider"), "Ref");
+                Pick(C<ComboBox>(f, "cboPayor"), "Payor One");
+                feeAfterPayor = f.Visit.Final.FeeScheduleID + " " + C<ComboBox>(f, "cboFeeSchedule").Text;
+                Pick(C<ComboBox>(f, "cboFeeSchedule"), "Fees One");
+                C<RadioButton>(f, "rbtnNonFacility").Checked = true;
+                // A reload of the requesting providers (as after Management) keeps the choice without logging it again.
+                f.ctrl_Patient.SetRequestingProviderList(new Mibemex.DataAccess.Office.ProvidersRequesting.ProvidersRequesting().GetProvidersRequesting(f.Visit.OfficeID).ToList());
+                visit = string.Join(" ", f.Visit.Patient.FirstName, f.Visit.AttendingProviderID, f.Visit.RequestingProviderID, f.Visit.PayorID, f.Visit.Final.FeeScheduleID, f.Visit.RVUFacility);
+                logged = Logged(f);
+            });
+            Assert.Equal("F2 Fees Two", feeAfterPayor);
+            Assert.Equal("Janet A1 R1 Y1 F1 False", visit);
+            Assert.Single(logged, "Requesting Provider");
+            Assert.Contains("Attending Provider", logged);
+        }
+    }
+}
