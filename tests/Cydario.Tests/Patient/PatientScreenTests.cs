@@ -103,5 +103,59 @@ namespace Cydario.Tests.Patient
             Assert.Single(logged, "Requesting Provider");
             Assert.Contains("Attending Provider", logged);
         }
+
+        [Fact]
+        public void TheServiceTypeSetsTheServiceSplitVisitOnlyUnderPreventiveAndSharedVisitOffForInpatient()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                foreach (int id in new[] { 1200, 1310, 2820 })
+                {
+                    Service(f, id);
+                    seen.Add(f.Service.ServiceTypeID + (C<CheckBox>(f, "cbxSplitVisit").Enabled ? " split" : "") + (C<CheckBox>(f, "cbxSharedVisit").Enabled ? " shared" : ""));
+                }
+                C<CheckBox>(f, "cbxSplitVisit").Checked = true;
+                seen.Add(Tabs(f));
+            });
+            Assert.Equal(new[] { "1200 shared", "1310", "2820 split shared", "Preventive Split" }, seen);
+        }
+
+        [Fact]
+        public void TeachingPhysicianAnswersGiveGCAndRemovingItClearsEveryAnswer()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                Service(f, 1200);
+                var box = C<CheckBox>(f, "cbxTeachingPhysician");
+                Click(box);
+                TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Teaching Physician"));
+                C<TabControl>(f, "tabcPatientTabs").SelectedTab = tab;
+                Pick(MibemexRun.All<ComboBox>(tab).Single(), "Res");
+                foreach (int n in new[] { 1, 2, 3, 4 }) Answer(tab, n, true);
+                seen.Add(Answers(tab) + " " + f.Visit.ResidentID + " " + f.Visit.TeachingCode + " " + string.Join(",", f.lstModifiers));
+                Click(box);
+                seen.Add(box.Checked + " " + string.Join("", f.Visit.OtherQuestion.Where(q => q.QuestionTypeID == 41).OrderBy(q => q.QuestionNumber).Select(q => q.Continue == true ? "Y" : "N"))
+                    + " " + string.Join(",", f.lstModifiers));
+            }, run => run.Message("Remove Teaching Physician?", "Yes"));
+            Assert.Equal(new[] { "YYYY D1 GC GC", "False NNNN " }, seen);
+        }
+
+        [Fact]
+        public void ReportViewerModeMakesThePatientScreenReadOnly()
+        {
+            string[] enabled = null;
+            using (var run = new MibemexRun())
+            {
+                run.Then<Cydario.Licensing.frmActivation>(f => f.Visible, f => MibemexRun.Click(f, "Read-Only Report Viewer"))
+                    .Login(MibemexRun.Admin, MibemexRun.AdminPassword).ChooseOffice()
+                    .Then<frmMain>(f => f.Visible && f.ctrl_Patient?.Visible == true, f =>
+                        enabled = new[] { "txtPatientID", "bttnPatientID", "bttnAuditPrep", "bttnAuditPrepImport", "lbxServiceType", "dgrAuditPrep" }
+                            .Where(n => MibemexRun.All<Control>(f.ctrl_Patient).First(c => c.Name == n).Enabled).ToArray())
+                    .Run();
+            }
+            Assert.Empty(enabled);
+        }
     }
 }

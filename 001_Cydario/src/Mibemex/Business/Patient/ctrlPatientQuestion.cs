@@ -57,22 +57,24 @@ namespace Mibemex.Business.Patient
             set { lblQuestion.Text = value; }
         }
 
+        // Setting a state stores it as the answer too: QuestionTab.SetAnswer sets these and then
+        // records Data.Continue in the visit.
         public bool IsYes
         {
             get { return _isYes; }
-            set { if (value) SetState(true, false, false); }
+            set { if (value) { SetState(true, false, false); if (Data != null) Data.Continue = true; } }
         }
 
         public bool IsNo
         {
             get { return _isNo; }
-            set { if (value) SetState(false, true, false); }
+            set { if (value) { SetState(false, true, false); if (Data != null) Data.Continue = false; } }
         }
 
         public bool isNull
         {
             get { return _isNull; }
-            set { if (value) SetState(false, false, true); }
+            set { if (value) { SetState(false, false, true); if (Data != null) Data.Continue = null; } }
         }
 
         /// <summary>
