@@ -5,7 +5,14 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Microsoft.EntityFrameworkCore;
+using Mibemex.DataAccess.Office.Attending_Provider;
+using Mibemex.DataAccess.Office.NoteMacros;
+using Mibemex.DataAccess.Office.Patient;
+using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.PointPreferences;
+using Mibemex.DataAccess.Office.ProvidersRequesting;
+using Mibemex.DataAccess.Office.Residents;
+using Mibemex.DataAccess.Office.VisitFinal;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
 {
@@ -72,11 +79,13 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             DataTable table = FillVisitSummariesDataTable(visits);
             table.Columns.Add("ParentVisitID", typeof(string));
             table.Columns.Add("VisitSummariesObject", typeof(VisitSummariesObjects));
+            table.Columns.Add("DecisionTypeID", typeof(int));
+            table.Columns.Add("Risks", typeof(byte[]));
             foreach (DataRow row in table.Rows)
             {
                 OfficeServer.VisitMaster visit = (OfficeServer.VisitMaster)row["EntityObject"];
                 row["ParentVisitID"] = visit.ParentVisit?.VisitID;
-                row["VisitSummariesObject"] = new VisitSummariesObjects
+                var summary = new VisitSummariesObjects
                 {
                     VisitID = visit.VisitID,
                     VisitSecondaryID = visit.VisitSecondaryID,
@@ -85,7 +94,18 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     ChildVisitID = visit.ChildVisitID,
                     FeeScheduleName = visit.VisitFinal?.FeeSchedules?.FeeScheduleName,
                     AuditedDocumentID = visit.AuditedDocumentID,
+                    Patient = (clsPatientData)visit.Patients,
+                    VisitFinal = visit.VisitFinal == null ? null : new clsVisitFinalData { VisitID = visit.VisitID, FeeScheduleID = visit.VisitFinal.FeeSchedules?.FeeScheduleID },
+                    AttendingProvider = (clsAttendingProviderData)visit.ProvidersAttending,
+                    AdditionalProvider = (clsAttendingProviderData)visit.AdditionalProvider,
+                    RequestingProvider = (clsProvidersRequestingData)visit.ProvidersRequesting,
+                    Resident = (clsResidentsData)visit.Residents,
+                    Payor = (clsPayorsData)visit.Payors,
+                    MacroList = visit.NoteMacros.Select(o => new clsNoteMacrosData { NoteMacroID = o.NoteMacroID, OfficeID = o.OfficeID, MacroTypeID = o.MacroTypeID, MacroName = o.MacroName, MacroContents = o.MacroContents, Revision = o.Revision, RevisionDate = o.RevisionDate }).ToList(),
+                    Procedures = visit.VisitProcedures.Select(o => new ReportProcedure { modifier = o.modifier }).ToList(),
                 };
+                row["VisitSummariesObject"] = summary;
+                row["DecisionTypeID"] = summary.VisitFinal?.DecisionTypeID ?? 1;
             }
             return table;
         }

@@ -62,13 +62,33 @@ namespace Mibemex.DataAccess.Office.Specialties
         /// </summary>
         public Dictionary<string, string> CompareOfficeSpecialties(string sendingOfficeID, string receivingOfficeID)
         {
-            throw new NotImplementedException("Send visits");
+            List<clsSpecialtiesData> sending = GetSpecialties(sendingOfficeID).ToList();
+            List<clsSpecialtiesData> receiving = GetSpecialties(receivingOfficeID).ToList();
+            var result = new Dictionary<string, string>();
+            foreach (clsSpecialtiesData specialty in sending)
+            {
+                clsSpecialtiesData match = receiving.FirstOrDefault(o => o.SpecialtyNumber == specialty.SpecialtyNumber);
+                if (match == null)
+                    result[specialty.SpecialtyID] = "+3";
+                else
+                    result[specialty.SpecialtyID] = match.SpecialtyID + (match.Specialty == specialty.Specialty ? "+1" : "+2");
+            }
+            return result;
         }
 
         /// <summary>The receiving office's copy of the specialty, added when it has none; returns its ID.</summary>
         public string AddGetSpecialty(string receivingOfficeID, string specialtyID)
         {
-            throw new NotImplementedException("Send visits");
+            clsSpecialtiesData specialty = GetSpecialty(specialtyID);
+            clsSpecialtiesData existing = GetSpecialties(receivingOfficeID).FirstOrDefault(o => o.SpecialtyNumber == specialty.SpecialtyNumber && o.Specialty == specialty.Specialty);
+            if (existing != null)
+                return existing.SpecialtyID;
+            specialty.SpecialtyID = Guid.NewGuid().ToString("N");
+            specialty.OfficeID = receivingOfficeID;
+            specialty.Revision = 1;
+            specialty.RevisionDate = Audit_Trail.AuditTrail.GetTimeStamp();
+            SaveSpecialty(specialty);
+            return specialty.SpecialtyID;
         }
     
         /// <summary>Archives (or restores) the row, as a new revision.</summary>
