@@ -531,10 +531,11 @@ namespace Cydario.Visit_Summaries
                                     Console.WriteLine("{1}: Office:{0} sending", officeData.Name, DateTime.Now.ToShortTimeString());
                                     HashSet<string> hashSet2 = new HashSet<string>();
                                     int rowCount = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.Selected);
-                                    // GetRowCount with None counts every row. The loop walks grid
-                                    // row indexes as DefaultView indexes, so grid order must match
-                                    // the view's sort and filter.
-                                    int rowCount2 = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.None);
+                                    // Every row is counted (Rows.Count, as GetRowCount(None) gives
+                                    // on .NET; Mono's gives 0). The loop walks grid row indexes as
+                                    // DefaultView indexes, so grid order must match the view's sort
+                                    // and filter.
+                                    int rowCount2 = this.grdVisits.Rows.Count;
                                     int num3;
                                     int num2 = num3 = 0;
                                     while (num2 < rowCount2)
