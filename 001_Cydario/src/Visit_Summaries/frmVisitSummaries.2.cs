@@ -71,9 +71,7 @@ namespace Cydario.Visit_Summaries
             Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
             DataTable dataTable = (DataTable)grdVisits.DataSource;
             int i = 0;
-            // The count comes from the table, but it is used as an index into the grid and
-            // DefaultView, so all three must line up.
-            int count = dataTable.Rows.Count;
+            int count = grdVisits.Rows.Count;
             while (i < count)
             {
                 if (grdVisits.Rows.GetRowState(i).HasFlag(DataGridViewElementStates.Selected))
