@@ -61,9 +61,26 @@ namespace Mibemex.DataAccess.Office.ReportOptions
             }
         }
 
+        /// <summary>
+        /// Refreshes the list of saved report options: each listed option is read again from the
+        /// database (shown by its name), one deleted meanwhile is dropped; the selection is kept.
+        /// </summary>
         public static void updateControls(ListBox sideListBox)
         {
-            throw new NotImplementedException("saved report options list");
+            string selectedID = (sideListBox.SelectedItem as clsReportOptionsData)?.ReportOptionsID;
+            List<string> ids = sideListBox.Items.OfType<clsReportOptionsData>().Select(o => o.ReportOptionsID).ToList();
+            List<clsReportOptionsData> options;
+            using (efOffice ef_Office = new clsOffice().GetEntity(false))
+            {
+                options = ef_Office.ReportOptions.Where(o => ids.Contains(o.ReportOptionsID)).ToList()
+                    .Select(o => (clsReportOptionsData)o).OrderBy(o => ids.IndexOf(o.ReportOptionsID)).ToList();
+            }
+            sideListBox.BeginUpdate();
+            sideListBox.DisplayMember = "ReportOptionsName";
+            sideListBox.Items.Clear();
+            sideListBox.Items.AddRange(options.ToArray());
+            sideListBox.SelectedItem = options.FirstOrDefault(o => o.ReportOptionsID == selectedID);
+            sideListBox.EndUpdate();
         }
 
         /// <summary>Throws InvalidOperationException when no row has the ID.</summary>
