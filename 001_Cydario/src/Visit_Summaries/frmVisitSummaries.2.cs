@@ -71,9 +71,7 @@ namespace Cydario.Visit_Summaries
             Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
             DataTable dataTable = (DataTable)grdVisits.DataSource;
             int i = 0;
-            // The count comes from the table, but it is used as an index into the grid and
-            // DefaultView, so all three must line up.
-            int count = dataTable.Rows.Count;
+            int count = grdVisits.Rows.Count;
             while (i < count)
             {
                 if (grdVisits.Rows.GetRowState(i).HasFlag(DataGridViewElementStates.Selected))
@@ -531,10 +529,11 @@ namespace Cydario.Visit_Summaries
                                     Console.WriteLine("{1}: Office:{0} sending", officeData.Name, DateTime.Now.ToShortTimeString());
                                     HashSet<string> hashSet2 = new HashSet<string>();
                                     int rowCount = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.Selected);
-                                    // GetRowCount with None counts every row. The loop walks grid
-                                    // row indexes as DefaultView indexes, so grid order must match
-                                    // the view's sort and filter.
-                                    int rowCount2 = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.None);
+                                    // Every row is counted (Rows.Count, as GetRowCount(None) gives
+                                    // on .NET; Mono's gives 0). The loop walks grid row indexes as
+                                    // DefaultView indexes, so grid order must match the view's sort
+                                    // and filter.
+                                    int rowCount2 = this.grdVisits.Rows.Count;
                                     int num3;
                                     int num2 = num3 = 0;
                                     while (num2 < rowCount2)
