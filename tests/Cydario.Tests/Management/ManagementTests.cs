@@ -143,9 +143,16 @@ namespace Cydario.Tests.Management
             {
                 string officeID = (string)Scalar(run, "SELECT \"OfficeID\" FROM \"Offices\"");
                 Scalar(run, "INSERT INTO \"ProvidersAttending\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"ExamTypeID\", \"Archive\", \"ReauditDate\", \"Revision\", \"RevisionDate\") VALUES ('" + officeID + "', 'A1', 'Due', 'Dana', 1, false, '2000-01-01', 1, now());"
-                    + "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES ('" + officeID + "', 'P1', false, 1, now());"
-                    + "INSERT INTO \"VisitMaster\" (\"VisitID\", \"OfficeID\", \"VisitSecondaryID\", \"VisitDate\", \"PatientID\", \"AttendingProviderID\", \"Archive\", \"Deleted\", \"RVUFacility\", \"HasPrimaryCareException\", \"Revision\") VALUES ('v1', '" + officeID + "', 1, now(), 'P1', 'A1', false, false, false, false, 0), ('v2', '" + officeID + "', 2, now(), 'P1', 'A1', false, false, false, false, 0);"
-                    + "INSERT INTO \"VisitFinal\" (\"VisitID\", \"ExamTypeID\", \"DC\", \"ProviderCode\", \"UserCode\") VALUES ('v1', 1, false, '99213', '99213'), ('v2', 1, false, '99214', '99213')");
+                    + "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES ('" + officeID + "', 'P1', false, 1, now());");
+                using (var db = new Mibemex.DataAccess.Office.clsOffice().GetEntity(false))
+                {
+                    foreach (var (id, number, billed) in new[] { ("v1", 1, "99213"), ("v2", 2, "99214") })
+                    {
+                        db.VisitMaster.Add(new OfficeServer.VisitMaster { VisitID = id, OfficeID = officeID, VisitSecondaryID = number, VisitDate = DateTime.Now, PatientID = "P1", AttendingProviderID = "A1" });
+                        db.Set<OfficeServer.VisitFinal>().Add(new OfficeServer.VisitFinal { VisitID = id, ExamTypeID = 1, ProviderCode = billed, UserCode = "99213" });
+                    }
+                    db.SaveChanges();
+                }
                 string[] reaudit = null;
                 run.LogIn()
                     .Then<frmMain>(Loaded, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnPreferences")).PerformClick())
