@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Mibemex;
+using Mibemex.DataAccess.Office.VisitExamElements;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.ExamElements;
 using Mibemex.DataAccess.Provided.ExamSystemAreas;
@@ -102,6 +103,9 @@ namespace Cydario.Exam
             if (isLoading || frm_Main.Visit == null)
                 return;
             var tag = (ExamListViewTag)e.Item.Tag;
+            frm_Main.Visit.ExamElements.Remove(tag.Data);
+            if (e.Item.Checked)
+                frm_Main.Visit.ExamElements.Add(tag.Data);
             frm_Main.handleElementChange((Control)sender, "ctrlExam." + tag.ExamElementData.ExamElementID, "Exam - " + tag.ExamElementData.Element, e.Item.Checked ? 9 : 10, e.Item.Checked.GetHashCode());
             frm_Main.Visit.Final.ExamTypeID = tag.Data.ExamTypeID;
             Calculate();
@@ -142,8 +146,10 @@ namespace Cydario.Exam
             {
                 foreach (ListViewItem item in ((ExamTag)page.Tag).TargetListControl.Items)
                 {
-                    item.Checked = false;
-                    ((ExamListViewTag)item.Tag).Data.VisitID = visit.VisitID;
+                    var tag = (ExamListViewTag)item.Tag;
+                    clsVisitExamElementsData row = visit.ExamElements.FirstOrDefault(o => o.ExamElementID == tag.ExamElementData.ExamElementID && o.ExamTypeID == tag.ExamElementData.ExamTypeID);
+                    tag.Data = row ?? new clsVisitExamElementsData { ExamElementID = tag.ExamElementData.ExamElementID, ExamTypeID = tag.ExamElementData.ExamTypeID, VisitID = visit.VisitID };
+                    item.Checked = row != null;
                 }
             }
             if (tabcExam.TabPages.Count > 0)

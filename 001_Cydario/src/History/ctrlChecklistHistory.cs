@@ -67,7 +67,7 @@ namespace Cydario.History
         {
             isLoading = true;
             foreach (HistoryTag tag in Tags)
-                tag.Data = new clsVisitHistoryData { HistoryItemID = tag.ID, VisitID = visit.VisitID };
+                tag.Data = ctrlHistory.VisitRow(visit, tag.ID);
             isLoading = false;
             lblLevel.Text = "";
         }

@@ -115,19 +115,32 @@ namespace Cydario.History
             int level = HistoryLevel(cbxChiefComplaintDocumented.Checked, hpi, ros, pfsh, frm_Main.Visit.IsNewPatient);
             lblLevel.Text = "HPI: " + hpi + "   ROS: " + ros + "   PFSH: " + pfsh + "   History: " + Names[level];
             frm_Main.HistoryValue = Names[level];
+            frm_Main.Visit.ChiefComplaintDocumented = cbxChiefComplaintDocumented.Checked;
             frm_Main.Visit.Final.HistoryLevel = level == 0 ? (int?)null : level;
         }
 
         private void HandleVisitChange(clsVisitMasterData visit)
         {
             isLoading = true;
-            cbxChiefComplaintDocumented.Checked = false;
+            cbxChiefComplaintDocumented.Checked = visit.ChiefComplaintDocumented;
             foreach (HistoryTag tag in Tags)
-                tag.Data = new clsVisitHistoryData { HistoryItemID = tag.ID, VisitID = visit.VisitID };
+                tag.Data = VisitRow(visit, tag.ID);
             isLoading = false;
             int level = visit.Final?.HistoryLevel ?? 0;
             frm_Main.HistoryValue = Names[Math.Max(0, Math.Min(4, level))];
             lblLevel.Text = "History: " + frm_Main.HistoryValue;
+        }
+
+        /// <summary>The visit's history row of the element (its value shows on the screen), added to the visit when it has none.</summary>
+        internal static clsVisitHistoryData VisitRow(clsVisitMasterData visit, int id)
+        {
+            clsVisitHistoryData row = visit.History.FirstOrDefault(o => o.HistoryItemID == id);
+            if (row == null)
+            {
+                row = new clsVisitHistoryData { HistoryItemID = id, VisitID = visit.VisitID };
+                visit.History.Add(row);
+            }
+            return row;
         }
 
         public void InteliNoteSetElement(string elementID, bool value, int categoryID, int ordinal)

@@ -41,6 +41,7 @@ namespace OfficeServer
         public virtual VisitCMSDecision VisitCMSDecision { get; set; }
         public virtual VisitAMADecision VisitAMADecision { get; set; }
         public virtual VisitTrailblazerDecision VisitTrailblazerDecision { get; set; }
+        public virtual VisitHistoryLevels VisitHistoryLevels { get; set; }
         public virtual VisitMaster ChildVisit { get; set; }
         public virtual VisitMaster ParentVisit { get; set; }
         public virtual Patients Patients { get; set; }
@@ -57,5 +58,8 @@ namespace OfficeServer
         public virtual ICollection<NoteMacros> NoteMacros { get; set; } = new HashSet<NoteMacros>();
         public virtual ICollection<VisitMedicalNecessity> VisitMedicalNecessity { get; set; } = new HashSet<VisitMedicalNecessity>();
         public virtual ICollection<VisitOtherQuestions> VisitOtherQuestions { get; set; } = new HashSet<VisitOtherQuestions>();
+        public virtual ICollection<VisitHistory> VisitHistory { get; set; } = new HashSet<VisitHistory>();
+        public virtual ICollection<VisitHistoryUnobtainable> VisitHistoryUnobtainable { get; set; } = new HashSet<VisitHistoryUnobtainable>();
+        public virtual ICollection<VisitExamElements> VisitExamElements { get; set; } = new HashSet<VisitExamElements>();
     }
 }

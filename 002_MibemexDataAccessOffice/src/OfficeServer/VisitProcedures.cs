@@ -14,5 +14,6 @@ namespace OfficeServer
         public decimal RVU { get; set; }
         public int Units { get; set; }
         public bool SingleProcedure { get; set; }
+        public virtual System.Collections.Generic.ICollection<VisitDiagnosis> VisitDiagnosis { get; set; } = new System.Collections.Generic.HashSet<VisitDiagnosis>();
     }
 }

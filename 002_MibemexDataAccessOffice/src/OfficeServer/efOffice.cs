@@ -81,6 +81,11 @@ namespace OfficeServer
             modelBuilder.Entity<VisitFinal>().HasOne(o => o.FeeSchedules).WithMany().HasForeignKey(o => o.FeeScheduleID);
             modelBuilder.Entity<VisitMedicalNecessity>().HasKey(o => new { o.VisitID, o.QuestionNumber });
             modelBuilder.Entity<VisitOtherQuestions>().HasKey(o => new { o.VisitID, o.QuestionTypeID, o.QuestionNumber });
+            modelBuilder.Entity<VisitHistory>().HasKey(o => new { o.VisitID, o.HistoryItemID });
+            modelBuilder.Entity<VisitHistoryUnobtainable>().HasKey(o => new { o.VisitID, o.HistoryItemID });
+            modelBuilder.Entity<VisitExamElements>().HasKey(o => new { o.VisitID, o.ExamTypeID, o.ExamElementID });
+            modelBuilder.Entity<VisitHistoryLevels>().HasKey(o => o.VisitID);
+            modelBuilder.Entity<VisitProcedures>().HasMany(o => o.VisitDiagnosis).WithOne().HasForeignKey(o => new { o.VisitID, o.Provider, o.Ordinal });
 
             // Lower-case names, so the versioning scripts' unquoted "DatabaseVersion"/"Version" find them.
             modelBuilder.Entity<DatabaseVersion>().ToTable("databaseversion").HasKey(o => o.Version);
@@ -92,6 +97,7 @@ namespace OfficeServer
             visit.HasOne(o => o.VisitCMSDecision).WithOne().HasForeignKey<VisitCMSDecision>(o => o.VisitID);
             visit.HasOne(o => o.VisitAMADecision).WithOne().HasForeignKey<VisitAMADecision>(o => o.VisitID);
             visit.HasOne(o => o.VisitTrailblazerDecision).WithOne().HasForeignKey<VisitTrailblazerDecision>(o => o.VisitID);
+            visit.HasOne(o => o.VisitHistoryLevels).WithOne().HasForeignKey<VisitHistoryLevels>(o => o.VisitID);
             visit.HasOne(o => o.ChildVisit).WithOne(o => o.ParentVisit).HasForeignKey<VisitMaster>(o => o.ChildVisitID);
             visit.HasOne(o => o.Patients).WithMany().HasForeignKey(o => new { o.OfficeID, o.PatientID });
             visit.HasOne(o => o.Payors).WithMany().HasForeignKey(o => new { o.OfficeID, o.PayorID });
@@ -107,6 +113,9 @@ namespace OfficeServer
             visit.HasMany(o => o.NoteMacros).WithOne().HasForeignKey("VisitID");
             visit.HasMany(o => o.VisitMedicalNecessity).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitOtherQuestions).WithOne().HasForeignKey(o => o.VisitID);
+            visit.HasMany(o => o.VisitHistory).WithOne().HasForeignKey(o => o.VisitID);
+            visit.HasMany(o => o.VisitHistoryUnobtainable).WithOne().HasForeignKey(o => o.VisitID);
+            visit.HasMany(o => o.VisitExamElements).WithOne().HasForeignKey(o => o.VisitID);
         }
     }
 }

@@ -17,7 +17,9 @@ using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.Residents;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
+using Mibemex.DataAccess.Office.VisitExamElements;
 using Mibemex.DataAccess.Office.VisitFinal;
+using Mibemex.DataAccess.Office.VisitHistory;
 using Mibemex.DataAccess.Office.VisitOtherQuestions;
 using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Provided.Questions;
@@ -115,6 +117,11 @@ namespace Mibemex.DataAccess.Office.VisitMaster
         public List<clsNoteMacrosData> NoteMacros { get; set; } = new List<clsNoteMacrosData>();
         public List<clsVisitOtherQuestionsData> OtherQuestion { get; set; } = new List<clsVisitOtherQuestionsData>();
         public List<clsVisitMedicalNecessityData> MedicalNecessity { get; set; } = new List<clsVisitMedicalNecessityData>();
+        /// <summary>The history screens' rows, one per element shown (those without a value are not stored).</summary>
+        public List<clsVisitHistoryData> History { get; set; } = new List<clsVisitHistoryData>();
+        public bool ChiefComplaintDocumented { get; set; }
+        /// <summary>The exam elements marked on the Exam screen.</summary>
+        public List<clsVisitExamElementsData> ExamElements { get; set; } = new List<clsVisitExamElementsData>();
         public VisitCalculations Calculations { get; private set; }
 
         private clsVisitFinalData objFinal;
@@ -480,6 +487,9 @@ namespace Mibemex.DataAccess.Office.VisitMaster
                 .Select(o => new clsVisitMedicalNecessityData { VisitID = visit.VisitID, QuestionNumber = o.QuestionNumber, Selection = o.Selection }).ToList();
             data.OtherQuestion = visit.VisitOtherQuestions
                 .Select(o => new clsVisitOtherQuestionsData { VisitID = visit.VisitID, QuestionTypeID = o.QuestionTypeID, QuestionNumber = o.QuestionNumber, Continue = o.Continue }).ToList();
+            data.History = visit.VisitHistory.Select(o => new clsVisitHistoryData { VisitID = visit.VisitID, HistoryItemID = o.HistoryItemID, HistoryElementValue = o.HistoryElementValue }).ToList();
+            data.ChiefComplaintDocumented = visit.VisitHistoryLevels?.ChiefComplaintDocumented ?? false;
+            data.ExamElements = visit.VisitExamElements.Select(o => new clsVisitExamElementsData { VisitID = visit.VisitID, ExamElementID = o.ExamElementID, ExamTypeID = o.ExamTypeID }).ToList();
             data.NoteMacros = visit.NoteMacros.Select(o => new clsNoteMacrosData { NoteMacroID = o.NoteMacroID, OfficeID = o.OfficeID, MacroTypeID = o.MacroTypeID, MacroName = o.MacroName, MacroContents = o.MacroContents, Revision = o.Revision, RevisionDate = o.RevisionDate }).ToList();
             return data;
         }

@@ -19,7 +19,8 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             foreach (string prefix in new[] { "", "ChildVisit." })
             {
                 foreach (string name in new[] { "VisitFinal.FeeSchedules", "VisitCMSDecision", "VisitAMADecision", "VisitTrailblazerDecision", "Patients", "Payors", "ProvidersAttending",
-                    "AdditionalProvider", "ProvidersRequesting", "Residents", "Offices", "VisitProcedures", "VisitDiagnosis", "VisitMedicalNecessity", "VisitOtherQuestions", "NoteMacros" })
+                    "AdditionalProvider", "ProvidersRequesting", "Residents", "Offices", "VisitProcedures", "VisitDiagnosis", "VisitMedicalNecessity", "VisitOtherQuestions", "NoteMacros",
+                    "VisitHistory", "VisitHistoryLevels", "VisitExamElements" })
                 {
                     query = query.Include(prefix + name);
                 }
@@ -69,7 +70,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
                 }
             }
 
-            OfficeServer.VisitMaster row = ef_Office.VisitMaster.Include("VisitFinal").Include("VisitCMSDecision").Include("VisitAMADecision").Include("VisitTrailblazerDecision")
+            OfficeServer.VisitMaster row = ef_Office.VisitMaster.Include("VisitFinal").Include("VisitCMSDecision").Include("VisitAMADecision").Include("VisitTrailblazerDecision").Include("VisitHistoryLevels")
                 .FirstOrDefault(o => o.VisitID == visit.VisitID);
             if (row == null)
             {
@@ -85,6 +86,8 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             ef_Office.Set<OfficeServer.VisitDiagnosis>().RemoveRange(ef_Office.Set<OfficeServer.VisitDiagnosis>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.Set<OfficeServer.VisitMedicalNecessity>().RemoveRange(ef_Office.Set<OfficeServer.VisitMedicalNecessity>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.Set<OfficeServer.VisitOtherQuestions>().RemoveRange(ef_Office.Set<OfficeServer.VisitOtherQuestions>().Where(o => o.VisitID == visit.VisitID));
+            ef_Office.Set<OfficeServer.VisitHistory>().RemoveRange(ef_Office.Set<OfficeServer.VisitHistory>().Where(o => o.VisitID == visit.VisitID));
+            ef_Office.Set<OfficeServer.VisitExamElements>().RemoveRange(ef_Office.Set<OfficeServer.VisitExamElements>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.SaveChanges();
 
             visit.Revision++;
@@ -152,6 +155,8 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             row.VisitAMADecision.Risk = visit.AMADecision.Risk;
             row.VisitTrailblazerDecision = row.VisitTrailblazerDecision ?? new OfficeServer.VisitTrailblazerDecision { VisitID = visit.VisitID };
             row.VisitTrailblazerDecision.DecisionRisk = visit.TrailblazerDecision?.DecisionRisk;
+            row.VisitHistoryLevels = row.VisitHistoryLevels ?? new OfficeServer.VisitHistoryLevels { VisitID = visit.VisitID };
+            row.VisitHistoryLevels.ChiefComplaintDocumented = visit.ChiefComplaintDocumented;
 
             foreach (var procedure in visit.Procedures)
             {
@@ -177,6 +182,14 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             foreach (var answer in visit.OtherQuestion)
             {
                 ef_Office.Add(new OfficeServer.VisitOtherQuestions { VisitID = visit.VisitID, QuestionTypeID = answer.QuestionTypeID, QuestionNumber = answer.QuestionNumber, Continue = answer.Continue });
+            }
+            foreach (var history in visit.History.Where(o => o.HistoryElementValue != null))
+            {
+                ef_Office.Add(new OfficeServer.VisitHistory { VisitID = visit.VisitID, HistoryItemID = history.HistoryItemID, HistoryElementValue = history.HistoryElementValue });
+            }
+            foreach (var element in visit.ExamElements)
+            {
+                ef_Office.Add(new OfficeServer.VisitExamElements { VisitID = visit.VisitID, ExamElementID = element.ExamElementID, ExamTypeID = element.ExamTypeID });
             }
             ef_Office.SaveChanges();
             visit.isNewVisit = false;
