@@ -59,6 +59,8 @@ namespace Cydario.Exam
             }
             tabcExam.SelectedIndexChanged += (s, e) => { if (!isLoading && frm_Main.Visit != null && tabcExam.SelectedTab != null) frm_Main.Visit.Final.ExamTypeID = ((ExamTag)tabcExam.SelectedTab.Tag).ID; };
             frm_Main.OnVisitChange += HandleVisitChange;
+            if (frm_Main.Visit != null)
+                HandleVisitChange(frm_Main.Visit);   // the visit made before the screens
             frm_Main.VisitPropertyChanged += Visit_PropertyChanged;
             MibemexVariables.SetData("ExamControl", this);
         }

@@ -45,6 +45,8 @@ namespace Cydario.History
                 y += 30;
             }
             frm_Main.OnVisitChange += HandleVisitChange;
+            if (frm_Main.Visit != null)
+                HandleVisitChange(frm_Main.Visit);   // the visit made before the screens
             MibemexVariables.SetData(key, this);
         }
 

@@ -44,6 +44,8 @@ namespace Cydario.History
             AddGroup("Past, Family, Social History", elements.Where(o => o.HistoryElementID >= 40 && o.HistoryElementID < 50), 600, false);
 
             frm_Main.OnVisitChange += HandleVisitChange;
+            if (frm_Main.Visit != null)
+                HandleVisitChange(frm_Main.Visit);   // the visit made before the screens
             MibemexVariables.SetData("HistoryControl", this);
         }
 

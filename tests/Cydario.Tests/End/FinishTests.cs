@@ -76,6 +76,13 @@ namespace Cydario.Tests.End
             Run(main =>
             {
                 Ready(main, 1200);
+                Click(main, "bttnHistory");
+                var history = Find<Cydario.History.ctrlHistory>(main);
+                history.cbxChiefComplaintDocumented.Checked = true;
+                FindAll<Cydario.History.ctrlHPI>(history).First().intValue = 2;
+                Click(main, "Exam");
+                var exam = FindAll<Mibemex.UIControls.ExamListView>(main).First();
+                exam.Items[1].Checked = true;
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99213");
@@ -93,7 +100,14 @@ namespace Cydario.Tests.End
                 Assert.Equal(25, saved.Final.FaceToFaceTime);
                 Assert.Contains(saved.Procedures, p => p.Provider && p.Ordinal == -1 && p.Code == "99213");
 
+                Assert.Equal("2", saved.History.Single().HistoryElementValue);
+                Assert.True(saved.ChiefComplaintDocumented);
+
                 main.Visit = saved;
+                Assert.Equal(2, FindAll<Cydario.History.ctrlHPI>(history).First().intValue);
+                Assert.True(history.cbxChiefComplaintDocumented.Checked);
+                Assert.Equal(new[] { false, true }, exam.Items.Cast<ListViewItem>().Take(2).Select(i => i.Checked));
+                Assert.Equal("Problem Focused", main.HistoryValue);
                 Click(main, "End");
                 Assert.Equal("25", Find<TextBox>(end, "txtFaceToFace").Text);
                 Assert.Equal("P100", Find<TextBox>(end, "txtPatientID").Text);
