@@ -419,6 +419,18 @@ namespace Cydario.Visit_Summaries
                     }
 
                     entity.VisitMaster.Attach(selectedVisit);
+                    // EF Core loads no related row by itself (EF6 loaded them lazily): the rows the cast reads of the visit and its pair.
+                    VisitMaster Related(VisitMaster visit)
+                    {
+                        foreach (VisitMaster one in new[] { visit, visit?.ChildVisit }.Where(o => o != null))
+                        {
+                            foreach (string name in new[] { "Patients", "Payors", "ProvidersAttending", "AdditionalProvider", "ProvidersRequesting", "Residents", "Offices" })
+                                entity.Entry(one).Reference(name).Load();
+                            if (one.VisitFinal != null)
+                                entity.Entry(one.VisitFinal).Reference("FeeSchedules").Load();
+                        }
+                        return visit;
+                    }
                     if (hasParent)
                     {
                         if (selectedVisit.ParentVisit != null)
@@ -426,7 +438,7 @@ namespace Cydario.Visit_Summaries
                             // For a child visit the data is built from the parent and its
                             // ChildVisit is taken, so the result keeps its link to the parent. A
                             // null result leads to the error message further down.
-                            visitData = clsVisitMasterData.CastWithoutUserProperties(selectedVisit.ParentVisit)?.ChildVisit;
+                            visitData = clsVisitMasterData.CastWithoutUserProperties(Related(selectedVisit.ParentVisit))?.ChildVisit;
 
                         }
                         else
@@ -448,19 +460,19 @@ namespace Cydario.Visit_Summaries
                             .Where(o => o.VisitID == selectedVisitParentID).FirstOrDefault();
                             if (parentVisit != null)
                             {
-                                visitData = clsVisitMasterData.CastWithoutUserProperties(parentVisit)?.ChildVisit;
+                                visitData = clsVisitMasterData.CastWithoutUserProperties(Related(parentVisit))?.ChildVisit;
                             }
                             else
                             {
                                 // If the parent row is gone, the child is loaded on its own,
                                 // without a parent link.
-                                visitData = clsVisitMasterData.CastWithoutUserProperties(selectedVisit);
+                                visitData = clsVisitMasterData.CastWithoutUserProperties(Related(selectedVisit));
                             }
                         }
                     }
                     else
                     {
-                        visitData = clsVisitMasterData.CastWithoutUserProperties(selectedVisit);
+                        visitData = clsVisitMasterData.CastWithoutUserProperties(Related(selectedVisit));
                     }
                 }
 
