@@ -45,6 +45,8 @@ namespace Cydario.History
                 y += 30;
             }
             frm_Main.OnVisitChange += HandleVisitChange;
+            if (frm_Main.Visit != null)
+                HandleVisitChange(frm_Main.Visit);   // the visit made before the screens
             MibemexVariables.SetData(key, this);
         }
 
@@ -67,7 +69,7 @@ namespace Cydario.History
         {
             isLoading = true;
             foreach (HistoryTag tag in Tags)
-                tag.Data = new clsVisitHistoryData { HistoryItemID = tag.ID, VisitID = visit.VisitID };
+                tag.Data = ctrlHistory.VisitRow(visit, tag.ID);
             isLoading = false;
             lblLevel.Text = "";
         }
