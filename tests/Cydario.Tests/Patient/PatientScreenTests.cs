@@ -122,6 +122,25 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void TheVisitDateReloadsServiceTypesAndTabsAndAFutureDateGivesWayToToday()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                var date = C<DateTimePicker>(f, "dtpVisitDate");
+                string Shown() => Nodes(C<TreeView>(f, "lbxServiceType").Nodes).Count() + " " + Tabs(f) + (C<CheckBox>(f, "cbxSharedVisit").Visible ? " shared" : "");
+                Service(f, 1200);
+                date.Value = new DateTime(2010, 6, 1);
+                seen.Add(Shown());
+                date.Value = new DateTime(2024, 6, 1);
+                seen.Add(Shown());
+                date.Value = DateTime.Today.AddDays(3);
+                seen.Add((f.Visit.VisitDate.Date == DateTime.Today) + " " + (date.Value.Date == DateTime.Today));
+            }, run => run.Message("Note: The selected Visit Date is in the future."));
+            Assert.Equal(new[] { "10 ", "15 Prolonged Services CPT/CMS shared", "True True" }, seen);
+        }
+
+        [Fact]
         public void TeachingPhysicianAnswersGiveGCAndRemovingItClearsEveryAnswer()
         {
             var seen = new List<string>();
