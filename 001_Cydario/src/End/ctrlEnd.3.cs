@@ -792,6 +792,8 @@ namespace Cydario.End
 
         public void SetReviewerEMModifier(string modifier, bool add)
         {
+            // Mended: before the End screen first shows, its E/M entries have no data; the visit is loaded first.
+            LoadFirstVisit(Visit);
             if (add)
             {
                 // When the modifier list is null, AddModifier is called without a duplicate check.

@@ -141,6 +141,25 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void SplitSharedAnswersBeforeTheEndScreenShowsSetTheHeaderAndAddOrRemoveTheModifier()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                Service(f, 1200);
+                C<CheckBox>(f, "cbxSharedVisit").Checked = true;
+                TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Split/Shared"));
+                foreach (bool yes in new[] { true, false })
+                {
+                    Answer(tab, 1, yes);
+                    Answer(tab, 2, true);
+                    seen.Add(tab.Text + " " + Answers(tab) + " " + string.Join(",", f.lstModifiers) + " " + f.Visit.SplitSharedCode);
+                }
+            });
+            Assert.Equal(new[] { "[FS] Split/Shared YY FS FS", "Split/Shared NY  FS" }, seen);
+        }
+
+        [Fact]
         public void TeachingPhysicianAnswersGiveGCAndRemovingItClearsEveryAnswer()
         {
             var seen = new List<string>();
