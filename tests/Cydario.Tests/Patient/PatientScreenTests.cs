@@ -122,6 +122,44 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void TheVisitDateReloadsServiceTypesAndTabsAndAFutureDateGivesWayToToday()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                var date = C<DateTimePicker>(f, "dtpVisitDate");
+                string Shown() => Nodes(C<TreeView>(f, "lbxServiceType").Nodes).Count() + " " + Tabs(f) + (C<CheckBox>(f, "cbxSharedVisit").Visible ? " shared" : "");
+                Service(f, 1200);
+                date.Value = new DateTime(2010, 6, 1);
+                seen.Add(Shown());
+                date.Value = new DateTime(2024, 6, 1);
+                seen.Add(Shown());
+                date.Value = DateTime.Today.AddDays(3);
+                seen.Add((f.Visit.VisitDate.Date == DateTime.Today) + " " + (date.Value.Date == DateTime.Today));
+            }, run => run.Message("Note: The selected Visit Date is in the future."));
+            Assert.Equal(new[] { "10 ", "15 Prolonged Services CPT/CMS shared", "True True" }, seen);
+        }
+
+        [Fact]
+        public void SplitSharedAnswersBeforeTheEndScreenShowsSetTheHeaderAndAddOrRemoveTheModifier()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                Service(f, 1200);
+                C<CheckBox>(f, "cbxSharedVisit").Checked = true;
+                TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Split/Shared"));
+                foreach (bool yes in new[] { true, false })
+                {
+                    Answer(tab, 1, yes);
+                    Answer(tab, 2, true);
+                    seen.Add(tab.Text + " " + Answers(tab) + " " + string.Join(",", f.lstModifiers) + " " + f.Visit.SplitSharedCode);
+                }
+            });
+            Assert.Equal(new[] { "[FS] Split/Shared YY FS FS", "Split/Shared NY  FS" }, seen);
+        }
+
+        [Fact]
         public void TeachingPhysicianAnswersGiveGCAndRemovingItClearsEveryAnswer()
         {
             var seen = new List<string>();
