@@ -407,8 +407,7 @@ namespace Cydario
 
                 cls_Users = new Mibemex.DataAccess.Office.User.Users();
                 lstAuditTrail = new List<AuditTrailData>();
-                // Mended: the first visit after login is set without handleVisitChange, so its
-                // change lists were never made and its screen changes went unlogged.
+                // The first visit after login is set without handleVisitChange: its change lists start here.
                 ChangedItem = new Dictionary<string, clsChanges>();
                 AddedItems = new Dictionary<string, AuditTrailData>();
 

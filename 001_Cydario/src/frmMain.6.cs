@@ -882,7 +882,7 @@ namespace Cydario
                         visit.Final.FeeScheduleID = Visit.Final.FeeScheduleID;
                         visit.Final.FeeSchedule = Visit.Final.FeeSchedule;
 
-                        // Mended: the sick half is linked back to its preventive half (the swap and the save read ParentVisit).
+                        // The sick half points back to its preventive half: the swap and the next save read ParentVisit.
                         visit.ParentVisit = Visit;
                         Visit.ChildVisit = visit;
                         Visit = visit;

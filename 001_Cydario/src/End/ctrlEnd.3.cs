@@ -792,7 +792,7 @@ namespace Cydario.End
 
         public void SetReviewerEMModifier(string modifier, bool add)
         {
-            // Mended: before the End screen first shows, its E/M entries have no data; the visit is loaded first.
+            // Before the End screen first shows, its E/M entries have no data: the visit is loaded first.
             LoadFirstVisit(Visit);
             if (add)
             {

@@ -569,8 +569,6 @@ namespace Cydario.Patient
                 } return;
             }
             cboRequestingProvider.SelectedItem = x;
-            // Mended: the key had a space ("Requesting Provider"), so it never matched the
-            // visit's recorded value and a list reload logged an unchanged provider as a change.
             this.frm_Main.handleElementChange(this.cboRequestingProvider, "ctrlPatient.RequestingProvider", "Requesting Provider", 3, providerID.GetHashCode(), null);
         }
         public void SetRequestingProviderInformation(DataGridViewRow ProviderRow)

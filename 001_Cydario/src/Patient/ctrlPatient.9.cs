@@ -462,8 +462,7 @@ namespace Cydario.Patient
                     {
                         if (tpTP is QuestionTab tp)
                         {
-                            // Mended: questions are numbered 1..QuestionCount, so the loop runs
-                            // to QuestionCount; it stopped one short and left the last answer set.
+                            // Questions are numbered 1..QuestionCount.
                             for (int i = 1; i <= tp.QuestionCount; i++)
                             {
                                 tp.SetAnswer(i, false);
