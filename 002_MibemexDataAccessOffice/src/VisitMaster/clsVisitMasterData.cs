@@ -79,7 +79,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             RVUFacility = office?.RVUFacility ?? false;
             fltFeeConversionFactor = defaultConversionFactor;
             dtVisitDate = visitDate == default ? DateTime.Today : visitDate;
-            AuditDate = DateTime.Today;
+            AuditDate = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Unspecified); // a date, as a stored visit gives it back
             Final.FeeSchedule = feeSchedule;
             objAttendingProvider = attendingProvider;
             strAttendingProviderID = attendingProvider?.ProviderID;

@@ -258,7 +258,7 @@ namespace Cydario.Tests.Login
             {
                 c.Open();
                 // The program's own background work (poll, keep-alive) may still hold a connection.
-                using (var cmd = new NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = @db AND pid <> pg_backend_pid()", c))
+                using (var cmd = new NpgsqlCommand("SELECT pg_terminate_backend(pid) FROM pg_stat_activity WHERE datname = @db AND usename = current_user AND pid <> pg_backend_pid()", c))
                 {
                     cmd.Parameters.AddWithValue("db", Database);
                     cmd.ExecuteNonQuery();

@@ -181,6 +181,27 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void TheSaveOfASplitVisitMakesItsSickHalfAndTheButtonSwapsTheHalves()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                C<TextBox>(f, "txtPatientID").Text = "P1";
+                Service(f, 2820);
+                C<CheckBox>(f, "cbxSplitVisit").Checked = true;
+                var preventive = f.Visit;
+                seen.Add(f.CallSave() + " " + (f.Visit.ParentVisit == preventive) + " " + (preventive.ChildVisit == f.Visit));
+                var sick = f.Visit;
+                foreach (var half in new[] { preventive, sick })
+                {
+                    Click(C<Button>(f, "bttnLoadSickVisit"));   // shown once the halves are saved; the handler is the same
+                    seen.Add((f.Visit == half) + " " + f.Visit.PatientID);
+                }
+            });
+            Assert.Equal(new[] { "False True True", "True P1", "True P1" }, seen);
+        }
+
+        [Fact]
         public void ReportViewerModeMakesThePatientScreenReadOnly()
         {
             string[] enabled = null;
