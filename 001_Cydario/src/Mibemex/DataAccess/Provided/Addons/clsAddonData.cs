@@ -25,6 +25,10 @@ namespace Mibemex.DataAccess.Provided.Addons
         }
 
         public string Code { get; set; }
+
+        /// <summary>The code: Mono shows an item's text before the combo's DisplayMember is set.</summary>
+        public override string ToString() => Code ?? "";
+
         public string Description { get; set; }
         public string GroupID { get; set; }
         public int MinimumInterval { get; set; }
