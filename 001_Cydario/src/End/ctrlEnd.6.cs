@@ -341,6 +341,17 @@ namespace Cydario.End
             frm_Main.OnSave += Save;
             frm_Main.VisitPropertyChanged += Visit_PropertyChanged;
             frm_Main.OnDataChanged += frm_Main_OnDataChanged;
+            CodeCalculator.PropertyChanged += (o, e) => SetCodeIssue();
+            SetCodeIssue();
+        }
+
+        /// <summary>
+        /// Takes the reason no code was met from the code calculator; Code Help shows while there is one.
+        /// </summary>
+        private void SetCodeIssue()
+        {
+            CodeIssueReason = CodeCalculator.ErrorCause;
+            bttnCodeHelp.Visible = CodeIssueReason != CodeErrorCause.None;
         }
 
         private void ctrlEnd_Load(object sender, EventArgs e)

@@ -66,6 +66,23 @@ namespace Mibemex.Business.Calculator
         public string BaseCode { get; private set; } = "";
 
         /// <summary>
+        /// Why no code was met; None while there is a code. Set before Code changes.
+        /// </summary>
+        public CodeErrorCause ErrorCause
+        {
+            get { return _ErrorCause; }
+            private set
+            {
+                if (_ErrorCause != value)
+                {
+                    _ErrorCause = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("ErrorCause"));
+                }
+            }
+        }
+        private CodeErrorCause _ErrorCause;
+
+        /// <summary>
         /// The question-type validators of the current visit.
         /// </summary>
         public clsQuestionData Questions { get; } = new clsQuestionData();
@@ -120,6 +137,7 @@ namespace Mibemex.Business.Calculator
 
         public void ClearOutputs()
         {
+            ErrorCause = CodeErrorCause.None;
             Code = "";
             BaseCode = "";
         }
@@ -156,6 +174,9 @@ namespace Mibemex.Business.Calculator
             CPTCodeLevels = CPTCodeLevels ?? new CPTCodes().GetCPTCodeLevels();
             BaseCode = PickCode(CPTCodes, CPTCodeLevels, _ServiceType.ServiceTypeID, _VisitDate, _StatusNew,
                 _HistoryLevel ?? 0, _ExamLevel ?? 0, _DecisionLevel ?? 0, _FaceToFaceTime, _PreferTime || _UseTypicalTimeSpent, _RequireMDM);
+            ErrorCause = BaseCode != "" ? CodeErrorCause.None
+                : !CPTCodes.Any(o => o.ServiceTypeID == _ServiceType.ServiceTypeID) ? CodeErrorCause.NoCodesForServiceType
+                : _PreferTime || _UseTypicalTimeSpent ? CodeErrorCause.Time : CodeErrorCause.AspectsOfWork;
             Code = BaseCode;
         }
 
