@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cydario.End;
 using Cydario.Tests.Login;
@@ -33,8 +35,36 @@ namespace Cydario.Tests.End
                 Assert.Equal("WC", main.Visit.Final.Variance);
                 Find<NumericUpDown>(end, "nudConversionFactor").Value = 110;
                 Assert.Equal(110f, main.Visit.FeeConversionFactor);
-            }, run => run.Error("Code Help", "OK", f => help = string.Join("|", MibemexRun.All<Label>(f).Select(c => c.Text))));
+                main.Visit.Final.ProlongedTime = 20;
+                main.CodeCalculator.Questions.GetValidator(28).SetAnswer(1, null);   // Provided's questions start as No: unanswered here
+                main.CodeCalculator.Questions.GetValidator(28).SetAnswer(2, null);
+                typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<TableLayoutPanel>(end, "tlpTime"), new object[] { EventArgs.Empty });
+                Assert.Equal(ControlType.Patient, main.ActiveControlType);    // OK opens the question on the Patient screen
+            }, run => run.Error("Code Help", "OK", f => help = string.Join("|", MibemexRun.All<Label>(f).Select(c => c.Text)))
+                .Error("Prolonged Time"));
             Assert.Contains("insufficient", help);
+        }
+
+        [Fact]
+        public void TheReviewersPreferTimeAndRequireMDMToggleTheVisitAndTheCode()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2022, 6, 1);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
+                Find<TextBox>(end, "txtFaceToFace").Text = "25";
+                Find<Button>(reviewer, "bttnPreferTime").PerformClick();
+                Assert.True(main.Visit.Final.PreferTime);
+                Assert.Equal("99213", main.Visit.Final.UserCode);
+                Assert.Equal(System.Drawing.Color.Maroon, Find<Button>(reviewer, "bttnPreferTime").BackColor);
+                Find<Button>(reviewer, "bttnMDMRequired").PerformClick();
+                Assert.True(main.CodeCalculator.RequireMDM);
+                Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2024, 6, 1);
+                Assert.False(Find<Button>(reviewer, "bttnPreferTime").Visible);
+            });
         }
     }
 }
