@@ -356,8 +356,7 @@ namespace Cydario.Visit_Summaries
         /// <summary>The report options for the visits the grid shows.</summary>
         private void bttnReports_Click(object sender, EventArgs e)
         {
-            using (var entity = cls_Office.GetEntity(false))
-            using (frmReportOptionsMin frmReports = new frmReportOptionsMin(grdVisits, "Visit Summaries Reports", entity, this))
+            using (frmReportOptionsMin frmReports = new frmReportOptionsMin(grdVisits, "Visit Summaries Reports"))
             {
                 if (!frmReports.IsDisposed)
                 {

@@ -19,7 +19,7 @@ namespace Mibemex.Business.Reports.Reporting
         private Label lblSaved;
 
         /// <summary>Lists the reports of the grid's visits; Create Report writes the chosen one.</summary>
-        private void ShowGridReports(DataGridView grid, string title)
+        public frmReportOptionsMin(DataGridView grid, string title)
         {
             gridVisits = grid;
             Text = title;

@@ -40,13 +40,6 @@ namespace Mibemex.Business.Reports.Reporting
         public frmReportOptionsMin(DataGridView grid, string title, OfficeServer.efOffice entity, iReportable owner)
             : this(title, GridRows(grid), DateTime.Now.ToString("yyyyMMddHHmmss"))
         {
-            // Print Selected asks for the Encounter Detail Report; the Reports button lists the grid's reports.
-            if (title != "Encounter Detail Report")
-            {
-                Controls.Clear();
-                AcceptButton = null;
-                ShowGridReports(grid, title);
-            }
         }
 
         private frmReportOptionsMin(string title, List<string[]> rows, string name)
