@@ -165,9 +165,11 @@ INSERT INTO "QuestionTypes" VALUES
  (41, 1000, 'Teaching Physician', 'Resident involved in the visit', 'TP', false, '2000-01-01', '9999-12-31'),
  (41, 1300, 'Teaching Physician', 'Resident involved in the visit', 'TP', false, '2000-01-01', '9999-12-31');
 
+-- Continue is the answer that opens the next question (NULL: either). Where question 1 has one, the
+-- type's questions start unanswered (Yes and No); otherwise they start at No.
 INSERT INTO "OtherQuestions" VALUES
- (19, 1, 'PT2021', 'Was total time on the date at least 15 minutes past the top level?', 'Prolonged', NULL, false, '2021-01-01', '2022-12-31'),
- (28, 1, 'PT2023', 'Was total time on the date at least 15 minutes past the top level?', 'Prolonged', NULL, false, '2023-01-01', '9999-12-31'),
+ (19, 1, 'PT2021', 'Was total time on the date at least 15 minutes past the top level?', 'Prolonged', true, false, '2021-01-01', '2022-12-31'),
+ (28, 1, 'PT2023', 'Was total time on the date at least 15 minutes past the top level?', 'Prolonged', true, false, '2023-01-01', '9999-12-31'),
  (28, 2, 'PT2023', 'Is the time spent documented in the note?', 'Documented', NULL, true, '2023-01-01', '9999-12-31'),
  (23, 1, 'SS', 'Did the physician do the substantive part of the visit?', 'Substantive', NULL, false, '2022-01-01', '9999-12-31'),
  (23, 2, 'SS', 'Are both providers named in the note?', 'Both named', NULL, false, '2022-01-01', '9999-12-31'),

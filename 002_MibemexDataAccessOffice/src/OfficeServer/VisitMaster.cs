@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace OfficeServer
 {
@@ -55,7 +56,9 @@ namespace OfficeServer
         public virtual Offices Offices { get; set; }
         public virtual ICollection<VisitProcedures> VisitProcedures { get; set; } = new HashSet<VisitProcedures>();
         public virtual ICollection<VisitDiagnosis> VisitDiagnosis { get; set; } = new HashSet<VisitDiagnosis>();
-        public virtual ICollection<NoteMacros> NoteMacros { get; set; } = new HashSet<NoteMacros>();
+        public virtual ICollection<VisitNoteMacros> VisitNoteMacros { get; set; } = new HashSet<VisitNoteMacros>();
+        /// <summary>The note macros of VisitNoteMacros (loaded with their NoteMacro).</summary>
+        public ICollection<NoteMacros> NoteMacros => VisitNoteMacros.Select(o => o.NoteMacro).ToList();
         public virtual ICollection<VisitMedicalNecessity> VisitMedicalNecessity { get; set; } = new HashSet<VisitMedicalNecessity>();
         public virtual ICollection<VisitOtherQuestions> VisitOtherQuestions { get; set; } = new HashSet<VisitOtherQuestions>();
         public virtual ICollection<VisitHistory> VisitHistory { get; set; } = new HashSet<VisitHistory>();

@@ -81,6 +81,8 @@ namespace OfficeServer
             modelBuilder.Entity<VisitFinal>().HasOne(o => o.FeeSchedules).WithMany().HasForeignKey(o => o.FeeScheduleID);
             modelBuilder.Entity<VisitMedicalNecessity>().HasKey(o => new { o.VisitID, o.QuestionNumber });
             modelBuilder.Entity<VisitOtherQuestions>().HasKey(o => new { o.VisitID, o.QuestionTypeID, o.QuestionNumber });
+            modelBuilder.Entity<VisitNoteMacros>().HasKey(o => new { o.VisitID, o.NoteMacroID });
+            modelBuilder.Entity<VisitNoteMacros>().HasOne(o => o.NoteMacro).WithMany().HasForeignKey(o => o.NoteMacroID);
             modelBuilder.Entity<VisitHistory>().HasKey(o => new { o.VisitID, o.HistoryItemID });
             modelBuilder.Entity<VisitHistoryUnobtainable>().HasKey(o => new { o.VisitID, o.HistoryItemID });
             modelBuilder.Entity<VisitExamElements>().HasKey(o => new { o.VisitID, o.ExamTypeID, o.ExamElementID });
@@ -110,7 +112,8 @@ namespace OfficeServer
             visit.HasOne(o => o.Offices).WithMany().HasForeignKey(o => o.OfficeID);
             visit.HasMany(o => o.VisitProcedures).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitDiagnosis).WithOne().HasForeignKey(o => o.VisitID);
-            visit.HasMany(o => o.NoteMacros).WithOne().HasForeignKey("VisitID");
+            visit.Ignore(o => o.NoteMacros);
+            visit.HasMany(o => o.VisitNoteMacros).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitMedicalNecessity).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitOtherQuestions).WithOne().HasForeignKey(o => o.VisitID);
             visit.HasMany(o => o.VisitHistory).WithOne().HasForeignKey(o => o.VisitID);

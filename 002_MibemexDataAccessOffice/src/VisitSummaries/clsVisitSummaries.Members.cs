@@ -60,7 +60,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 .Include(o => o.AdditionalProvider).Include(o => o.ProvidersRequesting)
                 .Include(o => o.Users).Include(o => o.Residents)
                 .Include(o => o.Offices).ThenInclude(o => o.PointPreferences)
-                .Include(o => o.VisitProcedures).Include(o => o.VisitDiagnosis).Include(o => o.NoteMacros)
+                .Include(o => o.VisitProcedures).Include(o => o.VisitDiagnosis).Include(o => o.VisitNoteMacros).ThenInclude(o => o.NoteMacro)
                 .Where(o => offices.Contains(o.OfficeID));
             if (visitID != null)
             {

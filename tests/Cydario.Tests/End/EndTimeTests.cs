@@ -36,8 +36,6 @@ namespace Cydario.Tests.End
                 Find<NumericUpDown>(end, "nudConversionFactor").Value = 110;
                 Assert.Equal(110f, main.Visit.FeeConversionFactor);
                 main.Visit.Final.ProlongedTime = 20;
-                main.CodeCalculator.Questions.GetValidator(28).SetAnswer(1, null);   // Provided's questions start as No: unanswered here
-                main.CodeCalculator.Questions.GetValidator(28).SetAnswer(2, null);
                 typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<TableLayoutPanel>(end, "tlpTime"), new object[] { EventArgs.Empty });
                 Assert.Equal(ControlType.Patient, main.ActiveControlType);    // OK opens the question on the Patient screen
             }, run => run.Error("Code Help", "OK", f => help = string.Join("|", MibemexRun.All<Label>(f).Select(c => c.Text)))

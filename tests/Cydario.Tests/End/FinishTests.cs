@@ -7,6 +7,7 @@ using Cydario.End;
 using Cydario.Finish;
 using Cydario.Tests.Login;
 using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
 using Xunit;
 using static Cydario.Tests.Screens.ScreenJobTests;
@@ -44,6 +45,14 @@ namespace Cydario.Tests.End
                 PickProviderCode(end, "99214");
                 var provider = FindAll<ctrlEndDxEM>(end).First(o => o.Data.Provider);
                 var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
+                var addons = Find<ComboBox>(provider, "cboAddon");
+                Assert.Equal(new string[] { null, "G2211" }, addons.Items.Cast<clsAddonData>().Select(a => a.Code));   // 99417 is for 99215 only
+                addons.SelectedIndex = 1;
+                Assert.Equal("99214/G2211x1", provider.Procedure);
+                Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2023, 6, 1);   // before G2211 began
+                PickProviderCode(end, "99213");
+                Assert.Equal(new string[] { null }, addons.Items.Cast<clsAddonData>().Select(a => a.Code));
+                PickProviderCode(end, "99214");
                 Enter(provider, "cboModifier", "25");
                 Enter(provider, "txtDiagnosis", "E11.9");
                 Enter(provider, "txtDiagnosis", "my own words");       // free text
@@ -76,6 +85,7 @@ namespace Cydario.Tests.End
             Run(main =>
             {
                 Ready(main, 1200);
+                Click(main, "bttnNoteMacros");
                 Click(main, "bttnHistory");
                 var history = Find<Cydario.History.ctrlHistory>(main);
                 history.cbxChiefComplaintDocumented.Checked = true;
@@ -102,8 +112,11 @@ namespace Cydario.Tests.End
 
                 Assert.Equal("2", saved.History.Single().HistoryElementValue);
                 Assert.True(saved.ChiefComplaintDocumented);
+                Assert.Equal("Follow-up", saved.NoteMacros.Single().MacroName);
+                Assert.Contains("Follow-up - Return in two weeks", saved.Notes);
 
                 main.Visit = saved;
+                Assert.Equal("Follow-up", Find<RichTextBox>(main, "rtxNoteMacros").Text);
                 Assert.Equal(2, FindAll<Cydario.History.ctrlHPI>(history).First().intValue);
                 Assert.True(history.cbxChiefComplaintDocumented.Checked);
                 Assert.Equal(new[] { false, true }, exam.Items.Cast<ListViewItem>().Take(2).Select(i => i.Checked));
@@ -111,7 +124,20 @@ namespace Cydario.Tests.End
                 Click(main, "End");
                 Assert.Equal("25", Find<TextBox>(end, "txtFaceToFace").Text);
                 Assert.Equal("P100", Find<TextBox>(end, "txtPatientID").Text);
-            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+            }, run => run.Then<Mibemex.Business.Management.frmManagement>(f => f.Visible, f =>
+            {
+                TabPage page = MibemexRun.All<TabControl>(f).First().SelectedTab;
+                ((Button)MibemexRun.Find(page, "New")).PerformClick();
+                page.Controls["MacroName"].Text = "Follow-up";
+                page.Controls["MacroContents"].Text = "Return in two weeks";
+                page.Controls["MacroTypeID"].Text = "1";
+                ((Button)MibemexRun.Find(page, "Save")).PerformClick();
+                var list = (ListBox)page.Controls["list"];
+                list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString() == "Follow-up");
+                ((Button)MibemexRun.Find(page, "Add to Visit")).PerformClick();
+                ((Button)MibemexRun.Find(page, "Add to Visit")).PerformClick();   // a macro is added once
+                f.Close();
+            }).Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
         }
 
         [Fact]

@@ -108,7 +108,8 @@ namespace Mibemex.Business
                 db.VisitAMADecision.Where(o => visitIDs.Contains(o.VisitID)),
                 db.VisitTrailblazerDecision.Where(o => visitIDs.Contains(o.VisitID)),
                 db.Set<VisitProcedures>().Where(o => visitIDs.Contains(o.VisitID)),
-                db.Set<VisitDiagnosis>().Where(o => visitIDs.Contains(o.VisitID))
+                db.Set<VisitDiagnosis>().Where(o => visitIDs.Contains(o.VisitID)),
+                db.Set<VisitNoteMacros>().Where(o => visitIDs.Contains(o.VisitID))
             };
         }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 
@@ -12,5 +14,13 @@ namespace Mibemex.UIControls
         clsVisitMasterData Visit { get; set; }
 
         clsServiceTypesData Service { get; set; }
+
+        void AddMacroToVisit(string textToAdd);
+
+        string getNotes();
+
+        List<clsNoteMacrosData> getNoteMacros();
+
+        void setNoteMacros(List<clsNoteMacrosData> macros, string noteText);
     }
 }

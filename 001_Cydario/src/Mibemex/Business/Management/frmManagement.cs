@@ -72,6 +72,12 @@ namespace Mibemex.Business.Management
                 TabPage page = new TabPage(tab.Name);
                 tabData[page] = tab;
                 BuildPage(page, tab);
+                if (isUpdatingVisit && patient != null && tab.Area == "Note Macro")
+                {
+                    Button addToVisit = new Button { Text = "Add to Visit", Location = new Point(455, 326), Size = new Size(270, 26) };
+                    addToVisit.Click += (s, e) => AddMacroToVisit(page, patient);
+                    page.Controls.Add(addToVisit);
+                }
                 tabs.TabPages.Add(page);
             }
             tabs.SelectedIndexChanged += (s, e) => LoadList(tabs.SelectedTab);
@@ -271,6 +277,21 @@ namespace Mibemex.Business.Management
             add.Click += (s, e) => { list.SelectedIndex = -1; ShowItem(page, null); };
             save.Click += (s, e) => SaveItem(page);
             archive.Click += (s, e) => ArchiveItem(page);
+        }
+
+        /// <summary>Adds the selected note macro to the visit (its name and text to the notes), once.</summary>
+        private static void AddMacroToVisit(TabPage page, iPatient patient)
+        {
+            if (((ListBox)page.Controls["list"]).SelectedItem is clsManagementItem item)
+            {
+                var macro = (NM.clsNoteMacrosData)item.Data;
+                List<NM.clsNoteMacrosData> macros = patient.getNoteMacros();
+                if (macros.All(o => o.NoteMacroID != macro.NoteMacroID))
+                {
+                    patient.AddMacroToVisit(macro.MacroName + " - " + macro.MacroContents + Environment.NewLine);
+                    patient.setNoteMacros(macros.Concat(new[] { macro }).ToList(), patient.getNotes());
+                }
+            }
         }
 
         /// <summary>Fills the tab's list with the office's items (archived ones marked) and its value lists.</summary>

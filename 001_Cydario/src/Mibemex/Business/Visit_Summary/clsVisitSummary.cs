@@ -390,7 +390,7 @@ namespace Mibemex.Business.Visit_Summary
                 entity.Entry(visit).Reference(o => o.VisitTrailblazerDecision).Load();
                 entity.Entry(visit).Collection(o => o.VisitProcedures).Load();
                 entity.Entry(visit).Collection(o => o.VisitDiagnosis).Load();
-                entity.Entry(visit).Collection(o => o.NoteMacros).Load();
+                entity.Entry(visit).Collection(o => o.VisitNoteMacros).Load();
                 visit.ChildVisitID = null;
                 entity.VisitMaster.Remove(visit);
             });

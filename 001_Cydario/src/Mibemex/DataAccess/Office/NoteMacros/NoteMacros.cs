@@ -74,12 +74,12 @@ namespace Mibemex.DataAccess.Office.NoteMacros
             return row;
         }
     
-        /// <summary>The office's own macros (those not kept with a visit).</summary>
+        /// <summary>The office's macros.</summary>
         public List<clsNoteMacrosData> GetOfficeNoteMacros(string officeID)
         {
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
-                return ef_Office.NoteMacros.Where(o => o.OfficeID == officeID && Microsoft.EntityFrameworkCore.EF.Property<string>(o, "VisitID") == null).ToList().Select(ToData).ToList();
+                return ef_Office.NoteMacros.Where(o => o.OfficeID == officeID).ToList().Select(ToData).ToList();
             }
         }
 

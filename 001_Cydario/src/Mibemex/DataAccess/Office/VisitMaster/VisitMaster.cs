@@ -19,7 +19,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             foreach (string prefix in new[] { "", "ChildVisit." })
             {
                 foreach (string name in new[] { "VisitFinal.FeeSchedules", "VisitCMSDecision", "VisitAMADecision", "VisitTrailblazerDecision", "Patients", "Payors", "ProvidersAttending",
-                    "AdditionalProvider", "ProvidersRequesting", "Residents", "Offices", "VisitProcedures", "VisitDiagnosis", "VisitMedicalNecessity", "VisitOtherQuestions", "NoteMacros",
+                    "AdditionalProvider", "ProvidersRequesting", "Residents", "Offices", "VisitProcedures", "VisitDiagnosis", "VisitMedicalNecessity", "VisitOtherQuestions", "VisitNoteMacros.NoteMacro",
                     "VisitHistory", "VisitHistoryLevels", "VisitExamElements" })
                 {
                     query = query.Include(prefix + name);
@@ -88,6 +88,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             ef_Office.Set<OfficeServer.VisitOtherQuestions>().RemoveRange(ef_Office.Set<OfficeServer.VisitOtherQuestions>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.Set<OfficeServer.VisitHistory>().RemoveRange(ef_Office.Set<OfficeServer.VisitHistory>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.Set<OfficeServer.VisitExamElements>().RemoveRange(ef_Office.Set<OfficeServer.VisitExamElements>().Where(o => o.VisitID == visit.VisitID));
+            ef_Office.Set<OfficeServer.VisitNoteMacros>().RemoveRange(ef_Office.Set<OfficeServer.VisitNoteMacros>().Where(o => o.VisitID == visit.VisitID));
             ef_Office.SaveChanges();
 
             visit.Revision++;
@@ -190,6 +191,10 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             foreach (var element in visit.ExamElements)
             {
                 ef_Office.Add(new OfficeServer.VisitExamElements { VisitID = visit.VisitID, ExamElementID = element.ExamElementID, ExamTypeID = element.ExamTypeID });
+            }
+            foreach (string noteMacroID in visit.NoteMacros.Select(o => o.NoteMacroID).Distinct())
+            {
+                ef_Office.Add(new OfficeServer.VisitNoteMacros { VisitID = visit.VisitID, NoteMacroID = noteMacroID });
             }
             ef_Office.SaveChanges();
             visit.isNewVisit = false;
