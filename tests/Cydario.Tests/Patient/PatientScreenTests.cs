@@ -130,6 +130,7 @@ namespace Cydario.Tests.Patient
                 var date = C<DateTimePicker>(f, "dtpVisitDate");
                 string Shown() => Nodes(C<TreeView>(f, "lbxServiceType").Nodes).Count() + " " + Tabs(f) + (C<CheckBox>(f, "cbxSharedVisit").Visible ? " shared" : "");
                 Service(f, 1200);
+                Assert.True(((Control)C<TabControl>(f, "tabcPatientTabs").SelectedTab).Visible);   // the first tab left is shown
                 date.Value = new DateTime(2010, 6, 1);
                 seen.Add(Shown());
                 date.Value = new DateTime(2024, 6, 1);

@@ -26,7 +26,7 @@ namespace Mibemex.Business.Patient
         {
             bttnYes = new Button { Text = "Y", Dock = DockStyle.Right, Width = 30, UseVisualStyleBackColor = true };
             bttnNo = new Button { Text = "N", Dock = DockStyle.Right, Width = 30, UseVisualStyleBackColor = true };
-            lblQuestion = new Label { Dock = DockStyle.Fill, Padding = new Padding(5), TextAlign = ContentAlignment.MiddleLeft };
+            lblQuestion = new Label { Dock = DockStyle.Fill, Padding = new Padding(5, 0, 0, 0), TextAlign = ContentAlignment.MiddleLeft };
             bttnYes.Click += bttnYes_Click;
             bttnNo.Click += bttnNo_Click;
             Controls.Add(lblQuestion);
