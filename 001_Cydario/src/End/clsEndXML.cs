@@ -8,12 +8,11 @@ namespace Cydario.End
     /// </summary>
     public class clsEndXML
     {
-        /// <summary>The modifiers in effect today, after an empty entry.</summary>
+        /// <summary>The modifiers in effect today and the office's own, after an empty entry.</summary>
         public void LoadModifiers(ComboBox combo)
         {
             combo.Items.Clear();
-            combo.Items.Add("");
-            combo.Items.AddRange(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(DateTime.Today).ToArray());
+            combo.Items.AddRange(frmMain.ModifierList(DateTime.Today, Mibemex.MibemexVariables.GetData<string>("OfficeID")).ToArray());
         }
     }
 }

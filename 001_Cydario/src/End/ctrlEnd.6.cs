@@ -594,7 +594,8 @@ namespace Cydario.End
         private void Entry_SingleProcedureChange(object sender, EventArgs e)
         {
             var changed = (ctrlEndDxProc)sender;
-            bool single = GetSingleProcedureState(changed.ProcedureOrdinal) ?? changed.SingleProcedure;
+            bool single = changed.SingleProcedure;
+            SetSingleProcedureState(changed.ProcedureOrdinal, single);
             foreach (ctrlEndDxProc entry in pnlProviderProcedures.Controls.OfType<ctrlEndDxProc>().Concat(pnlReviewerProcedures.Controls.OfType<ctrlEndDxProc>())
                 .Where(o => o != changed && o.ProcedureOrdinal == changed.ProcedureOrdinal))
             {

@@ -16,12 +16,6 @@ namespace Mibemex
         public static void Resume(Control control)
         {
             control.ResumeLayout(true);
-            // Mono leaves a tab control's new first page hidden when the selected page before it
-            // was removed, so the selected page is shown here.
-            if (control is TabControl tabs && tabs.SelectedTab != null)
-            {
-                ((Control)tabs.SelectedTab).Visible = true;
-            }
             control.Invalidate(true);
         }
     }

@@ -824,6 +824,11 @@ namespace Cydario.Patient
             }
 
             ControlFreezer.Resume(tabcPatientTabs);
+            // Mono leaves the new first page hidden when the selected page before it was removed.
+            if (tabcPatientTabs.SelectedTab != null)
+            {
+                ((Control)tabcPatientTabs.SelectedTab).Visible = true;
+            }
         }
 
         /// <summary>

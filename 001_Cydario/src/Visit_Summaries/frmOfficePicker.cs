@@ -24,7 +24,7 @@ namespace Cydario.Visit_Summaries
 
         /// <summary>
         /// Offers the given offices, or with none given the offices of the owner's user; with
-        /// excludeCurrent the current office is left out, with multiSelect several may be picked.
+        /// excludeCurrent the current office is left out; several may be picked.
         /// </summary>
         public frmOfficePicker(Form owner, clsOfficesData currentOffice, IEnumerable<clsOfficesData> offices, bool excludeCurrent, bool multiSelect)
         {
@@ -40,13 +40,6 @@ namespace Cydario.Visit_Summaries
                 offices = ((iLockable)owner).SelectedUser.OfficeLookup.Values;
             clbOffices = new CheckedListBox { Location = new Point(12, 12), Size = new Size(296, 240), DisplayMember = "Name", CheckOnClick = true };
             clbOffices.Items.AddRange(offices.Where(o => !excludeCurrent || o.OfficeID != currentOffice?.OfficeID).OrderBy(o => o.Name).ToArray());
-            if (!multiSelect)
-                clbOffices.ItemCheck += (s, e) =>
-                {
-                    if (e.NewValue == CheckState.Checked)
-                        foreach (int index in clbOffices.CheckedIndices.Cast<int>().Where(i => i != e.Index).ToList())
-                            clbOffices.SetItemChecked(index, false);
-                };
 
             Button bttnOK = new Button { Text = "OK", Location = new Point(142, 263), Size = new Size(80, 25) };
             bttnOK.Click += bttnOK_Click;

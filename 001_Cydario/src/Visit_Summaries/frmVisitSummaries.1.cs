@@ -358,16 +358,7 @@ namespace Cydario.Visit_Summaries
         {
             using (frmReportOptionsMin frmReports = new frmReportOptionsMin(grdVisits, "Visit Summaries Reports"))
             {
-                if (!frmReports.IsDisposed)
-                {
-                    frmReports.onUnlock += Unlock;
-                    if (frmReports.ShowDialog(this) == DialogResult.Abort)
-                    {
-                        DialogResult = DialogResult.Abort;
-                        Close();
-                    }
-                    frmReports.onUnlock -= Unlock;
-                }
+                frmReports.ShowDialog(this);
             }
         }
 

@@ -490,7 +490,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             data.History = visit.VisitHistory.Select(o => new clsVisitHistoryData { VisitID = visit.VisitID, HistoryItemID = o.HistoryItemID, HistoryElementValue = o.HistoryElementValue }).ToList();
             data.ChiefComplaintDocumented = visit.VisitHistoryLevels?.ChiefComplaintDocumented ?? false;
             data.ExamElements = visit.VisitExamElements.Select(o => new clsVisitExamElementsData { VisitID = visit.VisitID, ExamElementID = o.ExamElementID, ExamTypeID = o.ExamTypeID }).ToList();
-            data.NoteMacros = visit.NoteMacros.Select(o => new clsNoteMacrosData { NoteMacroID = o.NoteMacroID, OfficeID = o.OfficeID, MacroTypeID = o.MacroTypeID, MacroName = o.MacroName, MacroContents = o.MacroContents, Revision = o.Revision, RevisionDate = o.RevisionDate }).ToList();
+            data.NoteMacros = visit.NoteMacros.Select(o => (clsNoteMacrosData)o).ToList();
             return data;
         }
 

@@ -28,18 +28,10 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             return last.Trim() + ", " + first.Trim();
         }
 
-        /// <summary>
-        /// The points the visit's variance is worth (the office's PercentagesXML VisitPoints: Accurate
-        /// for 0, OffByOne for ±1, OffByMore for a larger one, WrongCategory otherwise; 10, 5, 0 and 0
-        /// without them).
-        /// </summary>
+        /// <summary>The points the visit's variance is worth in its office.</summary>
         private int CalculatePoints(clsPointPreferencesData points, OfficeServer.VisitMaster visit, string variance)
         {
-            XElement values = points?.PercentagesXML == null ? null : XDocument.Parse(points.PercentagesXML).Root.Element("VisitPoints");
-            int Value(string name, int fallback) => values?.Attribute(name) == null ? fallback : DataConversion.ToInteger(values.Attribute(name).Value);
-            if (!int.TryParse(variance, out int steps))
-                return Value("WrongCategory", 0);
-            return steps == 0 ? Value("Accurate", 10) : Math.Abs(steps) == 1 ? Value("OffByOne", 5) : Value("OffByMore", 0);
+            return clsPointPreferencesData.PointsFor(points, variance);
         }
 
         /// <summary>
@@ -101,7 +93,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     RequestingProvider = (clsProvidersRequestingData)visit.ProvidersRequesting,
                     Resident = (clsResidentsData)visit.Residents,
                     Payor = (clsPayorsData)visit.Payors,
-                    MacroList = visit.NoteMacros.Select(o => new clsNoteMacrosData { NoteMacroID = o.NoteMacroID, OfficeID = o.OfficeID, MacroTypeID = o.MacroTypeID, MacroName = o.MacroName, MacroContents = o.MacroContents, Revision = o.Revision, RevisionDate = o.RevisionDate }).ToList(),
+                    MacroList = visit.NoteMacros.Select(o => (clsNoteMacrosData)o).ToList(),
                     Procedures = visit.VisitProcedures.Select(o => new ReportProcedure { modifier = o.modifier }).ToList(),
                 };
                 row["VisitSummariesObject"] = summary;

@@ -67,6 +67,8 @@ namespace Cydario.Tests.End
                 Enter(providerProc, "txtProcedure", "20610", true);
                 Assert.Equal("20610", providerProc.Data.Code);
                 Assert.Equal(providerProc.ProcedureOrdinal, reviewerProc.ProcedureOrdinal);
+                providerProc.SingleProcedure = !providerProc.SingleProcedure;
+                Assert.Equal(providerProc.SingleProcedure, reviewerProc.SingleProcedure);   // one state per ordinal
                 Enter(providerProc, "txtDiagnosis", "B34.9");
                 Find<Button>(reviewerProc, "bttnProcAgree").PerformClick();
                 Assert.Equal("20610", reviewerProc.Data.Code);

@@ -34,8 +34,7 @@ namespace Mibemex.Business.Audit_Prep
         public void LoadModifiers(ComboBox cboModifier)
         {
             cboModifier.Items.Clear();
-            cboModifier.Items.AddRange(new Mibemex.DataAccess.Provided.Modifiers.Modifiers().GetModifiers(DateTime.Today)
-                .Union(new Mibemex.DataAccess.Office.Modifiers.Modifiers().GetModifierCodes(MibemexVariables.GetData<string>("OfficeID"))).OrderBy(o => o).ToArray());
+            cboModifier.Items.AddRange(Cydario.frmMain.ModifierList(DateTime.Today, MibemexVariables.GetData<string>("OfficeID")).Skip(1).ToArray());
         }
 
         public void AddModifier(string procedureOrdinal, string modifier) => Add(procedureOrdinal, "Modifier", modifier);

@@ -126,8 +126,6 @@ namespace Mibemex.Business.Patient
         {
             bool previous = _isYes;
             if (answer) IsYes = true; else IsNo = true;
-            if (Data != null)
-                Data.Continue = answer;
             if (NextQuestion != null)
                 NextQuestion.QuestionEnabled = ContinueOnYes == null || ContinueOnYes == answer;
             OnValidationChange?.Invoke(this, previous);

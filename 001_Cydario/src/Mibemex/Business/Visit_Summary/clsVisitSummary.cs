@@ -49,9 +49,7 @@ namespace Mibemex.Business.Visit_Summary
             ("Points", "Points", true), ("Office", "Office", true), ("AuditedDocumentName", "Audited Document Name", false),
         };
 
-        private readonly SummaryType summary_Type;
         private readonly iLoginUser SelectedUser;
-        private readonly frmVisitSummaries frm_VisitSummaries;
         private Control.ControlCollection controls;
 
         /// <summary>
@@ -61,9 +59,7 @@ namespace Mibemex.Business.Visit_Summary
 
         public clsVisitSummary(SummaryType type, iLoginUser user, frmVisitSummaries form)
         {
-            summary_Type = type;
             SelectedUser = user;
-            frm_VisitSummaries = form;
         }
 
         /// <summary>The visits the grid shows (its data source), null before the first query.</summary>
@@ -337,7 +333,7 @@ namespace Mibemex.Business.Visit_Summary
         /// Runs the change on the selected visits (and their pairs) in the office database, then
         /// takes them off the grid and writes an audit row (VisitMaster, the given event class) per visit.
         /// </summary>
-        private void ChangeVisits(frmVisitSummaries form, int auditEvent, Action<OfficeServer.efOffice, OfficeServer.VisitMaster> change)
+        private void ChangeVisits(int auditEvent, Action<OfficeServer.efOffice, OfficeServer.VisitMaster> change)
         {
             List<DataRow> rows = SelectedVisits();
             if (rows.Count == 0)
@@ -349,11 +345,9 @@ namespace Mibemex.Business.Visit_Summary
                     change(entity, visit);
                 entity.SaveChanges();
             }
-            XDocument user = AuditTrail.MakeUserXML(SelectedUser);
             List<AuditTrailData> audit = rows.Select(o => AuditTrail.CreateAuditTrailRow("VisitMaster", auditEvent, 1, 1,
                 new XDocument(new XElement("PrimaryIds", new XElement("VisitID", o["VisitMasterID"]), new XElement("SecondaryID", o["VisitID"]), new XElement("OfficeID", o["OfficeID"]))))).ToList();
-            audit.ForEach(o => o.UserXML = user);
-            new AuditTrail().SaveUserAuditTrail(audit, true);
+            new AuditTrail().SaveManagementAuditTrail(audit, SelectedUser);
             foreach (DataRow row in rows)
                 dt_Visits.Rows.Remove(row);
             FilterVisits(false);
@@ -361,28 +355,28 @@ namespace Mibemex.Business.Visit_Summary
 
         public void DeleteVisit(frmVisitSummaries form)
         {
-            ChangeVisits(form, 14, (entity, visit) => visit.Deleted = true);
+            ChangeVisits(14, (entity, visit) => visit.Deleted = true);
         }
 
         public void ArchiveVisit(frmVisitSummaries form)
         {
-            ChangeVisits(form, 8, (entity, visit) => visit.Archive = true);
+            ChangeVisits(8, (entity, visit) => visit.Archive = true);
         }
 
         public void RestoreVisit(frmVisitSummaries form)
         {
-            ChangeVisits(form, 8, (entity, visit) => visit.Deleted = false);
+            ChangeVisits(8, (entity, visit) => visit.Deleted = false);
         }
 
         public void RestoreArchivedVisit(frmVisitSummaries form)
         {
-            ChangeVisits(form, 8, (entity, visit) => visit.Archive = false);
+            ChangeVisits(8, (entity, visit) => visit.Archive = false);
         }
 
         /// <summary>Removes the selected deleted visits, with everything recorded on them, for good.</summary>
         public void DeleteVisitPermanent(frmVisitSummaries form)
         {
-            ChangeVisits(form, 14, (entity, visit) =>
+            ChangeVisits(14, (entity, visit) =>
             {
                 entity.Entry(visit).Reference(o => o.VisitFinal).Load();
                 entity.Entry(visit).Reference(o => o.VisitCMSDecision).Load();

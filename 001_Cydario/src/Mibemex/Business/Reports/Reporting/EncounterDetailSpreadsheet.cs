@@ -25,18 +25,9 @@ namespace Mibemex.Business.Reports.Reporting
             var titleRow = new Row();
             AddMergedCell(titleRow, title, 3, ref col, rowIdx, CellStyleType.Header, CellValues.String, bold: true);
             sheetData.Append(titleRow);
-            foreach (string[] values in rows)
-            {
-                rowIdx++;
-                col = 0;
-                var row = new Row();
-                foreach (string value in values)
-                {
-                    AddCell(row, value, ref col, rowIdx, CellStyleType.Default, CellValues.String);
-                }
-                sheetData.Append(row);
-            }
-            SetSheetDimensions(worksheet, rowIdx + 1);
+            rowIdx++;
+            AddStandardDataRows(sheetData, ref rowIdx, rows, false);
+            SetSheetDimensions(worksheet, rowIdx);
             FinishSheet(worksheetPart, worksheet, sheetData, false);
         }
     }

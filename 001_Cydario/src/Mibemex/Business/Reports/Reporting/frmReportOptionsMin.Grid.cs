@@ -55,9 +55,7 @@ namespace Mibemex.Business.Reports.Reporting
         /// <summary>The points a visit can earn at most in its office (its Accurate points, 10 without preferences).</summary>
         private static int PossiblePoints(string officeID)
         {
-            string xml = new DataAccess.Office.PointPreferences.PointPreferences().GetPointPreferences(officeID)?.PercentagesXML;
-            XAttribute accurate = xml == null ? null : XDocument.Parse(xml).Root.Element("VisitPoints")?.Attribute("Accurate");
-            return accurate == null ? 10 : DataConversion.ToInteger(accurate.Value);
+            return DataAccess.Office.PointPreferences.clsPointPreferencesData.PointsFor(new DataAccess.Office.PointPreferences.PointPreferences().GetPointPreferences(officeID), "0");
         }
 
         /// <summary>

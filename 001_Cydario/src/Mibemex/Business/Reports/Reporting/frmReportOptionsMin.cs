@@ -116,13 +116,12 @@ namespace Mibemex.Business.Reports.Reporting
                 .Select(o => new[] { o[0] == "" ? "Visit" : o[0], o[1], o[2] }).ToList();
         }
 
-        /// <summary>The visible columns' headers, then one row for each selected row of the grid (each row when none is).</summary>
+        /// <summary>The visible columns' headers, then one row for each selected row of the grid.</summary>
         private static List<string[]> GridRows(DataGridView grid)
         {
             var columns = grid.Columns.Cast<DataGridViewColumn>().Where(o => o.Visible).OrderBy(o => o.DisplayIndex).ToList();
             var list = new List<string[]> { columns.Select(o => o.HeaderText).ToArray() };
-            IEnumerable<DataGridViewRow> rows = grid.SelectedRows.Count > 0 ? grid.SelectedRows.Cast<DataGridViewRow>().OrderBy(o => o.Index) : grid.Rows.Cast<DataGridViewRow>();
-            list.AddRange(rows.Where(o => !o.IsNewRow).Select(r => columns.Select(c => Convert.ToString(r.Cells[c.Index].Value)).ToArray()));
+            list.AddRange(grid.SelectedRows.Cast<DataGridViewRow>().OrderBy(o => o.Index).Where(o => !o.IsNewRow).Select(r => columns.Select(c => Convert.ToString(r.Cells[c.Index].Value)).ToArray()));
             return list;
         }
     }

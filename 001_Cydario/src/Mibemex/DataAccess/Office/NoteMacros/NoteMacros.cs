@@ -16,7 +16,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
         {
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
-                return ef_Office.NoteMacros.Where(o => noteMacroIDs.Contains(o.NoteMacroID)).ToList().Select(ToData).ToList();
+                return ef_Office.NoteMacros.Where(o => noteMacroIDs.Contains(o.NoteMacroID)).ToList().Select(o => (clsNoteMacrosData)o).ToList();
             }
         }
 
@@ -25,7 +25,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
         {
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
-                return ef_Office.NoteMacros.Where(o => o.MacroName == macroName && (o.OfficeID == sourceOfficeID || o.OfficeID == destOfficeID)).ToList().Select(ToData).ToList();
+                return ef_Office.NoteMacros.Where(o => o.MacroName == macroName && (o.OfficeID == sourceOfficeID || o.OfficeID == destOfficeID)).ToList().Select(o => (clsNoteMacrosData)o).ToList();
             }
         }
 
@@ -48,20 +48,6 @@ namespace Mibemex.DataAccess.Office.NoteMacros
             }
         }
 
-        private static clsNoteMacrosData ToData(OfficeServer.NoteMacros row)
-        {
-            return new clsNoteMacrosData
-            {
-                NoteMacroID = row.NoteMacroID,
-                OfficeID = row.OfficeID,
-                MacroTypeID = row.MacroTypeID,
-                MacroName = row.MacroName,
-                MacroContents = row.MacroContents,
-                Revision = row.Revision,
-                RevisionDate = row.RevisionDate
-            };
-        }
-
         private static OfficeServer.NoteMacros CopyTo(clsNoteMacrosData data, OfficeServer.NoteMacros row)
         {
             row.NoteMacroID = data.NoteMacroID;
@@ -79,7 +65,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
         {
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
-                return ef_Office.NoteMacros.Where(o => o.OfficeID == officeID).ToList().Select(ToData).ToList();
+                return ef_Office.NoteMacros.Where(o => o.OfficeID == officeID).ToList().Select(o => (clsNoteMacrosData)o).ToList();
             }
         }
 

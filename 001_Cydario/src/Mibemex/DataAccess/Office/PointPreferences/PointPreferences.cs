@@ -41,9 +41,6 @@ namespace Mibemex.DataAccess.Office.PointPreferences
             points.Columns.Add("ProviderID", typeof(string));
             points.Columns.Add("Points", typeof(double));
             points.Columns.Add("Data", typeof(clsAttendingProviderData));
-            XElement values = office.PointPreferences?.PercentagesXML == null ? null : XDocument.Parse(office.PointPreferences.PercentagesXML).Root.Element("VisitPoints");
-            Func<string, int, int> value = (name, fallback) => values?.Attribute(name) == null ? fallback : DataConversion.ToInteger(values.Attribute(name).Value);
-            int accurate = value("Accurate", 10), offByOne = value("OffByOne", 5), offByMore = value("OffByMore", 0), wrongCategory = value("WrongCategory", 0);
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
                 var visits = ef_Office.VisitMaster.Where(o => o.OfficeID == office.OfficeID && o.VisitDate >= begin && (end == DateTime.MinValue || o.VisitDate <= end) && o.VisitFinal != null)
@@ -59,7 +56,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                     foreach (var visit in provider)
                     {
                         string variance = string.IsNullOrEmpty(visit.Variance) ? (visit.ProviderCode == visit.UserCode ? "0" : "WC") : visit.Variance;
-                        sum += !int.TryParse(variance, out int steps) ? wrongCategory : steps == 0 ? accurate : Math.Abs(steps) == 1 ? offByOne : offByMore;
+                        sum += clsPointPreferencesData.PointsFor(office.PointPreferences, variance);
                     }
                     clsAttendingProviderData data = (clsAttendingProviderData)ef_Office.ProvidersAttending.FirstOrDefault(o => o.OfficeID == office.OfficeID && o.ProviderID == provider.Key);
                     points.Rows.Add(provider.Key, sum, data);

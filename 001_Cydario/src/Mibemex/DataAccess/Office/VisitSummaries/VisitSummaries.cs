@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Mibemex.DataAccess.Office.VisitMaster;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
@@ -13,17 +12,11 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
     {
         /// <summary>
         /// The summaries of the offices' visits audited between from and to, or only of the given
-        /// visit (with its split-visit pair when withSplitPair is set).
+        /// visit with its split-visit pair.
         /// </summary>
         public DataTable GetVisitSummaries(IEnumerable<string> officeIDs, bool withSplitPair, DateTime? from, DateTime? to, clsVisitMasterData visit)
         {
-            DataTable table = new clsVisitSummaries(new clsOffice()).GetVisitSummaries(officeIDs, from, to, false, false, false, visit?.VisitID);
-            if (visit != null && !withSplitPair)
-            {
-                foreach (DataRow row in table.Rows.Cast<DataRow>().Where(o => (string)o["VisitMasterID"] != visit.VisitID).ToList())
-                    table.Rows.Remove(row);
-            }
-            return table;
+            return new clsVisitSummaries(new clsOffice()).GetVisitSummaries(officeIDs, from, to, false, false, false, visit?.VisitID);
         }
     }
 }
