@@ -272,7 +272,7 @@ namespace Cydario
                 try
                 {
                     // Opens the link with the shell's default handler, normally the browser.
-                    System.Diagnostics.Process.Start(updateLink);
+                    System.Diagnostics.Process.Start(SystemOpener.StartInfo(updateLink));
                 }
                 catch (System.Exception e)
                 {

@@ -288,7 +288,7 @@ namespace Cydario
 
                 try
                 {
-                    Process.Start(_Url);
+                    Process.Start(SystemOpener.StartInfo(_Url));
                 }
                 catch (Exception)
                 {
@@ -510,7 +510,7 @@ namespace Cydario
                 {
                     Process proc = new Process();
                     var fileToOpen = new ProcessStartInfo { FileName = ofd.FileName, Verb = "Open" };
-                    proc.StartInfo = fileToOpen;
+                    proc.StartInfo = SystemOpener.StartInfo(fileToOpen.FileName);
                     proc.Start();
                 }
             }
@@ -518,7 +518,7 @@ namespace Cydario
 
         private void tsmiGuidelines_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://mibemex.com/coding-resources");
+            System.Diagnostics.Process.Start(SystemOpener.StartInfo("http://mibemex.com/coding-resources"));
         }
 
         private void mibemexHelpToolStripMenuItem_Click(object sender, EventArgs e)

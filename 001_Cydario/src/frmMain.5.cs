@@ -753,16 +753,12 @@ namespace Cydario
 
         private void mibemexUsersManualToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start(new ProcessStartInfo()
-            {
-                FileName = @"Help\Mibemex_Manual.pdf",
-                Verb = "Open"
-            });
+            Process.Start(SystemOpener.StartInfo(@"Help\Mibemex_Manual.pdf"));
         }
 
         private void mibemexTutorialsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start("http://help.example/tutorials11");
+            Process.Start(SystemOpener.StartInfo("http://help.example/tutorials11"));
         }
 
         /// <summary>

@@ -376,7 +376,7 @@ namespace Cydario
                     FileName = logFile,
                     Verb = "Open"
                 };
-                Process.Start(processStartInfo);
+                Process.Start(SystemOpener.StartInfo(processStartInfo.FileName));
             }
             else
             {

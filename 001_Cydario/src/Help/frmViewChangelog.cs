@@ -107,17 +107,17 @@ namespace Cydario.Help
 
 		private void lnkOverview_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Process.Start("http://mibemex.example/overview");
+			Process.Start(Mibemex.SystemOpener.StartInfo("http://mibemex.example/overview"));
 		}
 
 		private void lnkUpdates_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Process.Start("http://mibemex.example/update");
+			Process.Start(Mibemex.SystemOpener.StartInfo("http://mibemex.example/update"));
 		}
 
 		private void lnkChangelog_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			Process.Start("http://mibemex.example/changelog");
+			Process.Start(Mibemex.SystemOpener.StartInfo("http://mibemex.example/changelog"));
 		}
 
 		private void frmViewChangelog_FormClosed(object sender, FormClosedEventArgs e)

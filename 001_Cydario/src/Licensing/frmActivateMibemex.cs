@@ -229,7 +229,7 @@ namespace Cydario.Licensing
 
         private void emailLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start(SupportMailto());
+            Process.Start(SystemOpener.StartInfo(SupportMailto()));
         }
 
         /// <summary>

@@ -671,7 +671,7 @@ namespace Cydario.Patient
 
         private void lnkUpdate_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("http://updates.example/update");
+            Process.Start(Mibemex.SystemOpener.StartInfo("http://updates.example/update"));
         }
 
         /// <summary>

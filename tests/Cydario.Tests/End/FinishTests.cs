@@ -157,22 +157,25 @@ namespace Cydario.Tests.End
         }
 
         [Fact]
-        public void SaveAndPrintWritesTheEncounterDetailReport()
+        public void SaveAndPrintWritesTheEncounterDetailReportAndOpensIt()
         {
             string file = null;
-            Run(main =>
+            using (var opener = new Tools.RecordingOpener())
             {
-                Ready(main, 1200);
-                Click(main, "End");
-                PickProviderCode(Find<ctrlEnd>(main), "99213");
-                Click(main, "bttnFinish");
-            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save and Print…"))
-                .Then<Mibemex.Business.Reports.Reporting.frmReportOptionsMin>(f => f.Visible, f =>
+                Run(main =>
                 {
-                    MibemexRun.All<CheckBox>(f).Single().Checked = false;
-                    file = MibemexRun.All<TextBox>(f).Single().Text;
-                    MibemexRun.Click(f, "Generate");
-                }));
+                    Ready(main, 1200);
+                    Click(main, "End");
+                    PickProviderCode(Find<ctrlEnd>(main), "99213");
+                    Click(main, "bttnFinish");
+                }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save and Print…"))
+                    .Then<Mibemex.Business.Reports.Reporting.frmReportOptionsMin>(f => f.Visible, f =>
+                    {
+                        file = MibemexRun.All<TextBox>(f).Single().Text;
+                        MibemexRun.Click(f, "Generate");
+                    }));
+                Assert.Equal(new[] { file }, opener.Targets());
+            }
             using (var document = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(file, false))
             {
                 var cells = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Row>()

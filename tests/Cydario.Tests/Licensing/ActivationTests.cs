@@ -104,16 +104,22 @@ namespace Cydario.Tests.Licensing
         }
 
         [Fact]
-        public void CopySystemIdAndTheSupportMailto()
+        public void CopySystemIdAndTheSupportMailLink()
         {
-            string copied = null, mailto = null;
-            Start(null, new string[0], OpenActivation, f =>
+            string copied = null, mailto;
+            using (var opener = new Tools.RecordingOpener())
             {
-                Click("Copy ID to Clipboard")(f);
-                copied = Clipboard.GetText();
-                mailto = ((frmActivateMibemex)f).SupportMailto();
-                f.Close();
-            });
+                Start(null, new string[0], OpenActivation, f =>
+                {
+                    Click("Copy ID to Clipboard")(f);
+                    copied = Clipboard.GetText();
+                    var link = (LinkLabel)Find(f, "emailLink");
+                    typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+                    f.Close();
+                });
+                mailto = opener.Targets().Single();
+            }
             string id = SystemID;
             Assert.Equal(string.Join("-", Enumerable.Range(0, (id.Length + 4) / 5).Select(i => id.Substring(i * 5, Math.Min(5, id.Length - i * 5)))), copied);
             Assert.StartsWith("mailto://support@softwarevendor.example?subject=Mibemex activation&body=", mailto);

@@ -63,6 +63,32 @@ namespace Cydario.Tests.Login
         }
 
         [Fact]
+        public void AnUnreadableConnectionFileOnTheCommandLineShowsTheUnhandledExceptionDialog()
+        {
+            string bad = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tsicn");
+            File.WriteAllText(bad, "not a connection");
+            System.Drawing.Size size = default;
+            var shown = Tools.Modal.Answering(() =>
+            {
+                try
+                {
+                    typeof(frmMain).Assembly.EntryPoint.Invoke(null, new object[] { new[] { bad } });
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    // As the runtime does with an exception that leaves Main: the handler Main registered gets it.
+                    typeof(frmMain).Assembly.GetType("Cydario.Program").GetMethod("Application_UnhandledException", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                        .Invoke(null, new object[] { AppDomain.CurrentDomain, new UnhandledExceptionEventArgs(e.InnerException, true) });
+                }
+            }, f => { size = f.ClientSize; f.Close(); });
+            File.Delete(bad);
+            Assert.StartsWith("Mibemex: ", shown.Single());
+            Assert.Contains("Unhandled Exception (Data at the root level is invalid.", shown.Single());
+            Assert.Contains("If you continue having this issue, please contact 1-800-555-0100.", shown.Single());
+            Assert.True(size.Width > 400 && size.Height > 80, size.ToString());
+        }
+
+        [Fact]
         public void ConnectionFilesFromTheMenuLoadOrAreRefused()
         {
             using (var other = new MibemexRun())

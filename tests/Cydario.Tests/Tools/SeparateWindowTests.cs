@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using Mibemex;
 using Xunit;
 
 namespace Cydario.Tests.Tools
@@ -40,6 +43,25 @@ namespace Cydario.Tests.Tools
                 Modal.Menu(main, "licenseAgreementToolStripMenuItem_Click");
                 Assert.Equal("Mibemex Help - License Agreement", System.Windows.Forms.Application.OpenForms.OfType<Mibemex.frmHelp>().Single().Text);
             }
+        }
+
+        [Fact]
+        public void TheLogFileTheManualASavedReportAndCodingResourcesGoToTheSystemOpener()
+        {
+            string log = MibemexVariables.MibemexDirectory + "mibemex.log";
+            string report = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(log, "logged");
+            File.WriteAllText(report, "a,b");
+            using (var opener = new RecordingOpener())
+            using (var main = new frmMain())
+            {
+                Modal.Menu(main, "viewLogFileToolStripMenuItem_Click");
+                Modal.Menu(main, "mibemexUsersManualToolStripMenuItem_Click");
+                Modal.Answering(() => Modal.Menu(main, "retrievedSavedReportsToolStripMenuItem_Click"), Licensing.ProgramRun.OpenFile(report));
+                Modal.Menu(main, "tsmiGuidelines_Click");
+                Assert.Equal(new[] { log, Path.GetFullPath("Help/Mibemex_Manual.pdf"), report, "http://mibemex.com/coding-resources" }.OrderBy(t => t), opener.Targets(4).OrderBy(t => t));
+            }
+            File.Delete(report);
         }
     }
 }

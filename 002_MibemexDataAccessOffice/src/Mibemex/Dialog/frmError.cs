@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Mibemex.Dialog
@@ -25,70 +27,24 @@ namespace Mibemex.Dialog
         private readonly Label lblReason = new Label();
         private readonly Label lblMessage = new Label();
         private readonly LinkLabel lnkLink = new LinkLabel();
-        private readonly FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
+        private readonly List<Button> buttons = new List<Button>();
 
         public frmError(DialogInfo.DialogInfo dialogInfo)
         {
             info = dialogInfo ?? new DialogInfo.DialogInfo();
 
-            Text = string.IsNullOrEmpty(info.DlgTitle) ? info.DlgProduct.ToString() : info.DlgTitle;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MaximizeBox = false;
             MinimizeBox = false;
             ShowInTaskbar = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            Padding = new Padding(10);
 
-            TableLayoutPanel layout = new TableLayoutPanel
-            {
-                AutoSize = true,
-                AutoSizeMode = AutoSizeMode.GrowAndShrink,
-                ColumnCount = 2,
-                RowCount = 4,
-                Dock = DockStyle.Fill
-            };
-            layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-
-            picIcon.Size = new Size(32, 32);
+            picIcon.SetBounds(12, 12, 32, 32);
             picIcon.SizeMode = PictureBoxSizeMode.CenterImage;
-            picIcon.Image = GetIcon(info.DlgType).ToBitmap();
-            picIcon.Margin = new Padding(3, 3, 12, 3);
-            layout.Controls.Add(picIcon, 0, 0);
-            layout.SetRowSpan(picIcon, 3);
-
-            lblReason.AutoSize = true;
-            lblReason.MaximumSize = new Size(420, 0);
             lblReason.Font = new Font(Font, FontStyle.Bold);
-            lblReason.Text = info.DlgReason ?? "";
-            lblReason.Visible = !string.IsNullOrEmpty(info.DlgReason);
-            layout.Controls.Add(lblReason, 1, 0);
-
-            lblMessage.AutoSize = true;
-            lblMessage.MaximumSize = new Size(420, 0);
-            lblMessage.Margin = new Padding(3, 8, 3, 3);
-            lblMessage.Text = info.DlgMessage ?? "";
-            lblMessage.Visible = !string.IsNullOrEmpty(info.DlgMessage);
-            layout.Controls.Add(lblMessage, 1, 1);
-
-            lnkLink.AutoSize = true;
-            lnkLink.Margin = new Padding(3, 8, 3, 3);
-            lnkLink.Visible = false;
             lnkLink.LinkClicked += lnkLink_LinkClicked;
-            layout.Controls.Add(lnkLink, 1, 2);
-
-            pnlButtons.AutoSize = true;
-            pnlButtons.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            pnlButtons.Margin = new Padding(3, 12, 3, 3);
-            pnlButtons.FlowDirection = info.DlgButtons == DialogInfo.DialogButtons.Left ? FlowDirection.LeftToRight : FlowDirection.RightToLeft;
-            pnlButtons.Anchor = info.DlgButtons == DialogInfo.DialogButtons.Left ? AnchorStyles.Left : AnchorStyles.Right;
-            layout.Controls.Add(pnlButtons, 0, 3);
-            layout.SetColumnSpan(pnlButtons, 2);
+            Controls.AddRange(new Control[] { picIcon, lblReason, lblMessage, lnkLink });
             AddButtons();
-
-            Controls.Add(layout);
             Load += frmError_Load;
         }
 
@@ -119,8 +75,9 @@ namespace Mibemex.Dialog
 
         private Button AddButton(string text, DialogResult result)
         {
-            Button button = new Button { Text = text, DialogResult = result, AutoSize = true, MinimumSize = new Size(80, 26) };
-            pnlButtons.Controls.Add(button);
+            Button button = new Button { Text = text, DialogResult = result, Size = new Size(80, 26) };
+            buttons.Add(button);
+            Controls.Add(button);
             return button;
         }
 
@@ -143,18 +100,42 @@ namespace Mibemex.Dialog
             }
         }
 
+        /// <summary>
+        /// Shows what the caller set in the DialogInfo before ShowDialog: the title, the icon, the
+        /// reason, the message and the link, each label as tall as its text, the buttons below.
+        /// </summary>
         private void frmError_Load(object sender, EventArgs args)
         {
+            Text = string.IsNullOrEmpty(info.DlgTitle) ? info.DlgProduct.ToString() : info.DlgTitle;
+            picIcon.Image = GetIcon(info.DlgType).ToBitmap();
+            lblReason.Text = info.DlgReason ?? "";
+            lblMessage.Text = info.DlgMessage ?? "";
             if (!string.IsNullOrEmpty(info.LinkURL))
             {
                 lnkLink.Text = string.IsNullOrEmpty(info.LinkText) ? info.LinkURL : info.LinkText;
-                lnkLink.Visible = true;
             }
             else if (!string.IsNullOrEmpty(linkLocation))
             {
                 lnkLink.Text = string.IsNullOrEmpty(LinkMsg) ? linkLocation : LinkMsg;
-                lnkLink.Visible = true;
             }
+
+            int y = 12;
+            foreach (Label label in new[] { lblReason, lblMessage, lnkLink })
+            {
+                label.Visible = label.Text != "";
+                if (label.Text == "") continue;
+                Size size = TextRenderer.MeasureText(label.Text, label.Font, new Size(420, 0), TextFormatFlags.WordBreak);
+                label.SetBounds(56, y, 424, size.Height + 4);
+                y += size.Height + 12;
+            }
+            y = Math.Max(y, 56);
+            int x = info.DlgButtons == DialogInfo.DialogButtons.Left ? 12 : 480 - 80 * buttons.Count - 6 * (buttons.Count - 1);
+            foreach (Button button in info.DlgButtons == DialogInfo.DialogButtons.Left ? buttons : Enumerable.Reverse(buttons))
+            {
+                button.Location = new Point(x, y);
+                x += 86;
+            }
+            ClientSize = new Size(492, y + 38);
 
             if (e != null)
             {
@@ -167,7 +148,7 @@ namespace Mibemex.Dialog
             string target = !string.IsNullOrEmpty(info.LinkURL) ? info.LinkURL : linkLocation;
             try
             {
-                Process.Start(new ProcessStartInfo(target) { UseShellExecute = true });
+                Process.Start(SystemOpener.StartInfo(target));
             }
             catch (Exception ex)
             {

@@ -90,8 +90,7 @@ namespace Mibemex.Business.Reports.Reporting
             {
                 try
                 {
-                    // The shell's opener: xdg-open on Linux (under Mono), the file's program on Windows.
-                    Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+                    Process.Start(SystemOpener.StartInfo(path));
                 }
                 catch (System.ComponentModel.Win32Exception ex)
                 {
