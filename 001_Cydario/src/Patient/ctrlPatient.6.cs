@@ -1003,9 +1003,9 @@ namespace Cydario.Patient
 
 
 
-                // Reselects the old node object, which is no longer in the cleared tree; if that
-                // selection does not hold, the first node is chosen.
-                tree.SelectedNode = selected;
+                // Reselects the old node object only while it is still in the tree (never after the
+                // clear above), so the first node is chosen.
+                tree.SelectedNode = selected?.TreeView == tree ? selected : null;
 
                 if (tree.SelectedNode == null)
                 {

@@ -21,9 +21,10 @@ namespace Cydario.User_Login
             ClientSize = new System.Drawing.Size(320, 110);
             txtFirstName.Text = firstName;
             txtLastName.Text = lastName;
-            var bttnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Left = 144, Top = 76 };
+            var bttnOK = new Button { Text = "OK", Left = 144, Top = 76 };
             var bttnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Left = 225, Top = 76 };
-            bttnOK.Click += (s, e) => { if (FirstName == "" || LastName == "") DialogResult = DialogResult.None; };
+            // OK closes the dialog only once both names are filled in.
+            bttnOK.Click += (s, e) => { if (FirstName != "" && LastName != "") DialogResult = DialogResult.OK; };
             Controls.AddRange(new Control[]
             {
                 new Label { Text = "First Name:", Left = 12, Top = 15, AutoSize = true }, txtFirstName,

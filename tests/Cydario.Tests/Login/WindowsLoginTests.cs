@@ -17,7 +17,7 @@ namespace Cydario.Tests.Login
         }
 
         [Fact]
-        public void TheWindowsUserConfirmsItsNameAndNeedsAnOffice()
+        public void TheWindowsUserConfirmsBothNamesAndNeedsAnOffice()
         {
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Mibemex\ActiveDirectory", false);
             using (var run = new MibemexRun())
@@ -38,7 +38,12 @@ namespace Cydario.Tests.Login
                     {
                         var names = MibemexRun.All<TextBox>(f).ToArray();
                         names[0].Text = "Wanda";
-                        names[1].Text = "Windows";
+                        names[1].Text = "";
+                        MibemexRun.Click(f, "OK");   // stays open: the last name is empty
+                    })
+                    .Then<frmNameConfirm>(f => f.Visible, f =>
+                    {
+                        MibemexRun.All<TextBox>(f).ToArray()[1].Text = "Windows";
                         MibemexRun.Click(f, "OK");
                     })
                     .ChooseOffice()

@@ -46,10 +46,12 @@ namespace Cydario.Tests.MainWindow
         static void Fill(frmMain f, int serviceTypeID)
         {
             MibemexRun.All<TextBox>(f.ctrl_Patient).First(t => t.Name == "txtPatientID").Text = "P1001";
-            TreeView tree = MibemexRun.All<TreeView>(f.ctrl_Patient).First(t => t.Name == "lbxServiceType");
+            TreeView tree = ServiceTree(f);
             tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>()))
                 .First(n => ((serviceSubservicePoint)n.Tag).serviceType.ServiceTypeID == serviceTypeID);
         }
+
+        static TreeView ServiceTree(frmMain f) => MibemexRun.All<TreeView>(f.ctrl_Patient).First(t => t.Name == "lbxServiceType");
 
         static string Screen(frmMain f) => Field<frmContainer>(f, "frm_Container").Controls.Cast<Control>().Single(c => c.Visible).GetType().Name;
 
@@ -135,25 +137,39 @@ namespace Cydario.Tests.MainWindow
             }
         }
 
+        /// <summary>Clicks into the box and types the keys on the X server (xdotool), as a user does; what the box then holds.</summary>
+        static string Type(TextBox box, string keys)
+        {
+            box.Clear();
+            Point p = box.PointToScreen(new Point(box.Width / 2, box.Height / 2));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", $"mousemove {p.X} {p.Y} click 1 type --delay 20 {keys}") { UseShellExecute = false }).WaitForExit();
+            for (int i = 0; i < 100 && box.Text != keys; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return box.Text;
+        }
+
         [Fact]
-        public void AfterTheOfficesClientTimeoutTheWindowLocksAndOnlyTheRightPasswordUnlocksIt()
+        public void AfterTheOfficesClientTimeoutTheWindowLocksAndOnlyTheRightPasswordTypedUnlocksIt()
         {
             using (var run = new MibemexRun())
             {
                 Preference(run, "ClientTimeout", "1");
-                bool unlocked = false;
+                string typed = null;
                 run.LogIn()
                     .Then<frmMain>(f => Shown(f) && f.Locked, f => Call(f, "Redacted_Click", f, EventArgs.Empty))
-                    .Then<frmUnlock>(f => f.Visible, f => { MibemexRun.All<TextBox>(f).First().Text = "wrong"; MibemexRun.Click(f, "Unlock"); })
+                    .Then<frmUnlock>(f => f.Visible, f => { Type(MibemexRun.All<TextBox>(f).First(), "wrong"); MibemexRun.Click(f, "Unlock"); })
                     .Message("not correct")
                     .Then<frmUnlock>(f => f.Visible, f =>
                     {
                         Preference(run, "ClientTimeout", "-1");
-                        MibemexRun.All<TextBox>(f).First().Text = MibemexRun.AdminPassword;
+                        Type(MibemexRun.All<TextBox>(f).First(), MibemexRun.AdminPassword);
                         MibemexRun.Click(f, "Unlock");
                     })
-                    .Then<frmMain>(f => Shown(f) && !f.Locked, f => unlocked = true).Run();
-                Assert.True(unlocked);
+                    .Then<frmMain>(f => Shown(f) && !f.Locked, f => typed = Type(MibemexRun.All<TextBox>(f.ctrl_Patient).First(t => t.Name == "txtPatientID"), "P7")).Run();
+                Assert.Equal("P7", typed);
             }
         }
 
@@ -191,7 +207,8 @@ namespace Cydario.Tests.MainWindow
             {
                 Preference(run, "ClientTimeout", "-1");
                 clsVisitMasterData before = null, after = null;
-                string user = null;
+                string user = null, screen = null;
+                bool treeAfterOffice = false, treeAfterUser = false;
                 run.LogIn()
                     .Then<frmMain>(Shown, f =>
                     {
@@ -203,15 +220,78 @@ namespace Cydario.Tests.MainWindow
                     .Then<frmMain>(f => f.Visit != before, f =>
                     {
                         after = f.Visit;
+                        treeAfterOffice = ServiceTree(f).Enabled;
                         Field<ToolStripMenuItem>(f, "changeUserConnectionToolStripMenuItem").PerformClick();
                     })
                     .Login(MibemexRun.Admin, MibemexRun.AdminPassword)
                     .ChooseOffice()
-                    .Then<frmMain>(f => Shown(f) && !Application.OpenForms.OfType<frmUserLogin>().Any(), f => user = f.SelectedUser.UserName + " / " + f.SelectedOffice.Name).Run();
+                    .Then<frmMain>(f => Shown(f) && !Application.OpenForms.OfType<frmUserLogin>().Any(), f =>
+                    {
+                        user = f.SelectedUser.UserName + " / " + f.SelectedOffice.Name;
+                        treeAfterUser = ServiceTree(f).Enabled;
+                        Fill(f, 1200);
+                        f.bttnHistory.PerformClick();
+                        screen = Screen(f);
+                    }).Run();
                 Assert.True(after.isNewVisit);
                 Assert.NotEqual(before.VisitID, after.VisitID);
                 Assert.Equal("", after.PatientID ?? "");
                 Assert.Equal("Mibemex Administrator / Main Office", user);
+                Assert.True(treeAfterOffice && treeAfterUser);
+                Assert.Equal("ctrlHistory", screen);
+            }
+        }
+
+        /// <summary>Fills the Patient screen and saves the visit from the End screen's Finish; its ID.</summary>
+        static MibemexRun SaveVisit(MibemexRun run, Func<frmMain, bool> ready, Action<string> saved) =>
+            run.Then<frmMain>(f => ready(f) && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
+            {
+                Fill(f, 1200);
+                saved(f.Visit.VisitID);
+                Screens.ScreenJobTests.Click(f, "End");
+                Screens.ScreenJobTests.Click(f, "bttnFinish");
+            }).Then<Cydario.Finish.frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"));
+
+        [Fact]
+        public void AnOfficeCreatedFromTheOfficeMenuIsChosenHoldsItsVisitsAndVisitsCanBeSentToIt()
+        {
+            using (var run = new MibemexRun())
+            {
+                Preference(run, "ClientTimeout", "-1");
+                string first = null, second = null, listed = null, title = null;
+                string[] offered = null;
+                SaveVisit(run.LogIn(), Shown, id => first = id)
+                    .Then<frmMain>(f => Shown(f) && f.Visit.VisitID != first, f => Field<ToolStripMenuItem>(f, "chooseCreateChangeOfficesDepartmentsToolStripMenuItem").PerformClick())
+                    .Then<Mibemex.Security.Office_Login.frmOffices>(f => f.Visible, f => MibemexRun.Click(f, "Create"))
+                    .Message("Please enter the name of the new office.")
+                    .Then<Mibemex.Security.Office_Login.frmOffices>(f => f.Visible, f =>
+                    {
+                        MibemexRun.All<TextBox>(f).Single().Text = "North Office";
+                        MibemexRun.Click(f, "Create");
+                        ListBox offices = MibemexRun.All<ListBox>(f).Single();
+                        listed = string.Join(", ", offices.Items.Cast<Mibemex.DataAccess.Office.Office.clsOfficesData>().Select(o => o.Name)) + " / " + offices.Text;
+                        MibemexRun.Click(f, "OK");
+                    });
+                SaveVisit(run, f => (title = f.Text).EndsWith("North Office") && f.Visit.isNewVisit && (f.Visit.PatientID ?? "") == "", id => second = id)
+                    .Then<frmMain>(f => Shown(f) && f.Visit.VisitID != second, f => Field<ToolStripMenuItem>(f, "chooseCreateChangeOfficesDepartmentsToolStripMenuItem").PerformClick())
+                    .ChooseOffice()
+                    .Then<frmMain>(f => f.Text.EndsWith(MibemexRun.Office) && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => MibemexRun.Menu(f, "Visit Summaries").PerformClick())
+                    .Then<Cydario.Visit_Summaries.frmVisitSummaries>(f => f.Visible && MibemexRun.All<DataGridView>(f).Single().Rows.Count > 0, f =>
+                    {
+                        VisitSummaries.VisitSummariesTests.Select(f, first);
+                        VisitSummaries.VisitSummariesTests.Item(f, "Send Visit(s) to Another Office...");
+                        MibemexRun.Click(f, "&Close");
+                    })
+                    .Then<Cydario.Visit_Summaries.frmOfficePicker>(f => f.Visible, f =>
+                    {
+                        offered = MibemexRun.All<CheckedListBox>(f).Single().Items.Cast<Mibemex.DataAccess.Office.Office.clsOfficesData>().Select(o => o.Name).ToArray();
+                        MibemexRun.Click(f, "Cancel");
+                    }).Run();
+                Assert.Equal("Main Office, North Office / North Office", listed);
+                Assert.EndsWith(" - North Office", title);
+                Assert.Equal("North Office", Sql(run, "SELECT o.\"Name\" FROM \"VisitMaster\" v JOIN \"Offices\" o ON o.\"OfficeID\" = v.\"OfficeID\" WHERE v.\"VisitID\" = '" + second + "'"));
+                Assert.Equal(1L, Sql(run, "SELECT count(*) FROM \"UserOffices\" u JOIN \"Offices\" o ON o.\"OfficeID\" = u.\"OfficeID\" WHERE o.\"Name\" = 'North Office'"));
+                Assert.Equal(new[] { "North Office" }, offered);
             }
         }
 

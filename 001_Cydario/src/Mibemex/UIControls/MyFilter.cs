@@ -4,7 +4,7 @@ namespace Mibemex.UIControls
 {
     /// <summary>
     /// Application message filter that swallows keyboard messages while SuppressKeys is set
-    /// (the main window is locked).
+    /// (the main window is locked), except those of the unlock dialog, where the password is typed.
     /// </summary>
     public class MyFilter : IMessageFilter
     {
@@ -15,7 +15,7 @@ namespace Mibemex.UIControls
 
         public bool PreFilterMessage(ref Message m)
         {
-            return SuppressKeys && m.Msg >= WM_KEYDOWN && m.Msg <= WM_SYSCHAR;
+            return SuppressKeys && m.Msg >= WM_KEYDOWN && m.Msg <= WM_SYSCHAR && !(Control.FromChildHandle(m.HWnd)?.FindForm() is frmUnlock);
         }
     }
 }
