@@ -195,9 +195,9 @@ namespace Cydario.End
 
         private void lbxMNQCodes_Click(object sender, EventArgs e)
         {
-            // The cast assumes the click came from the mouse. Clicks on the empty area below the
-            // last item return -1 and are ignored.
-            if (this.lbxMNQCodes.IndexFromPoint(((MouseEventArgs)e).Location) > -1)
+            // The point under the mouse. Clicks on the empty area below the last item return -1
+            // and are ignored.
+            if (this.lbxMNQCodes.IndexFromPoint(this.lbxMNQCodes.PointToClient(Control.MousePosition)) > -1)
             {
                 CalculateMedicalNecessity(sender, e);
                 // The medical-necessity panel is opened only after the selected code has been
