@@ -14,7 +14,7 @@ for test in $(for f in $(grep -rlE "\[(Fact|Theory)" tests/Cydario.Tests --inclu
     class=$(grep -oE "class [A-Za-z]+" "$f" | head -1 | cut -d' ' -f2)
     grep -A15 -E "\[(Fact|Theory)" "$f" | grep -oE "public void [A-Za-z_0-9]+" | awk -v c="$class" '{print c "." $3}'
   done | sort -u); do
-  HOME="$(mktemp -d)" timeout 300 xvfb-run -a dotnet test tests/Cydario.Tests --no-build -nologo --filter "FullyQualifiedName~.$test" > /tmp/dotnet-test.log 2>&1 || true
+  HOME="$(mktemp -d)" timeout 300 xvfb-run -a -s "-screen 0 1600x1200x24" dotnet test tests/Cydario.Tests --no-build -nologo --filter "FullyQualifiedName~.$test" > /tmp/dotnet-test.log 2>&1 || true
   cat /tmp/dotnet-test.log
   grep -q "No test matches" /tmp/dotnet-test.log && continue
   line=$(grep -E "Failed: +[0-9]+, Passed: +[0-9]+" /tmp/dotnet-test.log | tail -1 || true)

@@ -31,6 +31,14 @@ namespace Cydario.Decision
             return levels[1];
         }
 
+        /// <summary>Shows the decision level the three levels reach (none for null) on the label; that level.</summary>
+        public static int ShowLevel(Label label, byte[] levels)
+        {
+            int level = levels == null ? 0 : TwoOfThree(levels[0], levels[1], levels[2]);
+            label.Text = "Decision: " + Names[level];
+            return level;
+        }
+
         /// <summary>Points to level: up to 1 minimal, 2 limited, 3 multiple/moderate, 4 or more extensive.</summary>
         public static int PointsToLevel(int points)
         {
@@ -106,7 +114,7 @@ namespace Cydario.Decision
             var table = new XElement("table", lsv.Items.Cast<ListViewItem>().Where(i => i.Checked).Select(i =>
             {
                 var tag = (Tuple<CombinedRiskElement, RiskElementType>)i.Tag;
-                return new XElement("row", new XAttribute("ElementID", tag.Item1.ElementID), new XAttribute("Type", (int)tag.Item2));
+                return new XElement("row", new XAttribute("RiskElementID", tag.Item1.ElementID), new XAttribute("Type", (int)tag.Item2));
             }));
             using (var output = new MemoryStream())
             {
@@ -129,11 +137,27 @@ namespace Cydario.Decision
                 using (var reader = new StreamReader(zip))
                 {
                     foreach (XElement row in XElement.Parse(reader.ReadToEnd()).Elements("row"))
-                        keys.Add((string)row.Attribute("Type") + ":" + (string)row.Attribute("ElementID"));
+                        keys.Add((string)row.Attribute("Type") + ":" + (string)row.Attribute("RiskElementID"));
                 }
             }
             foreach (ListViewItem item in lsv.Items)
                 item.Checked = keys.Contains(item.Name);
+        }
+
+        /// <summary>The counts and checks (1 or 0) as a visit keeps them.</summary>
+        public static string Elements(NumericUpDown[] counts, CheckBox[] checks)
+        {
+            return string.Join(",", counts.Select(n => (int)n.Value).Concat(checks.Select(c => c.Checked ? 1 : 0)));
+        }
+
+        /// <summary>Sets the counts and checks from what a visit keeps (nothing for none).</summary>
+        public static void SetElements(string elements, NumericUpDown[] counts, CheckBox[] checks)
+        {
+            int[] values = (elements ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+            for (int i = 0; i < counts.Length && i < values.Length; i++)
+                counts[i].Value = values[i];
+            for (int i = 0; i < checks.Length && counts.Length + i < values.Length; i++)
+                checks[i].Checked = values[counts.Length + i] == 1;
         }
 
         /// <summary>Checks the risk element with the ID (InteliNote points).</summary>

@@ -110,13 +110,13 @@ namespace Cydario.Decision
             if (isLoading || frm_Main.Visit == null)
                 return;
             byte[] levels = GetDecisionLevels();
-            int level = levels == null ? 0 : DecisionLevels.TwoOfThree(levels[0], levels[1], levels[2]);
-            lblLevel.Text = "Decision: " + DecisionLevels.Names[level];
+            int level = DecisionLevels.ShowLevel(lblLevel, levels);
             ShowInvalidElements();
             if (!DecisionLevels.IsVisitDecisionType(frm_Main, DecisionType.AMA))
                 return;
             clsVisitAMADecisionData ama = frm_Main.Visit.AMADecision;
             ama.Risk = DecisionLevels.RiskTable(lsvRisk);
+            ama.Elements = DecisionLevels.Elements(Counts, Checks);
             ama.ProblemLevel = levels?[0];
             ama.DataLevel = levels?[1];
             ama.RiskLevel = levels?[2];
@@ -149,10 +149,12 @@ namespace Cydario.Decision
                 nud.Value = 0;
             foreach (var cbx in Checks)
                 cbx.Checked = false;
+            DecisionLevels.SetElements(visit.AMADecision?.Elements, Counts, Checks);
             DecisionLevels.FillRiskList(lsvRisk, frm_Main);
             DecisionLevels.CheckRiskTable(lsvRisk, visit.AMADecision?.Risk);
             isLoading = false;
             ShowInvalidElements();
+            DecisionLevels.ShowLevel(lblLevel, GetDecisionLevels());
         }
 
         private void InitializeComponent()

@@ -36,6 +36,8 @@ namespace Cydario.Decision
             Math.Min(2, (int)nudMinor.Value) + (int)nudStable.Value + 2 * (int)nudWorse.Value
             + 3 * Math.Min(1, (int)nudNewNoWorkup.Value) + 4 * (int)nudNewWorkup.Value;
 
+        private NumericUpDown[] Counts => new[] { nudMinor, nudStable, nudWorse, nudNewNoWorkup, nudNewWorkup };
+
         public int DataPointsTotal => cbxData.Select((c, i) => c.Checked ? DataPoints[i] : 0).Sum();
 
         public bool IsClean()
@@ -48,12 +50,12 @@ namespace Cydario.Decision
             if (isLoading || frm_Main.Visit == null)
                 return;
             byte[] levels = GetDecisionLevels();
-            int level = levels == null ? 0 : DecisionLevels.TwoOfThree(levels[0], levels[1], levels[2]);
-            lblLevel.Text = "Decision: " + DecisionLevels.Names[level];
+            int level = DecisionLevels.ShowLevel(lblLevel, levels);
             if (!DecisionLevels.IsVisitDecisionType(frm_Main, DecisionType.Marshfield))
                 return;
             clsVisitCMSDecisionData cms = frm_Main.Visit.CMSDecision;
             cms.Risk = DecisionLevels.RiskTable(lsvRisk);
+            cms.Elements = DecisionLevels.Elements(Counts, cbxData);
             cms.OptionLevel = levels?[0];
             cms.DataLevel = levels?[1];
             cms.RiskLevel = levels?[2];
@@ -82,14 +84,16 @@ namespace Cydario.Decision
         private void HandleVisitChange(clsVisitMasterData visit)
         {
             isLoading = true;
-            foreach (var nud in new[] { nudMinor, nudStable, nudWorse, nudNewNoWorkup, nudNewWorkup })
+            foreach (var nud in Counts)
                 nud.Value = 0;
             foreach (var cbx in cbxData)
                 cbx.Checked = false;
+            DecisionLevels.SetElements(visit.CMSDecision?.Elements, Counts, cbxData);
             DecisionLevels.FillRiskList(lsvRisk, frm_Main);
             DecisionLevels.CheckRiskTable(lsvRisk, visit.CMSDecision?.Risk);
             isLoading = false;
-            lblLevel.Text = "Decision: " + DecisionLevels.Names[visit.Final?.DecisionLevel ?? 0];
+            DecisionLevels.ShowLevel(lblLevel, GetDecisionLevels());
+            frm_Main.DecisionValue = DecisionLevels.Names[visit.Final?.DecisionLevel ?? 0];   // the visit's level, as the other screens show theirs
         }
 
         private void Input_Changed(object sender, EventArgs e)
@@ -130,7 +134,7 @@ namespace Cydario.Decision
             };
             cbxData = data.Select((t, i) => DecisionLevels.AddCheck(tpData, t, i)).ToArray();
             lsvRisk = DecisionLevels.MakeRiskList(tpRisk);
-            foreach (var nud in new[] { nudMinor, nudStable, nudWorse, nudNewNoWorkup, nudNewWorkup })
+            foreach (var nud in Counts)
                 nud.ValueChanged += Input_Changed;
             foreach (var cbx in cbxData)
                 cbx.CheckedChanged += Input_Changed;

@@ -236,6 +236,7 @@ namespace Cydario.End
             txtHistoryLevel.Text = frm_Main.HistoryValue;
             txtExamLevel.Text = frm_Main.ExamValue;
             txtDecisionLevel.Text = frm_Main.DecisionValue;
+            GetDecisionLevels();
             nudConversionFactor.Value = (decimal)Visit.FeeConversionFactor;
 
             // Each question is reset to an unanswered record for this visit, keeping its question

@@ -7,5 +7,6 @@ namespace OfficeServer
         public int? DataLevel { get; set; }
         public int? RiskLevel { get; set; }
         public byte[] Risk { get; set; }
+        public string Elements { get; set; }
     }
 }

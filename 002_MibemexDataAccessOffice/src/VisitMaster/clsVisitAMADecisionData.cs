@@ -35,6 +35,9 @@ namespace Mibemex.DataAccess.Office.VisitMaster
 
         public byte[] Risk { get; set; }
 
+        /// <summary>The decision screen's counts and checks (1 or 0), comma separated, in the screen's order.</summary>
+        public string Elements { get; set; }
+
         private void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -458,11 +458,11 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             }
             if (visit.VisitCMSDecision != null)
             {
-                data.CMSDecision = new clsVisitCMSDecisionData { OptionLevel = visit.VisitCMSDecision.OptionLevel, DataLevel = visit.VisitCMSDecision.DataLevel, RiskLevel = visit.VisitCMSDecision.RiskLevel, Risk = visit.VisitCMSDecision.Risk };
+                data.CMSDecision = new clsVisitCMSDecisionData { OptionLevel = visit.VisitCMSDecision.OptionLevel, DataLevel = visit.VisitCMSDecision.DataLevel, RiskLevel = visit.VisitCMSDecision.RiskLevel, Risk = visit.VisitCMSDecision.Risk, Elements = visit.VisitCMSDecision.Elements };
             }
             if (visit.VisitAMADecision != null)
             {
-                data.AMADecision = new clsVisitAMADecisionData { ProblemLevel = visit.VisitAMADecision.ProblemLevel, DataLevel = visit.VisitAMADecision.DataLevel, RiskLevel = visit.VisitAMADecision.RiskLevel, Risk = visit.VisitAMADecision.Risk };
+                data.AMADecision = new clsVisitAMADecisionData { ProblemLevel = visit.VisitAMADecision.ProblemLevel, DataLevel = visit.VisitAMADecision.DataLevel, RiskLevel = visit.VisitAMADecision.RiskLevel, Risk = visit.VisitAMADecision.Risk, Elements = visit.VisitAMADecision.Elements };
             }
             if (visit.VisitTrailblazerDecision != null)
             {

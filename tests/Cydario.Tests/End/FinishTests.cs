@@ -253,8 +253,10 @@ namespace Cydario.Tests.End
         }
 
         [Fact]
-        public void MedicalNecessityQuestionTwoYesPicksTheCodeAndAddsDC()
+        public void MedicalNecessityQuestionTwoYesTakesTheCodeClickedAndTheSaveStoresItWithDC()
         {
+            string id = null, office = null;
+            clsVisitMasterData stored = null;
             Run(main =>
             {
                 Ready(main, 1200);
@@ -267,12 +269,19 @@ namespace Cydario.Tests.End
                 Find<Button>(questions[1], "bttnYes").PerformClick();
                 var codes = Find<ListBox>(end, "lbxMNQCodes");
                 Assert.True(codes.Visible);
-                codes.SelectedIndex = codes.Items.Cast<clsCPTCodeData>().ToList().FindIndex(o => o.Code == "99213");
-                Assert.True(main.Visit.Final.DC);
+                var item = codes.GetItemRectangle(codes.Items.Cast<clsCPTCodeData>().ToList().FindIndex(o => o.Code == "99213"));
+                Tools.Xdotool.Click(codes, new System.Drawing.Point(item.X + 10, item.Y + item.Height / 2), () => !codes.Visible);   // the click closes the panel
+                Assert.False(codes.Visible);
                 Assert.Equal("99213", main.Visit.Final.UserCode);
                 Assert.Contains("DC", main.lstModifiers);
                 Assert.Equal(new[] { false, true }, main.Visit.MedicalNecessity.OrderBy(o => o.QuestionNumber).Select(o => o.Selection));
-            });
+                id = main.Visit.VisitID;
+                office = main.SelectedOffice.OfficeID;
+                Click(main, "bttnFinish");
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                .Then<frmMain>(f => f.Visible && f.Visit.VisitID != id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => stored = new VisitMaster().GetVisitMaster(id, office)));
+            Assert.Equal("99213", stored.Final.UserCode);
+            Assert.True(stored.Final.DC);
         }
     }
 }

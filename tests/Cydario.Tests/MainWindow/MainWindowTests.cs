@@ -137,20 +137,6 @@ namespace Cydario.Tests.MainWindow
             }
         }
 
-        /// <summary>Clicks into the box and types the keys on the X server (xdotool), as a user does; what the box then holds.</summary>
-        static string Type(TextBox box, string keys)
-        {
-            box.Clear();
-            Point p = box.PointToScreen(new Point(box.Width / 2, box.Height / 2));
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", $"mousemove {p.X} {p.Y} click 1 type --delay 20 {keys}") { UseShellExecute = false }).WaitForExit();
-            for (int i = 0; i < 100 && box.Text != keys; i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-            return box.Text;
-        }
-
         [Fact]
         public void AfterTheOfficesClientTimeoutTheWindowLocksAndOnlyTheRightPasswordTypedUnlocksIt()
         {
@@ -160,15 +146,15 @@ namespace Cydario.Tests.MainWindow
                 string typed = null;
                 run.LogIn()
                     .Then<frmMain>(f => Shown(f) && f.Locked, f => Call(f, "Redacted_Click", f, EventArgs.Empty))
-                    .Then<frmUnlock>(f => f.Visible, f => { Type(MibemexRun.All<TextBox>(f).First(), "wrong"); MibemexRun.Click(f, "Unlock"); })
+                    .Then<frmUnlock>(f => f.Visible, f => { Tools.Xdotool.Type(MibemexRun.All<TextBox>(f).First(), "wrong"); MibemexRun.Click(f, "Unlock"); })
                     .Message("not correct")
                     .Then<frmUnlock>(f => f.Visible, f =>
                     {
                         Preference(run, "ClientTimeout", "-1");
-                        Type(MibemexRun.All<TextBox>(f).First(), MibemexRun.AdminPassword);
+                        Tools.Xdotool.Type(MibemexRun.All<TextBox>(f).First(), MibemexRun.AdminPassword);
                         MibemexRun.Click(f, "Unlock");
                     })
-                    .Then<frmMain>(f => Shown(f) && !f.Locked, f => typed = Type(MibemexRun.All<TextBox>(f.ctrl_Patient).First(t => t.Name == "txtPatientID"), "P7")).Run();
+                    .Then<frmMain>(f => Shown(f) && !f.Locked, f => typed = Tools.Xdotool.Type(MibemexRun.All<TextBox>(f.ctrl_Patient).First(t => t.Name == "txtPatientID"), "P7")).Run();
                 Assert.Equal("P7", typed);
             }
         }

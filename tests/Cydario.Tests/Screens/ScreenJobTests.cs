@@ -55,10 +55,10 @@ namespace Cydario.Tests.Screens
         static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes) =>
             nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
 
-        static void Count(Control screen, string label, int value) =>
+        internal static void Count(Control screen, string label, int value) =>
             FindAll<NumericUpDown>(screen).First(n => n.Top + 2 == FindAll<Label>(screen).First(l => l.Text.StartsWith(label)).Top && n.Parent == FindAll<Label>(screen).First(l => l.Text.StartsWith(label)).Parent).Value = value;
 
-        static void CheckRisk(Control screen, string element) =>
+        internal static void CheckRisk(Control screen, string element) =>
             FindAll<ListView>(screen).Single().Items.Cast<ListViewItem>().First(i => i.Text.StartsWith(element)).Checked = true;
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Mibemex.Business.End
         private bool _isNull;
         private bool _isNo;
         private bool _isYes;
+        private bool questionEnabled = true;
 
         public clsVisitMedicalNecessityData Data;
 
@@ -135,14 +136,16 @@ namespace Mibemex.Business.End
         {
             get
             {
-                // True only when both buttons are enabled.
-                return bttnYes.Enabled & bttnNo.Enabled;
+                // True only when both buttons were enabled (their own state: under Mono a modal
+                // dialog disables the windows behind it, and Enabled reads that too).
+                return questionEnabled;
             }
             // Disabling clears both highlights and forces the unanswered state. Enabling leaves
             // the earlier answer and its highlight as they were.
             set
             {
                 this.TabStop = value;
+                questionEnabled = value;
                 if (value)
                 {
                     bttnYes.Enabled = value;

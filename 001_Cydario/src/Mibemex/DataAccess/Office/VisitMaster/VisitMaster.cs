@@ -149,11 +149,13 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             row.VisitCMSDecision.DataLevel = visit.CMSDecision.DataLevel;
             row.VisitCMSDecision.RiskLevel = visit.CMSDecision.RiskLevel;
             row.VisitCMSDecision.Risk = visit.CMSDecision.Risk;
+            row.VisitCMSDecision.Elements = visit.CMSDecision.Elements;
             row.VisitAMADecision = row.VisitAMADecision ?? new OfficeServer.VisitAMADecision { VisitID = visit.VisitID };
             row.VisitAMADecision.ProblemLevel = visit.AMADecision.ProblemLevel;
             row.VisitAMADecision.DataLevel = visit.AMADecision.DataLevel;
             row.VisitAMADecision.RiskLevel = visit.AMADecision.RiskLevel;
             row.VisitAMADecision.Risk = visit.AMADecision.Risk;
+            row.VisitAMADecision.Elements = visit.AMADecision.Elements;
             row.VisitTrailblazerDecision = row.VisitTrailblazerDecision ?? new OfficeServer.VisitTrailblazerDecision { VisitID = visit.VisitID };
             row.VisitTrailblazerDecision.DecisionRisk = visit.TrailblazerDecision?.DecisionRisk;
             row.VisitHistoryLevels = row.VisitHistoryLevels ?? new OfficeServer.VisitHistoryLevels { VisitID = visit.VisitID };
