@@ -178,8 +178,10 @@ namespace Cydario.End
                         break;
                     }
 
+                case "VisitMaster.VisitFinal.FeeSchedule":
                 case "VisitMaster.VisitFinal.FeeScheduleID":
                     {
+                        ShowFeeSchedule();
                         break;
                     }
 

@@ -335,6 +335,8 @@ namespace Cydario.End
             lbxMNQCodes.DisplayMember = "Code";
             lbxMNQCodes.ValueMember = "Code";
             lbxMNQCodes.DataSource = MedicalNecesityCPTCodes;
+            cboFeeSchedule.DisplayMember = "Name";
+            cboFeeSchedule.ValueMember = "FeeScheduleID";
 
             frm_Main.OnVisitChange += HandleVisitChange;
             frm_Main.OnSave += LoadFirstVisit;
@@ -372,11 +374,20 @@ namespace Cydario.End
             }
         }
 
+        /// <summary>
+        /// Loaded as the main form loads a visit into hidden screens: the medical-necessity panel
+        /// is closed, so the code list's first selection sets no reviewer code, and the code is
+        /// calculated again after the load, so the reviewer's entry takes it with its fee and RVU.
+        /// </summary>
         private void LoadFirstVisit(clsVisitMasterData visit)
         {
             if (ProviderEM.Data == null)
             {
+                pnlMedicalNecessity.Visible = false;
+                CodeCalculator.Pause();
                 HandleVisitChange(Visit);
+                CodeCalculator.ClearOutputs();
+                CodeCalculator.Resume(false);
             }
         }
 
@@ -439,6 +450,16 @@ namespace Cydario.End
             Diagnoses.Clear();
             Diagnoses.AddRange(frm_Main.ProvidedDiagnoses.Where(filter.IsActiveOn)
                 .Select(o => frm_Main.IsDxDescription ? o.DescriptionFirstDefault : o.CodeFirstDefault).ToArray());
+        }
+
+        /// <summary>
+        /// Shows the visit's fee schedule in the list of the office's fee schedules that the
+        /// Patient screen keeps.
+        /// </summary>
+        private void ShowFeeSchedule()
+        {
+            cboFeeSchedule.DataSource = frm_Main.dt_FeeSchedules;
+            cboFeeSchedule.SelectedValue = Visit.Final.FeeScheduleID ?? "";
         }
 
         /// <summary>

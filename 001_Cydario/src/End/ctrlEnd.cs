@@ -232,6 +232,7 @@ namespace Cydario.End
             txtUserName.Text = frm_Main.SelectedUser.UserDisplay;
             txtResidentName.Text = Visit.Resident != null ? Visit.Resident.LastName + ", " + Visit.Resident.FirstName : "";
             txtPayorName.Text = Visit.Payor != null ? Visit.Payor.PayorName : "";
+            ShowFeeSchedule();
 
             txtHistoryLevel.Text = frm_Main.HistoryValue;
             txtExamLevel.Text = frm_Main.ExamValue;

@@ -17,6 +17,13 @@ namespace Cydario.Tests.End
     /// <summary>The End screen, Finish and the saved visit, from the program's start.</summary>
     public class FinishTests
     {
+        /// <summary>Fee schedules F1 "Fees One" (E/M fees: facility and non-facility alike, every RVU alike) and F2 "Fees Two", and a payor that takes F1.</summary>
+        const string Fees =
+            "INSERT INTO \"FeeSchedules\" (\"OfficeID\", \"FeeScheduleID\", \"FeeScheduleName\", \"Archive\", \"Revision\", \"RevisionDate\") SELECT \"OfficeID\", f, n, false, 1, now() FROM \"Offices\", (VALUES ('F1', 'Fees One'), ('F2', 'Fees Two')) s(f, n);" +
+            "INSERT INTO \"Payors\" (\"OfficeID\", \"PayorID\", \"PayorName\", \"DefaultFeeScheduleID\", \"Archive\", \"Revision\", \"RevisionDate\") SELECT \"OfficeID\", 'Y1', 'Payor One', 'F1', false, 1, now() FROM \"Offices\";" +
+            "INSERT INTO \"FeeSchedulesData\" (\"FeeScheduleID\", \"Code\", \"Modifier\", \"FacilityFee\", \"NonFacilityFee\", \"WorkRVU\", \"FacilityPERVU\", \"NonFacilityPERVU\", \"MalpracticeRVU\", \"FacilityTotalRVU\", \"NonFacilityTotalRVU\")" +
+            " SELECT 'F1', c, '', f, f, r, r, r, r, r, r FROM (VALUES ('99212', 40, 1.2), ('99213', 70, 2.1), ('99214', 110, 3.2), ('99215', 150, 4.2)) v(c, f, r);";
+
         /// <summary>Picks the provider's E/M code the way a click in the list does.</summary>
         internal static void PickProviderCode(ctrlEnd end, string code)
         {
@@ -86,7 +93,9 @@ namespace Cydario.Tests.End
         {
             Run(main =>
             {
+                Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2020, 6, 15);   // history and exam levels give the reviewer's code
                 Ready(main, 1200);
+                Find<ComboBox>(main, "cboPayor").SelectedIndex = Find<ComboBox>(main, "cboPayor").FindString("Payor One");
                 Click(main, "bttnNoteMacros");
                 Click(main, "bttnHistory");
                 var history = Find<Cydario.History.ctrlHistory>(main);
@@ -99,6 +108,8 @@ namespace Cydario.Tests.End
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99213");
                 Find<TextBox>(end, "txtFaceToFace").Text = "25";
+                string shown = string.Join(" ", FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider).ProcedureText, Find<TextBox>(end, "txtUserEMFee").Text, Find<TextBox>(end, "txtUserEMRVU").Text);
+                Assert.Equal("99212 40.00 1.20", shown);
                 string id = main.Visit.VisitID;
                 string feeSchedule = main.Visit.Final.FeeScheduleID;
                 Click(main, "bttnFinish");
@@ -110,7 +121,10 @@ namespace Cydario.Tests.End
                 Assert.Equal(1200, saved.ServiceTypeID);
                 Assert.Equal("99213", saved.Final.ProviderCode);
                 Assert.Equal(25, saved.Final.FaceToFaceTime);
-                Assert.Contains(saved.Procedures, p => p.Provider && p.Ordinal == -1 && p.Code == "99213");
+                Assert.Contains(saved.Procedures, p => p.Provider && p.Ordinal == -1 && p.Code == "99213" && p.dblFee == 70);
+                var reviewer = saved.Procedures.Single(p => !p.Provider && p.Ordinal == -1);
+                Assert.Equal(shown, string.Join(" ", reviewer.Code, reviewer.dblFee.ToString("N2"), reviewer.dblRVU.ToString("N2")));
+                Assert.Equal("99212", saved.Final.UserCode);
 
                 Assert.Equal("2", saved.History.Single().HistoryElementValue);
                 Assert.True(saved.ChiefComplaintDocumented);
@@ -126,7 +140,7 @@ namespace Cydario.Tests.End
                 Click(main, "End");
                 Assert.Equal("25", Find<TextBox>(end, "txtFaceToFace").Text);
                 Assert.Equal("P100", Find<TextBox>(end, "txtPatientID").Text);
-            }, run => run.Then<Mibemex.Business.Management.frmManagement>(f => f.Visible, f =>
+            }, run => { run.Sql(Fees); run.Then<Mibemex.Business.Management.frmManagement>(f => f.Visible, f =>
             {
                 TabPage page = MibemexRun.All<TabControl>(f).First().SelectedTab;
                 ((Button)MibemexRun.Find(page, "New")).PerformClick();
@@ -139,7 +153,25 @@ namespace Cydario.Tests.End
                 ((Button)MibemexRun.Find(page, "Add to Visit")).PerformClick();
                 ((Button)MibemexRun.Find(page, "Add to Visit")).PerformClick();   // a macro is added once
                 f.Close();
-            }).Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+            }).Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")); });
+        }
+
+        [Fact]
+        public void TheEndScreenShowsTheVisitsFeeSchedule()
+        {
+            Run(main =>
+            {
+                Ready(main, 1200);
+                Find<ComboBox>(main, "cboPayor").SelectedIndex = Find<ComboBox>(main, "cboPayor").FindString("Payor One");   // its fee schedule: Fees One
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                Assert.Equal("Fees One", Find<ComboBox>(end, "cboFeeSchedule").Text);
+                Click(main, "Patient");
+                var feeSchedules = Find<ComboBox>(main.ctrl_Patient, "cboFeeSchedule");
+                feeSchedules.SelectedIndex = feeSchedules.FindString("Fees Two");
+                Click(main, "End");
+                Assert.Equal("Fees Two", Find<ComboBox>(end, "cboFeeSchedule").Text);
+            }, run => run.Sql(Fees));
         }
 
         [Fact]
