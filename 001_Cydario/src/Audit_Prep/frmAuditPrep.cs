@@ -174,7 +174,7 @@ namespace Cydario.Audit_Prep
 
             if(rtbNotes.Text.Contains(newLine) == false)
             {
-                rtbNotes.Text += line; 
+                rtbNotes.AppendText(line);
             }
         }
 
@@ -488,6 +488,8 @@ namespace Cydario.Audit_Prep
                     }
                 }
 
+                // A diagnosis typed as its code alone is found too, as on the End screen.
+                filteredDx.Where(o => !DiagnosisLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => DiagnosisLookup.Add(o.Code.ToUpper(), o.Data));
                 DiagnosisDataSource.AddRange(lstDx.ToArray());
                 // Procedure controls subscribe to this event to pick up the rebuilt diagnosis
                 // source. It fires only when provided diagnoses exist.

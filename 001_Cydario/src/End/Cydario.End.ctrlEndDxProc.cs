@@ -185,6 +185,8 @@ namespace Cydario.End
             // InitializeComponent must run first, because the Provider and Data setters below
             // write to the designer controls.
             InitializeComponent();
+            // Mono's ComboBox raises no KeyUp: Return reaches the modifier box as a key press.
+            cboModifier.KeyPress += (s, e) => { if (e.KeyChar == '\r') cboModifier_KeyUp(s, new KeyEventArgs(Keys.Return)); };
             frm_Main = MainForm;
             ctrl_End = EndScreen;
             frm_AuditPrep = auditPrep;

@@ -52,6 +52,8 @@ namespace Cydario.End
             frmMain MainForm, ctrlEnd EndScreen, bool isProvider = true, Audit_Prep.frmAuditPrep auditPrep = null)
         {
             InitializeComponent();
+            // Mono's ComboBox raises no KeyUp: Return reaches the modifier box as a key press.
+            cboModifier.KeyPress += (s, e) => { if (e.KeyChar == '\r') cboModifier_KeyUp(s, new KeyEventArgs(Keys.Return)); };
 
             frm_Main = MainForm;
             ctrl_End = EndScreen;
@@ -1811,6 +1813,12 @@ namespace Cydario.End
         private void cboModifier_DropDownClosed(object sender, EventArgs e)
         {
             bool_IsDropDownClosed = true;
+            // Under Mono the selection change comes before the close: the pick is applied here.
+            if (cboModifier.SelectedIndex != cboModifierInitialIndex && cboModifier.SelectedIndex != -1)
+            {
+                cboModifierSelectedIndexChanged(sender, e);
+                return;
+            }
             if (needsRefresh)
             {
                 if (cboModifier.SelectedIndex == cboModifierInitialIndex || cboModifier.SelectedIndex == -1)

@@ -71,15 +71,18 @@ namespace Cydario.Tests.AuditPrep
                         var em = MibemexRun.All<ctrlEndDxEM>(f).First();
                         ComboBox code = Get<ComboBox>(em, "cboProcedure");
                         code.SelectedIndex = code.FindString("99213");
-                        Get<ComboBox>(em, "cboModifier").Text = "25";
-                        Enter(em, "cboModifier_KeyUp");
-                        var dx = Get<TextBox>(em, "txtDiagnosis");
-                        dx.Text = dx.AutoCompleteCustomSource.Cast<string>().First(t => t.Contains("E11.9"));
-                        Enter(em, "txtDiagnosis_KeyUp");
+                        var modifier = Get<ComboBox>(em, "cboModifier");
+                        Tools.Xdotool.Type(modifier, "25\n", () => em.Data.modifier.Contains("25"));   // typed, then Return
+                        Call(modifier, "OnDropDown", EventArgs.Empty);   // picked in the list: Mono changes the selection before the list closes
+                        modifier.SelectedIndex = modifier.FindStringExact("59");
+                        Call(modifier, "OnDropDownClosed", EventArgs.Empty);
+                        foreach (string typed in new[] { "E78.5", "I10" })
+                            Tools.Xdotool.Type(Get<TextBox>(em, "txtDiagnosis"), typed + "\n", () => em.Data.Diagnoses.Any(d => d.DiagnosisCode.Trim() == typed));   // a diagnosis typed as its code, then Return
                         var notes = Get<RichTextBox>(f, "rtbNotes");
                         notes.Text = "Seen today";
                         notes.SelectAll();
                         Get<Button>(f, "bttnBold").PerformClick();
+                        f.AddMacroToVisit("Order labs");
                         f.SetNoteMacros(new Mibemex.DataAccess.Office.NoteMacros.NoteMacros().GetOfficeNoteMacros(office));   // as Note Macros' management hands them back
                         Get<Button>(f, "bttnSave").PerformClick();
                         Assert.Equal("", Get<TextBox>(f, "txtPatientID").Text);
@@ -99,9 +102,11 @@ namespace Cydario.Tests.AuditPrep
                         Assert.Equal("AP1", f.Visit.AttendingProviderID);
                         Assert.Equal("99213", f.Visit.Final.ProviderCode);
                         var em = f.Visit.Procedures.First(p => p.Provider && p.Code == "99213");
-                        Assert.Contains("25", em.modifier);
-                        Assert.Equal("E11.9", em.Diagnoses.Single().DiagnosisCode);
+                        Assert.Equal(new[] { "25", "59" }, em.CopyModifierList().OrderBy(m => m));
+                        Assert.Equal(new[] { "E78.5 High blood lipids, not specified", "I10 High blood pressure" }, em.Diagnoses.Select(d => d.DiagnosisCode + " " + d.DiagnosisDescription));
                         Assert.Contains("Seen today", f.Visit.Notes);
+                        Assert.Contains("\\b", f.Visit.Notes);   // still bold after the macro's text
+                        Assert.Contains("Order labs", f.Visit.Notes);
                         Assert.Equal("Labs", f.Visit.NoteMacros.Single().MacroName);
                         grid.Rows[0].Selected = true;
                         Call(f.ctrl_Patient, "DeleteAuditPreps");

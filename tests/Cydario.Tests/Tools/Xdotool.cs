@@ -32,13 +32,15 @@ namespace Cydario.Tests.Tools
             Wait(done);
         }
 
-        /// <summary>Clicks into the box and types the keys; what the box then holds.</summary>
-        public static string Type(TextBox box, string keys)
+        /// <summary>Clicks into the box and types the keys ("\n" is Return), then waits until done holds (by default: the box holds the keys); what the box then holds.</summary>
+        public static string Type(Control box, string keys, Func<bool> done = null)
         {
-            box.Clear();
+            box.Text = "";
             Point p = box.PointToScreen(new Point(box.Width / 2, box.Height / 2));
-            Run($"mousemove {p.X} {p.Y} click 1 type --delay 20 {keys}");
-            Wait(() => box.Text == keys);
+            Run($"mousemove {p.X} {p.Y} click 1 type --delay 20 \"{keys.TrimEnd('\n')}\"");
+            if (keys.EndsWith("\n"))
+                Run("key Return");
+            Wait(done ?? (() => box.Text == keys));
             return box.Text;
         }
     }
