@@ -37,7 +37,9 @@ namespace MultiDropDown
             clbItems.CheckOnClick = true;
             clbItems.BorderStyle = BorderStyle.None;
             clbItems.ItemCheck += (s, e) => selectionChanged = true;
-            ToolStripControlHost host = new ToolStripControlHost(clbItems) { Padding = Padding.Empty, Margin = Padding.Empty, AutoSize = false };
+            // Under Mono the host centres the resized list in its old bounds (before it takes the
+            // new size), which leaves the list below the drop-down: top left keeps it inside.
+            ToolStripControlHost host = new ToolStripControlHost(clbItems) { Padding = Padding.Empty, Margin = Padding.Empty, AutoSize = false, ControlAlign = ContentAlignment.TopLeft };
             dropDown.Padding = Padding.Empty;
             dropDown.Items.Add(host);
             dropDown.Closed += dropDown_Closed;
@@ -157,6 +159,9 @@ namespace MultiDropDown
 
         private void bttnShow_Click(object sender, EventArgs e)
         {
+            // The list takes the box's font now (not the drop-down's when it shows), so that its
+            // rows fit the height measured here.
+            clbItems.Font = Font;
             clbItems.Size = new Size(Math.Max(Width, 150), Math.Min(Math.Max(clbItems.ItemHeight * clbItems.Items.Count + 4, 20), 300));
             dropDown.Items[0].Size = clbItems.Size;
             dropDown.Show(this, new Point(0, Height));

@@ -1,3 +1,4 @@
+using Mibemex.Business.Visit_Summary;
 using Mibemex.UIControls;
 using System;
 using System.Collections.Generic;
@@ -70,10 +71,7 @@ namespace Cydario.Visit_Summaries
                 if (order[i].Visible)
                     order[i] = listed.Dequeue();
             }
-            for (int i = 0; i < order.Count; i++)
-            {
-                order[i].DisplayIndex = i;
-            }
+            clsVisitSummary.SetColumnOrder(grid, order);
         }
     }
 }

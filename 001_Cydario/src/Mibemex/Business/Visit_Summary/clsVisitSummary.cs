@@ -274,18 +274,9 @@ namespace Mibemex.Business.Visit_Summary
                     if (saved != null)
                         column.Width = (int)saved.Attribute("Width");
                 }
-                if (columns == null)
-                {
-                    for (int i = 0; i < PickerColumns.Length; i++)
-                        if (grid.Columns.Contains(PickerColumns[i].column))
-                            grid.Columns[PickerColumns[i].column].DisplayIndex = Math.Min(i, grid.Columns.Count - 1);
-                }
-                else
-                {
-                    foreach (XElement saved in columns.Elements("Column").OrderBy(o => (int)o.Attribute("DisplayIndex")))
-                        if (grid.Columns.Contains((string)saved.Attribute("Name")))
-                            grid.Columns[(string)saved.Attribute("Name")].DisplayIndex = Math.Min((int)saved.Attribute("DisplayIndex"), grid.Columns.Count - 1);
-                }
+                IEnumerable<string> order = columns == null ? PickerColumns.Select(o => o.column)
+                    : columns.Elements("Column").OrderBy(o => (int)o.Attribute("DisplayIndex")).Select(o => (string)o.Attribute("Name"));
+                SetColumnOrder(grid, order.Where(grid.Columns.Contains).Select(o => grid.Columns[o]));
                 string[] sort = config.GetValue(SortKey).Split('|');
                 if (sort.Length == 2 && grid.Columns.Contains(sort[0]))
                     grid.Sort(grid.Columns[sort[0]], sort[1] == SortOrder.Descending.ToString() ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending);
@@ -294,6 +285,23 @@ namespace Mibemex.Business.Visit_Summary
             finally
             {
                 isloading = loading;
+            }
+        }
+
+        /// <summary>
+        /// Puts the columns in the given order after the others, each moved to the last place in
+        /// turn. Under Mono setting DisplayIndex does not move the other columns: the columns are
+        /// sorted by it again and the tie with the column already in that place falls either way,
+        /// so a column not left last is given the place past the last one.
+        /// </summary>
+        public static void SetColumnOrder(DataGridView grid, IEnumerable<DataGridViewColumn> order)
+        {
+            int last = grid.Columns.Count - 1;
+            foreach (DataGridViewColumn column in order)
+            {
+                column.DisplayIndex = last;
+                if (column.DisplayIndex != last)
+                    column.DisplayIndex = last + 1;
             }
         }
 
