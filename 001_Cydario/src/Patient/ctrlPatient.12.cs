@@ -493,8 +493,7 @@ namespace Cydario.Patient
             {
                 VisitAuditPrep vap = new VisitAuditPrep();
                 // The selected rows are copied to an array first, because removing rows from the
-                // grid changes SelectedRows during the loop. Each row's Index is read at the
-                // moment of its removal.
+                // grid changes SelectedRows during the loop.
                 DataGridViewRow[] selcRows = new DataGridViewRow[dgrAuditPrep.SelectedRows.Count];
                 Dictionary<string, DataRow> tagList = (Dictionary<string, DataRow>)dgrAuditPrep.Tag;
 
@@ -511,7 +510,7 @@ namespace Cydario.Patient
                     {
                         tagList.Remove(vapData.VisitAuditPrepID);
                     }
-                    dgrAuditPrep.Rows.RemoveAt(row.Index);
+                    dt_AuditPrep.Rows.Remove(((DataRowView)row.DataBoundItem).Row);
                 }
 
                 AuditTrail at = new AuditTrail();

@@ -512,12 +512,12 @@ namespace Cydario.Patient
                                 {
                                     // Both revision times are cut to whole seconds, for example
                                     // 10:00:05.700 becomes 10:00:05, so a value that lost
-                                    // precision on the way still counts as equal and the entry is
-                                    // refreshed.
+                                    // precision on the way still counts as equal; only a newer
+                                    // revision drops the entry, for GetNewPatients to read again.
                                     var changedRevision = changedPatient.Item2.AddTicks(-(changedPatient.Item2.Ticks % TimeSpan.TicksPerSecond));
                                     var currentRevision = currentPatient.RevisionDate.AddTicks(-(currentPatient.RevisionDate.Ticks % TimeSpan.TicksPerSecond));
 
-                                    if(changedRevision >= currentRevision)
+                                    if(changedRevision > currentRevision)
                                     {
                                         patientLookup.Remove(revItem); 
                                     }

@@ -113,13 +113,13 @@ namespace Cydario.Tests.AuditPrep
             }
         }
     
-        /// <summary>Runs the Patient screen's CSV import of the file's text, answering the file window and the field matching.</summary>
-        static MibemexRun Import(MibemexRun run, string csv)
+        /// <summary>Runs the Patient screen's CSV import of the file's text (after first, on the Patient screen), answering the file window and the field matching.</summary>
+        static MibemexRun Import(MibemexRun run, string csv, Action<frmMain> first = null)
         {
             string file = System.IO.Path.GetTempFileName() + ".csv";
             System.IO.File.WriteAllText(file, csv);
             return run.LogIn()
-                .Then<frmMain>(f => f.Visible && f.Visit != null, f => MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrepImport").PerformClick())
+                .Then<frmMain>(f => f.Visible && f.Visit != null, f => { first?.Invoke(f); MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrepImport").PerformClick(); })
                 .Then<Form>(f => MibemexRun.All<Button>(f).Any(b => b.Text.Replace("&", "") == "Open"), f =>
                 {
                     MibemexRun.All<ComboBox>(f).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
@@ -131,13 +131,19 @@ namespace Cydario.Tests.AuditPrep
         const string Header = "PatientID,Patient Last Name,Patient First Name,Patient Gender,Patient Status,Visit Date,Attending ProviderID,PayorID,Provider EM Code,Notes\r\n";
 
         [Fact]
-        public void ImportedRowsAreStoredAndAConflictingPatientIsResolvedInTheConflictWindow()
+        public void ImportedRowsAreStoredAndListedWithoutOneDeletedBeforeAndAConflictingPatientIsResolvedInTheConflictWindow()
         {
             using (var run = new MibemexRun())
             {
                 string office = Seed();
+                new VisitAuditPrep().SaveAuditPrep(new clsVisitAuditPrepData { VisitAuditPrepID = "old", OfficeID = office, PatientID = "P1", Status = "Established", VisitDate = new DateTime(2024, 3, 1), Revision = 1, RevisionDate = DateTime.UtcNow });
                 bool asked = false;
-                Import(run, Header + "P1,Other,Kay,F,established,2024-03-04,AP1,PY1,99213,hello\r\nP5,Fresh,Fred,M,new,3/5/2024,AP1,,,\r\n")
+                string[] listed = null;
+                Import(run, Header + "P1,Other,Kay,F,established,2024-03-04,AP1,PY1,99213,hello\r\nP5,Fresh,Fred,M,new,3/5/2024,AP1,,,\r\n", f =>
+                    {
+                        f.ctrl_Patient.dgrAuditPrep.Rows[0].Selected = true;
+                        Call(f.ctrl_Patient, "DeleteAuditPreps");
+                    })
                     .Then<Mibemex.Business.frmSyncConflictInterface>(f => f.Visible, f =>
                     {
                         var grid = MibemexRun.All<DataGridView>(f).Single();
@@ -147,10 +153,12 @@ namespace Cydario.Tests.AuditPrep
                         MibemexRun.Click(f, "OK");
                     })
                     .Message("Import Complete")
-                    .Then<frmMain>(f => f.ctrl_Patient.dgrAuditPrep.Rows.Count == 2, f => { });
+                    .Then<frmMain>(f => f.ctrl_Patient.dgrAuditPrep.Rows.Count == 2, f =>
+                        listed = f.ctrl_Patient.dgrAuditPrep.Rows.Cast<DataGridViewRow>().Select(r => ((clsVisitAuditPrepData)r.Cells["Data"].Value).VisitAuditPrepID).OrderBy(o => o).ToArray());
                 run.Run();
                 Assert.True(asked);
                 var preps = new VisitAuditPrep().GetVisitAuditPrep(office).OrderBy(o => o.PatientID).ToList();
+                Assert.Equal(preps.Select(o => o.VisitAuditPrepID).OrderBy(o => o), listed);
                 Assert.Equal(new[] { "P1B Established AP1 PY1 FS1", "P5 New AP1  " }, preps.Select(o => string.Join(" ", o.PatientID, o.Status, o.AttendingProviderID, o.PayorID, o.FeeScheduleID)));
                 Assert.Contains("99213", Mibemex.DataConversion.GZipToString(preps[0].Procedures));
                 var patients = new Mibemex.DataAccess.Office.Patient.Patient();

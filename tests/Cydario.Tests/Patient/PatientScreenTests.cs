@@ -79,6 +79,53 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void APatientAddedAndEditedInManagementIsStillFoundAfterPollsAndAnOfficeChangeAndBack()
+        {
+            var seen = new List<string>();
+            int polls = 0, mark = int.MaxValue;
+            string Typed(frmMain f)
+            {
+                C<TextBox>(f, "txtPatientID").Text = "";
+                C<TextBox>(f, "txtPatientID").Text = "P101";
+                return C<TextBox>(f, "txtFirstName").Text + " " + C<TextBox>(f, "txtLastName").Text + " " + f.Visit.Status;
+            }
+            Run(f =>
+            {
+                f.OnDataChanged += (s, e) => { if (e.Area == "Timer") polls++; };
+                Click(C<Button>(f, "bttnPatientID"));
+            }, run =>
+            {
+                // A second office, and a poll every second in both.
+                run.Sql("INSERT INTO \"Offices\" VALUES ('north', 'North Office', 1); INSERT INTO \"UserOffices\" SELECT \"UserID\", 'north' FROM \"Users\";" +
+                    "INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'PollingInterval', '1', 1, now() FROM \"Offices\"");
+                run.Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
+                    {
+                        TabPage page = MibemexRun.All<TabControl>(m).First().SelectedTab;
+                        ((Button)MibemexRun.Find(page, "New")).PerformClick();
+                        page.Controls["PatientID"].Text = "P101";
+                        page.Controls["LastName"].Text = "Lee";
+                        page.Controls["FirstName"].Text = "An";
+                        ((Button)MibemexRun.Find(page, "Save")).PerformClick();
+                        page.Controls["FirstName"].Text = "Ann";   // the saved patient stays selected: an edit
+                        ((Button)MibemexRun.Find(page, "Save")).PerformClick();
+                        MibemexRun.Click(m, "Close");
+                    })
+                    .Then<frmMain>(f => polls >= 3 && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
+                    {
+                        seen.Add(Typed(f));
+                        MibemexRun.Menu(f, "Create/Change - Offices/Departments…").PerformClick();
+                    })
+                    .ChooseOffice("North Office")
+                    .Then<frmMain>(f => f.Text.EndsWith("North Office") && !Application.OpenForms.Cast<Form>().Any(o => o.Modal),
+                        f => MibemexRun.Menu(f, "Create/Change - Offices/Departments…").PerformClick())
+                    .ChooseOffice()
+                    .Then<frmMain>(f => f.Text.EndsWith(MibemexRun.Office) && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => mark = polls)
+                    .Then<frmMain>(f => polls >= mark + 3, f => seen.Add(Typed(f)));
+            });
+            Assert.Equal(new[] { "Ann Lee Established", "Ann Lee Established" }, seen);
+        }
+
+        [Fact]
         public void DemographicsAndProviderPayorAndFeeScheduleChoicesGoToTheVisitAndEachIsLoggedOnce()
         {
             string visit = null, feeAfterPayor = null;
