@@ -59,8 +59,8 @@ TRUNCATE "ServiceTypes", "CPTCodes", "Procedures", "DiagnosisCodes", "Modifiers"
 -- HistoryScreenID: 1 standard history, 2 IPPE, 3 AWV. ParentID -1 is the top level.
 INSERT INTO "ServiceTypes" VALUES
  (1000, -1, 'Office or Outpatient Visit', 1, 1, 1, false, 'Visits in the office or another outpatient setting.', '2000-01-01', '9999-12-31'),
- (1100, 1000, 'New Patient', 2, 1, 1, false, 'No professional service from the group in the last three years.', '2000-01-01', '9999-12-31'),
- (1200, 1000, 'Established Patient', 2, 1, 1, false, 'Seen by the group within the last three years.', '2000-01-01', '9999-12-31'),
+ (10001, 1000, 'New Patient', 2, 1, 1, false, 'No professional service from the group in the last three years.', '2000-01-01', '9999-12-31'),
+ (10002, 1000, 'Established Patient', 2, 1, 1, false, 'Seen by the group within the last three years.', '2000-01-01', '9999-12-31'),
  (1300, -1, 'Hospital Inpatient', 1, 1, 2, false, 'Services to patients admitted to the hospital.', '2000-01-01', '9999-12-31'),
  (1310, 1300, 'Initial Hospital Care', 2, 1, 2, false, 'First visit of the stay by this provider.', '2000-01-01', '9999-12-31'),
  (1320, 1300, 'Subsequent Hospital Care', 2, 1, 2, false, 'Later visits during the same stay.', '2000-01-01', '9999-12-31'),
@@ -71,19 +71,19 @@ INSERT INTO "ServiceTypes" VALUES
  (3010, 3000, 'Initial Preventive Physical Exam', 2, 2, 0, false, 'Once within the first year of Part B coverage.', '2011-01-01', '9999-12-31'),
  (3020, 3000, 'Annual Wellness Visit', 2, 3, 0, false, 'Yearly personalised prevention plan.', '2011-01-01', '9999-12-31'),
  (4100, -1, 'Telemedicine', 1, 1, 1, false, 'Visits held over audio and video.', '2020-03-01', '9999-12-31'),
- (4110, 4100, 'Telemedicine, Established Patient', 2, 1, 1, false, 'Remote visit with a known patient.', '2020-03-01', '9999-12-31'),
+ (41001, 4100, 'Telemedicine, Established Patient', 2, 1, 1, false, 'Remote visit with a known patient.', '2020-03-01', '9999-12-31'),
  (9000, -1, 'Problem with Documentation', 1, 1, 0, true, 'The record cannot support any service level.', '2000-01-01', '9999-12-31');
 
 INSERT INTO "CPTCodes" VALUES
- ('99202', 1100, 'New patient visit, straightforward decisions', false, true, '2021-01-01', '9999-12-31'),
- ('99203', 1100, 'New patient visit, low complexity', false, true, '2000-01-01', '9999-12-31'),
- ('99204', 1100, 'New patient visit, moderate complexity', false, true, '2000-01-01', '9999-12-31'),
- ('99205', 1100, 'New patient visit, high complexity', false, true, '2000-01-01', '9999-12-31'),
- ('99211', 1200, 'Established patient visit, minimal, staff only', true, false, '2000-01-01', '9999-12-31'),
- ('99212', 1200, 'Established patient visit, straightforward', true, false, '2000-01-01', '9999-12-31'),
- ('99213', 1200, 'Established patient visit, low complexity', true, false, '2000-01-01', '9999-12-31'),
- ('99214', 1200, 'Established patient visit, moderate complexity', true, false, '2000-01-01', '9999-12-31'),
- ('99215', 1200, 'Established patient visit, high complexity', true, false, '2000-01-01', '9999-12-31'),
+ ('99202', 10001, 'New patient visit, straightforward decisions', false, true, '2021-01-01', '9999-12-31'),
+ ('99203', 10001, 'New patient visit, low complexity', false, true, '2000-01-01', '9999-12-31'),
+ ('99204', 10001, 'New patient visit, moderate complexity', false, true, '2000-01-01', '9999-12-31'),
+ ('99205', 10001, 'New patient visit, high complexity', false, true, '2000-01-01', '9999-12-31'),
+ ('99211', 10002, 'Established patient visit, minimal, staff only', true, false, '2000-01-01', '9999-12-31'),
+ ('99212', 10002, 'Established patient visit, straightforward', true, false, '2000-01-01', '9999-12-31'),
+ ('99213', 10002, 'Established patient visit, low complexity', true, false, '2000-01-01', '9999-12-31'),
+ ('99214', 10002, 'Established patient visit, moderate complexity', true, false, '2000-01-01', '9999-12-31'),
+ ('99215', 10002, 'Established patient visit, high complexity', true, false, '2000-01-01', '9999-12-31'),
  ('99221', 1310, 'First hospital day, low level', false, true, '2000-01-01', '9999-12-31'),
  ('99222', 1310, 'First hospital day, middle level', false, true, '2000-01-01', '9999-12-31'),
  ('99223', 1310, 'First hospital day, high level', false, true, '2000-01-01', '9999-12-31'),
@@ -97,9 +97,9 @@ INSERT INTO "CPTCodes" VALUES
  ('G0402', 3010, 'Welcome to Medicare exam', false, true, '2011-01-01', '9999-12-31'),
  ('G0438', 3020, 'First annual wellness visit', false, true, '2011-01-01', '9999-12-31'),
  ('G0439', 3020, 'Later annual wellness visit', true, false, '2011-01-01', '9999-12-31'),
- ('99212', 4110, 'Established patient visit, straightforward', true, false, '2020-03-01', '9999-12-31'),
- ('99213', 4110, 'Established patient visit, low complexity', true, false, '2020-03-01', '9999-12-31'),
- ('99214', 4110, 'Established patient visit, moderate complexity', true, false, '2020-03-01', '9999-12-31');
+ ('99212', 41001, 'Established patient visit, straightforward', true, false, '2020-03-01', '9999-12-31'),
+ ('99213', 41001, 'Established patient visit, low complexity', true, false, '2020-03-01', '9999-12-31'),
+ ('99214', 41001, 'Established patient visit, moderate complexity', true, false, '2020-03-01', '9999-12-31');
 
 INSERT INTO "Procedures" VALUES
  ('11102', 'Skin biopsy by shave, first lesion', '2019-01-01', '9999-12-31'),
@@ -153,7 +153,7 @@ INSERT INTO "AddonPrimaries" VALUES
  ('G2211', '99212'), ('G2211', '99213'), ('G2211', '99214'), ('G2211', '99215');
 
 -- Question types by service type: 19 and 28 prolonged time, 23 split/shared, 36 first AWV,
--- 40 preventive split, 41 teaching physician.
+-- 39 incident-to, 40 preventive split, 41 teaching physician.
 INSERT INTO "QuestionTypes" VALUES
  (19, 1000, 'Prolonged Office or Other Outpatient', 'Office time past the top level', 'PT2021', false, '2021-01-01', '2022-12-31'),
  (28, 1000, 'Prolonged Services CPT/CMS', 'Time beyond the highest level', 'PT2023', false, '2023-01-01', '9999-12-31'),
@@ -161,6 +161,7 @@ INSERT INTO "QuestionTypes" VALUES
  (23, 1000, 'Split/Shared', 'Visit shared by a physician and a practitioner', 'SS', false, '2022-01-01', '9999-12-31'),
  (23, 1300, 'Split/Shared', 'Visit shared by a physician and a practitioner', 'SS', false, '2022-01-01', '9999-12-31'),
  (36, 3020, 'Initial AWV', 'Whether this is the first wellness visit', 'AWV', true, '2011-01-01', '9999-12-31'),
+ (39, 1000, 'Incident To', 'Service by staff billed under the physician', 'IT', false, '2000-01-01', '9999-12-31'),
  (40, 2800, 'Preventive Split', 'Problem treated during a check-up', 'PS', false, '2000-01-01', '9999-12-31'),
  (41, 1000, 'Teaching Physician', 'Resident involved in the visit', 'TP', false, '2000-01-01', '9999-12-31'),
  (41, 1300, 'Teaching Physician', 'Resident involved in the visit', 'TP', false, '2000-01-01', '9999-12-31');
@@ -175,6 +176,7 @@ INSERT INTO "OtherQuestions" VALUES
  (23, 2, 'SS', 'Are both providers named in the note?', 'Both named', NULL, false, '2022-01-01', '9999-12-31'),
  (36, 1, 'AWV', 'Is this the first wellness visit for the patient?', 'First', NULL, false, '2011-01-01', '9999-12-31'),
  (36, 2, 'AWV', 'Has the patient had a wellness visit before?', 'Repeat', NULL, false, '2011-01-01', '9999-12-31'),
+ (39, 1, 'IT', 'Were the incident-to requirements met (physician plan of care, direct supervision)?', 'Incident to', true, false, '2000-01-01', '9999-12-31'),
  (40, 1, 'PS', 'Was a separate problem treated beyond the check-up?', 'Separate problem', NULL, false, '2000-01-01', '9999-12-31'),
  (40, 2, 'PS', 'Is the problem work documented apart from the check-up?', 'Separate note', NULL, false, '2000-01-01', '9999-12-31'),
  (41, 1, 'TP', 'Was the teaching physician present for the key portion?', 'Present', NULL, false, '2000-01-01', '9999-12-31'),
@@ -192,6 +194,8 @@ INSERT INTO "QuestionValidations" VALUES
  (23, 2, 'N-', false, '', NULL, 'FS', '2022-01-01', '9999-12-31'),
  (36, 1, 'YN', true, 'Initial', 'G0438', NULL, '2011-01-01', '9999-12-31'),
  (36, 2, 'NY', true, 'Subsequent', 'G0439', NULL, '2011-01-01', '9999-12-31'),
+ (39, 1, 'Y', true, 'Y', NULL, NULL, '2000-01-01', '9999-12-31'),
+ (39, 2, 'N', false, 'N', NULL, NULL, '2000-01-01', '9999-12-31'),
  (40, 1, 'YY', true, '25', '25', NULL, '2000-01-01', '9999-12-31'),
  (40, 2, 'N-', false, '', NULL, '25', '2000-01-01', '9999-12-31'),
  (41, 1, 'YYY-', true, 'GC', 'GC', NULL, '2000-01-01', '9999-12-31'),
@@ -245,22 +249,22 @@ INSERT INTO "ExamElements" VALUES
 
 -- Levels: history 1 problem focused .. 4 comprehensive; exam the same; decision 1 straightforward .. 4 high.
 INSERT INTO "CPTCodeLevels" VALUES
- ('99203', 1100, 3, 3, 2, 30, '2000-01-01', '2020-12-31'), ('99204', 1100, 4, 4, 3, 45, '2000-01-01', '2020-12-31'),
- ('99205', 1100, 4, 4, 4, 60, '2000-01-01', '2020-12-31'),
- ('99202', 1100, NULL, NULL, 1, 15, '2021-01-01', '9999-12-31'), ('99203', 1100, NULL, NULL, 2, 30, '2021-01-01', '9999-12-31'),
- ('99204', 1100, NULL, NULL, 3, 45, '2021-01-01', '9999-12-31'), ('99205', 1100, NULL, NULL, 4, 60, '2021-01-01', '9999-12-31'),
- ('99212', 1200, 1, 1, 1, 10, '2000-01-01', '2020-12-31'), ('99213', 1200, 2, 2, 2, 15, '2000-01-01', '2020-12-31'),
- ('99214', 1200, 3, 3, 3, 25, '2000-01-01', '2020-12-31'), ('99215', 1200, 4, 4, 4, 40, '2000-01-01', '2020-12-31'),
- ('99212', 1200, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 1200, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
- ('99214', 1200, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31'), ('99215', 1200, NULL, NULL, 4, 40, '2021-01-01', '9999-12-31'),
+ ('99203', 10001, 3, 3, 2, 30, '2000-01-01', '2020-12-31'), ('99204', 10001, 4, 4, 3, 45, '2000-01-01', '2020-12-31'),
+ ('99205', 10001, 4, 4, 4, 60, '2000-01-01', '2020-12-31'),
+ ('99202', 10001, NULL, NULL, 1, 15, '2021-01-01', '9999-12-31'), ('99203', 10001, NULL, NULL, 2, 30, '2021-01-01', '9999-12-31'),
+ ('99204', 10001, NULL, NULL, 3, 45, '2021-01-01', '9999-12-31'), ('99205', 10001, NULL, NULL, 4, 60, '2021-01-01', '9999-12-31'),
+ ('99212', 10002, 1, 1, 1, 10, '2000-01-01', '2020-12-31'), ('99213', 10002, 2, 2, 2, 15, '2000-01-01', '2020-12-31'),
+ ('99214', 10002, 3, 3, 3, 25, '2000-01-01', '2020-12-31'), ('99215', 10002, 4, 4, 4, 40, '2000-01-01', '2020-12-31'),
+ ('99212', 10002, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 10002, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
+ ('99214', 10002, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31'), ('99215', 10002, NULL, NULL, 4, 40, '2021-01-01', '9999-12-31'),
  ('99221', 1310, 3, 3, 1, 30, '2000-01-01', '9999-12-31'), ('99222', 1310, 4, 4, 3, 50, '2000-01-01', '9999-12-31'),
  ('99223', 1310, 4, 4, 4, 70, '2000-01-01', '9999-12-31'),
  ('99231', 1320, 1, 1, 1, 15, '2000-01-01', '9999-12-31'), ('99232', 1320, 2, 2, 3, 25, '2000-01-01', '9999-12-31'),
  ('99233', 1320, 3, 3, 4, 35, '2000-01-01', '9999-12-31'),
- ('99212', 4110, 1, 1, 1, 10, '2020-03-01', '2020-12-31'), ('99213', 4110, 2, 2, 2, 15, '2020-03-01', '2020-12-31'),
- ('99214', 4110, 3, 3, 3, 25, '2020-03-01', '2020-12-31'),
- ('99212', 4110, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 4110, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
- ('99214', 4110, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31');
+ ('99212', 41001, 1, 1, 1, 10, '2020-03-01', '2020-12-31'), ('99213', 41001, 2, 2, 2, 15, '2020-03-01', '2020-12-31'),
+ ('99214', 41001, 3, 3, 3, 25, '2020-03-01', '2020-12-31'),
+ ('99212', 41001, NULL, NULL, 1, 10, '2021-01-01', '9999-12-31'), ('99213', 41001, NULL, NULL, 2, 20, '2021-01-01', '9999-12-31'),
+ ('99214', 41001, NULL, NULL, 3, 30, '2021-01-01', '9999-12-31');
 
 -- A risk element retired at the end of 2022.
 INSERT INTO "RiskElements" VALUES

@@ -19,7 +19,7 @@ namespace Cydario.Tests.End
             string help = null;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 Assert.True(Find<Button>(end, "bttnCodeHelp").Visible);     // no levels: no code
@@ -48,7 +48,7 @@ namespace Cydario.Tests.End
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2022, 6, 1);
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);

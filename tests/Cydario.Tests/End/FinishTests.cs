@@ -46,7 +46,7 @@ namespace Cydario.Tests.End
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99214");
@@ -94,7 +94,7 @@ namespace Cydario.Tests.End
             Run(main =>
             {
                 Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2020, 6, 15);   // history and exam levels give the reviewer's code
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Find<ComboBox>(main, "cboPayor").SelectedIndex = Find<ComboBox>(main, "cboPayor").FindString("Payor One");
                 Click(main, "bttnNoteMacros");
                 Click(main, "bttnHistory");
@@ -118,7 +118,7 @@ namespace Cydario.Tests.End
                 Assert.Equal(feeSchedule, main.Visit.Final.FeeScheduleID);
                 clsVisitMasterData saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID);
                 Assert.Equal("P100", saved.PatientID);
-                Assert.Equal(1200, saved.ServiceTypeID);
+                Assert.Equal(10002, saved.ServiceTypeID);
                 Assert.Equal("99213", saved.Final.ProviderCode);
                 Assert.Equal(25, saved.Final.FaceToFaceTime);
                 Assert.Contains(saved.Procedures, p => p.Provider && p.Ordinal == -1 && p.Code == "99213" && p.dblFee == 70);
@@ -161,7 +161,7 @@ namespace Cydario.Tests.End
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Find<ComboBox>(main, "cboPayor").SelectedIndex = Find<ComboBox>(main, "cboPayor").FindString("Payor One");   // its fee schedule: Fees One
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
@@ -179,7 +179,7 @@ namespace Cydario.Tests.End
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "End");
                 PickProviderCode(Find<ctrlEnd>(main), "99212");
                 string id = main.Visit.VisitID, office = main.SelectedOffice.OfficeID;
@@ -196,7 +196,7 @@ namespace Cydario.Tests.End
             {
                 Run(main =>
                 {
-                    Ready(main, 1200);
+                    Ready(main, 10002);
                     Click(main, "End");
                     PickProviderCode(Find<ctrlEnd>(main), "99213");
                     Click(main, "bttnFinish");
@@ -257,7 +257,7 @@ namespace Cydario.Tests.End
             bool refused = false;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "End");
                 PickProviderCode(Find<ctrlEnd>(main), "99213");
                 string id = main.Visit.VisitID;
@@ -291,7 +291,7 @@ namespace Cydario.Tests.End
             clsVisitMasterData stored = null;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99214");

@@ -101,7 +101,7 @@ namespace Cydario.Tests.MainWindow
             {
                 run.Then<frmActivation>(f => f.Visible, f => MibemexRun.Click(f, "Read-Only Report Viewer"))
                     .Login(MibemexRun.Admin, MibemexRun.AdminPassword).ChooseOffice()
-                    .Then<frmMain>(Shown, f => { Fill(f, 1100); f.Close(); }).Run();
+                    .Then<frmMain>(Shown, f => { Fill(f, 10001); f.Close(); }).Run();
                 Assert.Empty(run.Unexpected);
             }
         }
@@ -121,7 +121,7 @@ namespace Cydario.Tests.MainWindow
                     Fill(f, 3010);
                     f.bttnHistory.PerformClick();
                     seen.Add(Screen(f));
-                    Fill(f, 1100);
+                    Fill(f, 10001);
                     f.bttnHistory.PerformClick();
                     seen.Add(Screen(f));
                     Field<Button>(f, "bttnExam").PerformClick();
@@ -198,7 +198,7 @@ namespace Cydario.Tests.MainWindow
                 run.LogIn()
                     .Then<frmMain>(Shown, f =>
                     {
-                        Fill(f, 1200);
+                        Fill(f, 10002);
                         before = f.Visit;
                         Field<ToolStripMenuItem>(f, "chooseCreateChangeOfficesDepartmentsToolStripMenuItem").PerformClick();
                     })
@@ -215,7 +215,7 @@ namespace Cydario.Tests.MainWindow
                     {
                         user = f.SelectedUser.UserName + " / " + f.SelectedOffice.Name;
                         treeAfterUser = ServiceTree(f).Enabled;
-                        Fill(f, 1200);
+                        Fill(f, 10002);
                         f.bttnHistory.PerformClick();
                         screen = Screen(f);
                     }).Run();
@@ -232,7 +232,7 @@ namespace Cydario.Tests.MainWindow
         static MibemexRun SaveVisit(MibemexRun run, Func<frmMain, bool> ready, Action<string> saved) =>
             run.Then<frmMain>(f => ready(f) && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
             {
-                Fill(f, 1200);
+                Fill(f, 10002);
                 saved(f.Visit.VisitID);
                 Screens.ScreenJobTests.Click(f, "End");
                 Screens.ScreenJobTests.Click(f, "bttnFinish");
@@ -289,7 +289,7 @@ namespace Cydario.Tests.MainWindow
                 Preference(run, "ClientTimeout", "-1");
                 bool stayed = false;
                 run.LogIn()
-                    .Then<frmMain>(Shown, f => { Fill(f, 1100); f.Close(); })
+                    .Then<frmMain>(Shown, f => { Fill(f, 10001); f.Close(); })
                     .Error("Mibemex", "Cancel")
                     .Then<frmMain>(f => f.Visible, f => { stayed = true; f.Close(); })
                     .Error("Mibemex", "&No").Run();

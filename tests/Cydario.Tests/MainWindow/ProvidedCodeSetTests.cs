@@ -35,7 +35,7 @@ namespace Cydario.Tests.MainWindow
         {
             using (new ProvidedDatabase())
             {
-                var service = new clsServiceTypesData { ServiceTypeID = 1200, ParentID = 1000 };
+                var service = new clsServiceTypesData { ServiceTypeID = 10002, ParentID = 1000 };
                 var asked = clsOtherQuestions.GetOtherQuestionsByTypeDescending(41, new DateTime(2024, 5, 1), service, true, false);
                 Assert.Equal(new[] { 4, 3, 2, 1 }, asked.Select(q => q.Number));
                 // A type the service does not allow gives none, unless the service is a documentation

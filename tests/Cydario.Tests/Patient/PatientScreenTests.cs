@@ -68,7 +68,7 @@ namespace Cydario.Tests.Patient
             {
                 string Shown() => C<TextBox>(f, "txtFirstName").Text + " " + C<TextBox>(f, "txtLastName").Text + " " + f.Visit.Patient?.DOB + " " + f.Visit.Patient?.Gender + " "
                     + f.Visit.Status + (C<RadioButton>(f, "rbtnFemale").Checked ? " female" : "") + (C<RadioButton>(f, "rbtnEstablished").Checked ? " established" : "");
-                Service(f, 1200);
+                Service(f, 10002);
                 foreach (string id in new[] { "P1", "P9", "" })
                 {
                     C<TextBox>(f, "txtPatientID").Text = id;
@@ -157,7 +157,7 @@ namespace Cydario.Tests.Patient
             var seen = new List<string>();
             Run(f =>
             {
-                foreach (int id in new[] { 1200, 1310, 2820 })
+                foreach (int id in new[] { 10002, 1310, 2820 })
                 {
                     Service(f, id);
                     seen.Add(f.Service.ServiceTypeID + (C<CheckBox>(f, "cbxSplitVisit").Enabled ? " split" : "") + (C<CheckBox>(f, "cbxSharedVisit").Enabled ? " shared" : ""));
@@ -165,7 +165,7 @@ namespace Cydario.Tests.Patient
                 C<CheckBox>(f, "cbxSplitVisit").Checked = true;
                 seen.Add(Tabs(f));
             });
-            Assert.Equal(new[] { "1200 shared", "1310", "2820 split shared", "Preventive Split" }, seen);
+            Assert.Equal(new[] { "10002 shared", "1310", "2820 split shared", "Preventive Split" }, seen);
         }
 
         [Fact]
@@ -176,7 +176,7 @@ namespace Cydario.Tests.Patient
             {
                 var date = C<DateTimePicker>(f, "dtpVisitDate");
                 string Shown() => Nodes(C<TreeView>(f, "lbxServiceType").Nodes).Count() + " " + Tabs(f) + (C<CheckBox>(f, "cbxSharedVisit").Visible ? " shared" : "");
-                Service(f, 1200);
+                Service(f, 10002);
                 Assert.True(((Control)C<TabControl>(f, "tabcPatientTabs").SelectedTab).Visible);   // the first tab left is shown
                 date.Value = new DateTime(2010, 6, 1);
                 seen.Add(Shown());
@@ -185,7 +185,28 @@ namespace Cydario.Tests.Patient
                 date.Value = DateTime.Today.AddDays(3);
                 seen.Add((f.Visit.VisitDate.Date == DateTime.Today) + " " + (date.Value.Date == DateTime.Today));
             }, run => run.Message("Note: The selected Visit Date is in the future."));
-            Assert.Equal(new[] { "10 ", "15 Prolonged Services CPT/CMS shared", "True True" }, seen);
+            Assert.Equal(new[] { "10 Incident To", "15 Incident To;Prolonged Services CPT/CMS shared", "True True" }, seen);
+        }
+
+        [Fact]
+        public void A2022OfficeVisitIsRecommendedAMAItsProlongedTimeIsRemindedAndIncidentToGivesItsModifier()
+        {
+            var seen = new List<string>();
+            Run(f =>
+            {
+                C<DateTimePicker>(f, "dtpVisitDate").Value = new DateTime(2022, 6, 15);
+                Service(f, 10002);
+                seen.Add(f.DecisionController.RecommendedDecisionType.ToString());
+                f.Visit.Final.ProlongedTime = 20;
+                seen.Add(Mibemex.MibemexVariables.GetData<frmContainer>("ControlContainer").CheckProlongedNeedsAnswer().ToString());
+                TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Incident To"));
+                foreach (bool yes in new[] { true, false })
+                {
+                    Answer(tab, 1, yes);
+                    seen.Add(f.Visit.MetIncidentToRequirements + " " + string.Join(",", f.lstModifiers));
+                }
+            });
+            Assert.Equal(new[] { "AMA", "True", "True Y", "False N" }, seen);
         }
 
         [Fact]
@@ -194,7 +215,7 @@ namespace Cydario.Tests.Patient
             var seen = new List<string>();
             Run(f =>
             {
-                Service(f, 1200);
+                Service(f, 10002);
                 C<CheckBox>(f, "cbxSharedVisit").Checked = true;
                 TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Split/Shared"));
                 foreach (bool yes in new[] { true, false })
@@ -213,7 +234,7 @@ namespace Cydario.Tests.Patient
             var seen = new List<string>();
             Run(f =>
             {
-                Service(f, 1200);
+                Service(f, 10002);
                 var box = C<CheckBox>(f, "cbxTeachingPhysician");
                 Click(box);
                 TabPage tab = C<TabControl>(f, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Teaching Physician"));

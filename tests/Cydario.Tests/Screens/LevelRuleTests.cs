@@ -70,13 +70,13 @@ namespace Cydario.Tests.Screens
                 Levels.Add(new clsCPTCodeLevelsData { Code = code, ServiceTypeID = service, HistoryLevel = h, ExamLevel = e, DecisionLevel = d, Minutes = minutes, BeginDate = begin, EndDate = end });
             }
             DateTime from = new DateTime(2000, 1, 1), to = new DateTime(2020, 12, 31), from21 = new DateTime(2021, 1, 1), ever = DateTime.MaxValue;
-            Add("99203", 1100, true, 3, 3, 2, 30, from, to);
-            Add("99204", 1100, true, 4, 4, 3, 45, from, to);
-            Add("99212", 1200, false, 1, 1, 1, 10, from, to);
-            Add("99213", 1200, false, 2, 2, 2, 15, from, to);
-            Add("99214", 1200, false, 3, 3, 3, 25, from, to);
-            Add("99213", 1200, false, null, null, 2, 20, from21, ever);
-            Add("99214", 1200, false, null, null, 3, 30, from21, ever);
+            Add("99203", 10001, true, 3, 3, 2, 30, from, to);
+            Add("99204", 10001, true, 4, 4, 3, 45, from, to);
+            Add("99212", 10002, false, 1, 1, 1, 10, from, to);
+            Add("99213", 10002, false, 2, 2, 2, 15, from, to);
+            Add("99214", 10002, false, 3, 3, 3, 25, from, to);
+            Add("99213", 10002, false, null, null, 2, 20, from21, ever);
+            Add("99214", 10002, false, null, null, 3, 30, from21, ever);
             Codes.Add(new clsCPTCodeData { Code = "G0402", ServiceTypeID = 3010, New = true, BeginDate = from, EndDate = ever });
         }
 
@@ -87,15 +87,15 @@ namespace Cydario.Tests.Screens
         public void CodeCalculatorRules()
         {
             // Established before 2021: two of three.
-            Assert.Equal("99214", Pick(1200, Before2021, false, 3, 3, 1));
-            Assert.Equal("99212", Pick(1200, Before2021, false, 3, 3, 1, requireMDM: true));
+            Assert.Equal("99214", Pick(10002, Before2021, false, 3, 3, 1));
+            Assert.Equal("99212", Pick(10002, Before2021, false, 3, 3, 1, requireMDM: true));
             // New patient: all three.
-            Assert.Equal("99203", Pick(1100, Before2021, true, 4, 4, 2));
-            Assert.Equal("", Pick(1100, Before2021, true, 4, 2, 4));
+            Assert.Equal("99203", Pick(10001, Before2021, true, 4, 4, 2));
+            Assert.Equal("", Pick(10001, Before2021, true, 4, 2, 4));
             // 2021 office codes: the decision alone, or time where the visit prefers it.
-            Assert.Equal("99213", Pick(1200, After2021, false, 0, 0, 2));
-            Assert.Equal("99214", Pick(1200, After2021, false, 0, 0, 1, 35, byTime: true));
-            Assert.Equal("", Pick(1200, After2021, false, 0, 0, 1, 15, byTime: true));
+            Assert.Equal("99213", Pick(10002, After2021, false, 0, 0, 2));
+            Assert.Equal("99214", Pick(10002, After2021, false, 0, 0, 1, 35, byTime: true));
+            Assert.Equal("", Pick(10002, After2021, false, 0, 0, 1, 15, byTime: true));
             // A service whose only code asks for no levels.
             Assert.Equal("G0402", Pick(3010, After2021, true, 0, 0, 0));
         }

@@ -66,7 +66,7 @@ namespace Cydario.Tests.Screens
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "bttnHistory");
                 var history = Find<ctrlHistory>(main);
                 Assert.True(history.Visible);
@@ -98,7 +98,7 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "Exam");
                 var exam = Find<ctrlExam>(main);
                 var lists = FindAll<ExamListView>(exam).ToList();
@@ -123,7 +123,7 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "Decision");
                 var ama = Find<ctrlAMADecision>(main);
                 Assert.True(ama.Visible);
@@ -164,7 +164,7 @@ namespace Cydario.Tests.Screens
             bool prompted = false;
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "Decision");
                 Assert.True(Find<ctrlAMADecision>(main).Visible);
                 Click(main, "Decision");
@@ -178,7 +178,7 @@ namespace Cydario.Tests.Screens
                 main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
                 Count(Find<ctrlMarshfieldDecision>(main), "Established problems, stable", 1);
                 Click(main, "Patient");
-                SelectService(main, 1100);
+                SelectService(main, 10001);
                 Click(main, "Decision");
                 Assert.True(prompted);
                 Assert.Equal((int)DecisionType.AMA, main.Visit.Final.DecisionTypeID);
@@ -191,7 +191,7 @@ namespace Cydario.Tests.Screens
         {
             Run(main =>
             {
-                Ready(main, 1200);
+                Ready(main, 10002);
                 Click(main, "Decision");
                 var ama = Find<ctrlAMADecision>(main);
                 Count(ama, "Stable chronic", 1);

@@ -26,7 +26,7 @@ namespace Cydario.Tests.VisitSummaries
                 bool patientScreen = false, chiefComplaint = false;
                 run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, main =>
                 {
-                    Ready(main, 1200);
+                    Ready(main, 10002);
                     Click(main, "bttnHistory");
                     Find<ctrlHistory>(main).cbxChiefComplaintDocumented.Checked = true;
                     Click(main, "End");
@@ -79,7 +79,7 @@ namespace Cydario.Tests.VisitSummaries
                 string id = null, entered = null, fresh = null, reopened = null;
                 run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, main =>
                 {
-                    Ready(main, 1200);
+                    Ready(main, 10002);
                     Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2022, 6, 15);
                     Click(main, "Decision");
                     main.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
