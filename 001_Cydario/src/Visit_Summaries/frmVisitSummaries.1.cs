@@ -420,6 +420,7 @@ namespace Cydario.Visit_Summaries
             try
             {
                 grdVisits.DataSource = table;
+                cls_VisitSummary.LoadGridLayout(null);   // the new table's columns take the layout
                 // Under Mono GetRowCount(None) in grdVisits_DataSourceChanged counts no rows, so
                 // the buttons that need visits are set here from the grid's rows.
                 bttnReports.Enabled = bttnPrintSelected.Enabled = grdVisits.Rows.Count > 0;
