@@ -27,7 +27,6 @@ namespace Mibemex.Dialog
         private readonly Label lblReason = new Label();
         private readonly Label lblMessage = new Label();
         private readonly LinkLabel lnkLink = new LinkLabel();
-        private readonly List<Button> buttons = new List<Button>();
 
         public frmError(DialogInfo.DialogInfo dialogInfo)
         {
@@ -76,7 +75,6 @@ namespace Mibemex.Dialog
         private Button AddButton(string text, DialogResult result)
         {
             Button button = new Button { Text = text, DialogResult = result, Size = new Size(80, 26) };
-            buttons.Add(button);
             Controls.Add(button);
             return button;
         }
@@ -129,6 +127,7 @@ namespace Mibemex.Dialog
                 y += size.Height + 12;
             }
             y = Math.Max(y, 56);
+            List<Button> buttons = Controls.OfType<Button>().ToList();
             int x = info.DlgButtons == DialogInfo.DialogButtons.Left ? 12 : 480 - 80 * buttons.Count - 6 * (buttons.Count - 1);
             foreach (Button button in info.DlgButtons == DialogInfo.DialogButtons.Left ? buttons : Enumerable.Reverse(buttons))
             {
