@@ -188,9 +188,9 @@ namespace Cydario.Tests.Login
                             steps.Dequeue();
                             Done.Add(step.name + " " + form.Text);
                             Trace("step " + step.name + " " + form.Text);
+                            acting.Add(form); // from now, so that the run does not end before the step has run
                             form.BeginInvoke((Action)(() =>
                             {
-                                acting.Add(form);
                                 try { step.act(form); }
                                 catch (Exception ex) { failure = failure ?? ex; Trace("failed " + ex); ending = true; }
                                 finally { acting.Remove(form); }
