@@ -19,8 +19,10 @@ namespace Cydario.Tests.Tools
         {
             var seen = new List<Form>();
             var shown = new List<string>();
+            var thread = System.Threading.Thread.CurrentThread;
             EventHandler idle = (s, e) =>
             {
+                if (System.Threading.Thread.CurrentThread != thread) return; // Mono raises Idle on every thread's loop, the splash's too
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !seen.Contains(f)).ToList())
                 {
                     seen.Add(form);
