@@ -237,6 +237,7 @@ namespace Cydario.End
             txtHistoryLevel.Text = frm_Main.HistoryValue;
             txtExamLevel.Text = frm_Main.ExamValue;
             txtDecisionLevel.Text = frm_Main.DecisionValue;
+            SetDecisionHeaders();
             GetDecisionLevels();
             nudConversionFactor.Value = (decimal)Visit.FeeConversionFactor;
 

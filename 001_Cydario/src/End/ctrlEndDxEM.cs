@@ -1521,6 +1521,7 @@ namespace Cydario.End
             // CRITICAL: Add the modifiers BEFORE the procedure gets set, as the EM binding inside of it exists for very long, and we need to ensure the data is loaded.
             LoadModifiers(value.lstModifiers);
             Provider = value.Provider;
+            HandleToggleButtonVisiblility();
             
             if (Provider)
             {
@@ -1940,7 +1941,11 @@ namespace Cydario.End
                     else 
                     {
                         Procedure = ProcedureText;
-                        Visit.Final.UserCode = ProcedureText;
+                        // With DC the reviewer's code is the one picked for medical necessity,
+                        // which a recalculated code, such as the one after a visit is loaded,
+                        // does not replace.
+                        if (!Visit.Final.DC)
+                            Visit.Final.UserCode = ProcedureText;
                     }
 
                     SetFeesAndRVUs();

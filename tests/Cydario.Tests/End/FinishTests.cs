@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Cydario.End;
 using Cydario.Finish;
 using Cydario.Tests.Login;
+using Cydario.Visit_Summaries;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
@@ -285,16 +286,20 @@ namespace Cydario.Tests.End
         }
 
         [Fact]
-        public void MedicalNecessityQuestionTwoYesTakesTheCodeClickedAndTheSaveStoresItWithDC()
+        public void MedicalNecessityQuestionTwoYesTakesTheCodeClickedAndTheSaveStoresItWithDCAndKeepsItWhenReopenedAndSavedAgain()
         {
-            string id = null, office = null;
-            clsVisitMasterData stored = null;
+            string id = null, office = null, reopened = null;
+            clsVisitMasterData stored = null, storedAgain = null;
             Run(main =>
             {
+                Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2020, 6, 15);   // a Marshfield visit
                 Ready(main, 10002);
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99214");
+                Find<CheckBox>(end, "cbxUseTypicalTimeSpent").Checked = true;
+                Find<TextBox>(end, "txtFaceToFace").Text = "40";
+                Assert.Equal("99215", main.Visit.Final.UserCode);   // the calculator's code
                 Find<Button>(end, "bttnMedicalNecessity").PerformClick();
                 var questions = FindAll<Mibemex.Business.End.ctrlEndQuestion>(end).OrderBy(o => o.QuestionNumber).ToList();
                 Find<Button>(questions[0], "bttnNo").PerformClick();
@@ -311,9 +316,30 @@ namespace Cydario.Tests.End
                 office = main.SelectedOffice.OfficeID;
                 Click(main, "bttnFinish");
             }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
-                .Then<frmMain>(f => f.Visible && f.Visit.VisitID != id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => stored = new VisitMaster().GetVisitMaster(id, office)));
-            Assert.Equal("99213", stored.Final.UserCode);
-            Assert.True(stored.Final.DC);
+                .Then<frmMain>(f => f.Visible && f.Visit.VisitID != id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
+                {
+                    stored = new VisitMaster().GetVisitMaster(id, office);
+                    Find<DateTimePicker>(f, "dtpVisitDate").Value = new DateTime(2022, 6, 15);   // the End screen takes the AMA wording
+                    MibemexRun.Menu(f, "Visit Summaries").PerformClick();
+                })
+                .Then<frmVisitSummaries>(f => f.Visible, f => Find<RadioButton>(f, "rbtnAuditDate").Checked = true)   // the visit date lies in 2020
+                .Then<frmVisitSummaries>(f => f.Visible && MibemexRun.All<DataGridView>(f).Single().Rows.Count > 0, f =>
+                {
+                    VisitSummaries.VisitSummariesTests.Select(f, id);
+                    MibemexRun.Click(f, "&Edit Visit");
+                })
+                .Then<frmMain>(f => f.Visible && f.Visit.VisitID == id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), main =>
+                {
+                    Click(main, "End");
+                    var end = Find<ctrlEnd>(main);
+                    reopened = Find<ComboBox>(end, "cboVariance").Text + " " + Find<Label>(end, "lblMDMSub1").Text;
+                    Click(main, "bttnFinish");
+                })
+                .Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                .Then<frmMain>(f => f.Visible && f.Visit.VisitID != id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => storedAgain = new VisitMaster().GetVisitMaster(id, office)));
+            Assert.Equal("99213 True 1", string.Join(" ", stored.Final.UserCode, stored.Final.DC, stored.Final.Variance));
+            Assert.Equal("1 Diag./Mgmt. Options", reopened);   // the stored variance and the Marshfield wording
+            Assert.Equal("99213 True 1", string.Join(" ", storedAgain.Final.UserCode, storedAgain.Final.DC, storedAgain.Final.Variance));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cydario.Decision;
 using Cydario.End;
@@ -67,7 +68,8 @@ namespace Cydario.Tests.VisitSummaries
             var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
             return Screen(Find<ctrlMarshfieldDecision>(main)) + " | " + Screen(Find<ctrlAMADecision>(main))
                 + " | " + string.Join(" ", new[] { "txtDecisionLevel", "txtMDMSub1", "txtMDMSub2", "txtMDMRisk" }.Select(b => Find<TextBox>(end, b).Text))
-                + " | " + string.Join(" ", new[] { "bttnPreferTime", "bttnMDMRequired" }.Select(b => Find<Button>(reviewer, b).BackColor == Color.Maroon))
+                + " | " + string.Join(" ", new[] { "bttnPreferTime", "bttnMDMRequired" }.Select(b => Find<Button>(reviewer, b).Visible + " " + (Find<Button>(reviewer, b).BackColor == Color.Maroon)))
+                + " | " + Find<Label>(end, "lblMDMSub1").Text
                 + " | " + string.Join(" ", main.lstModifiers);
         }
 
@@ -76,7 +78,7 @@ namespace Cydario.Tests.VisitSummaries
         {
             using (var run = new MibemexRun())
             {
-                string id = null, entered = null, fresh = null, reopened = null;
+                string id = null, entered = null, fresh = null, reopened = null, answered = null;
                 run.LogIn().Then<frmMain>(f => f.Visible && f.Visit != null, main =>
                 {
                     Ready(main, 10002);
@@ -92,6 +94,8 @@ namespace Cydario.Tests.VisitSummaries
                     Count(ama, "Prior external notes", 1);
                     FindAll<CheckBox>(ama).First(c => c.Text.Contains("independent historian")).Checked = true;
                     CheckRisk(ama, "Prescription drug management");
+                    TabPage incidentTo = Find<TabControl>(main, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Incident To"));
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(FindAll<Button>(incidentTo).First(b => b.Text == "Y"), new object[] { EventArgs.Empty });   // its tab is not shown
                     Click(main, "End");
                     var end = Find<ctrlEnd>(main);
                     var reviewer = FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider);
@@ -110,6 +114,7 @@ namespace Cydario.Tests.VisitSummaries
                     .Then<frmMain>(f => f.Visible && f.Visit.VisitID != id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
                     {
                         fresh = Decision(f);
+                        Find<DateTimePicker>(f, "dtpVisitDate").Value = new DateTime(2024, 6, 1);   // hides the toggles
                         MibemexRun.Menu(f, "Visit Summaries").PerformClick();
                     })
                     .Then<frmVisitSummaries>(f => f.Visible, f => Find<RadioButton>(f, "rbtnAuditDate").Checked = true)   // the visit date lies in 2022
@@ -120,13 +125,16 @@ namespace Cydario.Tests.VisitSummaries
                     })
                     .Then<frmMain>(f => f.Visible && f.Visit.VisitID == id && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), main =>
                     {
+                        TabPage incidentTo = Find<TabControl>(main, "tabcPatientTabs").TabPages.Cast<TabPage>().First(t => t.Text.Contains("Incident To"));
+                        answered = incidentTo.Text + " " + (FindAll<Button>(incidentTo).First(b => b.Text == "Y").BackColor == Color.Maroon);
                         Click(main, "End");
                         reopened = Decision(main);
                     });
                 run.Run();
-                Assert.Equal("0 0 1 0 0 0100000 00000000 Decision: Straightforward | 0 2 0 0 0 0 1 0 0 100 00100000 Decision: Moderate | Moderate Moderate Limited Moderate | True True | DC", entered);
-                Assert.Equal("0 0 0 0 0 0000000 00000000 Decision:  | 0 0 0 0 0 0 0 0 0 000 00000000 Decision:  |     | False False | ", fresh);   // a new visit starts blank
+                Assert.Equal("0 0 1 0 0 0100000 00000000 Decision: Straightforward | 0 2 0 0 0 0 1 0 0 100 00100000 Decision: Moderate | Moderate Moderate Limited Moderate | True True True True | Problems | Y DC", entered);
+                Assert.Equal("0 0 0 0 0 0000000 00000000 Decision:  | 0 0 0 0 0 0 0 0 0 000 00000000 Decision:  |     | False False False False | Problems | ", fresh);   // a new visit starts blank
                 Assert.Equal(entered, reopened);
+                Assert.Equal("[Y] Incident To True", answered);
             }
         }
     }

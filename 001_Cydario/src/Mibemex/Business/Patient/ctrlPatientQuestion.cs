@@ -35,7 +35,16 @@ namespace Mibemex.Business.Patient
             Height = 25;
         }
 
-        public iPatientQuestionData Data { get; set; }
+        private iPatientQuestionData _data;
+
+        /// <summary>
+        /// The answer record; setting it shows its stored answer.
+        /// </summary>
+        public iPatientQuestionData Data
+        {
+            get { return _data; }
+            set { _data = value; if (value != null) SetState(value.Continue == true, value.Continue == false, value.Continue == null); }
+        }
 
         /// <summary>
         /// The question that this answer opens or closes.
