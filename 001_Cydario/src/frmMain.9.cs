@@ -50,6 +50,8 @@ namespace Cydario
             var procedures = ProvidedProcedures.Where(o => o.BeginDate <= date && o.EndDate >= date).ToList();
             procedures.ForEach(o => ProcedureDictionary[o.Code] = o.Data.Description);
             FillCodeList(procedures, _IsProcDescription, o => o.Data, o => o.CodeFirstDefault, o => o.DescriptionFirstDefault, CodeFirstOther, DescriptionFirstOther, ProcedureLookup);
+            // A procedure typed as its code alone is found too, as a diagnosis is.
+            procedures.Where(o => !ProcedureLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => ProcedureLookup.Add(o.Code.ToUpper(), o.Data));
 
             DiagnosisLookup.Clear();
             var diagnoses = ProvidedDiagnoses.Where(o => o.BeginDate <= date && o.EndDate >= date && o.isValid).ToList();

@@ -421,6 +421,8 @@ namespace Cydario.Audit_Prep
                     }
                 }
 
+                // A procedure typed as its code alone is found too, as on the End screen.
+                orderedProvProc.Where(o => !ProcedureLookup.ContainsKey(o.Code.ToUpper())).ToList().ForEach(o => ProcedureLookup.Add(o.Code.ToUpper(), o.Data));
                 ProcedureDataSource.AddRange(lstProc.ToArray());
             }
         }

@@ -118,6 +118,32 @@ namespace Cydario.Tests.AuditPrep
             }
         }
     
+        [Fact]
+        public void AProcedureTypedAsItsCodeIsShownWithItsDescriptionAndStored()
+        {
+            using (var run = new MibemexRun())
+            {
+                string office = Seed();
+                string shown = null, stored = null;
+                run.LogIn()
+                    .Then<frmMain>(f => f.Visible && f.Visit != null, f => ((Button)MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrep")).PerformClick())
+                    .Then<frmAuditPrep>(f => f.Visible, f =>
+                    {
+                        Get<TextBox>(f, "txtPatientID").Text = "P1";
+                        var proc = MibemexRun.All<ctrlEndDxProc>(f).First();
+                        Tools.Xdotool.Type(proc.txtProcedure, "93000");
+                        Tools.Xdotool.Click(Get<TextBox>(proc, "txtDiagnosis"), new System.Drawing.Point(5, 5), () => !string.IsNullOrEmpty(proc.Data.Description));   // leaves the box
+                        shown = proc.txtProcedure.Text;
+                        Get<Button>(f, "bttnSave").PerformClick();
+                        Get<Button>(f, "bttnCancel").PerformClick();
+                    })
+                    .Then<frmMain>(f => !Application.OpenForms.OfType<frmAuditPrep>().Any(), f => stored = Mibemex.DataConversion.GZipToString(new VisitAuditPrep().GetVisitAuditPrep(office).Single().Procedures));
+                run.Run();
+                Assert.Equal("93000 / Heart tracing with reading and report", shown);
+                Assert.Contains("ProcedureCode=\"93000\"", stored);
+            }
+        }
+
         /// <summary>Runs the Patient screen's CSV import of the file's text (after first, on the Patient screen), answering the file window and the field matching.</summary>
         static MibemexRun Import(MibemexRun run, string csv, Action<frmMain> first = null)
         {

@@ -157,6 +157,27 @@ namespace Cydario.Tests.End
         }
 
         [Fact]
+        public void AnOtherServiceTypedAsItsCodeIsShownAndSavedWithItsDescription()
+        {
+            Run(main =>
+            {
+                Ready(main, 10002);
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                PickProviderCode(end, "99213");
+                Find<TabControl>(end, "tabcServices").SelectedIndex = 1;
+                var proc = FindAll<ctrlEndDxProc>(end).First(o => o.Data.Provider);
+                Tools.Xdotool.Type(proc.txtProcedure, "93000");
+                Tools.Xdotool.Click(Find<TextBox>(proc, "txtDiagnosis"), new System.Drawing.Point(5, 5), () => !string.IsNullOrEmpty(proc.Data.Description));   // leaves the box
+                Assert.Equal("93000 / Heart tracing with reading and report", proc.txtProcedure.Text);
+                string id = main.Visit.VisitID;
+                Click(main, "bttnFinish");
+                var saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID).Procedures.Single(p => p.Provider && p.Ordinal == 1);
+                Assert.Equal("93000 Heart tracing with reading and report", saved.Code + " " + saved.Description);
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+        }
+
+        [Fact]
         public void TheEndScreenShowsTheVisitsFeeSchedule()
         {
             Run(main =>
