@@ -59,8 +59,8 @@ namespace Cydario.Visit_Summaries
         }
 
         /// <summary>
-        /// The visible columns take the listed order in the places they held; hidden columns keep
-        /// their places.
+        /// The visible columns take the listed order; SetColumnOrder puts the hidden columns after
+        /// them.
         /// </summary>
         private void bttnOK_Click(object sender, EventArgs e)
         {

@@ -115,7 +115,7 @@ namespace Cydario.Tests.Management
                         patient.Controls["LastName"].Text = "";
                         Press(patient, "Save");
                         Fill(patient, "1");
-                        patient.Controls["DOB"].Text = "02/01/1970";
+                        patient.Controls["DOB"].Text = "1970-02-30";
                         Press(patient, "Save");
                         Fill(patient, "1");
                         Press(patient, "Save");
@@ -133,6 +133,79 @@ namespace Cydario.Tests.Management
                     run.Unexpected.Where(o => o.StartsWith("Management:")).Select(o => o.Substring(o.IndexOf(": ") + 2).Trim()));
                 Assert.Equal(1L, Scalar(run, "SELECT count(*) FROM \"Patients\""));
                 Assert.Equal(0L, Scalar(run, "SELECT count(*) FROM \"RiskElements\""));
+            }
+        }
+
+        [Fact]
+        public void EachManagementMenuItemOpensItsTabWithItsList()
+        {
+            using (var run = new MibemexRun())
+            {
+                string[] menu = { "&Patient", "&Attending Provider", "Requesting Pro&vider", "&Resident", "&Fee Schedule", "&Note Macros", "&Modifiers", "&Specialty/Sub-Specialty", "Risk &Elements", "Pay&or" };
+                var shown = new List<string>();
+                run.LogIn()
+                    .Then<frmMain>(Loaded, f => Menu(f, "&Patient"))
+                    .Then<frmManagement>(f => f.Visible, f =>
+                    {
+                        var tabs = MibemexRun.All<TabControl>(f).First();
+                        foreach (TabPage page in tabs.TabPages)
+                        {
+                            tabs.SelectedTab = page;
+                            Press(page, "New");
+                            Fill(page, "1");
+                            Press(page, "Save");
+                        }
+                        MibemexRun.Click(f, "Close");
+                    });
+                foreach (string item in menu)
+                {
+                    run.Then<frmMain>(f => f.Visible && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => Menu(f, item))
+                        .Then<frmManagement>(f => f.Visible, f =>
+                        {
+                            TabPage page = MibemexRun.All<TabControl>(f).First().SelectedTab;
+                            shown.Add(page.Text + " " + MibemexRun.All<ListBox>(page).First().Items.Count + " " + page.Controls["archive"].Enabled);
+                            MibemexRun.Click(f, "Close");
+                        });
+                }
+                run.Run();
+                Assert.Equal(new[] { "Patient", "Attending Provider", "Requesting Provider", "Resident", "Fee Schedule", "Note Macros", "Modifiers", "Specialty/Sub-Specialty", "Risk Elements", "Payor" }.Select(o => o + " 1 False"), shown);
+            }
+        }
+
+        [Fact]
+        public void AfterAVisitIsSavedThePatientsFirstNameAloneChangesInManagement()
+        {
+            using (var run = new MibemexRun())
+            {
+                run.Sql("INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"LastName\", \"FirstName\", \"DOB\", \"Archive\", \"Revision\", \"RevisionDate\") SELECT \"OfficeID\", 'P1', 'Lee', 'Bo', '1980-03-15', false, 1, now() FROM \"Offices\"");
+                string saved = null;
+                run.LogIn()
+                    .Then<frmMain>(Loaded, f =>
+                    {
+                        Screens.ScreenJobTests.Ready(f, 10002);
+                        MibemexRun.All<TextBox>(f).First(t => t.Name == "txtPatientID").Text = "P1";
+                        Screens.ScreenJobTests.Click(f, "End");
+                        Screens.ScreenJobTests.Click(f, "bttnFinish");
+                    })
+                    .Then<Cydario.Finish.frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                    .Then<frmMain>(f => f.Visible && !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f =>
+                    {
+                        saved = (string)Scalar(run, "SELECT \"DOB\" FROM \"Patients\"");
+                        Menu(f, "&Patient");
+                    })
+                    .Then<frmManagement>(f => f.Visible, f =>
+                    {
+                        TabPage patient = MibemexRun.All<TabControl>(f).First().SelectedTab;
+                        var list = (ListBox)patient.Controls["list"];
+                        list.SelectedItem = list.Items.Cast<object>().Single();
+                        patient.Controls["FirstName"].Text = "Bob";
+                        Press(patient, "Save");
+                        MibemexRun.Click(f, "Close");
+                    })
+                    .Run();
+                Assert.Equal(new DateTime(1980, 3, 15).ToShortDateString(), saved);
+                Assert.DoesNotContain(run.Unexpected, o => o.StartsWith("Management:"));
+                Assert.Equal("Bob " + saved, Scalar(run, "SELECT \"FirstName\" || ' ' || \"DOB\" FROM \"Patients\" ORDER BY \"Revision\" DESC LIMIT 1"));
             }
         }
 

@@ -82,11 +82,8 @@ namespace Mibemex.Business.Management
             }
             tabs.SelectedIndexChanged += (s, e) => LoadList(tabs.SelectedTab);
             TabPage first = tabs.TabPages.Cast<TabPage>().FirstOrDefault(o => o.Text == tabName || o.Text.StartsWith(tabName + "/")) ?? tabs.TabPages[0];
-            if (tabs.SelectedTab == first)
-            {
-                LoadList(first);
-            }
             tabs.SelectedTab = first;
+            LoadList(first);
         }
 
         private static IEnumerable<KeyValuePair<object, string>> List(params string[] values)
@@ -383,7 +380,7 @@ namespace Mibemex.Business.Management
                     }
                     value = number;
                 }
-                else if (fields[i] == "DOB" && (string)value != "" && !DateTime.TryParseExact((string)value, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out _))
+                else if (fields[i] == "DOB" && (string)value != "" && !DateTime.TryParseExact((string)value, new[] { "yyyy-MM-dd", System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern }, null, System.Globalization.DateTimeStyles.None, out _))
                 {
                     MessageBox.Show(this, labels[i] + " is not a date.", Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     box.Focus();

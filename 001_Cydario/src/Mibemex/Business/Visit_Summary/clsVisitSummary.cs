@@ -289,15 +289,17 @@ namespace Mibemex.Business.Visit_Summary
         }
 
         /// <summary>
-        /// Puts the columns in the given order after the others, each moved to the last place in
-        /// turn. Under Mono setting DisplayIndex does not move the other columns: the columns are
-        /// sorted by it again and the tie with the column already in that place falls either way,
-        /// so a column not left last is given the place past the last one.
+        /// Puts the columns in the given order first and the hidden columns after them, each moved
+        /// to the last place in turn. Under Mono setting DisplayIndex does not move the other columns:
+        /// the columns are sorted by it again and the tie with the column already in that place falls
+        /// either way, so a column not left last is given the place past the last one. Mono's grid
+        /// scrolls by counting the columns in their collection order and draws them in display order
+        /// from there, so hidden columns before the shown ones would keep the shown ones from moving.
         /// </summary>
         public static void SetColumnOrder(DataGridView grid, IEnumerable<DataGridViewColumn> order)
         {
             int last = grid.Columns.Count - 1;
-            foreach (DataGridViewColumn column in order)
+            foreach (DataGridViewColumn column in order.Concat(grid.Columns.Cast<DataGridViewColumn>().Where(o => !o.Visible)).ToList())
             {
                 column.DisplayIndex = last;
                 if (column.DisplayIndex != last)
