@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Data.SqlClient;
+using System.IO;
 using Microsoft.EntityFrameworkCore;
 using Npgsql;
 using OfficeServer;
@@ -30,7 +31,7 @@ namespace Mibemex.DataAccess.Office
 
         /// <summary>
         /// A new context on the office database; the schema is created from the model the first time
-        /// a database is opened. noTracking makes its queries read-only.
+        /// a database is opened, with the SendVisits function. noTracking makes its queries read-only.
         /// </summary>
         public efOffice GetEntity(bool noTracking)
         {
@@ -38,7 +39,11 @@ namespace Mibemex.DataAccess.Office
             var entity = new efOffice(connectionString);
             if (!createdDatabases.ContainsKey(connectionString))
             {
-                entity.Database.EnsureCreated();
+                if (entity.Database.EnsureCreated())
+                {
+                    using (var sql = new StreamReader(typeof(clsOffice).Assembly.GetManifestResourceStream("SendVisits.sql")))
+                        entity.Database.ExecuteSqlRaw(sql.ReadToEnd());
+                }
                 createdDatabases[connectionString] = true;
             }
             if (noTracking) entity.ChangeTracker.QueryTrackingBehavior = QueryTrackingBehavior.NoTracking;

@@ -26,6 +26,9 @@ using System.Transactions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using Npgsql;
+using NpgsqlTypes;
 
 namespace Cydario.Visit_Summaries
 {
@@ -573,35 +576,32 @@ namespace Cydario.Visit_Summaries
                                     // above zero switches the messages below to also say the other
                                     // visits were sent.
                                     num += hashSet2.Count;
-                                    SqlParameter sqlParameter = clsSQLTypes.StringListParameter("@sourceVisits", hashSet2);
-                                    SqlParameter sqlParameter2 = new SqlParameter("@receivingOfficeID", officeData.OfficeID);
-                                    SqlParameter sqlParameter3 = new SqlParameter();
-                                    sqlParameter3.SqlDbType = SqlDbType.Structured;
-                                    sqlParameter3.TypeName = "VisitSendUpdates";
-                                    sqlParameter3.Value = dataTable2;
-                                    sqlParameter3.ParameterName = "@oldToNewParam";
-                                    SqlParameter value = new SqlParameter
+                                    // The office schema's SendVisits function (OfficeServer/SendVisits.sql)
+                                    // takes both tables as JSON rows, the risk's bytes as base64.
+                                    NpgsqlParameter sqlParameter = new NpgsqlParameter("@sourceVisits", hashSet2.ToArray());
+                                    NpgsqlParameter sqlParameter2 = new NpgsqlParameter("@receivingOfficeID", officeData.OfficeID);
+                                    NpgsqlParameter sqlParameter3 = new NpgsqlParameter("@oldToNewParam", NpgsqlDbType.Json);
+                                    sqlParameter3.Value = JsonConvert.SerializeObject(dataTable2.Rows.Cast<DataRow>().Select(r => dataTable2.Columns.Cast<DataColumn>()
+                                        .ToDictionary(c => c.ColumnName, c => r[c] is System.Data.SqlTypes.SqlBinary b ? (b.IsNull ? null : b.Value) : r[c])));
+                                    NpgsqlParameter value = new NpgsqlParameter("@oldToNewNoteMacros", NpgsqlDbType.Json)
                                     {
-                                        SqlDbType = SqlDbType.Structured,
-                                        TypeName = "NoteMacroChanges",
-                                        Value = dataTable3,
-                                        ParameterName = "@oldToNewNoteMacros"
+                                        Value = JsonConvert.SerializeObject(dataTable3)
                                     };
                                     DataTable dataTable4 = new DataTable();
                                     TransactionOptions data = MibemexVariables.GetData<TransactionOptions>("TransactionOptions");
                                     using (TransactionScope transactionScope2 = new TransactionScope(TransactionScopeOption.Required, data))
                                     {
-                                        using (SqlConnection sqlConnection = clsOffice.GetSQLConnection(false))
+                                        using (efOffice entity = clsOffice.GetEntity(false))
                                         {
-                                            SqlCommand selectCommand = new SqlCommand
+                                            NpgsqlCommand selectCommand = new NpgsqlCommand
                                             {
-                                                Connection = sqlConnection,
+                                                Connection = (NpgsqlConnection)entity.Database.GetDbConnection(),
                                                 CommandText = "SendVisits",
                                                 CommandType = CommandType.StoredProcedure
                                             };
                                             // The transaction timeout is reused as the command
                                             // timeout. For example, a one minute timeout gives 60.
-                                            // A negative value is clamped to 0, which SqlClient
+                                            // A negative value is clamped to 0, which Npgsql
                                             // treats as no limit.
                                             int num4 = DataConversion.ToInteger(data.Timeout.TotalSeconds);
                                             if (num4 < 0)
@@ -613,7 +613,7 @@ namespace Cydario.Visit_Summaries
                                             selectCommand.Parameters.Add(sqlParameter2);
                                             selectCommand.Parameters.Add(sqlParameter3);
                                             selectCommand.Parameters.Add(value);
-                                            SqlDataAdapter sqlDataAdapter = new SqlDataAdapter(selectCommand);
+                                            NpgsqlDataAdapter sqlDataAdapter = new NpgsqlDataAdapter(selectCommand);
                                             sqlDataAdapter.Fill(dataTable4);
                                             transactionScope2.Complete();
                                         }

@@ -38,7 +38,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         /// The summary table of the offices' visits (the archived ones, the deleted ones, or the others)
         /// whose audit date, or visit date with byVisitDate, falls between from and to (whole days; a null
         /// end is open), or of the one visit visitID with its split-visit pair. Besides the columns of
-        /// FillVisitSummariesDataTable, each row holds ParentVisitID and its VisitSummariesObject.
+        /// FillVisitSummariesDataTable, each row holds ParentVisitID, its VisitSummariesObject and Revision.
         /// </summary>
         public DataTable GetVisitSummaries(IEnumerable<string> officeIDs, DateTime? from, DateTime? to, bool byVisitDate, bool archived, bool deleted, string visitID)
         {
@@ -73,10 +73,12 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             table.Columns.Add("VisitSummariesObject", typeof(VisitSummariesObjects));
             table.Columns.Add("DecisionTypeID", typeof(int));
             table.Columns.Add("Risks", typeof(byte[]));
+            table.Columns.Add("Revision", typeof(int));
             foreach (DataRow row in table.Rows)
             {
                 OfficeServer.VisitMaster visit = (OfficeServer.VisitMaster)row["EntityObject"];
                 row["ParentVisitID"] = visit.ParentVisit?.VisitID;
+                row["Revision"] = visit.Revision;
                 var summary = new VisitSummariesObjects
                 {
                     VisitID = visit.VisitID,
@@ -87,7 +89,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     FeeScheduleName = visit.VisitFinal?.FeeSchedules?.FeeScheduleName,
                     AuditedDocumentID = visit.AuditedDocumentID,
                     Patient = (clsPatientData)visit.Patients,
-                    VisitFinal = visit.VisitFinal == null ? null : new clsVisitFinalData { VisitID = visit.VisitID, FeeScheduleID = visit.VisitFinal.FeeSchedules?.FeeScheduleID },
+                    VisitFinal = visit.VisitFinal == null ? null : new clsVisitFinalData { VisitID = visit.VisitID, FeeScheduleID = visit.VisitFinal.FeeSchedules?.FeeScheduleID, DecisionTypeID = visit.VisitFinal.DecisionTypeID },
                     AttendingProvider = (clsAttendingProviderData)visit.ProvidersAttending,
                     AdditionalProvider = (clsAttendingProviderData)visit.AdditionalProvider,
                     RequestingProvider = (clsProvidersRequestingData)visit.ProvidersRequesting,
