@@ -1,5 +1,4 @@
 using System.Collections.Concurrent;
-using System.Data.SqlClient;
 using System.IO;
 using Microsoft.EntityFrameworkCore;
 using Npgsql;
@@ -48,27 +47,6 @@ namespace Mibemex.DataAccess.Office
             }
             if (noTracking) entity.ChangeTracker.QueryTrackingBehavior = QueryTrackingBehavior.NoTracking;
             return entity;
-        }
-
-        /// <summary>An opened SQL Server connection to the office database.</summary>
-        public SqlConnection GetSQLConnection(bool pooling)
-        {
-            bool windowsAuthentication = MibemexVariables.GetData<bool>("IsWindowsAuthentication");
-            var builder = new SqlConnectionStringBuilder
-            {
-                DataSource = MibemexVariables.GetData<string>("OfficePath"),
-                InitialCatalog = MibemexVariables.GetData<string>("OfficeDatabase"),
-                IntegratedSecurity = windowsAuthentication,
-                Pooling = pooling
-            };
-            if (!windowsAuthentication)
-            {
-                builder.UserID = MibemexVariables.GetData<string>("OfficeUsername");
-                builder.Password = MibemexVariables.GetData<string>("OfficePassword");
-            }
-            var connection = new SqlConnection(builder.ConnectionString);
-            connection.Open();
-            return connection;
         }
     }
 }
