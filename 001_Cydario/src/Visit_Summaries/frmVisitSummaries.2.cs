@@ -3,7 +3,6 @@ using Mibemex.Business.Management;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Office.SQLTypes;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitSummaries;
 using Mibemex.Dialog;
