@@ -168,20 +168,17 @@ namespace Cydario.Tests.MainWindow
                 Preference(run, "PollingInterval", "1");
                 Preference(run, "ServerTimeout", "1");
                 DateTime first = DateTime.MaxValue, renewed = DateTime.MinValue;
-                bool passwordItem = true;
                 run.LogIn()
                     .Then<frmMain>(Shown, f =>
                     {
                         first = (DateTime)Sql(run, "SELECT max(\"LastActive\") FROM \"Logins\"");
                         Preference(run, "AllowPasswordChange", "0");
                     })
-                    .Then<frmMain>(f => f.Preferences.OfficePreferenceLookup["AllowPasswordChange"].PreferenceValue == "0", f =>
-                    {
-                        passwordItem = Field<ToolStripMenuItem>(f, "tsmiChangePassword").Available;
-                        System.Threading.Thread.Sleep(1500);
-                    })
+                    // The reload runs on the poll's background worker, which hides the item after it sets the value;
+                    // a run whose item stays shown times out before the last step, leaving renewed unset.
+                    .Then<frmMain>(f => f.Preferences.OfficePreferenceLookup["AllowPasswordChange"].PreferenceValue == "0" && !Field<ToolStripMenuItem>(f, "tsmiChangePassword").Available,
+                        f => System.Threading.Thread.Sleep(1500))
                     .Then<frmMain>(f => true, f => renewed = (DateTime)Sql(run, "SELECT max(\"LastActive\") FROM \"Logins\"")).Run();
-                Assert.False(passwordItem);
                 Assert.True(renewed > first);
             }
         }
