@@ -18,7 +18,7 @@ namespace Cydario.Visit_Summaries
         public event EventHandler onUnlock;
 
         /// <summary>
-        /// The offices picked, when the dialog returns OK.
+        /// The offices picked, when the dialog returns OK; null when none is ticked.
         /// </summary>
         public IEnumerable<clsOfficesData> Offices { get; private set; }
 
@@ -52,7 +52,7 @@ namespace Cydario.Visit_Summaries
         /// <summary>OK closes with the ticked offices.</summary>
         private void bttnOK_Click(object sender, EventArgs e)
         {
-            Offices = clbOffices.CheckedItems.Cast<clsOfficesData>().ToList();
+            Offices = clbOffices.CheckedItems.Count == 0 ? null : clbOffices.CheckedItems.Cast<clsOfficesData>().ToList();
             DialogResult = DialogResult.OK;
         }
     }

@@ -52,5 +52,20 @@ namespace Mibemex.DataAccess.Office.Payors
             dest.RevisionDate = RevisionDate;
             return dest;
         }
+
+        /// <summary>Same payor data (name, default fee schedule, archive flag).</summary>
+        public static bool operator ==(clsPayorsData first, clsPayorsData second)
+        {
+            if (ReferenceEquals(first, null) || ReferenceEquals(second, null))
+            {
+                return ReferenceEquals(first, null) && ReferenceEquals(second, null);
+            }
+            return first.PayorName == second.PayorName && first.DefaultFeeScheduleID == second.DefaultFeeScheduleID && first.Archive == second.Archive;
+        }
+
+        public static bool operator !=(clsPayorsData first, clsPayorsData second)
+        {
+            return !(first == second);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Mibemex.DataAccess.Office.FeeSchedules;
 using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.Attending_Provider
@@ -31,7 +32,10 @@ namespace Mibemex.DataAccess.Office.Attending_Provider
         {
             using (efOffice ef_Office = cls_Office.GetEntity(true))
             {
-                return ef_Office.ProvidersAttending.Where(o => o.ProviderID == providerID && (o.OfficeID == sourceOfficeID || o.OfficeID == destOfficeID)).ToList().Select(o => (clsAttendingProviderData)o).ToList();
+                List<clsAttendingProviderData> providers = ef_Office.ProvidersAttending.Where(o => o.ProviderID == providerID && (o.OfficeID == sourceOfficeID || o.OfficeID == destOfficeID)).ToList().Select(o => (clsAttendingProviderData)o).ToList();
+                // The send reads the fee schedule's name wherever its ID is set.
+                providers.ForEach(p => p.FeeSchedule = (clsFeeScheduleWithoutXMLData)ef_Office.FeeSchedules.FirstOrDefault(f => f.FeeScheduleID == p.FeeScheduleID));
+                return providers;
             }
         }
 
