@@ -570,6 +570,10 @@ namespace Cydario.End
             // was first built with.
             if (VisitCalculations == null)
                 VisitCalculations = new Mibemex.DataAccess.Office.Calculations.VisitCalculations(Visit, frm_Main.Preferences.DxByVisit);
+            // The entries' procedures go in first, with the codes and diagnoses entered since the load.
+            foreach (var data in new[] { ProviderEM.Data, ReviewerEM.Data, ProviderOtherProcRoot.Data, ReviewerOtherProcRoot.Data }
+                .Concat(ProviderOtherProcRoot.GetProceduresAfterThis()).Concat(ReviewerOtherProcRoot.GetProceduresAfterThis()))
+                VisitCalculations.SetProcedure(data);
             Visit.Final.ProcedureAccurate = VisitCalculations.ProcedureAccurate;
             Visit.Final.ProcedureTotal = VisitCalculations.ProcedureTotal;
             

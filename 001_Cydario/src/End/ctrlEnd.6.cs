@@ -273,11 +273,12 @@ namespace Cydario.End
         public AutoCompleteStringCollection Diagnoses { get; } = new AutoCompleteStringCollection();
 
         /// <summary>
-        /// Whether procedures show the code before the description.
+        /// Whether procedures show the description before the code, as the main window built its
+        /// procedure lookup.
         /// </summary>
         public bool IsProcDescription
         {
-            get { return frm_Main.Preferences.CodeFirstProc; }
+            get { return frm_Main._IsProcDescription; }
         }
 
         #endregion
@@ -343,6 +344,7 @@ namespace Cydario.End
             frm_Main.OnSave += Save;
             frm_Main.VisitPropertyChanged += Visit_PropertyChanged;
             frm_Main.OnDataChanged += frm_Main_OnDataChanged;
+            tabcServices.SelectedIndexChanged += (o, e) => { if (tabcServices.SelectedTab == tpStats) { CalculateAccuracy(); ShowStatistics(); } };
             CodeCalculator.PropertyChanged += (o, e) => SetCodeIssue();
             SetCodeIssue();
         }

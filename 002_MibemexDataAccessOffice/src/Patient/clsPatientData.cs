@@ -1,21 +1,51 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.Patient
 {
     /// <summary>
-    /// A detached copy of a patient row of one office.
+    /// A detached copy of a patient row of one office. Changes of the names, gender and date of
+    /// birth are reported with the property's name.
     /// </summary>
-    public class clsPatientData
+    public class clsPatientData : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private string strFirstName;
+        private string strLastName;
+        private string strGender;
+        private string strDOB;
+
         public string PatientID { get; set; }
         public string OfficeID { get; set; }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string Gender { get; set; }
+
+        public string FirstName
+        {
+            get { return strFirstName; }
+            set { if (strFirstName != value) { strFirstName = value; OnPropertyChanged(); } }
+        }
+
+        public string LastName
+        {
+            get { return strLastName; }
+            set { if (strLastName != value) { strLastName = value; OnPropertyChanged(); } }
+        }
+
+        public string Gender
+        {
+            get { return strGender; }
+            set { if (strGender != value) { strGender = value; OnPropertyChanged(); } }
+        }
+
         /// <summary>Date of birth as text ("yyyy-MM-dd"), empty when unknown.</summary>
-        public string DOB { get; set; }
+        public string DOB
+        {
+            get { return strDOB; }
+            set { if (strDOB != value) { strDOB = value; OnPropertyChanged(); } }
+        }
         public int Revision { get; set; }
         public DateTime RevisionDate { get; set; }
         public bool isNewPatient { get; set; }
@@ -83,6 +113,11 @@ namespace Mibemex.DataAccess.Office.Patient
         public static bool operator !=(clsPatientData first, clsPatientData second)
         {
             return !(first == second);
+        }
+
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -29,9 +29,10 @@ namespace Mibemex.DataAccess.Office.VisitMaster
     /// <summary>
     /// A visit being audited: who and what it is about, what was found and billed, and its
     /// split-visit pair (ParentVisit is the preventive, ChildVisit the sick visit). Changes are
-    /// reported through PropertyChanged as "VisitMaster.&lt;Name&gt;", those of Final and of the
-    /// decisions as "VisitMaster.VisitFinal.&lt;Name&gt;", "VisitMaster.VisitCMSDecision.&lt;Name&gt;"
-    /// and "VisitMaster.VisitAMADecision.&lt;Name&gt;".
+    /// reported through PropertyChanged as "VisitMaster.&lt;Name&gt;", those of Final, of the
+    /// decisions and of the patient as "VisitMaster.VisitFinal.&lt;Name&gt;",
+    /// "VisitMaster.VisitCMSDecision.&lt;Name&gt;", "VisitMaster.VisitAMADecision.&lt;Name&gt;" and
+    /// "VisitMaster.Patients.&lt;Name&gt;".
     /// </summary>
     public class clsVisitMasterData : INotifyPropertyChanged
     {
@@ -167,7 +168,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             {
                 if (!ReferenceEquals(objPatient, value))
                 {
-                    objPatient = value;
+                    Forward(ref objPatient, value, "VisitMaster.Patients.");
                     OnPropertyChanged();
                     if (value != null)
                     {

@@ -157,8 +157,60 @@ namespace Cydario.Tests.End
             }).Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")); });
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnOtherServiceTypedAsItsCodeIsShownAndSavedWithItsDescriptionAndSameAsProviderCopiesBoth(bool codeFirst)
+        {
+            const string settings = @"Software\Mibemex\Office\Settings";   // "Procedure code first" as the program starts
+            Mibemex.DataAccess.Registry.Registry.SetEncrypted(settings, "CPTSearch", codeFirst.ToString());
+            try
+            {
+                Run(main =>
+                {
+                    Ready(main, 10002);
+                    Click(main, "End");
+                    var end = Find<ctrlEnd>(main);
+                    PickProviderCode(end, "99213");
+                    Find<TabControl>(end, "tabcServices").SelectedIndex = 1;
+                    var proc = FindAll<ctrlEndDxProc>(end).First(o => o.Data.Provider);
+                    Tools.Xdotool.Type(proc.txtProcedure, "93000", () => proc.txtProcedure.Text.StartsWith("93000"));
+                    var dx = Find<TextBox>(proc, "txtDiagnosis");   // its right end, beside the code-first suggestion
+                    Tools.Xdotool.Click(dx, new System.Drawing.Point(dx.Width - 5, 5), () => !string.IsNullOrEmpty(proc.Data.Description));   // leaves the box
+                    Assert.Equal(codeFirst ? "93000 / Heart tracing with reading and report" : "Heart tracing with reading and report / 93000", proc.txtProcedure.Text);
+                    Find<Button>(FindAll<ctrlEndDxProc>(end).First(o => !o.Data.Provider), "bttnProcAgree").PerformClick();
+                    string id = main.Visit.VisitID;
+                    Click(main, "bttnFinish");
+                    var saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID).Procedures.Where(p => p.Ordinal == 1).OrderBy(p => !p.Provider);
+                    Assert.Equal(new[] { "93000 Heart tracing with reading and report", "93000 Heart tracing with reading and report" }, saved.Select(p => p.Code + " " + p.Description));
+                }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+            }
+            finally
+            {
+                Mibemex.DataAccess.Registry.Registry.SetEncrypted(settings, "CPTSearch", "False");
+            }
+        }
+
         [Fact]
-        public void AnOtherServiceTypedAsItsCodeIsShownAndSavedWithItsDescription()
+        public void ANewPatientTypedOnThePatientScreenShowsOnTheEndScreen()
+        {
+            Run(main =>
+            {
+                Ready(main, 10002);   // P100, a patient the office does not have
+                Click(main, "End");
+                Click(main, "Patient");
+                Find<TextBox>(main, "txtFirstName").Text = "Ann";
+                Find<TextBox>(main, "txtLastName").Text = "Lee";
+                Find<Mibemex.UIControls.NullableDateTimePicker>(main, "dtpDOB").Value = main.Visit.VisitDate.AddYears(-40);
+                FindAll<RadioButton>(main).First(r => r.Text == "Female").Checked = true;
+                Click(main, "End");
+                var end = Find<ctrlEnd>(main);
+                Assert.Equal("Lee, Ann 40 F", string.Join(" ", new[] { "txtPatientName", "txtAge", "txtGender" }.Select(b => Find<TextBox>(end, b).Text)));
+            });
+        }
+
+        [Fact]
+        public void MatchingAndDifferingDiagnosesGiveTheDiagnosisAccuracyShownAndSaved()
         {
             Run(main =>
             {
@@ -166,15 +218,16 @@ namespace Cydario.Tests.End
                 Click(main, "End");
                 var end = Find<ctrlEnd>(main);
                 PickProviderCode(end, "99213");
-                Find<TabControl>(end, "tabcServices").SelectedIndex = 1;
-                var proc = FindAll<ctrlEndDxProc>(end).First(o => o.Data.Provider);
-                Tools.Xdotool.Type(proc.txtProcedure, "93000");
-                Tools.Xdotool.Click(Find<TextBox>(proc, "txtDiagnosis"), new System.Drawing.Point(5, 5), () => !string.IsNullOrEmpty(proc.Data.Description));   // leaves the box
-                Assert.Equal("93000 / Heart tracing with reading and report", proc.txtProcedure.Text);
+                Enter(FindAll<ctrlEndDxEM>(end).First(o => o.Data.Provider), "txtDiagnosis", "E11.9");
+                Enter(FindAll<ctrlEndDxEM>(end).First(o => o.Data.Provider), "txtDiagnosis", "B34.9");
+                Enter(FindAll<ctrlEndDxEM>(end).First(o => !o.Data.Provider), "txtDiagnosis", "E11.9");
+                var tabs = Find<TabControl>(end, "tabcServices");
+                tabs.SelectedTab = tabs.TabPages["tpStats"];
+                Assert.Equal("1 2", Find<TextBox>(end, "txtDxAccurate").Text + " " + Find<TextBox>(end, "txtDxTotal").Text);
                 string id = main.Visit.VisitID;
                 Click(main, "bttnFinish");
-                var saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID).Procedures.Single(p => p.Provider && p.Ordinal == 1);
-                Assert.Equal("93000 Heart tracing with reading and report", saved.Code + " " + saved.Description);
+                var saved = new VisitMaster().GetVisitMaster(id, main.SelectedOffice.OfficeID).Final;
+                Assert.Equal("1 2", saved.DiagnosisAccurate + " " + saved.DiagnosisTotal);
             }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
         }
 
