@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mibemex.DataAccess.Office.FeeSchedules;
 using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.Attending_Provider
@@ -34,7 +33,7 @@ namespace Mibemex.DataAccess.Office.Attending_Provider
             {
                 List<clsAttendingProviderData> providers = ef_Office.ProvidersAttending.Where(o => o.ProviderID == providerID && (o.OfficeID == sourceOfficeID || o.OfficeID == destOfficeID)).ToList().Select(o => (clsAttendingProviderData)o).ToList();
                 // The send reads the fee schedule's name wherever its ID is set.
-                providers.ForEach(p => p.FeeSchedule = (clsFeeScheduleWithoutXMLData)ef_Office.FeeSchedules.FirstOrDefault(f => f.FeeScheduleID == p.FeeScheduleID));
+                providers.ForEach(p => p.FeeSchedule = new FeeSchedules.FeeSchedules().GetFeeScheduleWithoutXML(p.FeeScheduleID));
                 return providers;
             }
         }
