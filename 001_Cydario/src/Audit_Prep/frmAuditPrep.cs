@@ -985,7 +985,7 @@ namespace Cydario.Audit_Prep
 
             var drDeletions = new List<DataRow>();
 
-            // Rows whose IDs appear in that audit trail with an equal or newer revision are
+            // Rows whose IDs appear in that audit trail with a newer revision are
             // removed from the table and the Tag. Deletions are collected first because rows
             // cannot be removed while the collection is being enumerated.
             if (plPrimary.Count > 0)
@@ -1002,8 +1002,8 @@ namespace Cydario.Audit_Prep
                     {
                         // Both times are cut to whole seconds before comparing. For example,
                         // 10:15:30.7 becomes 10:15:30, so values differing only in sub-second
-                        // parts compare equal and the row is removed.
-                        if (plPrimary.Exists(del => del.Item1 == rowData.ProviderID && del.Item2.AddTicks(-del.Item2.Ticks % TimeSpan.TicksPerSecond) >= rowData.RevisionDate.AddTicks(-rowData.RevisionDate.Ticks % TimeSpan.TicksPerSecond)))
+                        // parts compare equal and the row is kept.
+                        if (plPrimary.Exists(del => del.Item1 == rowData.ProviderID && del.Item2.AddTicks(-del.Item2.Ticks % TimeSpan.TicksPerSecond) > rowData.RevisionDate.AddTicks(-rowData.RevisionDate.Ticks % TimeSpan.TicksPerSecond)))
                         {
                             drDeletions.Add(drRow);
                             ((Dictionary<string, DataRowView>)cboRequestingProvider.Tag).Remove(rowData.ProviderID);
@@ -1268,7 +1268,7 @@ namespace Cydario.Audit_Prep
                     //revision data
                     if (rowData?.RevisionDate != null)
                     {
-                        if (plPrimary.Exists(del => del.Item1 == rowData.PayorID && del.Item2.AddTicks(-del.Item2.Ticks % TimeSpan.TicksPerSecond) >= rowData.RevisionDate.AddTicks(-rowData.RevisionDate.Ticks % TimeSpan.TicksPerSecond)))
+                        if (plPrimary.Exists(del => del.Item1 == rowData.PayorID && del.Item2.AddTicks(-del.Item2.Ticks % TimeSpan.TicksPerSecond) > rowData.RevisionDate.AddTicks(-rowData.RevisionDate.Ticks % TimeSpan.TicksPerSecond)))
                         {
                             drDeletions.Add(drRow);
                             ((Dictionary<string, DataRowView>)cboPayor.Tag).Remove(rowData.PayorID);

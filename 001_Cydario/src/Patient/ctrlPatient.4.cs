@@ -38,9 +38,8 @@ namespace Cydario.Patient
                 var tableEnumKey = 8;
                 var changeType = 7;
 
-                // Only audit entries from the last hour for this visit's office are read; every
-                // UID found is treated as changed, and its revision date is collected but not used
-                // to filter.
+                // Only audit entries from the last hour for this visit's office are read; a row is
+                // taken out when an entry for its UID has a newer revision date than the row.
                 foreach (AuditTrailData data in auditTrailData.GetAuditTrails(fsUIDTracker, compareTimestamp, tableEnumKey, changeType, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in data.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
@@ -67,7 +66,7 @@ namespace Cydario.Patient
 
                         // Changed rows are collected first and removed after the loop, because
                         // removing rows from a DataTable while enumerating its Rows throws.
-                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.FeeScheduleID))
+                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.FeeScheduleID && change.Item2 > rowData.RevisionDate))
                         {
                             rowsToRemove.Add(dr);
                             ((Dictionary<string, DataRowView>)cboFeeSchedule.Tag).Remove(rowData.FeeScheduleID);
@@ -396,7 +395,7 @@ namespace Cydario.Patient
                             DateTime RevisionDate = rowData.RevisionDate;
                         }
 
-                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.UserID))
+                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.UserID && change.Item2 > rowData.RevisionDate))
                         {
                             rowsToRemove.Add(dr);
                             ((Dictionary<string, DataRowView>)cboReviewer.Tag).Remove(rowData.UserID);
@@ -689,7 +688,7 @@ namespace Cydario.Patient
                             DateTime RevisionDate = rowData.RevisionDate;
                         }
 
-                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.PayorID))
+                        if (rowData != null && UIDChanges.Exists(change => change.Item1 == rowData.PayorID && change.Item2 > rowData.RevisionDate))
                         {
                             rowsToRemove.Add(dr);
                             ((Dictionary<string, DataRowView>)cboPayor.Tag).Remove(rowData.PayorID);

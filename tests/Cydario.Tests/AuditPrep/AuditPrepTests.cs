@@ -144,6 +144,49 @@ namespace Cydario.Tests.AuditPrep
             }
         }
 
+        [Fact]
+        public void APayorAndARequestingProviderEditedInManagementFromAuditPrepStayInItsLists()
+        {
+            using (var run = new MibemexRun())
+            {
+                string office = Seed();
+                new Mibemex.DataAccess.Office.ProvidersRequesting.ProvidersRequesting().SaveProvider(new Mibemex.DataAccess.Office.ProvidersRequesting.clsProvidersRequestingData { ProviderID = "RP1", OfficeID = office, FirstName = "Ray", LastName = "Ref", Revision = 1, RevisionDate = DateTime.UtcNow });
+                string[] listed = null;
+                run.LogIn()
+                    .Then<frmMain>(f => f.Visible && f.Visit != null, f => MibemexRun.All<Button>(f).First(b => b.Name == "bttnAuditPrep").PerformClick())
+                    .Then<frmAuditPrep>(f => f.Visible, f =>
+                    {
+                        var payor = Get<ComboBox>(f, "cboPayor");
+                        payor.SelectedIndex = payor.FindStringExact("---New Payor…---");
+                    })
+                    .Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
+                    {
+                        var tabs = MibemexRun.All<TabControl>(m).First();
+                        foreach (var (tab, field, text) in new[] { ("Payor", "PayorName", "Medicare Plus"), ("Requesting Provider", "LastName", "Refer") })
+                        {
+                            TabPage page = tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == tab);
+                            var list = (ListBox)page.Controls["list"];
+                            list.SelectedItem = list.Items.Cast<object>().Single();
+                            page.Controls[field].Text = text;
+                            ((Button)MibemexRun.Find(page, "Save")).PerformClick();
+                        }
+                        MibemexRun.Click(m, "Close");
+                    })
+                    .Then<frmAuditPrep>(f => !Application.OpenForms.OfType<Mibemex.Business.Management.frmManagement>().Any()
+                        && Management.ManagementTests.Lists(Get<ComboBox>(f, "cboPayor"), "Medicare Plus") && Management.ManagementTests.Lists(Get<ComboBox>(f, "cboRequestingProvider"), "Refer"), f =>
+                    {
+                        // Audit Prep's own reloads, which it runs for an item its lists lack.
+                        f.ReloadPayors();
+                        f.ReloadRequestingProviders();
+                        listed = new[] { "cboPayor", "cboRequestingProvider" }.SelectMany(n => Get<ComboBox>(f, n).Items.Cast<object>().Select(Get<ComboBox>(f, n).GetItemText)).ToArray();
+                        Get<Button>(f, "bttnCancel").PerformClick();
+                    });
+                run.Run();
+                Assert.Contains("Medicare Plus", listed);
+                Assert.Contains(listed, o => o.StartsWith("Refer, Ray"));
+            }
+        }
+
         /// <summary>Runs the Patient screen's CSV import of the file's text (after first, on the Patient screen), answering the file window and the field matching.</summary>
         static MibemexRun Import(MibemexRun run, string csv, Action<frmMain> first = null)
         {

@@ -294,6 +294,22 @@ namespace Cydario.Tests.End
         }
 
         [Fact]
+        public void TheFirstSaveOnAMachineWithNoReportsFolderStoresTheVisitsEncounterDetailReport()
+        {
+            string reports = System.IO.Path.Combine(Mibemex.MibemexVariables.MibemexDirectory, "Reports"), id = null;
+            if (System.IO.Directory.Exists(reports)) System.IO.Directory.Delete(reports, true);
+            Run(main =>
+            {
+                Ready(main, 10002);
+                Click(main, "End");
+                PickProviderCode(Find<ctrlEnd>(main), "99213");
+                id = main.Visit.VisitID;
+                Click(main, "bttnFinish");
+            }, run => run.Then<frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save")));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(reports, "Encounter Detail Report " + id + ".xlsx")));
+        }
+
+        [Fact]
         public void AuditedDocumentsKeepTheirPagesAndPoints()
         {
             Run(main =>

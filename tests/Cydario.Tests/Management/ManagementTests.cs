@@ -32,7 +32,7 @@ namespace Cydario.Tests.Management
         static bool Loaded(frmMain f) => f.Visible && f.Text.Contains(MibemexRun.Office) && Combo(f, "cboAttendingProvider") != null;
 
         /// <summary>Whether the combo box lists an item starting with the text (read while the screen may be reloading it).</summary>
-        static bool Lists(ComboBox combo, string text)
+        internal static bool Lists(ComboBox combo, string text)
         {
             try { return combo.Items.Cast<object>().ToArray().Any(o => combo.GetItemText(o).StartsWith(text)); }
             catch (InvalidOperationException) { return false; }

@@ -126,6 +126,61 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void APayorAndAFeeScheduleEditedInManagementStayListedThroughPollsAndTheVisitSavedWithThePayorShowsItReopened()
+        {
+            int polls = 0, mark = int.MaxValue;
+            string id = null, fee = null, reopened = null;
+            bool Settled(frmMain f) => !Application.OpenForms.Cast<Form>().Any(o => o.Modal);
+            Run(f =>
+            {
+                f.OnDataChanged += (s, e) => { if (e.Area == "Timer") polls++; };
+                MibemexRun.Menu(f, "Payor").PerformClick();
+            }, run =>
+            {
+                run.Sql("INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'PollingInterval', '1', 1, now() FROM \"Offices\"");
+                run.Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
+                    {
+                        var tabs = MibemexRun.All<TabControl>(m).First();
+                        foreach (var (tab, name, field) in new[] { ("Payor", "Payor One", "PayorName"), ("Fee Schedule", "Fees One", "FeeScheduleName") })
+                        {
+                            TabPage page = tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == tab);
+                            var list = (ListBox)page.Controls["list"];
+                            list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString() == name);
+                            page.Controls[field].Text = name + " Plus";
+                            if (page.Controls["DefaultFeeScheduleID"] is ComboBox defaultFee) defaultFee.SelectedIndex = defaultFee.FindStringExact("Fees One");
+                            ((Button)MibemexRun.Find(page, "Save")).PerformClick();
+                        }
+                        MibemexRun.Click(m, "Close");
+                    })
+                    .Then<frmMain>(Settled, f => mark = polls)
+                    .Then<frmMain>(f => polls >= mark + 3 && Management.ManagementTests.Lists(C<ComboBox>(f, "cboPayor"), "Payor One Plus") && Management.ManagementTests.Lists(C<ComboBox>(f, "cboFeeSchedule"), "Fees One Plus"), f =>
+                    {
+                        C<TextBox>(f, "txtPatientID").Text = "P1";
+                        Service(f, 10002);
+                        Pick(C<ComboBox>(f, "cboPayor"), "Payor One Plus");
+                        fee = C<ComboBox>(f, "cboFeeSchedule").Text;
+                        id = f.Visit.VisitID;
+                        Screens.ScreenJobTests.Click(f, "End");
+                        End.FinishTests.PickProviderCode(Screens.ScreenJobTests.Find<Cydario.End.ctrlEnd>(f), "99213");
+                        Screens.ScreenJobTests.Click(f, "bttnFinish");
+                    })
+                    .Then<Cydario.Finish.frmFinish>(f => f.Visible, f => MibemexRun.Click(f, "Save"))
+                    .Then<frmMain>(f => Settled(f) && f.Visit.VisitID != id, f => mark = polls)
+                    .Then<frmMain>(f => polls >= mark + 3, f => MibemexRun.Menu(f, "Visit Summaries").PerformClick())
+                    .Then<Cydario.Visit_Summaries.frmVisitSummaries>(f => f.Visible && MibemexRun.All<DataGridView>(f).Single().Rows.Count > 0, f =>
+                    {
+                        var grid = MibemexRun.All<DataGridView>(f).Single();
+                        grid.ClearSelection();
+                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["VisitMasterID"].Value == id).Selected = true;
+                        MibemexRun.Click(f, "&Edit Visit");
+                    })
+                    .Then<frmMain>(f => f.Visit.VisitID == id && Settled(f), f => reopened = C<ComboBox>(f, "cboPayor").Text);
+            });
+            Assert.Equal("Fees One Plus", fee);
+            Assert.Equal("Payor One Plus", reopened);
+        }
+
+        [Fact]
         public void DemographicsAndProviderPayorAndFeeScheduleChoicesGoToTheVisitAndEachIsLoggedOnce()
         {
             string visit = null, feeAfterPayor = null;

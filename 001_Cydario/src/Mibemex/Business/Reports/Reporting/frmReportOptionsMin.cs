@@ -78,7 +78,9 @@ namespace Mibemex.Business.Reports.Reporting
         /// </summary>
         public static void generateReport(AuditedXMLData reportData)
         {
-            new EncounterDetailSpreadsheet().Write(ReportPath("Encounter Detail Report", reportData.VisitID), "Encounter Detail Report", VisitRows(reportData));
+            string path = ReportPath("Encounter Detail Report", reportData.VisitID);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            new EncounterDetailSpreadsheet().Write(path, "Encounter Detail Report", VisitRows(reportData));
         }
 
         private void bttnOK_Click(object sender, EventArgs e)
