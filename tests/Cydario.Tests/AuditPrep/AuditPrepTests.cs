@@ -161,15 +161,8 @@ namespace Cydario.Tests.AuditPrep
                     })
                     .Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
                     {
-                        var tabs = MibemexRun.All<TabControl>(m).First();
-                        foreach (var (tab, field, text) in new[] { ("Payor", "PayorName", "Medicare Plus"), ("Requesting Provider", "LastName", "Refer") })
-                        {
-                            TabPage page = tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == tab);
-                            var list = (ListBox)page.Controls["list"];
-                            list.SelectedItem = list.Items.Cast<object>().Single();
-                            page.Controls[field].Text = text;
-                            ((Button)MibemexRun.Find(page, "Save")).PerformClick();
-                        }
+                        Management.ManagementTests.Edit(m, "Payor", "Medicare", p => p.Controls["PayorName"].Text = "Medicare Plus");
+                        Management.ManagementTests.Edit(m, "Requesting Provider", "Ref", p => p.Controls["LastName"].Text = "Refer");
                         MibemexRun.Click(m, "Close");
                     })
                     .Then<frmAuditPrep>(f => !Application.OpenForms.OfType<Mibemex.Business.Management.frmManagement>().Any()

@@ -52,6 +52,17 @@ namespace Cydario.Tests.Management
 
         static void Press(TabPage page, string button) => ((Button)MibemexRun.Find(page, button)).PerformClick();
 
+        /// <summary>Picks the item shown as item on the tab, changes it and saves it.</summary>
+        internal static void Edit(Form management, string tab, string item, Action<TabPage> change)
+        {
+            var tabs = MibemexRun.All<TabControl>(management).First();
+            TabPage page = tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == tab);
+            var list = (ListBox)page.Controls["list"];
+            list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString().StartsWith(item));
+            change(page);
+            Press(page, "Save");
+        }
+
         [Fact]
         public void EachTabAddsEditsAndArchivesWithAuditRowsAndThePatientScreenReloads()
         {

@@ -140,16 +140,13 @@ namespace Cydario.Tests.Patient
                 run.Sql("INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'PollingInterval', '1', 1, now() FROM \"Offices\"");
                 run.Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
                     {
-                        var tabs = MibemexRun.All<TabControl>(m).First();
-                        foreach (var (tab, name, field) in new[] { ("Payor", "Payor One", "PayorName"), ("Fee Schedule", "Fees One", "FeeScheduleName") })
+                        Management.ManagementTests.Edit(m, "Payor", "Payor One", p =>
                         {
-                            TabPage page = tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == tab);
-                            var list = (ListBox)page.Controls["list"];
-                            list.SelectedItem = list.Items.Cast<object>().First(o => o.ToString() == name);
-                            page.Controls[field].Text = name + " Plus";
-                            if (page.Controls["DefaultFeeScheduleID"] is ComboBox defaultFee) defaultFee.SelectedIndex = defaultFee.FindStringExact("Fees One");
-                            ((Button)MibemexRun.Find(page, "Save")).PerformClick();
-                        }
+                            p.Controls["PayorName"].Text = "Payor One Plus";
+                            var defaultFee = (ComboBox)p.Controls["DefaultFeeScheduleID"];
+                            defaultFee.SelectedIndex = defaultFee.FindStringExact("Fees One");
+                        });
+                        Management.ManagementTests.Edit(m, "Fee Schedule", "Fees One", p => p.Controls["FeeScheduleName"].Text = "Fees One Plus");
                         MibemexRun.Click(m, "Close");
                     })
                     .Then<frmMain>(Settled, f => mark = polls)
@@ -169,9 +166,7 @@ namespace Cydario.Tests.Patient
                     .Then<frmMain>(f => polls >= mark + 3, f => MibemexRun.Menu(f, "Visit Summaries").PerformClick())
                     .Then<Cydario.Visit_Summaries.frmVisitSummaries>(f => f.Visible && MibemexRun.All<DataGridView>(f).Single().Rows.Count > 0, f =>
                     {
-                        var grid = MibemexRun.All<DataGridView>(f).Single();
-                        grid.ClearSelection();
-                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["VisitMasterID"].Value == id).Selected = true;
+                        VisitSummaries.VisitSummariesTests.Select(f, id);
                         MibemexRun.Click(f, "&Edit Visit");
                     })
                     .Then<frmMain>(f => f.Visit.VisitID == id && Settled(f), f => reopened = C<ComboBox>(f, "cboPayor").Text);
