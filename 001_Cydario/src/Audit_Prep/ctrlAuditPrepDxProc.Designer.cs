@@ -322,7 +322,7 @@ namespace Cydario.Audit_Prep
                 try
                 {
                     return pnlDiagnoses.Controls.Cast<ctrlAuditPrepDiagnosis>().
-                                    Select(p => p.Text).ToArray<string>();
+                                    Select(p => p.DiagnosisCode).ToArray<string>();
                 }
                 catch
                 {
