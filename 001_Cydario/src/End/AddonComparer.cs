@@ -17,12 +17,12 @@ namespace Cydario.End
                 return 0;
             }
 
-            if (string.Equals(x.GroupID, y.GroupID, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(x.GroupID, y.GroupID, StringComparison.OrdinalIgnoreCase) && (x.MinimumInterval == 0) == (y.MinimumInterval == 0))
             {
                 return num;
             }
 
-            // Across groups, an add-on with MinimumInterval 0 sorts after one with a nonzero
+            // An add-on with MinimumInterval 0 sorts after one with a nonzero
             // interval; equal intervals fall back to code order.
             if (x.MinimumInterval != y.MinimumInterval)
             {
