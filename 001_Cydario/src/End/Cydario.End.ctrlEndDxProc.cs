@@ -167,7 +167,6 @@ namespace Cydario.End
         private Mibemex.DataAccess.Office.FeeSchedules.FeeSchedules feeschedules;
         private bool bool_IsDropDownClosed;
         private int cboModifierInitialIndex;
-        private Mibemex.ThreadWaiter mytw = new Mibemex.ThreadWaiter(50);
         #endregion
 
         #region constructor/destructor
@@ -646,7 +645,7 @@ namespace Cydario.End
                 // Rebuilds the display text from the new code, then lets SetTrimmedProcedure parse
                 // it back into Data. IsProcDescription picks which of code or description comes
                 // first.
-                this.Procedure = IsProcDescription ? this.Data.Code + " " + this.Data.Description : this.Data.Description + " " + this.Data.Code;
+                this.Procedure = IsProcDescription ? this.Data.Description + " " + this.Data.Code : this.Data.Code + " " + this.Data.Description;
             }
         }
 
@@ -665,7 +664,7 @@ namespace Cydario.End
             set
             {
                 this.Data.Description = value;
-                this.Procedure = IsProcDescription ? this.Data.Code + " " + this.Data.Description : this.Data.Description + " " + this.Data.Code;
+                this.Procedure = IsProcDescription ? this.Data.Description + " " + this.Data.Code : this.Data.Code + " " + this.Data.Description;
             }
         }
 
@@ -1882,7 +1881,7 @@ namespace Cydario.End
                             }
                         }
                         // The split code is only accepted when the procedure dictionary knows it.
-                        // Otherwise the raw text box text is stored as the code, with no
+                        // Otherwise the raw procedure text is stored as the code, with no
                         // description.
                         if (ProcedureDictionary.ContainsKey(code))
                         {
@@ -1901,7 +1900,7 @@ namespace Cydario.End
                         }
                         else
                         {
-                            Data.Code = txtProcedure.Text;
+                            Data.Code = procedure;
                             Data.Description = "";
                         }
                     }
@@ -2199,8 +2198,6 @@ namespace Cydario.End
                     }
                 }
             }
-            mytw.Wait();
-            Dispose();
         }
 
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
