@@ -246,10 +246,10 @@ namespace Cydario.End
         {
             if (isDateChange)
             {
-                string oldProcedure = Procedure;
+                string oldProcedure = BaseCode;
                 ((CurrencyManager) cboProcedure.BindingContext[ProcedureDataSource]).Refresh();
 
-                if (Provider && Procedure != oldProcedure)
+                if (Provider && BaseCode != oldProcedure)
                 {
                     if (ProcedureDataSource.Contains(oldProcedure))
                     {
@@ -1290,6 +1290,8 @@ namespace Cydario.End
             if (lstFees != null && lstFees.Any())
             {
                 int RVUType = frm_Main.Preferences.RVUType;
+                Fee = 0d;
+                RVU = 0d;
 
                 clsFeeSchedulesDataData Base = null; // Used to store overall values for the Base Procedure Code.
                 Dictionary<String,clsFeeSchedulesDataData> Temp = new Dictionary<string, clsFeeSchedulesDataData>();  // This instance is used to store all addon codes and modifier instances.
@@ -1322,7 +1324,7 @@ namespace Cydario.End
                     {
                         if (!String.IsNullOrEmpty(f.Modifier))
                         {
-                            if (f.Modifier == Base.Modifier)
+                            if (f.Modifier == Base?.Modifier)
                             {
                                 Temp[f.Code] = f;
                             }
