@@ -600,7 +600,7 @@ namespace Cydario.Finish
                 else
                 {
                     bttnSave.Enabled = true;
-                    bttnSaveAndPrint.Enabled = true;
+                    bttnSaveAndPrint.Enabled = !(frm_Main.IsSplitVisit && Visit.ParentVisit == null && Visit.ChildVisit == null);
                 }
             }
         }
