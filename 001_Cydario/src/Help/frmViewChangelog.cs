@@ -80,8 +80,11 @@ namespace Cydario.Help
 					errorDialog.ShowDialog(this);
 				}
 				// With no versions there is nothing to show, so the form closes once the dialog is
-				// dismissed.
-				Close();
+				// dismissed and the form has been shown.
+				if (IsHandleCreated)
+					Close();
+				else
+					Shown += (s, e) => Close();
 			}	
 		}
 
