@@ -137,10 +137,10 @@ namespace Cydario.History
             bool cboGT0 = cboValue.SelectedIndex > 0;
 
             // Checking with nothing above index 0 selected moves to index 1, but only when there
-            // are more than two items. Unchecking resets to index 0.
+            // is more than one item. Unchecking resets to index 0.
             if (cbxValue.Checked && !cboGT0)
             {
-                if (cboValue.Items.Count > 2)
+                if (cboValue.Items.Count > 1)
                 {
                     isSet = true;
                     cboValue.SelectedIndex = 1;
