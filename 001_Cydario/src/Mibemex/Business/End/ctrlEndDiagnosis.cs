@@ -122,7 +122,7 @@ namespace Mibemex.Business.End
         private void bttnRemove_Click(object sender, EventArgs e)
         {
             // The owner's handler runs before the row detaches.
-            Remove_Click(sender, e);
+            if (Remove_Click != null) Remove_Click(sender, e);
             RemoveEvents();
         }
 
