@@ -169,7 +169,7 @@ namespace Cydario.Patient
             tlpPanel6.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.9f));
             tlpPanel6.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 40.1f));
             tlpPanel6.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 26f));
-            tlpPanel6.Controls.Add(txtDocument, 0, 3);
+            tlpPanel6.Controls.Add(txtDocument, 1, 3);
             tlpPanel6.Controls.Add(lblPayor, 0, 0);
             tlpPanel6.Controls.Add(cboPayor, 0, 1);
             tlpPanel6.Controls.Add(gboxRVU, 1, 0);
