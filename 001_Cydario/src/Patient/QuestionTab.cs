@@ -348,6 +348,7 @@ namespace Cydario.Patient
                             }
                             RemoveQuestionEvents(leftover.Value);
                             QuestionPanel.Controls.Remove(leftover.Value);
+                            QuestionControls.Remove(leftover.Key);
                         }
                     }
                 }
