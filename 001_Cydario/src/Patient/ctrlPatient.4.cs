@@ -212,7 +212,7 @@ namespace Cydario.Patient
         /// </summary>
         public void SetFeeScheduleInformation(string FeeScheduleID, int Tries = 0)
         {
-            if (FeeScheduleID == null||Tries > RetryLimit)
+            if (FeeScheduleID == null||Tries >= RetryLimit)
             {
                 FeeScheduleID = "";
             }
@@ -272,7 +272,8 @@ namespace Cydario.Patient
 
         /// <summary>
         /// Rebuilds dt_Users from scratch: a blank row first, then the current user unless
-        /// IsMibemexUser is set, then every user of the selected office.
+        /// IsMibemexUser is set or the user is already in the office list, then every user of the
+        /// selected office.
         /// </summary>
         private void RunLoadUsers()
         {
@@ -299,7 +300,7 @@ namespace Cydario.Patient
             dr["Data"] = null;
             dt_Users.Rows.Add(dr);
 
-            if (SelectedUser.IsMibemexUser == false)
+            if (SelectedUser.IsMibemexUser == false && !Users.Any(u => u != null && u.UserID == SelectedUser.UserID))
             {
                 dr = dt_Users.NewRow();
                 dr["UserID"] = SelectedUser.UserID;
@@ -521,8 +522,8 @@ namespace Cydario.Patient
             var dic = new Dictionary<String, DataRowView>();
             foreach (DataRowView item in cboReviewer.Items)
             {
-                // Add throws if two rows share a UserID; the current-user row and an office user
-                // with the same ID would collide.
+                // Add throws if two rows share a UserID; RunLoadUsers adds the current user only
+                // when the office list does not hold it.
                 dic.Add((String)item["UserID"], item);
             }
             cboReviewer.Tag = dic;
