@@ -418,7 +418,7 @@ namespace Cydario.Patient
                 }
                 else
                 {
-                    Visit.TeachingCode = Validation?.Fail ?? "*";
+                    Visit.TeachingCode = "*";
                 }
             }
             else
