@@ -207,7 +207,7 @@ namespace Cydario.Patient
 
                     // The points table is expected to carry a Data column holding a
                     // clsAttendingProviderData; rows without one are skipped.
-                    clsAttendingProviderData objAttendingProvider = (clsAttendingProviderData)dr_Points["Data"];
+                    clsAttendingProviderData objAttendingProvider = dr_Points["Data"] as clsAttendingProviderData;
                     if (objAttendingProvider != null && objAttendingProvider.ProviderID != null && !alreadyListed.Contains(objAttendingProvider.ProviderID))
                     {
                         // Archived providers are left out, as are providers whose set re-audit
@@ -392,12 +392,14 @@ namespace Cydario.Patient
                             return;
                         }
                         DataRow dr_Insert = null;
-                        // Existing rows are edited directly because they are already in the table;
+                        DataRow dr_Existing = null;
+                        // Values are filled into a detached row; existing rows are updated and
                         // new rows are added to the table on the UI thread when needed, since the
                         // table is bound to the grid.
                         if (VisitAuditPrepLookup.ContainsKey(APData.VisitAuditPrepID))
                         {
-                            dr_Insert = VisitAuditPrepLookup[APData.VisitAuditPrepID];
+                            dr_Existing = VisitAuditPrepLookup[APData.VisitAuditPrepID];
+                            dr_Insert = dt_AuditPrep.NewRow();
                         }
                         else
                         {
@@ -440,6 +442,20 @@ namespace Cydario.Patient
                         }
 
                         dr_Insert["Data"] = APData;
+                        if (dr_Existing != null)
+                        {
+                            if (dgrAuditPrep.InvokeRequired)
+                            {
+                                dgrAuditPrep.Invoke(new MethodInvoker(() =>
+                                {
+                                    dr_Existing.ItemArray = dr_Insert.ItemArray;
+                                }));
+                            }
+                            else
+                            {
+                                dr_Existing.ItemArray = dr_Insert.ItemArray;
+                            }
+                        }
                         if (!VisitAuditPrepLookup.ContainsKey(APData.VisitAuditPrepID))
                         {
                             if (dgrAuditPrep.InvokeRequired)
@@ -629,6 +645,10 @@ namespace Cydario.Patient
                 }
                 else if (PatientIDsLookup.TryGetValue(APData.PatientID, out string name))
                 {
+                    if (patientLookup.TryGetValue(APData.PatientID, out var cachedPatient) && cachedPatient != null)
+                    {
+                        APData.Patient = cachedPatient;
+                    }
                     dr_Insert["Patient_name"] = name;
                 }
                 else if (patientLookup.TryGetValue(APData.PatientID, out var patientData) && patientData != null)
@@ -650,6 +670,10 @@ namespace Cydario.Patient
                 }
                 else if (AuditPrepIDsLookup.TryGetValue(APData.AttendingProviderID, out string providerName))
                 {
+                    if (providerLookup.TryGetValue(APData.AttendingProviderID, out var cachedProvider) && cachedProvider != null)
+                    {
+                        APData.AttendingProvider = (clsAttendingProviderData)cachedProvider["Data"];
+                    }
                     dr_Insert["Provider_name"] = providerName;
                 }
                 else if (providerLookup.TryGetValue(APData.AttendingProviderID, out var providerData) && providerData != null)
