@@ -372,7 +372,7 @@ namespace Cydario.Patient
                 bool SearchResult = true;
                 if (item.Ordinal.Contains("+"))
                 {
-                    return SearchResult;
+                    continue;
                 }
                 // The ordinal text is converted once for each element and used in the filter
                 // below.
