@@ -169,6 +169,11 @@ namespace Cydario.Visit_Summaries
                             }
                         }
 
+                        if (useSource == true)
+                        {
+                            patientAccess.SavePatient(sourcePatient);
+                        }
+
                         // Only an undecided case reaches the prompt. A true or false result from
                         // the revision check skips it entirely.
                         if (!useSource.HasValue)
@@ -272,6 +277,7 @@ namespace Cydario.Visit_Summaries
                                 if (compareKey.Equals(key))
                                 {
                                     decision = SentPatients[key];
+                                    if (decision == null) { alreadyDecided = true; break; }
                                     decision.OfficeID = receivingOfficeID;
                                     // Reusing a decision under an ID other than the target's
                                     // same-named patient starts a new record at revision 1 with a
