@@ -410,6 +410,7 @@ namespace Cydario.Visit_Summaries
                         if (tuple.Equals(sentcomp))
                         {
                             tmpReqProv1 = SentReqProvs[sentcomp];
+                            if (tmpReqProv1 == null) { sentbefore = true; break; }
                             tmpReqProv1.OfficeID = receivingOfficeID;
                             // If no name match exists and the cached ID is null, existing is null
                             // here.
