@@ -202,7 +202,7 @@ namespace Cydario.Visit_Summaries {
 
                     // Only new decisions are stored. A reused decision is already in
                     // SentResidents.
-                    if (!alreadyExists) {
+                    if (!alreadyExists && result != null) {
                         SentResidents[cTuple] = result;
                     }
                 }
@@ -402,7 +402,7 @@ namespace Cydario.Visit_Summaries {
                         }
                     }
 
-                    if (!alreadyExists) {
+                    if (!alreadyExists && result != null) {
                         SentPayors[cTuple] = result;
                     }
 
