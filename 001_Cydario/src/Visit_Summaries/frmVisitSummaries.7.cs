@@ -170,6 +170,7 @@ namespace Cydario.Visit_Summaries
             VisitMaster visitMasterDA = new VisitMaster();
             Document docDA = new Document();
             bool docNotFound = false;
+            bool keepReceiving = false;
 
             clsVisitMasterData receivingPair = visitMasterDA.GetVisitMaster(sourceDoc.VisitID, receivingOfficeID);
 
@@ -202,6 +203,7 @@ namespace Cydario.Visit_Summaries
                             sourceDoc.DocumentID = receivingDoc.DocumentID; //keep the receiving doc-guid
                             sourceDoc.DocumentSecondaryID = receivingDoc.DocumentSecondaryID;
                             sourceDoc.OfficeID = receivingDoc.OfficeID;
+                            keepReceiving = true;
                         }
                         else
                         {
@@ -247,9 +249,9 @@ namespace Cydario.Visit_Summaries
 
                 if (docParent != null)
                 {
-                    // The key is the parent GUID plus the sending office ID, so a parent shared by
-                    // several visits is copied only once per send. Item1 holds the new GUID.
-                    string key = docParent.DocumentID + docParent.OfficeID; //looking for the parent document GUID and Office ID
+                    // The key is the parent GUID plus the sending and receiving office IDs, so a parent shared by
+                    // several visits is copied only once per receiving office per send. Item1 holds the new GUID.
+                    string key = docParent.DocumentID + docParent.OfficeID + receivingOfficeID; //looking for the parent document GUID and Office IDs
                     if (officeToOfficeParentDocID.ContainsKey(key))
                     {
                         docParent.DocumentID = officeToOfficeParentDocID[key].Item1;
@@ -302,9 +304,12 @@ namespace Cydario.Visit_Summaries
 
                 errorOfficeParentDocID = sourceDoc_clone.DocumentID;
             }
-            // This runs in both paths, so annotation links are remapped whether the document was
-            // reused or newly copied.
-            UpdateDocumentPoints(sourceDoc_clone, sendingOfficeID, receivingOfficeID);
+            // This runs unless the receiving copy was kept as is, so annotation links are remapped
+            // whether the document was updated from the source or newly copied.
+            if (!keepReceiving)
+            {
+                UpdateDocumentPoints(sourceDoc_clone, sendingOfficeID, receivingOfficeID);
+            }
 
             return errorOfficeParentDocID;
         }
