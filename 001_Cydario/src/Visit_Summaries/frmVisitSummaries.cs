@@ -414,6 +414,7 @@ namespace Cydario.Visit_Summaries
                     {
                         // Remove deleted visit row from grid
                         grdVisits.Rows.Remove(grdVisits.SelectedRows[0]);
+                        cls_LoadingImage.CloseWorkingImage();
                         MessageBox.Show(this, "The selected visit no longer exists in the database.", "Visit Edit Canceled");
                         return;
                     }
@@ -634,6 +635,7 @@ namespace Cydario.Visit_Summaries
                                 dlgInfo.DlgMessage = "The Visit ID(s) has been saved to a log.";
                             }
 
+                            cls_LoadingImage.CloseWorkingImage();
                             frmError.ShowDialog(this);
                         }
                     }
