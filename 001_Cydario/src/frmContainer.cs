@@ -260,8 +260,8 @@ namespace Cydario
 					// Which control this is depends on the visit's decision type at the moment of
 					// the call.
 					selectedControl = (Control)Decision;
-					Decision.Show();
-					Decision.bringStartingTabToFocus();
+					Decision?.Show();
+					Decision?.bringStartingTabToFocus();
 					break;
 				case ControlType.End:
 					selectedControl = ctrl_End;
