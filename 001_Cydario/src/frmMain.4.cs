@@ -820,6 +820,7 @@ namespace Cydario
                                     e.Cancel = true;
                                     return;
                                 }
+                                LogVisitClose();
                             }
                             else
                             {
