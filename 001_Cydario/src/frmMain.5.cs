@@ -469,9 +469,9 @@ namespace Cydario
                 }
                 else if (frm_UserLogin.SelectedOffice != null && frm_UserLogin.LoggedInUser != null && frm_UserLogin.SelectedOffice.Revision > SelectedOffice.Revision)
                 {
-                    if (!SelectedUser.IsMibemexUser)
+                    if (!frm_UserLogin.LoggedInUser.IsMibemexUser)
                     {
-                        UpdateVisitLock = !SelectedUser.OfficeLookup.ContainsKey(SelectedOffice.OfficeID);
+                        UpdateVisitLock = !frm_UserLogin.LoggedInUser.OfficeLookup.ContainsKey(frm_UserLogin.SelectedOffice.OfficeID);
                     }
 
                     SelectedUser = frm_UserLogin.LoggedInUser;
