@@ -430,11 +430,10 @@ namespace Cydario
                         foreach (var risk in OfficeRiskElements)
                         {
                             // Removes a cached element when an audit row from the last hour shows
-                            // a revision at least as new as the cached one. Both sides drop their
+                            // a newer revision than the cached one. Both sides drop their
                             // milliseconds first, so 10:00:00.750 cached against 10:00:00.200
-                            // audited counts as equal, and the element is still removed and
-                            // fetched again below.
-                            if (risk != null && events.ContainsKey(risk.ElementID) && risk.RevisionDate.AddMilliseconds(-risk.RevisionDate.Millisecond) <= events[risk.ElementID].AddMilliseconds(-events[risk.ElementID].Millisecond))
+                            // audited counts as equal, and the element is kept.
+                            if (risk != null && events.ContainsKey(risk.ElementID) && risk.RevisionDate.AddMilliseconds(-risk.RevisionDate.Millisecond) < events[risk.ElementID].AddMilliseconds(-events[risk.ElementID].Millisecond))
                             {
                                 removal.Add(risk);
                             }
