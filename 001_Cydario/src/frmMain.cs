@@ -246,9 +246,10 @@ namespace Cydario
                 isLoading = true;
 
                 // The handler is detached from the outgoing visit before the swap, so that visit
-                // can no longer raise changes into this form. This line reads the old _Visit, so
-                // it must not be null when a new visit is assigned.
-                _Visit.PropertyChanged -= _Visit_PropertyChanged;
+                // can no longer raise changes into this form. This line reads the old _Visit, and
+                // is skipped when no visit has been loaded yet.
+                if (_Visit != null)
+                    _Visit.PropertyChanged -= _Visit_PropertyChanged;
 
                 if (MibemexVariables.DataExists("Editor"))
                     MibemexVariables.GetData<Mibemex_Document_Editor.frmEditor>("Editor")?.HandleVisitChanged(frm_Main.isSwappingSplitVisits);
