@@ -21,6 +21,7 @@ namespace Cydario
             InitializeComponent();
             ShutDownTimer = new System.Timers.Timer();
             ShutDownTimer.Interval = 1000; //1000 millisec = 1 sec
+            ShutDownTimer.SynchronizingObject = this;
             ShutDownTimer.Elapsed += ShutDownTimer_Elapsed;
             UpdateMessage(Elapsed);
             ShutDownTimer.Start();
