@@ -452,7 +452,7 @@ namespace Mibemex.DataAccess.Office.BilledFrequency
         public override bool Equals(Object obj)
         {
             clsBilledFrequencyData dat = obj as clsBilledFrequencyData;
-            return dat != null && dat == this;
+            return dat != null && dat.BilledFrequencyID == BilledFrequencyID && dat.OfficeID == OfficeID && dat.ProviderID == ProviderID && dat.SpecialityID == SpecialityID && dat.BilledFrequencyListName == BilledFrequencyListName && dat.BilledFrequencyData == BilledFrequencyData;
         }
 
 
