@@ -116,7 +116,7 @@ namespace Mibemex.DataAccess.Office.Calculations
 			{
 				return new AccuracyStats
 				{
-					ProcedureTotal = IsBlank ? 0 : TotalProcedures,
+					ProcedureTotal = IsBlank || !IsOtherService ? 0 : TotalProcedures,
 					ProcedureAccurate = 0,
 					ModTotal = TotalModifiers,
 					ModAccurate = 0,
