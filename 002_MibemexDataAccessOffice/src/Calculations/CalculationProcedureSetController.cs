@@ -231,6 +231,7 @@ namespace Mibemex.DataAccess.Office.Calculations
             {
                 // we didn't have the procedure before, report all changes
                 changes = ProcedureChanges.All;
+                UpdateDiagnosisCollections(proc);
             }
             // set the new procedure's values
             dictProcedures[proc.Ordinal] = proc;
@@ -272,7 +273,7 @@ namespace Mibemex.DataAccess.Office.Calculations
         {
             // we are only checking for changes on the diagnosis code list
             List<string> nDxCodes = proc.DiagnosisCodes.ToList();
-            RemoveProcedureDiagnoses(proc);
+            RemoveProcedureDiagnoses(GetProcedure(proc.Ordinal));
             proc.DiagnosisCodes = nDxCodes;
 
             UpdateDiagnosisCollections(proc);
@@ -299,7 +300,7 @@ namespace Mibemex.DataAccess.Office.Calculations
             // remove it from the lookups
             RemoveDiagnosisFromLookups(dx);
 
-            if (wasBlank != cp.IsBlank)
+            if (cp != null && wasBlank != cp.IsBlank)
             {
                 OnProcedureUpdate?.Invoke(dx.Ordinal, ProcedureChanges.All);
             }
