@@ -268,13 +268,13 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                         dr["VisitID"] = result.VisitSecondaryID;
                         dr["VisitMasterID"] = result.VisitID;
                         dr["Pat. ID"] = result.Patients is object ? result.Patients.PatientID : "";
-                        // A missing date and DateTime.MinValue are both stored as null, so they
+                        // A missing date and DateTime.MinValue are both stored as DBNull, so they
                         // appear blank instead of as year 1.
-                        dr["Visit Dt."] = (result.VisitDate ?? DateTime.MinValue) == DateTime.MinValue ? null : result.VisitDate;
-                        dr["Audit Dt."] = (result.AuditDate ?? DateTime.MinValue) == DateTime.MinValue ? null : result.AuditDate;
+                        dr["Visit Dt."] = (result.VisitDate ?? DateTime.MinValue) == DateTime.MinValue ? (object)DBNull.Value : result.VisitDate;
+                        dr["Audit Dt."] = (result.AuditDate ?? DateTime.MinValue) == DateTime.MinValue ? (object)DBNull.Value : result.AuditDate;
                         // Revision Dt. falls back to the audit date, with the same
-                        // MinValue-to-null rule, when no revision date is recorded.
-                        dr["Revision Dt."] = result.RevisionDate is null ? ((result.AuditDate ?? DateTime.MinValue) == DateTime.MinValue ? null : result.AuditDate) : result.RevisionDate;
+                        // MinValue-to-DBNull rule, when no revision date is recorded.
+                        dr["Revision Dt."] = result.RevisionDate is null ? ((result.AuditDate ?? DateTime.MinValue) == DateTime.MinValue ? (object)DBNull.Value : result.AuditDate) : result.RevisionDate;
                         dr["Payor"] = result.Payors is null ? null : result.Payors.PayorName;
                         dr["FeeConversionFactor"] = result.FeeConversionFactor;
                         dr["Fee Schedule"] = result.VisitFinal.FeeSchedules is null ? null : result.VisitFinal.FeeSchedules.FeeScheduleName;
