@@ -1797,12 +1797,6 @@ namespace Cydario.End
         private static extern IntPtr SendMessage(IntPtr hWnd, int Msg, int wParam,
             [MarshalAs(UnmanagedType.LPWStr)] string lParam);
 
-        private ThreadWaiter mytw = new ThreadWaiter(50);
-        ~ctrlEndDxEM()
-        {
-            mytw.Wait();
-        }
-
         private void bttnDxAgree_Click(object sender, EventArgs e)
         {
             DxAgree_Click?.Invoke(sender, e);
