@@ -59,5 +59,25 @@ namespace Cydario.Tests.DataAccess
                 Assert.Contains("TotalFeeDiff", changed);
             }
         }
+
+        [Fact]
+        public void AProcedureOnANewOrdinalCountsItsFeeAndDiagnosesAndTheEMLineIsNotScoredAlone()
+        {
+            var visit = new clsVisitMasterData { Procedures = { P(true, -1, "99214", "", 100, 2, 1), P(true, 1, "12345", "", 20, 1, 1) } };
+            visit.Procedures[1].Diagnoses.Add(D(true, 1, "A"));
+            using (var vc = new VisitCalculations(visit, true))
+            {
+                Assert.Equal((0, 1), (vc.ProcedureAccurate, vc.ProcedureTotal));
+                var reviewer = P(false, 1, "12345", "", 20, 1, 1);
+                reviewer.Diagnoses.Add(D(false, 1, "B"));
+                vc.SetProcedure(reviewer);
+                Assert.Equal((20m, 1, 1, 0, 1), (vc.UserTotalFee, vc.ProcedureAccurate, vc.ProcedureTotal, vc.DxAccurate, vc.DxTotal));
+                reviewer.Diagnoses[0] = D(false, 1, "A");
+                vc.SetDiagnoses(reviewer);
+                Assert.Equal((1, 1), (vc.DxAccurate, vc.DxTotal));
+                vc.RemoveProcedure(reviewer);
+                Assert.Equal(0m, vc.UserTotalFee);
+            }
+        }
     }
 }
