@@ -36,7 +36,7 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
             Specialties = 8,
             NoteMacros = 9,
             Modifiers = 10,
-            RiskElements = 13
+            RiskElements = 6
         }
 
         /// <summary>Event classes of the rows this class writes itself (management rows use UPDATE).</summary>
