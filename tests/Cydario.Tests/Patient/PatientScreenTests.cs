@@ -176,6 +176,30 @@ namespace Cydario.Tests.Patient
         }
 
         [Fact]
+        public void ARiskElementEditedInManagementStaysInTheMainWindowsRiskElementsThroughPolls()
+        {
+            int polls = 0, mark = int.MaxValue;
+            string[] kept = null;
+            Run(f =>
+            {
+                f.OnDataChanged += (s, e) => { if (e.Area == "Timer") polls++; };
+                MibemexRun.Menu(f, "Risk Elements").PerformClick();
+            }, run =>
+            {
+                run.Sql("INSERT INTO \"OfficePreferences\" SELECT \"OfficeID\", 'PollingInterval', '1', 1, now() FROM \"Offices\";" +
+                    "INSERT INTO \"RiskElements\" SELECT 'K1', \"OfficeID\", 'Drug therapy', 1, 2, false, 1, now() FROM \"Offices\"");
+                run.Then<Mibemex.Business.Management.frmManagement>(m => m.Visible, m =>
+                    {
+                        Management.ManagementTests.Edit(m, "Risk Elements", "Drug therapy", p => p.Controls["RiskDescription"].Text = "Drug therapy monitored");
+                        MibemexRun.Click(m, "Close");
+                    })
+                    .Then<frmMain>(f => !Application.OpenForms.Cast<Form>().Any(o => o.Modal), f => mark = polls)
+                    .Then<frmMain>(f => polls >= mark + 3, f => kept = f.OfficeRiskElements.Select(o => o.ElementID + " " + o.Description).ToArray());
+            });
+            Assert.Equal(new[] { "K1 Drug therapy monitored" }, kept);
+        }
+
+        [Fact]
         public void DemographicsAndProviderPayorAndFeeScheduleChoicesGoToTheVisitAndEachIsLoggedOnce()
         {
             string visit = null, feeAfterPayor = null;
