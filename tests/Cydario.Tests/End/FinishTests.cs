@@ -58,6 +58,7 @@ namespace Cydario.Tests.End
                 addons.SelectedIndex = 1;
                 Assert.Equal("99214/G2211x1", provider.Procedure);
                 Find<DateTimePicker>(main, "dtpVisitDate").Value = new DateTime(2023, 6, 1);   // before G2211 began
+                Assert.Equal("99214", provider.BaseCode);
                 PickProviderCode(end, "99213");
                 Assert.Equal(new string[] { null }, addons.Items.Cast<clsAddonData>().Select(a => a.Code));
                 PickProviderCode(end, "99214");
