@@ -96,7 +96,7 @@ namespace Cydario.Patient
                 // Office patients are loaded once and matched in memory, so all ID, name and DOB
                 // comparisons below are exact, case-sensitive C# string equality.
                 List<Patients> patientEntities = db.Patients.Where(o => o.OfficeID == officeID).ToList();
-                List<j<string, string>> patientLookupData = patientEntities.Select(o => new j<string, string>(o.PatientID, o.LastName + ", " + o.FirstName)).ToList();
+                List<IDDisplayPair<string, string>> patientLookupData = patientEntities.Select(o => new IDDisplayPair<string, string>(o.PatientID, o.LastName + ", " + o.FirstName)).ToList();
 
                 List<Mibemex.DataAccess.Office.Patient.clsPatientData> patientsFromFile = new List<Mibemex.DataAccess.Office.Patient.clsPatientData>();
                 HashSet<string> patientsWhoHaveBeenProcessed = new HashSet<string>();

@@ -54,12 +54,12 @@ namespace Cydario.Patient
                         // The rows found here are only collected; they are taken out of the table
                         // in a second pass below, because removing a DataRow while enumerating
                         // dt_AttendingProviders.Rows would throw.
-                        ctrlPatient.bg tmp = new ctrlPatient.bg();
+                        ctrlPatient.AttendingProviderRevisionCheck tmp = new ctrlPatient.AttendingProviderRevisionCheck();
                         tmp.rowData = new clsAttendingProviderData();
                         // A row whose Data cell holds DBNull (such as a placeholder row) gets a
                         // null rowData, so the check below skips it and it is never removed.
                         tmp.rowData = rowView["Data"].GetType() != typeof(DBNull) ? (clsAttendingProviderData)(rowView["Data"]) : null;
-                        if (tmp.rowData != null && listTuples.Exists(tmp.pt))
+                        if (tmp.rowData != null && listTuples.Exists(tmp.IsNewerThanRow))
                         {
                             rowsToRemove.Add(rowView);
                             (cboAttendingProvider.Tag as Dictionary<string, DataRowView>).Remove(tmp.rowData.ProviderID);
@@ -418,10 +418,10 @@ namespace Cydario.Patient
                     {
                         // The rows found are collected first and removed in a second loop, because
                         // the Rows collection cannot change during enumeration.
-                        ctrlPatient.bh tmp = new ctrlPatient.bh();
+                        ctrlPatient.RequestingProviderRevisionCheck tmp = new ctrlPatient.RequestingProviderRevisionCheck();
                         tmp.rowData = new clsProvidersRequestingData();
                         tmp.rowData = rowView["Data"].GetType() != typeof(DBNull) ? (clsProvidersRequestingData)(rowView["Data"]) : null;
-                        if (tmp.rowData != null && listTuples.Exists(tmp.pv))
+                        if (tmp.rowData != null && listTuples.Exists(tmp.IsNewerThanRow))
                         {
                             rowsToRemove.Add(rowView);
                             (cboRequestingProvider.Tag as Dictionary<string, DataRowView>).Remove(tmp.rowData.ProviderID);

@@ -12,11 +12,11 @@ namespace Cydario.Patient
         /// <summary>
         /// Matches an audit-trail (ID, revision date) entry newer than an attending provider row.
         /// </summary>
-        private class bg
+        private class AttendingProviderRevisionCheck
         {
             public clsAttendingProviderData rowData;
 
-            public bool pt(Tuple<string, DateTime> rid)
+            public bool IsNewerThanRow(Tuple<string, DateTime> rid)
             {
                 return rid.Item1 == rowData.ProviderID && rid.Item2 > rowData.RevisionDate;
             }
@@ -25,11 +25,11 @@ namespace Cydario.Patient
         /// <summary>
         /// Matches an audit-trail (ID, revision date) entry newer than a requesting provider row.
         /// </summary>
-        private class bh
+        private class RequestingProviderRevisionCheck
         {
             public clsProvidersRequestingData rowData;
 
-            public bool pv(Tuple<string, DateTime> rid)
+            public bool IsNewerThanRow(Tuple<string, DateTime> rid)
             {
                 return rid.Item1 == rowData.ProviderID && rid.Item2 > rowData.RevisionDate;
             }

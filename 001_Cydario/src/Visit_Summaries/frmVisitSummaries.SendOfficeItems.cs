@@ -110,11 +110,11 @@ namespace Cydario.Visit_Summaries {
                     Mibemex.Business.frmSyncConflictInterface.conflict con;
                     // Finds a receiving resident whose name matches exactly, skipping empty names.
                     // Its ID becomes the suggested default in the dialog.
-                    var aaa = resd.Where(o => o.FirstName == sourceRes.FirstName && sourceRes.FirstName != "" && o.LastName == sourceRes.LastName && sourceRes.LastName != "").FirstOrDefault();
+                    var receivingMatch = resd.Where(o => o.FirstName == sourceRes.FirstName && sourceRes.FirstName != "" && o.LastName == sourceRes.LastName && sourceRes.LastName != "").FirstOrDefault();
 
                     string aReceivingMatchID = null;
-                    if (aaa != null)
-                        aReceivingMatchID = aaa.ResidentID;
+                    if (receivingMatch != null)
+                        aReceivingMatchID = receivingMatch.ResidentID;
 
                     // The "DefaultNewID" column is added only when a name match exists. Otherwise
                     // the dialog gets five columns.
@@ -167,7 +167,7 @@ namespace Cydario.Visit_Summaries {
                                 result.Revision = 1; result.RevisionDate = AuditTrail.GetTimeStamp(false);
                             }
                             else {
-                                result.Revision = aaa.Revision;
+                                result.Revision = receivingMatch.Revision;
                             }
 
                             alreadyExists = true;
@@ -189,7 +189,7 @@ namespace Cydario.Visit_Summaries {
                                 result.Revision = 1; result.RevisionDate = AuditTrail.GetTimeStamp(false);
                             }
                             else {
-                                result.Revision = aaa.Revision;
+                                result.Revision = receivingMatch.Revision;
                             }
                         }
 
@@ -297,10 +297,10 @@ namespace Cydario.Visit_Summaries {
 
                     Mibemex.Business.frmSyncConflictInterface.conflict con;
 
-                    var aaa = payr.Where(o => o.PayorName == sourcePayor.PayorName && sourcePayor.PayorName != "" && o.OfficeID == receivingOfficeID ).FirstOrDefault();
+                    var receivingMatch = payr.Where(o => o.PayorName == sourcePayor.PayorName && sourcePayor.PayorName != "" && o.OfficeID == receivingOfficeID ).FirstOrDefault();
 
                     string aReceivingMatchID = null;
-                    if (aaa != null) aReceivingMatchID = aaa.PayorID;
+                    if (receivingMatch != null) aReceivingMatchID = receivingMatch.PayorID;
 
                     FeeSchedules fs = new FeeSchedules();
                     var sourceFs = fs.GetFeeScheduleWithoutXML(originalSourcePayor.DefaultFeeScheduleID);
@@ -352,8 +352,8 @@ namespace Cydario.Visit_Summaries {
                             else {
                                 // Falling back to the receiving name match also takes its fee
                                 // schedule. That schedule is already in the receiving office.
-                                result.Revision = aaa.Revision;
-                                result.DefaultFeeScheduleID = aaa.DefaultFeeScheduleID;
+                                result.Revision = receivingMatch.Revision;
+                                result.DefaultFeeScheduleID = receivingMatch.DefaultFeeScheduleID;
                             }
 
                             alreadyExists = true;
@@ -374,8 +374,8 @@ namespace Cydario.Visit_Summaries {
                                 result.Revision = 1; result.RevisionDate = AuditTrail.GetTimeStamp(false);
                             }
                             else {
-                                result.Revision = aaa.Revision;
-                                result.DefaultFeeScheduleID = aaa.DefaultFeeScheduleID;
+                                result.Revision = receivingMatch.Revision;
+                                result.DefaultFeeScheduleID = receivingMatch.DefaultFeeScheduleID;
                             }
                         }
 

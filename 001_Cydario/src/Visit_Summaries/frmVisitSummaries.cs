@@ -567,18 +567,18 @@ namespace Cydario.Visit_Summaries
                 cls_LoadingImage.ShowWorkingImage();
 
                 bool switchedRiskElements = false;
-                string offiveID = MibemexVariables.GetData<string>("OfficeID");
+                string officeID = MibemexVariables.GetData<string>("OfficeID");
                 // Risk elements are replaced only while printing. If the current office is one of
                 // several selected, the elements for the selected offices are swapped in. If it is
                 // not selected at all, they are swapped in with no base. If it is the only
                 // selected office, the current set is used unchanged.
-                if (lstCurrentOffices.Contains(offiveID))
+                if (lstCurrentOffices.Contains(officeID))
                 {
                     if (lstCurrentOffices.Count > 1)
                     {
                         //save office risk elements while printing
                         originalOfficeRiskElements = MibemexVariables.GetData<IEnumerable<clsRiskElementsData>>("OfficeRiskElements");
-                        GetSelectedOfficeRiskElements(originalOfficeRiskElements, offiveID);
+                        GetSelectedOfficeRiskElements(originalOfficeRiskElements, officeID);
                         switchedRiskElements = true;
                     }
                 }
