@@ -1,5 +1,5 @@
 /* Stand-in for the user32.dll functions the program calls, for running under Mono on Linux
- * (Mono finds it through the dllmap in 001_Cydario/App.config). There are no Win32 windows
+ * (Mono finds it through the dllmap in Cydario/App.config). There are no Win32 windows
  * here: window lookups find none, messages go nowhere and carets and window positions are
  * left to Mono. GetLastInputInfo reports the X server's idle time (XScreenSaver extension). */
 #include <pthread.h>
