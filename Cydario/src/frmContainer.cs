@@ -243,7 +243,6 @@ namespace Cydario
 					else if (ctrl_Patient.Service.HistoryScreenID == 3)
 					{
 						selectedControl = awv_history;
-						ctrl_Patient.Service.ServiceType.Contains("G0439");
                         awv_history.Show();
 					}
 					else

@@ -389,8 +389,7 @@ namespace Cydario
             {
                 lblFontName.Text = rtxtNotes.SelectionFont.Name;
                 var height = rtxtNotes.SelectionFont.Size;
-                string attribute = height.ToString();
-                lblShowFontSize.Text = attribute;
+                lblShowFontSize.Text = height.ToString();
             }
             else
             {
@@ -775,7 +774,6 @@ namespace Cydario
 
                 if (success)
                 {
-                    Mibemex.DataAccess.Office.VisitAuditPrep.VisitAuditPrep pre = new Mibemex.DataAccess.Office.VisitAuditPrep.VisitAuditPrep();
                     ts.Complete();
                 }
 

@@ -904,16 +904,13 @@ namespace Cydario.Audit_Prep
 
         public void SetAttendingProviderInformation(DataGridViewRow ProviderRow)
         {
-            var provRow = (clsAttendingProviderData)ProviderRow.Cells["Data"].Value;
-            SetAttendingProviderInformation(provRow);
+            SetAttendingProviderInformation((clsAttendingProviderData)ProviderRow.Cells["Data"].Value);
         }
         
 
         private IEnumerable<clsProvidersRequestingData> RunLoadRequestingProviders(DateTime? LastTimestamp)
         {
-            var tAttending = new ProvidersRequesting();
-            var AttendingData = tAttending.GetProviderRequesting(cls_VisitAuditPrepData.OfficeID, LastTimestamp);
-            return AttendingData;
+            return new ProvidersRequesting().GetProviderRequesting(cls_VisitAuditPrepData.OfficeID, LastTimestamp);
         }
 
         public void ReloadRequestingProviders()
@@ -968,10 +965,9 @@ namespace Cydario.Audit_Prep
             //revision check
             var progAuditTrail = new AuditTrail();
             var plPrimary = new List<Tuple<string, DateTime>>();
-            var primaryData = new List<AuditTrailData>();
             // This reads the last hour of audit trail entries for this office in the category
             // passed here. Each entry lists primary IDs with their revision dates.
-            primaryData = progAuditTrail.GetAuditTrails(new List<string> { SelectedOffice.OfficeID }, "", 8, 4, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
+            var primaryData = progAuditTrail.GetAuditTrails(new List<string> { SelectedOffice.OfficeID }, "", 8, 4, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
 
             foreach (AuditTrailData atdRow in primaryData)
             {
@@ -1074,9 +1070,7 @@ namespace Cydario.Audit_Prep
 
         private IEnumerable<clsFeeScheduleWithoutXMLData> RunLoadFeeSchedules(DateTime? LastTimestamp)
         {
-            var tAttending = new FeeSchedules();
-            var AttendingData = tAttending.GetFeeSchedulesWithoutXML(SelectedOffice.OfficeID, LastTimestamp);
-            return AttendingData;
+            return new FeeSchedules().GetFeeSchedulesWithoutXML(SelectedOffice.OfficeID, LastTimestamp);
         }
         
 
@@ -1185,9 +1179,7 @@ namespace Cydario.Audit_Prep
 
         private IEnumerable<clsPayorsData> RunLoadPayors(DateTime? LastTimestamp)
         {
-            var tPayors = new Payors();
-            var PayorsData = tPayors.GetPayors(SelectedOffice.OfficeID, LastTimestamp);
-            return PayorsData;
+            return new Payors().GetPayors(SelectedOffice.OfficeID, LastTimestamp);
         }
 
         public void ReloadPayors()
@@ -1238,11 +1230,10 @@ namespace Cydario.Audit_Prep
             var progAuditTrail = new AuditTrail();
             var plPrimary = new List<Tuple<string, DateTime>>();
             var OfficeID = new List<string>();
-            var primaryData = new List<AuditTrailData>();
             OfficeID.Add(SelectedOffice.OfficeID);
             // Same removal pass as requesting providers, for the payor category of the audit
             // trail.
-            primaryData = progAuditTrail.GetAuditTrails(OfficeID, "", 8, 11, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
+            var primaryData = progAuditTrail.GetAuditTrails(OfficeID, "", 8, 11, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
 
             foreach (AuditTrailData atdRow in primaryData)
             {
@@ -1882,14 +1873,12 @@ namespace Cydario.Audit_Prep
         {
             // The editor passes the patient ID string as sender. Setting the text runs the normal
             // TextChanged lookup.
-            var pat = (string)sender;
-            txtPatientID.Text = pat;
+            txtPatientID.Text = (string)sender;
         }
         public void InteliNoteProviderIndexChange(object sender, EventArgs e)
         {
             providerChangedByInteliNote = true;
-            var prov = (string)sender;
-            cboAttendingProvider.Text = prov;
+            cboAttendingProvider.Text = (string)sender;
             providerChangedByInteliNote = false;
         }
 
@@ -2088,8 +2077,7 @@ namespace Cydario.Audit_Prep
                 lblFontName.Text = rtbNotes.SelectionFont.Name;
                 // Size is shown in points.
                 var size = rtbNotes.SelectionFont.SizeInPoints;
-                String fontSize = size.ToString();
-                lblShowFontSize.Text = fontSize;
+                lblShowFontSize.Text = size.ToString();
             }
             else
             {

@@ -1500,9 +1500,8 @@ namespace Cydario.End
             int Index = 1;
             foreach (var dat in value.GetSortedDiagnoses())
             {
-                // In the case of duplicate diagnoses uncovered in task 173894, I added the diagnosis data
-                // to the controls.  Nothing afterwards should have changed the order of the diagnoses, so
-                // there's no reason to call SwapDiagnoses here.
+                // The diagnosis data is already on the controls and nothing afterwards changes the
+                // order of the diagnoses, so there's no reason to call SwapDiagnoses here.
                 dat.DiagnosisOrdinal = Index;
                     
                 ctrlEndDiagnosis ctrl_Diagnosis = new ctrlEndDiagnosis(frm_Main, bool_IsProvider, Data, ShouldLog,

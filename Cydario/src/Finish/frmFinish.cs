@@ -116,7 +116,7 @@ namespace Cydario.Finish
 
             if (!frm_Main.ctrl_Patient.Visible)
             {
-                ((Button)frm_Main.bttnPatient).PerformClick();
+                frm_Main.bttnPatient.PerformClick();
             }
             frm_Main.LogVisitClose();
             cls_LoadingImage.CloseWorkingImage();
@@ -387,7 +387,7 @@ namespace Cydario.Finish
 
             if (!isEditing)
             {
-                this.Height = this.bttnCancel.Location.Y + this.bttnCancel.Height + formBorder + (int)(15);
+                this.Height = this.bttnCancel.Location.Y + this.bttnCancel.Height + formBorder + 15;
 
                 this.richTextBox1.Visible = false;
                 this.label1.Visible = false;
@@ -414,7 +414,7 @@ namespace Cydario.Finish
                     this.lblCommentRequired.Visible = false;
                 }
 
-                this.Height = this.richTextBox1.Location.Y + this.richTextBox1.Height + formBorder + (int)(15);
+                this.Height = this.richTextBox1.Location.Y + this.richTextBox1.Height + formBorder + 15;
 
                 this.richTextBox1.Visible = true;
                 this.label1.Visible = true;

@@ -564,8 +564,7 @@ namespace Cydario.Patient
             {
                 if (Service.IsProblemWithDocumentation)
                 {
-                    bool typeOk = Visit.OtherQuestion.Where(q => q.QuestionTypeID == this.QuestionTypeID).FirstOrDefault() != null;
-                    return typeOk;
+                    return Visit.OtherQuestion.Where(q => q.QuestionTypeID == this.QuestionTypeID).FirstOrDefault() != null;
                 }
                 return QuestionTag.Eligibility.Exists(
                     o => o.BeginDate <= VisitDate

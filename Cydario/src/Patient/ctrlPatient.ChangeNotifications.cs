@@ -716,8 +716,7 @@ namespace Cydario.Patient
         {
           foreach (DataRow row in dt_Residents.Rows)
           {
-            var res = new Mibemex.DataAccess.Office.Residents.clsResidentsData();
-            res = row["Data"].GetType() != typeof(DBNull) ? (Mibemex.DataAccess.Office.Residents.clsResidentsData)row["Data"] : null;
+            var res = row["Data"].GetType() != typeof(DBNull) ? (Mibemex.DataAccess.Office.Residents.clsResidentsData)row["Data"] : null;
             DateTime? resRevisionDate = null;
             if (res != null)
             {

@@ -259,9 +259,7 @@ namespace Cydario.Patient
             string FsID = "";
             if (FeeScheduleRow != null && Tries < RetryLimit)
             {
-                // The cast assumes clsFeeScheduleData derives from clsFeeScheduleWithoutXMLData;
-                // otherwise the as-cast yields null and reading FeeScheduleID throws.
-                FsID = (FeeScheduleRow as clsFeeScheduleWithoutXMLData).FeeScheduleID;
+                FsID = FeeScheduleRow.FeeScheduleID;
             }
             SetFeeScheduleInformation(FsID);
         }

@@ -68,14 +68,12 @@ namespace Cydario.Patient
 
             if (xdInsertIdLst != null && xdInsertIdLst.Element("PrimaryIds").Element("table").Elements("row").Any())
             {
-                AuditTrailData patientInsertATData = AuditTrail.CreateAuditTrailRow("Patient", 20/*Insert*/, 2/*Management*/, selectedRoleID, xdInsertIdLst);
-                atdl.Add(patientInsertATData);
+                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 20/*Insert*/, (int)AuditTrail.TableNameParameters.Patient, selectedRoleID, xdInsertIdLst));
             }
 
             if (xdUpdateIdLst != null && xdUpdateIdLst.Element("PrimaryIds").Element("table").Elements("row").Any())
             {
-                AuditTrailData patientUpdateATData = AuditTrail.CreateAuditTrailRow("Patient", 7/*Update*/, 2/*Management*/, selectedRoleID, xdUpdateIdLst);
-                atdl.Add(patientUpdateATData);
+                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 7/*Update*/, (int)AuditTrail.TableNameParameters.Patient, selectedRoleID, xdUpdateIdLst));
             }
 
             // The audit rows are committed only when the save succeeds. On failure the scope ends
@@ -926,8 +924,7 @@ namespace Cydario.Patient
             // The flag is raised only while the text is set, so handlers running during that
             // change can tell it came from the editor.
             providerChangedByInteliNote = true;
-            string tempSender = (string)sender;
-            cboAttendingProvider.Text = tempSender;
+            cboAttendingProvider.Text = (string)sender;
             providerChangedByInteliNote = false;
         }
         public void AbortMibemex(object sender, EventArgs e)

@@ -55,7 +55,6 @@ namespace Cydario.Patient
                         // in a second pass below, because removing a DataRow while enumerating
                         // dt_AttendingProviders.Rows would throw.
                         ctrlPatient.AttendingProviderRevisionCheck tmp = new ctrlPatient.AttendingProviderRevisionCheck();
-                        tmp.rowData = new clsAttendingProviderData();
                         // A row whose Data cell holds DBNull (such as a placeholder row) gets a
                         // null rowData, so the check below skips it and it is never removed.
                         tmp.rowData = rowView["Data"].GetType() != typeof(DBNull) ? (clsAttendingProviderData)(rowView["Data"]) : null;

@@ -576,7 +576,7 @@ namespace Cydario.Patient
                         // screen is shown first so the user sees the fallback selection.
                         if (!Visible)
                         {
-                            ((Button)frm_Main.bttnPatient).PerformClick();
+                            frm_Main.bttnPatient.PerformClick();
                         }
 
                         if (lbxServiceType.Nodes.Count > 0)

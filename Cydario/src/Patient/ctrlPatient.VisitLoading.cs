@@ -1144,7 +1144,7 @@ namespace Cydario.Patient
                 if (!otherQuestionType.ContainsKey(tab.QuestionTypeID))
                     otherQuestionType.Add(tab.QuestionTypeID, tab.Text);
 
-                OtherQuestionTabLookup.Add((int)tab.QuestionTypeID, tab);
+                OtherQuestionTabLookup.Add(tab.QuestionTypeID, tab);
 
                 OtherQuestionTabs.Add(tab);
             }

@@ -436,28 +436,28 @@ namespace Cydario.Visit_Summaries
                         {
                             if (e.Bounds.Top >= 0)
                             {
-                                toolTip1.Show(specialty, (IWin32Window)comboBox, e.Bounds.Right, e.Bounds.Bottom);
+                                toolTip1.Show(specialty, comboBox, e.Bounds.Right, e.Bounds.Bottom);
                             }
                             else
                             {
-                                toolTip1.Hide((IWin32Window)comboBox);
+                                toolTip1.Hide(comboBox);
                             }
                         }
                         else
                         {
-                            toolTip1.Hide((IWin32Window)comboBox);
+                            toolTip1.Hide(comboBox);
                         }
                     }
                     else
                     {
-                        toolTip1.Hide((IWin32Window)comboBox);
+                        toolTip1.Hide(comboBox);
                     }
 
                 }
                 else
                 {
                     e.Graphics.DrawString(specialty, comboBox.Font, Brushes.Black, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
-                    toolTip1.Hide((IWin32Window)comboBox);
+                    toolTip1.Hide(comboBox);
                 }
             }
 
@@ -485,28 +485,28 @@ namespace Cydario.Visit_Summaries
                         {
                             if (e.Bounds.Top >= 0)
                             {
-                                toolTip1.Show(value, (IWin32Window)comboBox, e.Bounds.Right, e.Bounds.Bottom);
+                                toolTip1.Show(value, comboBox, e.Bounds.Right, e.Bounds.Bottom);
                             }
                             else
                             {
-                                toolTip1.Hide((IWin32Window)comboBox);
+                                toolTip1.Hide(comboBox);
                             }
                         }
                         else
                         {
-                            toolTip1.Hide((IWin32Window)comboBox);
+                            toolTip1.Hide(comboBox);
                         }
                     }
                     else
                     {
-                        toolTip1.Hide((IWin32Window)comboBox);
+                        toolTip1.Hide(comboBox);
                     }
 
                 }
                 else
                 {
                     e.Graphics.DrawString(value, comboBox.Font, Brushes.Black, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
-                    toolTip1.Hide((IWin32Window)comboBox);
+                    toolTip1.Hide(comboBox);
                 }
             }
 
@@ -561,28 +561,28 @@ namespace Cydario.Visit_Summaries
                         {
                             if (e.Bounds.Top >= 0)
                             {
-                                toolTip1.Show(subcat, (IWin32Window)comboBox, e.Bounds.Right, e.Bounds.Bottom);
+                                toolTip1.Show(subcat, comboBox, e.Bounds.Right, e.Bounds.Bottom);
                             }
                             else
                             {
-                                toolTip1.Hide((IWin32Window)comboBox);
+                                toolTip1.Hide(comboBox);
                             }
                         }
                         else
                         {
-                            toolTip1.Hide((IWin32Window)comboBox);
+                            toolTip1.Hide(comboBox);
                         }
                     }
                     else
                     {
-                        toolTip1.Hide((IWin32Window)comboBox);
+                        toolTip1.Hide(comboBox);
                     }
 
                 }
                 else
                 {
                     e.Graphics.DrawString(subcat, comboBox.Font, Brushes.Black, new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
-                    toolTip1.Hide((IWin32Window)comboBox);
+                    toolTip1.Hide(comboBox);
                 }
             }
 
@@ -904,7 +904,7 @@ namespace Cydario.Visit_Summaries
         {
             // Closing the list always hides any item tooltip left showing.
             ComboBox combo = ((ComboBox)sender);
-            toolTip1.Hide((IWin32Window)combo);
+            toolTip1.Hide(combo);
         }
 
         /// <summary>

@@ -191,7 +191,6 @@ namespace Cydario.Visit_Summaries
         private Dictionary<string, clsVisitMasterData> GetRowData(List<string> VisitIDs)
         {
             Dictionary<string, clsVisitMasterData> dictionary = new Dictionary<string, clsVisitMasterData>();
-            new Mibemex.DataAccess.Office.VisitMaster.VisitMaster();
             int num = 0;
             // Lookups run in batches of 100 ids, each becoming one Contains query. For example,
             // 250 ids gives three queries covering 0-99, 100-199 and 200-249. Ids with no match

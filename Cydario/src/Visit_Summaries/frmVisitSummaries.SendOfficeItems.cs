@@ -156,7 +156,7 @@ namespace Cydario.Visit_Summaries {
                     // The keys are scanned with Tuple equality instead of a dictionary lookup, so
                     // the comparison is by value.
                     foreach (conflictCompareTupleResidents aTuple in SentResidents.Keys) {
-                        if (cTuple.Equals((Tuple<clsResidentsData, clsResidentsData>)aTuple)) {
+                        if (cTuple.Equals(aTuple)) {
                             result = SentResidents[aTuple];
                             result.OfficeID = receivingOfficeID;
 
@@ -342,7 +342,7 @@ namespace Cydario.Visit_Summaries {
                     bool alreadyExists = false;
 
                     foreach (conflictCompareTuplePayors aTuple in SentPayors.Keys) {
-                        if (cTuple.Equals((Tuple<clsPayorsData, clsPayorsData>)aTuple)) {
+                        if (cTuple.Equals(aTuple)) {
                             result = SentPayors[aTuple];
                             result.OfficeID = receivingOfficeID;
 
@@ -586,7 +586,7 @@ namespace Cydario.Visit_Summaries {
                 bool alreadyExists = false;
 
                 foreach (conflictCompareTupleSpecialties aTuple in SentSpecialties.Keys) {
-                    if (cTuple.Equals((Tuple<clsSpecialtiesData, clsSpecialtiesData>)aTuple)) {
+                    if (cTuple.Equals(aTuple)) {
                         // A reused decision is not added to SentSpecialties again and is not
                         // prompted again.
                         result = SentSpecialties[aTuple];
