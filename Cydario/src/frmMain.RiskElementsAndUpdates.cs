@@ -398,7 +398,7 @@ namespace Cydario
                 {
                     // The audit lookup only runs when the cache already holds elements. An empty
                     // cache skips straight to the incremental fetch.
-                    var auditTrails = auditTrail.GetAuditTrails(new List<string> { Visit.OfficeID }, "", 8, 6,
+                    var auditTrails = auditTrail.GetAuditTrails(new List<string> { Visit.OfficeID }, "", (int)AuditTrail.OperationTypeParameters.UPDATE, (int)AuditTrail.TableNameParameters.RiskElements,
                         DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
                     foreach (AuditTrailData row in auditTrails)
                     {
@@ -532,17 +532,17 @@ namespace Cydario
             {
                 if (rbtnAMA.Checked)
                 {
-                    if (this.Visit.Final.DecisionTypeID == 1)
+                    if (this.Visit.Final.DecisionTypeID == (int)DecisionType.Marshfield)
                     {
-                        this.Visit.Final.DecisionTypeID = 3;
+                        this.Visit.Final.DecisionTypeID = (int)DecisionType.AMA;
                         DecisionController.FlagOverride();
                     }
                 }
                 else if (rbtnMarshfield.Checked)
                 {
-                    if (this.Visit.Final.DecisionTypeID == 3)
+                    if (this.Visit.Final.DecisionTypeID == (int)DecisionType.AMA)
                     {
-                        this.Visit.Final.DecisionTypeID = 1;
+                        this.Visit.Final.DecisionTypeID = (int)DecisionType.Marshfield;
                         DecisionController.FlagOverride();
                     }
                 }

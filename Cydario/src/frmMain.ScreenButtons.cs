@@ -468,12 +468,12 @@ namespace Cydario
                 // type turns the request into null, which clears the chevron and hides the panel.
                 if(value == true)
                 {
-                    switch (Visit?.Final?.DecisionTypeID)
+                    switch ((DecisionType?)Visit?.Final?.DecisionTypeID)
                     {
-                        case 1: // Marshfield
+                        case DecisionType.Marshfield:
                             rbtnMarshfield.Checked = true;
                             break;
-                        case 3: // AMA
+                        case DecisionType.AMA:
                             rbtnAMA.Checked = true;
                             break;
                         default:
@@ -520,10 +520,10 @@ namespace Cydario
             else if(ActiveControlType == ControlType.Decision)
             {
                 // The panel is only used for visits dated 2021 or later and when the decision type
-                // is not 2.
+                // is not TrailBlazer.
                 if (Visit?.Final is not null
                     && Visit.VisitDate.Year >= 2021
-                    && Visit.Final.DecisionTypeID != 2)
+                    && Visit.Final.DecisionTypeID != (int)DecisionType.TrailBlazer)
                 {
                     // 2021 or Later, not on the Bundled Telemedicine Control
                     DecisionPanelShown = DecisionPanelShown == null ? false : DecisionPanelShown != true;
@@ -538,7 +538,7 @@ namespace Cydario
             {
                 if (Visit?.Final is not null
                     && Visit.VisitDate.Year >= 2021
-                    && Visit.Final.DecisionTypeID != 2)
+                    && Visit.Final.DecisionTypeID != (int)DecisionType.TrailBlazer)
                 {
                     // 2021 or Later, not on the Bundled Telemedicine Control
                     DecisionPanelShown = false;

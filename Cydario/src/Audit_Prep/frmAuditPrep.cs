@@ -967,7 +967,7 @@ namespace Cydario.Audit_Prep
             var plPrimary = new List<Tuple<string, DateTime>>();
             // This reads the last hour of audit trail entries for this office in the category
             // passed here. Each entry lists primary IDs with their revision dates.
-            var primaryData = progAuditTrail.GetAuditTrails(new List<string> { SelectedOffice.OfficeID }, "", 8, 4, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
+            var primaryData = progAuditTrail.GetAuditTrails(new List<string> { SelectedOffice.OfficeID }, "", (int)AuditTrail.OperationTypeParameters.UPDATE, (int)AuditTrail.TableNameParameters.ProvidersRequesting, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
 
             foreach (AuditTrailData atdRow in primaryData)
             {
@@ -1233,7 +1233,7 @@ namespace Cydario.Audit_Prep
             OfficeID.Add(SelectedOffice.OfficeID);
             // Same removal pass as requesting providers, for the payor category of the audit
             // trail.
-            var primaryData = progAuditTrail.GetAuditTrails(OfficeID, "", 8, 11, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
+            var primaryData = progAuditTrail.GetAuditTrails(OfficeID, "", (int)AuditTrail.OperationTypeParameters.UPDATE, (int)AuditTrail.TableNameParameters.Payors, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null);
 
             foreach (AuditTrailData atdRow in primaryData)
             {

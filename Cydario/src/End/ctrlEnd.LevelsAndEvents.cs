@@ -18,6 +18,7 @@ using Mibemex.DataAccess.Provided.CPTCodes;
 using Mibemex.UIControls;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.MedicalNecessity;
+using Cydario.Decision;
 namespace Cydario.End
 {
     public partial class ctrlEnd : UserControl
@@ -215,7 +216,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitCMSDecision.OptionLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 1)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.Marshfield)
                         {
                             // The level is clamped to 0..4 before indexing CMSOptionLookup, so
                             // that lookup must hold at least five entries; a missing CMSDecision
@@ -229,7 +230,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitCMSDecision.DataLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 1)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.Marshfield)
                         {
                             // Same 0..4 clamp as the option level, so CMSDataLookup needs five
                             // entries; a null CMSDecision falls through the ?? to 0.
@@ -241,7 +242,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitCMSDecision.RiskLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 1)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.Marshfield)
                         {
                             // Risk uses MDMRiskLookup, which is shared with the AMA decision type,
                             // so that table must have five entries that read correctly for both
@@ -255,7 +256,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitAMADecision.ProblemLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 3)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.AMA)
                         {
                             // Problem levels are shown only when DecisionTypeID is 3; for type 1
                             // the CMS handlers own txtMDMSub1 instead, so the two never overwrite
@@ -268,7 +269,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitAMADecision.DataLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 3)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.AMA)
                         {
                             // Clamped to 0..4 like the problem level, so AMADataLookup needs five
                             // entries.
@@ -281,7 +282,7 @@ namespace Cydario.End
 
                 case "VisitMaster.VisitAMADecision.RiskLevel":
                     {
-                        if (Visit.Final.DecisionTypeID == 3)
+                        if (Visit.Final.DecisionTypeID == (int)DecisionType.AMA)
                         {
                             // Same clamp and shared MDMRiskLookup as the CMS risk case.
                             int level = Visit.AMADecision?.RiskLevel.GetValueOrDefault() > 4 ? 4 : Visit.AMADecision?.RiskLevel.GetValueOrDefault() < 0 ? 0 : Visit.AMADecision?.RiskLevel.GetValueOrDefault() ?? 0;
@@ -337,21 +338,21 @@ namespace Cydario.End
         }
         private void SetDecisionHeaders()
         {
-            switch (Visit.Final.DecisionTypeID)
+            switch ((DecisionType)Visit.Final.DecisionTypeID)
             {
                 default:
                     break;
-                case 1:
+                case DecisionType.Marshfield:
                     lblMDMSub1.Text = "Diag./Mgmt. Options";
                     lblMDMSub2.Text = "Data";
                     lblMDMRisk.Text = "Risk";
                     break;
-                case 2:
+                case DecisionType.TrailBlazer:
                     lblMDMSub1.Text = "";
                     lblMDMSub2.Text = "";
                     lblMDMRisk.Text = "";
                     break;
-                case 3:
+                case DecisionType.AMA:
                     lblMDMSub1.Text = "Problems";
                     lblMDMSub2.Text = "Data";
                     lblMDMRisk.Text = "Risk";
@@ -370,9 +371,9 @@ namespace Cydario.End
         {
             if (frm_Main.GetDecisionLevels() != null)
             {
-                switch (Visit.Final.DecisionTypeID)
+                switch ((DecisionType)Visit.Final.DecisionTypeID)
                 {
-                    case 1:
+                    case DecisionType.Marshfield:
                         // GetLevel applies the same 0..4 clamp as the per-property handlers, so a
                         // full refresh and a single-field change display the same text.
                         // DecisionTypeID 2 matches no case and leaves whatever text the boxes
@@ -381,7 +382,7 @@ namespace Cydario.End
                         txtMDMSub2.Text = CMSDataLookup[GetLevel(Visit.CMSDecision?.DataLevel.GetValueOrDefault() ?? 0)];
                         txtMDMRisk.Text = MDMRiskLookup[GetLevel(Visit.CMSDecision?.RiskLevel.GetValueOrDefault() ?? 0)];
                         break;
-                    case 3:
+                    case DecisionType.AMA:
                         txtMDMSub1.Text = AMAProblemLookup[GetLevel(Visit.AMADecision?.ProblemLevel.GetValueOrDefault() ?? 0)];
                         txtMDMSub2.Text = AMADataLookup[GetLevel(Visit.AMADecision?.DataLevel.GetValueOrDefault() ?? 0)];
                         txtMDMRisk.Text = MDMRiskLookup[GetLevel(Visit.AMADecision?.RiskLevel.GetValueOrDefault() ?? 0)];

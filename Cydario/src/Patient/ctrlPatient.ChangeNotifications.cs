@@ -697,11 +697,11 @@ namespace Cydario.Patient
         var resList = new List<Tuple<string, DateTime>>();
         var StartOffices = new List<string>();
         StartOffices.Add(this.Visit.OfficeID);
-        int version = 8;
-        int archiveVersion = 5;
+        int operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
+        int tableNameID = (int)AuditTrail.TableNameParameters.Residents;
         // Only audit entries from the last hour are read; a resident changed earlier and not yet
         // picked up is caught by the revision-based reload below instead.
-        foreach (AuditTrailData at in atCtrl.GetAuditTrails(StartOffices, "", version, archiveVersion, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+        foreach (AuditTrailData at in atCtrl.GetAuditTrails(StartOffices, "", operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
         {
           foreach (var n in at.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
           {

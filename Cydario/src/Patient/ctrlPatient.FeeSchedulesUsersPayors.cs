@@ -32,15 +32,15 @@ namespace Cydario.Patient
                 sw.Start();
                 var auditTrailData = new AuditTrail();
                 var UIDChanges = new List<Tuple<string, DateTime>>();
-                var fsUIDTracker = new List<string>();
-                fsUIDTracker.Add(this.Visit.OfficeID);
-                var compareTimestamp = "";
-                var tableEnumKey = 8;
-                var changeType = 7;
+                var officeIDs = new List<string>();
+                officeIDs.Add(this.Visit.OfficeID);
+                var tableName = "";
+                var operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
+                var tableNameID = (int)AuditTrail.TableNameParameters.FeeSchedules;
 
                 // Only audit entries from the last hour for this visit's office are read; a row is
                 // taken out when an entry for its UID has a newer revision date than the row.
-                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(fsUIDTracker, compareTimestamp, tableEnumKey, changeType, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(officeIDs, tableName, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in data.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
                     {
@@ -356,13 +356,13 @@ namespace Cydario.Patient
                 var auditTrailData = new AuditTrail();
                 var UIDChanges = new List<Tuple<string, DateTime>>();
 
-                var usUIDTracker = new List<string>();
-                usUIDTracker.Add(this.Visit.OfficeID);
-                var compareTimestamp = "";
-                var tableEnumKey = 8;
-                var changeType = 12;
+                var officeIDs = new List<string>();
+                officeIDs.Add(this.Visit.OfficeID);
+                var tableName = "";
+                var operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
+                var tableNameID = (int)AuditTrail.TableNameParameters.Users;
 
-                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(usUIDTracker, compareTimestamp, tableEnumKey, changeType, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(officeIDs, tableName, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in data.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
                     {
@@ -659,13 +659,13 @@ namespace Cydario.Patient
                 var auditTrailData = new AuditTrail();
                 var UIDChanges = new List<Tuple<string, DateTime>>();
 
-                var payUIDTracker = new List<string>();
-                payUIDTracker.Add(this.Visit.OfficeID);
-                var compareTimestamp = "";
-                var tableEnumKey = 8;
-                var changeType = 11;
+                var officeIDs = new List<string>();
+                officeIDs.Add(this.Visit.OfficeID);
+                var tableName = "";
+                var operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
+                var tableNameID = (int)AuditTrail.TableNameParameters.Payors;
 
-                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(payUIDTracker, compareTimestamp, tableEnumKey, changeType, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+                foreach (AuditTrailData data in auditTrailData.GetAuditTrails(officeIDs, tableName, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in data.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
                     {

@@ -33,11 +33,11 @@ namespace Cydario.Patient
                 List<Tuple<string, DateTime>> listTuples = new List<Tuple<string, DateTime>>();
                 List<string> officeIDs = new List<string>();
                 officeIDs.Add(Visit.OfficeID);
-                string auditTableID = "";
+                string tableName = "";
                 int operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
                 int tableNameID = (int)AuditTrail.TableNameParameters.AttendingProvider;
                 //NOTE: we have to do due diligence because doctors may change their names in multiple locations within +/-1 hour, so we need to give some overlap in the updates to catch the most recent one
-                foreach (AuditTrailData item in auditTrail.GetAuditTrails(officeIDs, auditTableID, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+                foreach (AuditTrailData item in auditTrail.GetAuditTrails(officeIDs, tableName, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in item.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
                     {
@@ -397,11 +397,11 @@ namespace Cydario.Patient
                 List<Tuple<string, DateTime>> listTuples = new List<Tuple<string, DateTime>>();
                 List<string> officeIDs = new List<string>();
                 officeIDs.Add(Visit.OfficeID);
-                string auditTableID = "";
+                string tableName = "";
                 int operationTypeID = (int)AuditTrail.OperationTypeParameters.UPDATE;
                 int tableNameID = (int)AuditTrail.TableNameParameters.ProvidersRequesting;
                 //NOTE: we have to do due diligence because doctors may change their names in multiple locations within +/-1 hour, so we need to give some overlap in the updates to catch the most recent one
-                foreach (AuditTrailData item in auditTrail.GetAuditTrails(officeIDs, auditTableID, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
+                foreach (AuditTrailData item in auditTrail.GetAuditTrails(officeIDs, tableName, operationTypeID, tableNameID, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow, null))
                 {
                     foreach (XNode node in item.PrimaryIds.Element("PrimaryIds").Element("table").Nodes())
                     {

@@ -473,7 +473,7 @@ namespace Cydario.Patient
                         var reloadRange = DateTime.UtcNow.AddHours(-1);
                         var auditTrailResults = auditTrailClient
                             .GetAuditTrails(
-                                new List<string>() { Visit.OfficeID }, "", 8, 2,
+                                new List<string>() { Visit.OfficeID }, "", (int)AuditTrail.OperationTypeParameters.UPDATE, (int)AuditTrail.TableNameParameters.Patient,
                                 reloadRange, DateTime.UtcNow);
 
                         foreach(var auditTrail in auditTrailResults)

@@ -29,17 +29,16 @@ namespace Cydario.Visit_Summaries
 
             if (visit.VisitMasterObject != null)
             {
-                // 1 is CMS, 2 is Trailblazer and 3 is AMA. Any other value falls back to CMS,
-                // matching the database switch below.
-                switch (decisionType)
+                // Any other value falls back to CMS, matching the database switch below.
+                switch ((Decision.DecisionType)decisionType)
                 {
-                    case 1:
+                    case Decision.DecisionType.Marshfield:
                         risk = visit.VisitMasterObject.CMSDecision?.Risk;
                         break;
-                    case 2:
+                    case Decision.DecisionType.TrailBlazer:
                         risk = visit.VisitMasterObject.TrailblazerDecision?.DecisionRisk;
                         break;
-                    case 3:
+                    case Decision.DecisionType.AMA:
                         risk = visit.VisitMasterObject.AMADecision?.Risk;
                         break;
                     default:
@@ -57,16 +56,16 @@ namespace Cydario.Visit_Summaries
             {
                 using (efOffice entities = cls_Office.GetEntity(false))
                 {
-                    switch (decisionType)
+                    switch ((Decision.DecisionType)decisionType)
                     {
-                        case 1:
+                        case Decision.DecisionType.Marshfield:
                             // Returns null when the visit has no decision row for this method.
                             risk = entities.VisitCMSDecision.Where(o => o.VisitID == visitID).Select(o => o.Risk).Take(1).FirstOrDefault();
                             break;
-                        case 2:
+                        case Decision.DecisionType.TrailBlazer:
                             risk = entities.VisitTrailblazerDecision.Where(o => o.VisitID == visitID).Select(o => o.DecisionRisk).Take(1).FirstOrDefault();
                             break;
-                        case 3:
+                        case Decision.DecisionType.AMA:
                             risk = entities.VisitAMADecision.Where(o => o.VisitID == visitID).Select(o => o.Risk).Take(1).FirstOrDefault();
                             break;
                         default:

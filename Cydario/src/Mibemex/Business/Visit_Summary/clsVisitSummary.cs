@@ -370,17 +370,17 @@ namespace Mibemex.Business.Visit_Summary
 
         public void ArchiveVisit(frmVisitSummaries form)
         {
-            ChangeVisits(8, (entity, visit) => visit.Archive = true);
+            ChangeVisits((int)AuditTrail.OperationTypeParameters.UPDATE, (entity, visit) => visit.Archive = true);
         }
 
         public void RestoreVisit(frmVisitSummaries form)
         {
-            ChangeVisits(8, (entity, visit) => visit.Deleted = false);
+            ChangeVisits((int)AuditTrail.OperationTypeParameters.UPDATE, (entity, visit) => visit.Deleted = false);
         }
 
         public void RestoreArchivedVisit(frmVisitSummaries form)
         {
-            ChangeVisits(8, (entity, visit) => visit.Archive = false);
+            ChangeVisits((int)AuditTrail.OperationTypeParameters.UPDATE, (entity, visit) => visit.Archive = false);
         }
 
         /// <summary>Removes the selected deleted visits, with everything recorded on them, for good.</summary>
