@@ -235,12 +235,12 @@ namespace Cydario
 						selectedControl = ctrl_History;
 						ctrl_History.Show();
 					}
-					else if (ctrl_Patient.Service.HistoryScreenID == 2)
+					else if (ctrl_Patient.Service.HistoryScreenID == (int)enumHistoryScreens.For2HistoriesAnd1Exam)
 					{
 						selectedControl = ctrl_IPPEHistory;
 						ctrl_IPPEHistory.Show();
 					}
-					else if (ctrl_Patient.Service.HistoryScreenID == 3)
+					else if (ctrl_Patient.Service.HistoryScreenID == (int)enumHistoryScreens.For3HistoriesAnd1Exam)
 					{
 						selectedControl = awv_history;
                         awv_history.Show();

@@ -283,7 +283,7 @@ namespace Cydario
                             DlgButtons = DialogButtons.YesNo,
                             DlgType = DialogType.Warning,
                             DlgTitle = "Brief Communication Technology-based Service Extended",
-                            DlgReason = $"The 98016 Brief communication technology-based service code is meant for services between {5} and {BRIEF_CHECKIN_LIMIT} minutes.\n\nA different code may be more appropriate for this longer service.",
+                            DlgReason = $"The 98016 Brief communication technology-based service code is meant for services between {BRIEF_CHECKIN_MIN} and {BRIEF_CHECKIN_LIMIT} minutes.\n\nA different code may be more appropriate for this longer service.",
                             DlgMessage = "Do you still want to proceed with 98016?"
                         }).ShowDialog(this);
 

@@ -1138,7 +1138,7 @@ namespace Cydario.End
                             }
 
                             break;
-                        case (int)enumRVU.PhysicianWork:
+                        case (int)enumRVU.PracticeExpense:
                             if (Base != null)
                             {
                                 if (Visit.RVUFacility)

@@ -1698,17 +1698,17 @@ namespace Cydario.End
             {
                 Fee = Base.NonFacilityFee * conversionFactor;
             }
-            // RVUType 1 is work, 2 is practice expense, 3 is malpractice, and anything else is
-            // total. Practice expense and total follow the facility setting.
+            // Any RVUType other than work, practice expense and malpractice is total. Practice
+            // expense and total follow the facility setting.
             switch (RVUType)
             {
-                case 1:
+                case (int)enumRVU.WorkRVU:
                     RVU = Base.WorkRVU;
                     break;
-                case 2:
+                case (int)enumRVU.PracticeExpense:
                     RVU = Visit.RVUFacility ? Base.FacilityPERVU : Base.NonFacilityPERVU;
                     break;
-                case 3:
+                case (int)enumRVU.Malpractice:
                     RVU = Base.MalpracticeRVU;
                     break;
                 default:

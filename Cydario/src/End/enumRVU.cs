@@ -6,7 +6,7 @@ namespace Cydario.End
     public enum enumRVU
     {
         WorkRVU = 1,
-        PhysicianWork = 2,
+        PracticeExpense = 2,
         Malpractice = 3,
         TotalRVU = 4
     }

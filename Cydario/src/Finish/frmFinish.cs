@@ -813,7 +813,7 @@ namespace Cydario.Finish
             // richTextBox1
             // 
             this.richTextBox1.Location = new System.Drawing.Point(15, 160);
-            this.richTextBox1.MaxLength = 128;
+            this.richTextBox1.MaxLength = cap;
             this.richTextBox1.Name = "richTextBox1";
             this.richTextBox1.Size = new System.Drawing.Size(193, 43);
             this.richTextBox1.TabIndex = 6;

@@ -792,7 +792,7 @@ namespace Cydario.Patient
             // evaluated. Everything else returns false with isOffice2022GC false.
             if (cbxTeachingPhysician.Checked && VisitDate.Year >= 2022)
             {
-                if (OtherQuestionTabLookup.TryGetValue(41, out TabPage tab))
+                if (OtherQuestionTabLookup.TryGetValue((int)Mibemex.enumOtherQuestions.TeachingPhysician, out TabPage tab))
                 {
                     if (tab is QuestionTab qTab && qTab.Validator != null)
                     {
@@ -811,7 +811,7 @@ namespace Cydario.Patient
                                 {
                                     // Otherwise the result comes from answer 3, where a null
                                     // (unanswered) or false answer means not met.
-                                    bool? hasCompletedAccommodation = qTab.GetAnswer(3);
+                                    bool? hasCompletedAccommodation = qTab.GetAnswer(PRIMARY_CARE_TP_QUESTION);
                                     return hasCompletedAccommodation == true;
                                 }
                         }

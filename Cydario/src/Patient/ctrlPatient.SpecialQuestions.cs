@@ -340,7 +340,7 @@ namespace Cydario.Patient
 
         public void SetUpTeachingPhysician()
         {
-            if (OtherQuestionTabLookup.TryGetValue(41, out TabPage tab))
+            if (OtherQuestionTabLookup.TryGetValue((int)enumOtherQuestions.TeachingPhysician, out TabPage tab))
             {
                 if (tab is QuestionTab qt)
                 {
@@ -359,7 +359,7 @@ namespace Cydario.Patient
                         return !question.Question.Contains("(Answered Automatically)");
                     });
 
-                    QuestionData.SetValidationAction(41, TeachingPhysicianValidationAction);
+                    QuestionData.SetValidationAction((int)enumOtherQuestions.TeachingPhysician, TeachingPhysicianValidationAction);
 
                     Panel panHeading = new Panel();
                     panHeading.BackColor = Color.Gainsboro;

@@ -1075,7 +1075,7 @@ namespace Cydario.Patient
                     string destinationText = frm_Main.lblCPTCode.Text;
 
                     TabPage geAlertQuestionTab;
-                    if (OtherQuestionTabLookup.TryGetValue(41, out geAlertQuestionTab))
+                    if (OtherQuestionTabLookup.TryGetValue((int)enumOtherQuestions.TeachingPhysician, out geAlertQuestionTab))
                     {
                         var QT = geAlertQuestionTab as QuestionTab;
                         if (QT != null)
@@ -1092,7 +1092,7 @@ namespace Cydario.Patient
                                 destinationText = destinationText.Substring(0, 5);
 
                                 
-                                var Q4 = QT.GetQuestionControl(4);
+                                var Q4 = QT.GetQuestionControl(TP_AUTO_QUESTION_NUMBER);
                                 if (Q4 != null && Q4.Question.Contains("99215"))//Verify 99215
                                 {
                                     b = GE_Allowed_Codes_Corona.Contains(destinationText);
@@ -1105,7 +1105,7 @@ namespace Cydario.Patient
                             
                             }
 
-                            QT.SetAnswer(4, (bool?)b);
+                            QT.SetAnswer(TP_AUTO_QUESTION_NUMBER, (bool?)b);
                         }
                     }
 
