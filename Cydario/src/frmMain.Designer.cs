@@ -239,7 +239,7 @@ namespace Cydario
             this.rtxtNotes.IsSpellingAutoEnabled = true;
             this.rtxtNotes.IsSpellingEnabled = true;
             this.rtxtNotes.Location = new System.Drawing.Point(3, 38);
-            this.rtxtNotes.Margin = new System.Windows.Forms.Padding(3, 3, BRIEF_CHECKIN_LIMIT, 3);
+            this.rtxtNotes.Margin = new System.Windows.Forms.Padding(3, 3, 10, 3);
             this.rtxtNotes.Name = "rtxtNotes";
             this.rtxtNotes.Size = new System.Drawing.Size(877, 70);
             this.rtxtNotes.TabIndex = 15;
@@ -1196,7 +1196,7 @@ namespace Cydario
             this.bttnPaste.Name = "bttnPaste";
             this.panel2.SetRowSpan(this.bttnPaste, 2);
             this.bttnPaste.Size = new System.Drawing.Size(30, 26);
-            this.bttnPaste.TabIndex = BRIEF_CHECKIN_LIMIT;
+            this.bttnPaste.TabIndex = 10;
             this.toolTipMain.SetToolTip(this.bttnPaste, "Paste (Ctrl+V)");
             this.bttnPaste.UseVisualStyleBackColor = true;
             this.bttnPaste.Click += new System.EventHandler(this.bttnPaste_Click);
@@ -1250,7 +1250,7 @@ namespace Cydario
             this.panel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 12.19577F));
             this.panel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 9.628013F));
             this.panel2.Controls.Add(this.bttnPasteText, 11, 0);
-            this.panel2.Controls.Add(this.bttnPaste, BRIEF_CHECKIN_LIMIT, 0);
+            this.panel2.Controls.Add(this.bttnPaste, 10, 0);
             this.panel2.Controls.Add(this.bttnCopy, 9, 0);
             this.panel2.Controls.Add(this.bttnCut, 8, 0);
             this.panel2.Controls.Add(this.rtxNoteMacros, 19, 2);

@@ -158,9 +158,8 @@ namespace Cydario.Patient
                         frm_Main.PollTimer.Start();
                         return;
                     }
-                    // The name length limit is DATA_SOURCE_CHANGE_THRESHOLD, applied separately to
-                    // the first and last name.
-                    if ((sourcePatient.FirstName != null && sourcePatient.FirstName.Length > DATA_SOURCE_CHANGE_THRESHOLD) || (sourcePatient.LastName != null && sourcePatient.LastName.Length > DATA_SOURCE_CHANGE_THRESHOLD))
+                    // The name length limit is 50, applied separately to the first and last name.
+                    if ((sourcePatient.FirstName != null && sourcePatient.FirstName.Length > 50) || (sourcePatient.LastName != null && sourcePatient.LastName.Length > 50))
                     {
                         cls_LoadingImage.CloseWorkingImage();
                         MessageBox.Show(this, "The patient name fields may not be longer than 50 characters each. The CSV contains a patient with the ID of \"" + sourcePatient.PatientID + "\" with a first and/or last name that is longer than 50 characters. Please make the necessary changes to the file before attempting to import the CSV.", "Invalid Field Length");

@@ -249,9 +249,9 @@ namespace Cydario.Patient
             gboxRVU.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             gboxRVU.ForeColor = Color.Navy;
             gboxRVU.Location = new Point(239, 5);
-            gboxRVU.Margin = new Padding(5, 5, 3, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            gboxRVU.Margin = new Padding(5, 5, 3, 10);
             gboxRVU.Name = "gboxRVU";
-            gboxRVU.Padding = new Padding(25, 5, 25, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            gboxRVU.Padding = new Padding(25, 5, 25, 10);
             tlpPanel6.SetRowSpan(gboxRVU, 3);
             gboxRVU.Size = new Size(441, 57);
             gboxRVU.TabIndex = 1;
@@ -690,9 +690,9 @@ namespace Cydario.Patient
             lblFutureDateAllowed.Font = new Font("Microsoft Sans Serif", 6F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             lblFutureDateAllowed.ForeColor = Color.Navy;
             lblFutureDateAllowed.Location = new Point(79, 2);
-            lblFutureDateAllowed.Margin = new Padding(0, 0, 3, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            lblFutureDateAllowed.Margin = new Padding(0, 0, 3, 10);
             lblFutureDateAllowed.Name = "lblFutureDateAllowed";
-            lblFutureDateAllowed.Size = new Size(LARGE_DATA_SOURCE_CHANGE_THRESHOLD, 9);
+            lblFutureDateAllowed.Size = new Size(10, 9);
             lblFutureDateAllowed.TabIndex = 1;
             lblFutureDateAllowed.Text = "†";
             lblFutureDateAllowed.Visible = false;
@@ -936,7 +936,7 @@ namespace Cydario.Patient
             txtLastName.Dock = DockStyle.Fill;
             txtLastName.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             txtLastName.Location = new Point(157, 30);
-            txtLastName.MaxLength = DATA_SOURCE_CHANGE_THRESHOLD;
+            txtLastName.MaxLength = 50;
             txtLastName.Name = "txtLastName";
             txtLastName.Size = new Size(205, 20);
             txtLastName.TabIndex = 2;
@@ -974,7 +974,7 @@ namespace Cydario.Patient
             gboxPatientStatus.Location = new Point(8, 51);
             gboxPatientStatus.Margin = new Padding(3, 1, 3, 3);
             gboxPatientStatus.Name = "gboxPatientStatus";
-            gboxPatientStatus.Padding = new Padding(DATA_SOURCE_CHANGE_THRESHOLD, 5, DATA_SOURCE_CHANGE_THRESHOLD, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            gboxPatientStatus.Padding = new Padding(50, 5, 50, 10);
             gboxPatientStatus.Size = new Size(354, 56);
             gboxPatientStatus.TabIndex = 5;
             gboxPatientStatus.TabStop = false;
@@ -998,7 +998,7 @@ namespace Cydario.Patient
             rbtnNew.AutoSize = true;
             rbtnNew.Checked = true;
             rbtnNew.Dock = DockStyle.Left;
-            rbtnNew.Location = new Point(DATA_SOURCE_CHANGE_THRESHOLD, 19);
+            rbtnNew.Location = new Point(50, 19);
             rbtnNew.Name = "rbtnNew";
             rbtnNew.Size = new Size(53, 27);
             rbtnNew.TabIndex = 14;
@@ -1113,7 +1113,7 @@ namespace Cydario.Patient
             lblLastName.AutoSize = true;
             lblLastName.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             lblLastName.ForeColor = Color.Navy;
-            lblLastName.Location = new Point(160, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            lblLastName.Location = new Point(160, 10);
             lblLastName.Margin = new Padding(6, 3, 3, 4);
             lblLastName.Name = "lblLastName";
             lblLastName.Size = new Size(67, 13);
@@ -1139,7 +1139,7 @@ namespace Cydario.Patient
             lblFirstName.AutoSize = true;
             lblFirstName.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             lblFirstName.ForeColor = Color.Navy;
-            lblFirstName.Location = new Point(371, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            lblFirstName.Location = new Point(371, 10);
             lblFirstName.Margin = new Padding(6, 3, 3, 4);
             lblFirstName.Name = "lblFirstName";
             lblFirstName.Size = new Size(67, 13);
@@ -1151,7 +1151,7 @@ namespace Cydario.Patient
             txtFirstName.Dock = DockStyle.Fill;
             txtFirstName.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             txtFirstName.Location = new Point(368, 30);
-            txtFirstName.MaxLength = DATA_SOURCE_CHANGE_THRESHOLD;
+            txtFirstName.MaxLength = 50;
             txtFirstName.Name = "txtFirstName";
             txtFirstName.Size = new Size(177, 20);
             txtFirstName.TabIndex = 3;
@@ -1166,7 +1166,7 @@ namespace Cydario.Patient
             lblDOB.AutoSize = true;
             lblDOB.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             lblDOB.ForeColor = Color.Navy;
-            lblDOB.Location = new Point(554, LARGE_DATA_SOURCE_CHANGE_THRESHOLD);
+            lblDOB.Location = new Point(554, 10);
             lblDOB.Margin = new Padding(6, 3, 3, 4);
             lblDOB.Name = "lblDOB";
             lblDOB.Size = new Size(45, 13);

@@ -343,9 +343,9 @@ namespace Cydario.Patient
                 Console.WriteLine("Null");
                 Visit.Resident = null;
                 Visit.ResidentID = "";
-                // A cleared resident is reported with the hash of an empty string and the
-                // large-change threshold. A real selection uses 3 and the hash of its ID.
-                frm_Main.handleElementChange(cboResident, "ctrlPatient.Resident", "Resident", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                // A cleared resident is reported as unchecked with the hash of an empty string. A
+                // real selection uses 3 and the hash of its ID.
+                frm_Main.handleElementChange(cboResident, "ctrlPatient.Resident", "Resident", Convert.ToInt32(clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
                 return;
             }
 
@@ -361,7 +361,7 @@ namespace Cydario.Patient
                     ShowManagement("Resident", true);
                     return;
                 }
-                frm_Main.handleElementChange(cboResident, "ctrlPatient.Resident", "Resident", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                frm_Main.handleElementChange(cboResident, "ctrlPatient.Resident", "Resident", Convert.ToInt32(clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
                 return;
             }
 

@@ -133,7 +133,7 @@ namespace Cydario.Patient
                 Visit.PayorID = "";
                 // The hash of an empty string stands for "no payor", matching what the DBNull
                 // branch reports.
-                frm_Main.handleElementChange(cboPayor, "ctrlPatient.Payor", "Payor", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                frm_Main.handleElementChange(cboPayor, "ctrlPatient.Payor", "Payor", Convert.ToInt32(Mibemex.clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
             }
             else
             {
@@ -150,7 +150,7 @@ namespace Cydario.Patient
                     }
                     else
                     {
-                        frm_Main.handleElementChange(cboPayor, "ctrlPatient.Payor", "Payor", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                        frm_Main.handleElementChange(cboPayor, "ctrlPatient.Payor", "Payor", Convert.ToInt32(Mibemex.clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
                     }
                 }
                 else
@@ -180,7 +180,7 @@ namespace Cydario.Patient
             if (cboFeeSchedule.SelectedItem == null)
             {
                 Visit.Final.FeeSchedule = null;
-                frm_Main.handleElementChange(cboFeeSchedule, "ctrlPatient.Feeschedule", "Fee Schedule", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                frm_Main.handleElementChange(cboFeeSchedule, "ctrlPatient.Feeschedule", "Fee Schedule", Convert.ToInt32(Mibemex.clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
             }
             else
             {
@@ -194,7 +194,7 @@ namespace Cydario.Patient
                     }
                     else
                     {
-                        frm_Main.handleElementChange(cboFeeSchedule, "ctrlPatient.Feeschedule", "Fee Schedule", LARGE_DATA_SOURCE_CHANGE_THRESHOLD, "".GetHashCode());
+                        frm_Main.handleElementChange(cboFeeSchedule, "ctrlPatient.Feeschedule", "Fee Schedule", Convert.ToInt32(Mibemex.clsEnumConstants.enumValueChangeType.Unchecked), "".GetHashCode());
                     }
                 }
                 else
