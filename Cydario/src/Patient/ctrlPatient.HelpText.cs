@@ -43,7 +43,7 @@ namespace Cydario.Patient
             XDocument xdInsertIdLst = XDocument.Parse("<PrimaryIds><table /></PrimaryIds>");
             XDocument xdUpdateIdLst = XDocument.Parse("<PrimaryIds><table /></PrimaryIds>");
             XDocument xdAffectedIDLst = XDocument.Parse("<table />");
-            int selectedRoleID = 2;
+            int eventGroupID = 2;
 
             foreach (Tuple<string, string> item in newItemsWithVal)
             {
@@ -68,12 +68,12 @@ namespace Cydario.Patient
 
             if (xdInsertIdLst != null && xdInsertIdLst.Element("PrimaryIds").Element("table").Elements("row").Any())
             {
-                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 20/*Insert*/, (int)AuditTrail.TableNameParameters.Patient, selectedRoleID, xdInsertIdLst));
+                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 20/*Insert*/, (int)AuditTrail.TableNameParameters.Patient, eventGroupID, xdInsertIdLst));
             }
 
             if (xdUpdateIdLst != null && xdUpdateIdLst.Element("PrimaryIds").Element("table").Elements("row").Any())
             {
-                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 7/*Update*/, (int)AuditTrail.TableNameParameters.Patient, selectedRoleID, xdUpdateIdLst));
+                atdl.Add(AuditTrail.CreateAuditTrailRow("Patient", 7/*Update*/, (int)AuditTrail.TableNameParameters.Patient, eventGroupID, xdUpdateIdLst));
             }
 
             // The audit rows are committed only when the save succeeds. On failure the scope ends

@@ -173,7 +173,7 @@ namespace Cydario.Patient
                 int LessThan62 = DataConversion.ToInteger(xmldoc.Element("Percentages").Element("Five").Attribute("Days").Value.ToString());
 
                 // The Reaudit value is subtracted as days from a provider's re-audit date below.
-                int int_ReauditMonths = DataConversion.ToInteger(xmldoc.Element("Percentages").Element("Reaudit").Value.ToString());
+                int int_ReauditDays = DataConversion.ToInteger(xmldoc.Element("Percentages").Element("Reaudit").Value.ToString());
                 // Tracks providers already handled so duplicate provider rows in the points table
                 // only produce one list entry; the first row seen wins.
                 HashSet<string> alreadyListed = new HashSet<string>();
@@ -216,7 +216,7 @@ namespace Cydario.Patient
                         // provider; 20 days from now includes them.
                         if (
                             objAttendingProvider.Archive == false
-                            && !(objAttendingProvider.ReauditDate != DateTime.MinValue && objAttendingProvider.ReauditDate.AddDays(-1 * int_ReauditMonths) > DateTime.Today)
+                            && !(objAttendingProvider.ReauditDate != DateTime.MinValue && objAttendingProvider.ReauditDate.AddDays(-1 * int_ReauditDays) > DateTime.Today)
                             )
                         {
                             DataRow dr_Insert = dt_Providers.NewRow();

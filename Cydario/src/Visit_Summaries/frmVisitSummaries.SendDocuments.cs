@@ -181,7 +181,7 @@ namespace Cydario.Visit_Summaries
                     if (receivingPair.AuditedDocument.DocumentName == sourceDoc.DocumentName)
                     {
                         var receivingDoc = receivingPair.AuditedDocument;
-                        bool? retrieveReceivingDoc = null;
+                        bool? useSourceDoc = null;
 
                         // This mutates sourceDoc itself, so the caller's object ends up carrying
                         // receiving-office IDs.
@@ -190,13 +190,13 @@ namespace Cydario.Visit_Summaries
                         // and the null result falls through to "keep receiving".
                         if (sourceDoc != receivingDoc)
                         {
-                            retrieveReceivingDoc = UseSource(sourceDoc.Revision, sourceDoc.RevisionDate, receivingDoc.Revision, receivingDoc.RevisionDate);
+                            useSourceDoc = UseSource(sourceDoc.Revision, sourceDoc.RevisionDate, receivingDoc.Revision, receivingDoc.RevisionDate);
                         }
-                        if (!retrieveReceivingDoc.HasValue)
+                        if (!useSourceDoc.HasValue)
                         {
-                            retrieveReceivingDoc = false;
+                            useSourceDoc = false;
                         }
-                        if (!retrieveReceivingDoc.Value)
+                        if (!useSourceDoc.Value)
                         {
                             // Here the receiving copy wins. Only the IDs are aligned, and nothing
                             // is written.

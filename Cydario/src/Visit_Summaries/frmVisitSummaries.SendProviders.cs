@@ -108,7 +108,7 @@ namespace Cydario.Visit_Summaries
                 sourceAttProv.OfficeID = receivingOfficeID;
                 // Null means the names differ, so the user is asked. True means the source wins
                 // and is saved. False means the destination is kept and nothing is saved.
-                bool? equal = null;
+                bool? useSource = null;
                 if (destAttProv.FirstName?.Trim() == sourceAttProv.FirstName?.Trim() && destAttProv.LastName?.Trim() == sourceAttProv.LastName?.Trim())
                 {
                     //Handle cross-comparison
@@ -116,15 +116,15 @@ namespace Cydario.Visit_Summaries
                     {
                         // Same name but different data, so the revision and revision date decide
                         // which side is kept.
-                        equal = UseSource(sourceAttProv.Revision, sourceAttProv.RevisionDate, destAttProv.Revision, destAttProv.RevisionDate);
+                        useSource = UseSource(sourceAttProv.Revision, sourceAttProv.RevisionDate, destAttProv.Revision, destAttProv.RevisionDate);
                     }
                     else
                     {
                         // Records equal after the clearing above keep the destination copy.
-                        equal = false;
+                        useSource = false;
                     }
                 }
-                if (!equal.HasValue && sourceAttProv != null)
+                if (!useSource.HasValue && sourceAttProv != null)
                 {//They do not match or neither
                     var recProviders = providerTable.GetAttendingProviders(receivingOfficeID);
                     // From here the working source carries the destination's revision and office.
@@ -256,7 +256,7 @@ namespace Cydario.Visit_Summaries
                             SentAttProvs[tuple] = tmpAttProv1;
                     }
                 }
-                else if (equal == true)
+                else if (useSource == true)
                 {
                     //Source new or Source Revision is higher
                     string sourceFeeScheduleID = null;
@@ -280,7 +280,7 @@ namespace Cydario.Visit_Summaries
                     providerTable.SaveAttendingProvider(tmpSourAttProv);
                     retval = sourceAttProv.ProviderID;
                 }
-                else if (equal == false)
+                else if (useSource == false)
                 {
                     //Destination New or Longer revision or tie, replace source
                     retval = tmpAttProv.ProviderID;
@@ -337,20 +337,20 @@ namespace Cydario.Visit_Summaries
                 sourceReqProv.SpecialtyID = null;
                 destReqProv.SpecialtyID = null;
                 sourceReqProv.OfficeID = receivingOfficeID;
-                bool? equal = null;
+                bool? useSource = null;
                 if (destReqProv.FirstName?.Trim() == sourceReqProv.FirstName?.Trim() && destReqProv.LastName?.Trim() == sourceReqProv.LastName?.Trim())
                 {
                     //Handle cross-comparison
                     if (sourceReqProv != (OfficeServer.ProvidersRequesting)destReqProv)
                     {
-                        equal = UseSource(sourceReqProv.Revision, sourceReqProv.RevisionDate, destReqProv.Revision, destReqProv.RevisionDate);
+                        useSource = UseSource(sourceReqProv.Revision, sourceReqProv.RevisionDate, destReqProv.Revision, destReqProv.RevisionDate);
                     }
                     else
                     {
-                        equal = false;
+                        useSource = false;
                     }
                 }
-                if (!equal.HasValue && sourceReqProv != null)
+                if (!useSource.HasValue && sourceReqProv != null)
                 {//Doesnt exist in destination, can find as matching previously converted provider
                     var recProviders = providerTable.GetProvidersRequesting(receivingOfficeID);
                     sourceReqProv.Revision = tmpReqProv.Revision; //THIS SAVES IT FROM CREATING NEW REVISION TO CHANGE REVISION WITHOUT LOST
@@ -481,7 +481,7 @@ namespace Cydario.Visit_Summaries
                         SentReqProvs[tuple] = tmpReqProv1;
                     }
                 }
-                else if (equal == true)
+                else if (useSource == true)
                 {
                     //Source new or Source Revision is higher
                     string sourceSpecialtyID = null;
@@ -496,7 +496,7 @@ namespace Cydario.Visit_Summaries
                     providerTable.SaveProvider(tmpSourReqProv);
                     retval = tmpSourReqProv.ProviderID;
                 }
-                else if (equal == false)
+                else if (useSource == false)
                 {
                     //Destination New or Longer revision or tie, replace source
                     retval = tmpReqProv.ProviderID;
