@@ -69,8 +69,8 @@ namespace Cydario.Visit_Summaries
         /// </summary>
         private List<int> GetPrintingVisits()
         {
-            Dictionary<string, DataRow> dictionary = new Dictionary<string, DataRow>();
-            Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
+            Dictionary<string, DataRow> printRowLookup = new Dictionary<string, DataRow>();
+            Dictionary<string, int> printIndexLookup = new Dictionary<string, int>();
             DataTable dataTable = (DataTable)grdVisits.DataSource;
             int i = 0;
             int count = grdVisits.Rows.Count;
@@ -81,12 +81,12 @@ namespace Cydario.Visit_Summaries
                     DataRow row = dataTable.DefaultView[i].Row;
                     if (row["Data"] is DBNull || row["Data"] == null)
                     {
-                        this.FindRowsWithoutData(dataTable, row, i, dictionary, dictionary2);
+                        this.FindRowsWithoutData(dataTable, row, i, printRowLookup, printIndexLookup);
                     }
                 }
                 i++;
             }
-            return this.AssociateRowData(dictionary, dictionary2);
+            return this.AssociateRowData(printRowLookup, printIndexLookup);
         }
 
         /// <summary>
@@ -97,26 +97,26 @@ namespace Cydario.Visit_Summaries
         {
             if (row["Data"] is DBNull || row["Data"] == null)
             {
-                string text = row["ParentVisitID"] as string;
-                if (!string.IsNullOrEmpty(text))
+                string parentVisitID = row["ParentVisitID"] as string;
+                if (!string.IsNullOrEmpty(parentVisitID))
                 {
                     // Only the first match is used. A parent or child already holding Data, or one
                     // not in the table, is not queued.
-                    DataRow dataRow = dtVisits.Select("VisitMasterID = '" + text + "'").FirstOrDefault<DataRow>();
-                    if (dataRow != null && (dataRow["Data"] == null || dataRow["Data"] is DBNull))
+                    DataRow parentRow = dtVisits.Select("VisitMasterID = '" + parentVisitID + "'").FirstOrDefault<DataRow>();
+                    if (parentRow != null && (parentRow["Data"] == null || parentRow["Data"] is DBNull))
                     {
                         // Related rows go into the row lookup only, not the index lookup. If they
                         // fail to load, they are neither deselected nor reported as missing.
-                        PrintRowLookup[text] = dataRow;
+                        PrintRowLookup[parentVisitID] = parentRow;
                     }
                 }
-                string text2 = row["ChildVisitID"] as string;
-                if (!string.IsNullOrEmpty(text2))
+                string childVisitID = row["ChildVisitID"] as string;
+                if (!string.IsNullOrEmpty(childVisitID))
                 {
-                    DataRow dataRow2 = dtVisits.Select("VisitMasterID = '" + text2 + "'").FirstOrDefault<DataRow>();
-                    if (dataRow2 != null && (dataRow2["Data"] == null || dataRow2["Data"] is DBNull))
+                    DataRow childRow = dtVisits.Select("VisitMasterID = '" + childVisitID + "'").FirstOrDefault<DataRow>();
+                    if (childRow != null && (childRow["Data"] == null || childRow["Data"] is DBNull))
                     {
-                        PrintRowLookup[text2] = dataRow2;
+                        PrintRowLookup[childVisitID] = childRow;
                     }
                 }
                 if (row["Data"] == null || row["Data"] is DBNull)
@@ -154,64 +154,64 @@ namespace Cydario.Visit_Summaries
         /// </summary>
         private List<int> AssociateRowData(Dictionary<string, DataRow> PrintRowLookup, Dictionary<string, int> PrintIndexLookup)
         {
-            List<int> list = new List<int>();
-            List<string> list2 = PrintRowLookup.Keys.ToList<string>();
-            if (list2.Count > 0)
+            List<int> missingVisitNumbers = new List<int>();
+            List<string> visitIDs = PrintRowLookup.Keys.ToList<string>();
+            if (visitIDs.Count > 0)
             {
-                Dictionary<string, clsVisitMasterData> rowData = this.GetRowData(list2);
-                foreach (string text in PrintRowLookup.Keys)
+                Dictionary<string, clsVisitMasterData> rowData = this.GetRowData(visitIDs);
+                foreach (string visitID in PrintRowLookup.Keys)
                 {
-                    if (rowData.ContainsKey(text))
+                    if (rowData.ContainsKey(visitID))
                     {
-                        VisitSummariesObjects visitSummariesObjects = PrintRowLookup[text]["VisitSummariesObject"] as VisitSummariesObjects;
+                        VisitSummariesObjects visitSummariesObjects = PrintRowLookup[visitID]["VisitSummariesObject"] as VisitSummariesObjects;
                         if (visitSummariesObjects != null)
                         {
                             // Caching the loaded object on the summary object lets a later print
                             // reuse it through the branch that assigns Data directly.
-                            visitSummariesObjects.VisitMasterObject = rowData[text];
+                            visitSummariesObjects.VisitMasterObject = rowData[visitID];
                         }
-                        PrintRowLookup[text]["Data"] = rowData[text];
+                        PrintRowLookup[visitID]["Data"] = rowData[visitID];
                     }
-                    else if (PrintIndexLookup.ContainsKey(text))
+                    else if (PrintIndexLookup.ContainsKey(visitID))
                     {
-                        this.grdVisits.Rows[PrintIndexLookup[text]].Selected = false;
+                        this.grdVisits.Rows[PrintIndexLookup[visitID]].Selected = false;
                         // If VisitID is null or not an int, the row is deselected but not added to
                         // the returned list.
-                        int? num = PrintRowLookup[text]?["VisitID"] as int?;
-                        if (num != null)
+                        int? visitNumber = PrintRowLookup[visitID]?["VisitID"] as int?;
+                        if (visitNumber != null)
                         {
-                            list.Add(num.Value);
+                            missingVisitNumbers.Add(visitNumber.Value);
                         }
                     }
                 }
             }
-            return list;
+            return missingVisitNumbers;
         }
 
         private Dictionary<string, clsVisitMasterData> GetRowData(List<string> VisitIDs)
         {
-            Dictionary<string, clsVisitMasterData> dictionary = new Dictionary<string, clsVisitMasterData>();
-            int num = 0;
+            Dictionary<string, clsVisitMasterData> visits = new Dictionary<string, clsVisitMasterData>();
+            int offset = 0;
             // Lookups run in batches of 100 ids, each becoming one Contains query. For example,
             // 250 ids gives three queries covering 0-99, 100-199 and 200-249. Ids with no match
             // are simply absent from the result.
-            int num2 = 100;
+            int batchSize = 100;
             int count = VisitIDs.Count;
             using (efOffice entity = this.cls_Office.GetEntity(true))
             {
-                while (num < count)
+                while (offset < count)
                 {
-                    List<string> tmpVisits = VisitIDs.Skip(num).Take(num2).ToList<string>();
+                    List<string> batchIDs = VisitIDs.Skip(offset).Take(batchSize).ToList<string>();
                     // The related tables are loaded eagerly here because the context is disposed
                     // before the converted objects are used.
-                    foreach (OfficeServer.VisitMaster visitMaster in entity.VisitMaster.Include("VisitFinal").Include("VisitCMSDecision").Include("VisitTrailblazerDecision").Include("VisitAMADecision").Include("VisitHistoryUnobtainable").Include("VisitHistoryLevels").Include("Patients").Include("ProvidersAttending").Include("ProvidersRequesting").Include("Residents").Include("Payors").Where(o => tmpVisits.Contains(o.VisitID)).ToList<OfficeServer.VisitMaster>())
+                    foreach (OfficeServer.VisitMaster visitMaster in entity.VisitMaster.Include("VisitFinal").Include("VisitCMSDecision").Include("VisitTrailblazerDecision").Include("VisitAMADecision").Include("VisitHistoryUnobtainable").Include("VisitHistoryLevels").Include("Patients").Include("ProvidersAttending").Include("ProvidersRequesting").Include("Residents").Include("Payors").Where(o => batchIDs.Contains(o.VisitID)).ToList<OfficeServer.VisitMaster>())
                     {
-                        dictionary[visitMaster.VisitID] = (clsVisitMasterData)visitMaster;
+                        visits[visitMaster.VisitID] = (clsVisitMasterData)visitMaster;
                     }
-                    num += num2;
+                    offset += batchSize;
                 }
             }
-            return dictionary;
+            return visits;
         }
 
         /// <summary>
@@ -501,47 +501,47 @@ namespace Cydario.Visit_Summaries
                         {
                             this.cls_LoadingImage.ShowWorkingImage(false);
                             XDocument issuingUser = AuditTrail.MakeUserXML(this.SelectedUser);
-                            DataTable dataTable = (DataTable)this.grdVisits.DataSource;
-                            HashSet<int> hashSet = new HashSet<int>();
-                            int num = 0;
-                            bool flag = false;
+                            DataTable dtGridVisits = (DataTable)this.grdVisits.DataSource;
+                            HashSet<int> unSentVisits = new HashSet<int>();
+                            int sentVisitCount = 0;
+                            bool sentToSelectedOffice = false;
                             using (IEnumerator<clsOfficesData> enumerator = offices.GetEnumerator())
                             {
                                 while (enumerator.MoveNext())
                                 {
                                     clsOfficesData officeData = enumerator.Current;
-                                    DataTable dataTable2 = new DataTable();
-                                    dataTable2.Columns.Add("sourceVisitID");
-                                    dataTable2.Columns.Add("oldItemOfficeID");
-                                    dataTable2.Columns.Add("targetOfficeID");
-                                    dataTable2.Columns.Add("newPatientID");
-                                    dataTable2.Columns.Add("newProviderID");
-                                    dataTable2.Columns.Add("newRequesterID");
-                                    dataTable2.Columns.Add("newPayorID");
-                                    dataTable2.Columns.Add("newResidentID");
-                                    dataTable2.Columns.Add("newDocumentID");
-                                    dataTable2.Columns.Add("newFeeScheduleID");
-                                    dataTable2.Columns.Add("newRisk", typeof(System.Data.SqlTypes.SqlBinary));
-                                    dataTable2.Columns.Add("newAdditionalProviderID");
-                                    DataTable dataTable3 = new DataTable();
-                                    dataTable3.Columns.Add("sourceVisitID");
-                                    dataTable3.Columns.Add("sourceNoteMacroID");
-                                    dataTable3.Columns.Add("targetNoteMacroID");
+                                    DataTable dtConflicts = new DataTable();
+                                    dtConflicts.Columns.Add("sourceVisitID");
+                                    dtConflicts.Columns.Add("oldItemOfficeID");
+                                    dtConflicts.Columns.Add("targetOfficeID");
+                                    dtConflicts.Columns.Add("newPatientID");
+                                    dtConflicts.Columns.Add("newProviderID");
+                                    dtConflicts.Columns.Add("newRequesterID");
+                                    dtConflicts.Columns.Add("newPayorID");
+                                    dtConflicts.Columns.Add("newResidentID");
+                                    dtConflicts.Columns.Add("newDocumentID");
+                                    dtConflicts.Columns.Add("newFeeScheduleID");
+                                    dtConflicts.Columns.Add("newRisk", typeof(System.Data.SqlTypes.SqlBinary));
+                                    dtConflicts.Columns.Add("newAdditionalProviderID");
+                                    DataTable dtVisitNoteMacros = new DataTable();
+                                    dtVisitNoteMacros.Columns.Add("sourceVisitID");
+                                    dtVisitNoteMacros.Columns.Add("sourceNoteMacroID");
+                                    dtVisitNoteMacros.Columns.Add("targetNoteMacroID");
                                     Console.WriteLine("{1}: Office:{0} sending", officeData.Name, DateTime.Now.ToShortTimeString());
-                                    HashSet<string> hashSet2 = new HashSet<string>();
-                                    int rowCount = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.Selected);
+                                    HashSet<string> sentVisits = new HashSet<string>();
+                                    int selectedCount = this.grdVisits.Rows.GetRowCount(DataGridViewElementStates.Selected);
                                     // Every row is counted (Rows.Count, as GetRowCount(None) gives
                                     // on .NET; Mono's gives 0). The loop walks grid row indexes as
                                     // DefaultView indexes, so grid order must match the view's sort
                                     // and filter.
-                                    int rowCount2 = this.grdVisits.Rows.Count;
-                                    int num3;
-                                    int num2 = num3 = 0;
-                                    while (num2 < rowCount2)
+                                    int allRowCount = this.grdVisits.Rows.Count;
+                                    int handledCount;
+                                    int rowIndex = handledCount = 0;
+                                    while (rowIndex < allRowCount)
                                     {
-                                        if (this.grdVisits.Rows.GetRowState(num2).HasFlag(DataGridViewElementStates.Selected))
+                                        if (this.grdVisits.Rows.GetRowState(rowIndex).HasFlag(DataGridViewElementStates.Selected))
                                         {
-                                            DataRowView dataRowView = dataTable.DefaultView[num2];
+                                            DataRowView dataRowView = dtGridVisits.DefaultView[rowIndex];
                                             // Each selected visit's items are committed in their
                                             // own transaction before the SendVisits procedure
                                             // runs. If there is no ambient transaction, a later
@@ -549,45 +549,45 @@ namespace Cydario.Visit_Summaries
                                             // committed.
                                             using (TransactionScope transactionScope = new TransactionScope(TransactionScopeOption.Required, MibemexVariables.GetData<TransactionOptions>("TransactionOptions")))
                                             {
-                                                this.SendVisitManagementItems(dataTable, officeData, dataRowView.Row, hashSet2, hashSet, dataTable2, dataTable3, null);
+                                                this.SendVisitManagementItems(dtGridVisits, officeData, dataRowView.Row, sentVisits, unSentVisits, dtConflicts, dtVisitNoteMacros, null);
                                                 transactionScope.Complete();
                                                 // Set when the current office is one of the targets,
                                                 // so the poll below can pick up the visits it just
                                                 // received.
                                                 if (officeData.OfficeID == selectedOffice.OfficeID)
                                                 {
-                                                    flag = true;
+                                                    sentToSelectedOffice = true;
                                                 }
                                             }
-                                            num3++;
+                                            handledCount++;
                                             // Stops the scan once every selected row has been
                                             // handled, so rows after the last selection are never
                                             // visited.
-                                            if (num3 >= rowCount)
+                                            if (handledCount >= selectedCount)
                                             {
                                                 break;
                                             }
                                         }
-                                        num2++;
+                                        rowIndex++;
                                     }
-                                    // num totals visit ids queued across all offices. Any value
+                                    // sentVisitCount totals visit ids queued across all offices. Any value
                                     // above zero switches the messages below to also say the other
                                     // visits were sent.
-                                    num += hashSet2.Count;
+                                    sentVisitCount += sentVisits.Count;
                                     // The office schema's SendVisits function (OfficeServer/SendVisits.sql)
                                     // takes both tables as JSON rows, the risk's bytes as base64.
-                                    NpgsqlParameter sqlParameter = new NpgsqlParameter("@sourceVisits", hashSet2.ToArray());
-                                    NpgsqlParameter sqlParameter2 = new NpgsqlParameter("@receivingOfficeID", officeData.OfficeID);
-                                    NpgsqlParameter sqlParameter3 = new NpgsqlParameter("@oldToNewParam", NpgsqlDbType.Json);
-                                    sqlParameter3.Value = JsonConvert.SerializeObject(dataTable2.Rows.Cast<DataRow>().Select(r => dataTable2.Columns.Cast<DataColumn>()
+                                    NpgsqlParameter sourceVisitsParam = new NpgsqlParameter("@sourceVisits", sentVisits.ToArray());
+                                    NpgsqlParameter receivingOfficeParam = new NpgsqlParameter("@receivingOfficeID", officeData.OfficeID);
+                                    NpgsqlParameter oldToNewParam = new NpgsqlParameter("@oldToNewParam", NpgsqlDbType.Json);
+                                    oldToNewParam.Value = JsonConvert.SerializeObject(dtConflicts.Rows.Cast<DataRow>().Select(r => dtConflicts.Columns.Cast<DataColumn>()
                                         .ToDictionary(c => c.ColumnName, c => r[c] is System.Data.SqlTypes.SqlBinary b ? (b.IsNull ? null : b.Value) : r[c])));
-                                    NpgsqlParameter value = new NpgsqlParameter("@oldToNewNoteMacros", NpgsqlDbType.Json)
+                                    NpgsqlParameter noteMacrosParam = new NpgsqlParameter("@oldToNewNoteMacros", NpgsqlDbType.Json)
                                     {
-                                        Value = JsonConvert.SerializeObject(dataTable3)
+                                        Value = JsonConvert.SerializeObject(dtVisitNoteMacros)
                                     };
-                                    DataTable dataTable4 = new DataTable();
-                                    TransactionOptions data = MibemexVariables.GetData<TransactionOptions>("TransactionOptions");
-                                    using (TransactionScope transactionScope2 = new TransactionScope(TransactionScopeOption.Required, data))
+                                    DataTable dtSentVisits = new DataTable();
+                                    TransactionOptions transactionOptions = MibemexVariables.GetData<TransactionOptions>("TransactionOptions");
+                                    using (TransactionScope transactionScope2 = new TransactionScope(TransactionScopeOption.Required, transactionOptions))
                                     {
                                         using (efOffice entity = clsOffice.GetEntity(false))
                                         {
@@ -601,42 +601,42 @@ namespace Cydario.Visit_Summaries
                                             // timeout. For example, a one minute timeout gives 60.
                                             // A negative value is clamped to 0, which Npgsql
                                             // treats as no limit.
-                                            int num4 = DataConversion.ToInteger(data.Timeout.TotalSeconds);
-                                            if (num4 < 0)
+                                            int commandTimeout = DataConversion.ToInteger(transactionOptions.Timeout.TotalSeconds);
+                                            if (commandTimeout < 0)
                                             {
-                                                num4 = 0;
+                                                commandTimeout = 0;
                                             }
-                                            selectCommand.CommandTimeout = num4;
-                                            selectCommand.Parameters.Add(sqlParameter);
-                                            selectCommand.Parameters.Add(sqlParameter2);
-                                            selectCommand.Parameters.Add(sqlParameter3);
-                                            selectCommand.Parameters.Add(value);
+                                            selectCommand.CommandTimeout = commandTimeout;
+                                            selectCommand.Parameters.Add(sourceVisitsParam);
+                                            selectCommand.Parameters.Add(receivingOfficeParam);
+                                            selectCommand.Parameters.Add(oldToNewParam);
+                                            selectCommand.Parameters.Add(noteMacrosParam);
                                             NpgsqlDataAdapter sqlDataAdapter = new NpgsqlDataAdapter(selectCommand);
-                                            sqlDataAdapter.Fill(dataTable4);
+                                            sqlDataAdapter.Fill(dtSentVisits);
                                             transactionScope2.Complete();
                                         }
                                     }
-                                    List<AuditTrailData> list = new List<AuditTrailData>();
+                                    List<AuditTrailData> auditRows = new List<AuditTrailData>();
                                     // One timestamp is shared by every audit row written for this
                                     // office.
                                     DateTime timeStamp = AuditTrail.GetTimeStamp(false);
-                                    foreach (DataRow dataRow in dataTable4.Rows)
+                                    foreach (DataRow sentRow in dtSentVisits.Rows)
                                     {
                                         // Each returned row is matched back to the grid's visit
                                         // table. Returned rows with no match there get no audit
                                         // entry.
-                                        DataRow dataRow2 = this.cls_VisitSummary.dt_Visits.Select("VisitMasterID = '" + dataRow["SourceVisitID"].ToString() + "'").FirstOrDefault<DataRow>();
-                                        if (dataRow2 != null)
+                                        DataRow sourceRow = this.cls_VisitSummary.dt_Visits.Select("VisitMasterID = '" + sentRow["SourceVisitID"].ToString() + "'").FirstOrDefault<DataRow>();
+                                        if (sourceRow != null)
                                         {
                                             VisitSendLogData visitSendLogData = new VisitSendLogData
                                             {
-                                                SourceVisitID = dataRow2["VisitMasterID"].ToString(),
-                                                SourceSecondaryID = (int)dataRow2["VisitID"],
-                                                SourceOfficeID = dataRow2["OfficeID"].ToString(),
-                                                SourceOfficeName = dataRow2["Office"].ToString(),
-                                                SourceRevision = (int)dataRow2["Revision"],
-                                                TargetVisitID = dataRow["TargetVisitID"].ToString(),
-                                                TargetSecondaryID = (int)dataRow["TargetSecondaryID"],
+                                                SourceVisitID = sourceRow["VisitMasterID"].ToString(),
+                                                SourceSecondaryID = (int)sourceRow["VisitID"],
+                                                SourceOfficeID = sourceRow["OfficeID"].ToString(),
+                                                SourceOfficeName = sourceRow["Office"].ToString(),
+                                                SourceRevision = (int)sourceRow["Revision"],
+                                                TargetVisitID = sentRow["TargetVisitID"].ToString(),
+                                                TargetSecondaryID = (int)sentRow["TargetSecondaryID"],
                                                 TargetOfficeID = officeData.OfficeID,
                                                 TargetOfficeName = officeData.Name,
                                                 RevisionDate = timeStamp
@@ -644,15 +644,15 @@ namespace Cydario.Visit_Summaries
                                             // Two audit rows per visit: a send row from the
                                             // source's side and a receive row from the target's
                                             // side.
-                                            this.AddVisitSendLogs(list, visitSendLogData, true);
-                                            this.AddVisitSendLogs(list, visitSendLogData, false);
+                                            this.AddVisitSendLogs(auditRows, visitSendLogData, true);
+                                            this.AddVisitSendLogs(auditRows, visitSendLogData, false);
                                         }
                                     }
-                                    this.SaveCollectedLogs(list, issuingUser);
+                                    this.SaveCollectedLogs(auditRows, issuingUser);
                                     Console.WriteLine("{1}: Office:{0} sent", officeData.Name, DateTime.Now.ToShortTimeString());
                                 }
                             }
-                            if (flag)
+                            if (sentToSelectedOffice)
                             {
                                 // The poll interval drops to 1 for 200 ms so the main poll fires
                                 // soon, then the previous interval is put back. The sleep blocks
@@ -663,40 +663,40 @@ namespace Cydario.Visit_Summaries
                                 this.frm_Main.PollTimer.Interval = interval;
                             }
                             this.cls_LoadingImage.CloseWorkingImage();
-                            string text;
-                            // hashSet holds visit numbers reported as lacking a Patient,
-                            // deduplicated across offices. For example, {7, 3} with num above zero
+                            string message;
+                            // unSentVisits holds visit numbers reported as lacking a Patient,
+                            // deduplicated across offices. For example, {7, 3} with sentVisitCount above zero
                             // yields the "Some of the selected visits" text followed by "3, 7".
-                            if (hashSet.Count == 0)
+                            if (unSentVisits.Count == 0)
                             {
-                                text = "The visit(s) have been sent.";
+                                message = "The visit(s) have been sent.";
                             }
-                            else if (hashSet.Count > 1)
+                            else if (unSentVisits.Count > 1)
                             {
-                                List<int> list2 = hashSet.ToList<int>();
-                                list2.Sort();
-                                if (num > 0)
+                                List<int> unSentNumbers = unSentVisits.ToList<int>();
+                                unSentNumbers.Sort();
+                                if (sentVisitCount > 0)
                                 {
-                                    text = "Some of the selected visits did not have Patients and could not be sent.";
-                                    text += "\n\nAll other visit(s) have been sent.";
+                                    message = "Some of the selected visits did not have Patients and could not be sent.";
+                                    message += "\n\nAll other visit(s) have been sent.";
                                 }
                                 else
                                 {
-                                    text = "The selected visits did not have Patients and could not be sent.";
+                                    message = "The selected visits did not have Patients and could not be sent.";
                                 }
-                                text = text + "\n\nThe following visits were not sent: " + string.Join(", ", list2);
+                                message = message + "\n\nThe following visits were not sent: " + string.Join(", ", unSentNumbers);
                             }
                             else
                             {
-                                text = "Visit #" + hashSet.First<int>().ToString() + " does not have a Patient and could not be sent.";
-                                if (num > 0)
+                                message = "Visit #" + unSentVisits.First<int>().ToString() + " does not have a Patient and could not be sent.";
+                                if (sentVisitCount > 0)
                                 {
-                                    text += "\n\nAll other visit(s) have been sent.";
+                                    message += "\n\nAll other visit(s) have been sent.";
                                 }
                             }
                             stopwatch.Stop();
                             Console.WriteLine("Sent Visits in: " + stopwatch.ElapsedMilliseconds.ToString() + "ms");
-                            MessageBox.Show(this, text, "Sent Visits");
+                            MessageBox.Show(this, message, "Sent Visits");
                         }
                     }
                 }
@@ -759,18 +759,18 @@ namespace Cydario.Visit_Summaries
         /// </summary>
         private void AddVisitSendLogs(List<AuditTrailData> lstAuditTrail, VisitSendLogData data, bool Send)
         {
-            XDocument xdocument = XDocument.Parse("<PrimaryIds><table /></PrimaryIds>");
-            XElement xelement = new XElement("row");
-            xelement.Add(new XElement("UID", Send ? data.SourceVisitID : data.TargetVisitID));
-            xelement.Add(new XElement("OfficeID", Send ? data.SourceOfficeID : data.TargetOfficeID));
-            xelement.Add(new XElement("displayedName", "Visit " + (Send ? data.SourceSecondaryID : data.TargetSecondaryID).ToString()));
+            XDocument primaryIDs = XDocument.Parse("<PrimaryIds><table /></PrimaryIds>");
+            XElement visitRow = new XElement("row");
+            visitRow.Add(new XElement("UID", Send ? data.SourceVisitID : data.TargetVisitID));
+            visitRow.Add(new XElement("OfficeID", Send ? data.SourceOfficeID : data.TargetOfficeID));
+            visitRow.Add(new XElement("displayedName", "Visit " + (Send ? data.SourceSecondaryID : data.TargetSecondaryID).ToString()));
             // ToString follows the current culture's date format.
-            xelement.Add(new XElement("RevisionDate", data.RevisionDate.ToString()));
-            xdocument.Element("PrimaryIds").Element("table").Add(xelement);
-            XDocument xdocument2 = XDocument.Parse("<table />");
+            visitRow.Add(new XElement("RevisionDate", data.RevisionDate.ToString()));
+            primaryIDs.Element("PrimaryIds").Element("table").Add(visitRow);
+            XDocument affectedIDs = XDocument.Parse("<table />");
             // XElement.Parse takes these pieces as raw markup, unlike the values added through new
             // XElement above, which LINQ to XML escapes itself.
-            XElement xelement2 = XElement.Parse(string.Concat(new string[]
+            XElement officeRow = XElement.Parse(string.Concat(new string[]
             {
                 "<row><officeID>",
                 Send ? data.TargetOfficeID : data.SourceOfficeID,
@@ -778,10 +778,10 @@ namespace Cydario.Visit_Summaries
                 DataConversion.escapeString(Send ? data.TargetOfficeName : data.SourceOfficeName),
                 "</Name></row>"
             }));
-            xdocument2.Element("table").Add(xelement2);
-            XElement xelement3 = XElement.Parse("<row><visitID>" + data.TargetVisitID + "</visitID><SecondaryID>" + data.TargetSecondaryID.ToString() + "</SecondaryID><revision>1</revision></row>");
-            xdocument2.Element("table").Add(xelement3);
-            XElement xelement4 = XElement.Parse(string.Concat(new string[]
+            affectedIDs.Element("table").Add(officeRow);
+            XElement targetVisitRow = XElement.Parse("<row><visitID>" + data.TargetVisitID + "</visitID><SecondaryID>" + data.TargetSecondaryID.ToString() + "</SecondaryID><revision>1</revision></row>");
+            affectedIDs.Element("table").Add(targetVisitRow);
+            XElement sourceVisitRow = XElement.Parse(string.Concat(new string[]
             {
                 "<row><visitID>",
                 data.SourceVisitID,
@@ -791,21 +791,21 @@ namespace Cydario.Visit_Summaries
                 data.SourceRevision.ToString(),
                 "</revision></row>"
             }));
-            xdocument2.Element("table").Add(xelement4);
-            XDocument xdocument3 = XDocument.Parse("<table></table>");
-            XElement xelement5 = new XElement("row");
-            xelement5.Add(new XElement("OfficeID", Send ? data.SourceOfficeID : data.TargetOfficeID));
-            xelement5.Add(new XElement("Name", Send ? data.SourceOfficeName : data.TargetOfficeName));
-            xdocument3.Element("table").Add(xelement5);
+            affectedIDs.Element("table").Add(sourceVisitRow);
+            XDocument officeXml = XDocument.Parse("<table></table>");
+            XElement officeXmlRow = new XElement("row");
+            officeXmlRow.Add(new XElement("OfficeID", Send ? data.SourceOfficeID : data.TargetOfficeID));
+            officeXmlRow.Add(new XElement("Name", Send ? data.SourceOfficeName : data.TargetOfficeName));
+            officeXml.Element("table").Add(officeXmlRow);
             // Event class 5 marks the send row and 6 the receive row.
             int eventClassID = 5;
             if (!Send)
             {
                 eventClassID = 6;
             }
-            AuditTrailData auditTrailData = AuditTrail.CreateAuditTrailRow("Visit", eventClassID, 2, 1, xdocument);
-            auditTrailData.AffectedIDs = xdocument2;
-            auditTrailData.OfficeXML = xdocument3;
+            AuditTrailData auditTrailData = AuditTrail.CreateAuditTrailRow("Visit", eventClassID, 2, 1, primaryIDs);
+            auditTrailData.AffectedIDs = affectedIDs;
+            auditTrailData.OfficeXML = officeXml;
             lstAuditTrail.Add(auditTrailData);
         }
     }
