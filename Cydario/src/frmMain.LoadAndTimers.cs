@@ -64,9 +64,9 @@ namespace Cydario
             // out after five minutes.
             TransactionOptions transactionOptions = default(TransactionOptions);
             transactionOptions.IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted;
-            var tO = TimeSpan.FromMinutes(5);
-            transactionOptions.Timeout = tO;
-            MibemexVariables.SetData("CommonTimeout", tO);
+            var commonTimeout = TimeSpan.FromMinutes(5);
+            transactionOptions.Timeout = commonTimeout;
+            MibemexVariables.SetData("CommonTimeout", commonTimeout);
             MibemexVariables.SetData("TransactionOptions", transactionOptions);
             CheckForIllegalCrossThreadCalls = false;
             conf = new MibemexConfiguration();

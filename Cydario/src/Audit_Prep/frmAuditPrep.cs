@@ -148,9 +148,9 @@ namespace Cydario.Audit_Prep
         public frmAuditPrep(frmMain MainForm)
         {
             InitializeComponent();
-            var ttt = new ToolTip();
-            ttt.ShowAlways = true;
-            ttt.SetToolTip(bttnHelpAuditPrep, "Help");
+            var helpToolTip = new ToolTip();
+            helpToolTip.ShowAlways = true;
+            helpToolTip.SetToolTip(bttnHelpAuditPrep, "Help");
             this.frm_Main = MainForm;
             // The shared list is taken and removed here, and handed back in
             // frmAuditPrep_FormClosed. Only one open screen owns it at a time.

@@ -98,9 +98,9 @@ namespace Cydario.Patient
         }
         private void dgrAuditPrep_DoubleClick(object sender, EventArgs e)
         {
-            MouseEventArgs mE = e as MouseEventArgs;
+            MouseEventArgs mouseArgs = e as MouseEventArgs;
             // A double-click on a header or on empty space (RowIndex -1) does not load anything.
-            if (dgrAuditPrep.HitTest(mE.X, mE.Y).RowIndex >= 0)
+            if (dgrAuditPrep.HitTest(mouseArgs.X, mouseArgs.Y).RowIndex >= 0)
             {
                 LoadAuditPrep();
             }

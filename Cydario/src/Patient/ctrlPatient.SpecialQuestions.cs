@@ -565,10 +565,10 @@ namespace Cydario.Patient
                     {
                         // The previous IsLoading value is restored rather than forced to false, so
                         // an outer load stays in effect.
-                        var isL = IsLoading;
+                        var wasLoading = IsLoading;
                         IsLoading = true; // don't want this selection to properly handle anything...
                         lbxServiceType.SelectedNode = node;
-                        IsLoading = isL;
+                        IsLoading = wasLoading;
                     }
                     else
                     {

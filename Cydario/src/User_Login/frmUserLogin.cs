@@ -414,7 +414,7 @@ namespace Cydario.User_Login
                     AD_User = null;
                     return false;
                 }
-                DialogInfo dED = new DialogInfo
+                DialogInfo errorInfo = new DialogInfo
                 {
                     DlgButtons = DialogButtons.OK,
                     DlgType = DialogType.System_Error,
@@ -423,7 +423,7 @@ namespace Cydario.User_Login
                     DlgMessage = e.Message
                 };
 
-                using (frmError Err = new frmError(dED))
+                using (frmError Err = new frmError(errorInfo))
                 {
                     Err.e = e;
                     cls_LoadingImage?.CloseWorkingImage();
