@@ -157,9 +157,6 @@ namespace Cydario
             }
 
             MibemexConfiguration universalConfig = new MibemexConfiguration();
-            // The stored value is published before the empty check, so on a first run the variable
-            // stays empty even though a new value is saved.
-            MibemexVariables.SetData<string>("COMMON_PWD", universalConfig.GetValue("COMMON_PWD", false, false)); //This is reset when Clients clicks restore application button
             // Set values if they are not already set
             if (universalConfig.GetValue("COMMON_PWD", false, false) == "")
             {
@@ -167,6 +164,8 @@ namespace Cydario
                 universalConfig.SetValue("COMMON_PWD", Guid.NewGuid().ToString("N"), false);
                 universalConfig.SaveChanges();
             }
+            // Published after the empty check, so a first run has the value just saved.
+            MibemexVariables.SetData<string>("COMMON_PWD", universalConfig.GetValue("COMMON_PWD", false, false)); //This is reset when Clients clicks restore application button
 
             // These keys are removed at every start, so values from an earlier session never carry
             // over.

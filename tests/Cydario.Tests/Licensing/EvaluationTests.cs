@@ -32,6 +32,9 @@ namespace Cydario.Tests.Licensing
             Assert.Equal("30 Days Remaining", days);
             Assert.True(canContinue);
             Assert.DoesNotContain("frmUserLogin", run.Windows);
+            // The first start's new common password is the session's too.
+            Assert.NotEmpty(MibemexVariables.GetData<string>("COMMON_PWD"));
+            Assert.Equal(new MibemexConfiguration().GetValue("COMMON_PWD"), MibemexVariables.GetData<string>("COMMON_PWD"));
         }
 
         [Fact]
