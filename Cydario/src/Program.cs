@@ -220,7 +220,7 @@ namespace Cydario
 
         private static void lnklblShowHelpMergeOffice_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Mibemex.frmHelp.ShowHelp("Load_an_Office.htm");
+            Mibemex.frmHelp.ShowHelp("Merge_an_Office.htm");
         }
 
         /// <summary>

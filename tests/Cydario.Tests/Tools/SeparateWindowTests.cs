@@ -46,6 +46,23 @@ namespace Cydario.Tests.Tools
         }
 
         [Fact]
+        public void AnExportFileAtTheStartOffersTheLoadAndTheMergeHelpPages()
+        {
+            string[] pages = null;
+            Licensing.ProgramRun.Start(null, new[] { "office.ited" }, f =>
+            {
+                pages = new[] { "lnklblShowHelpLoadOffice", "lnklblShowHelpMergeOffice" }.Select(link =>
+                {
+                    typeof(System.Windows.Forms.LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(Licensing.ProgramRun.Find(f, link), new object[] { new System.Windows.Forms.LinkLabelLinkClickedEventArgs(null) });
+                    return System.Windows.Forms.Application.OpenForms.OfType<Mibemex.frmHelp>().Single().Text;
+                }).ToArray();
+                Licensing.ProgramRun.Click("Okay")(f);
+            });
+            Assert.Equal(new[] { "Mibemex Help - Load an Office", "Mibemex Help - Merge an Office" }, pages);
+        }
+
+        [Fact]
         public void TheLogFileTheManualASavedReportAndCodingResourcesGoToTheSystemOpener()
         {
             string log = MibemexVariables.MibemexDirectory + "mibemex.log";
