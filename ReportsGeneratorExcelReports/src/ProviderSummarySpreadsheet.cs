@@ -48,11 +48,11 @@ public class ProviderSummarySpreadSheet: BaseSpreadsheet
             // Casting the nullable to bool needs a value, which the null check above guarantees.
             if ((bool)(report.reportData.calculationTypeIsEM))
             {
-                calcUsed = "Calculations based on Total Services";
+                calcUsed = "Calculations based on E/M Services";
             }
             else
             {
-                calcUsed = "Calculations based on E/M Services";
+                calcUsed = "Calculations based on Total Services";
             }
 
             if (report.reportData.ExcludeProcedureOnly)

@@ -22,6 +22,7 @@ namespace Cydario.Tests.Reports
                 Assert.Equal(new[] { "Provider Summary", "Provider and Report Totals" }, sheets.Select(s => s.Name.Value));
                 string Row(int sheet, int row) => string.Join(" ", ((WorksheetPart)doc.WorkbookPart.GetPartById(sheets[sheet].Id))
                     .Worksheet.Descendants<Row>().ElementAt(row - 1).Descendants<CellValue>().Select(v => v.Text));
+                Assert.Equal("Calculations based on E/M Services", Row(0, 1));
                 Assert.Equal("Office: North", Row(0, 3));
                 Assert.Equal("Ann Adams", Row(0, 5));
                 Assert.Equal("2024-01-06 P002 99214 99213 1.50 0.97 7", Row(0, 7));
