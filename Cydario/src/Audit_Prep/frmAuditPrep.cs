@@ -3563,7 +3563,7 @@ namespace Cydario.Audit_Prep
             // dtpDOB
             // 
             dtpDOB.Location = new Point(377, 36);
-            dtpDOB.MaxDate = new DateTime(2023, 6, 22, 23, 59, 59, 0);
+            dtpDOB.MaxDate = DateTime.Today.Add(new TimeSpan(23, 59, 59));
             dtpDOB.MinDate = new DateTime(1880, 1, 1, 0, 0, 0, 0);
             dtpDOB.MinimumSize = new Size(104, 23);
             dtpDOB.Name = "dtpDOB";

@@ -1178,7 +1178,7 @@ namespace Cydario.Patient
             dtpDOB.Dock = DockStyle.Fill;
             dtpDOB.Location = new Point(551, 30);
             dtpDOB.Margin = new Padding(3, 3, 6, 3);
-            dtpDOB.MaxDate = new DateTime(2025, 4, 29, 23, 59, 59, 0);
+            dtpDOB.MaxDate = DateTime.Today.Add(new TimeSpan(23, 59, 59));
             dtpDOB.MinDate = new DateTime(1880, 1, 1, 0, 0, 0, 0);
             dtpDOB.MinimumSize = new Size(104, 23);
             dtpDOB.Name = "dtpDOB";

@@ -35,7 +35,7 @@ namespace Cydario.Tests.AuditPrep
             new Payors().SavePayor(new clsPayorsData { PayorID = "PY1", OfficeID = office, PayorName = "Medicare", DefaultFeeScheduleID = "FS1", Revision = 1, RevisionDate = now });
             new AttendingProvider().SaveAttendingProvider(new clsAttendingProviderData { ProviderID = "AP1", OfficeID = office, FirstName = "Ann", LastName = "Smith", ExamTypeID = 1, Revision = 1, RevisionDate = now });
             new Mibemex.DataAccess.Office.NoteMacros.NoteMacros().AddNoteMacro(new Mibemex.DataAccess.Office.NoteMacros.clsNoteMacrosData { NoteMacroID = "NM1", OfficeID = office, MacroTypeID = 1, MacroName = "Labs", MacroContents = "Order labs", Revision = 1 });
-            new Mibemex.DataAccess.Office.Patient.Patient().SavePatient(new clsPatientData { PatientID = "P1", OfficeID = office, FirstName = "Kay", LastName = "Known", Gender = "Female", DOB = "1970-01-02", Revision = 1, RevisionDate = now });
+            new Mibemex.DataAccess.Office.Patient.Patient().SavePatient(new clsPatientData { PatientID = "P1", OfficeID = office, FirstName = "Kay", LastName = "Known", Gender = "Female", DOB = "2026-01-02", Revision = 1, RevisionDate = now });
             return office;
         }
 
@@ -58,6 +58,7 @@ namespace Cydario.Tests.AuditPrep
                         ComboBox attending = Get<ComboBox>(f, "cboAttendingProvider"), payor = Get<ComboBox>(f, "cboPayor");
                         Get<TextBox>(f, "txtPatientID").Text = "P1";
                         Assert.Equal("Known", Get<TextBox>(f, "txtLastName").Text);
+                        Assert.Equal(new DateTime(2026, 1, 2), Get<Mibemex.UIControls.NullableDateTimePicker>(f, "dtpDOB").Value);
                         Assert.True(Get<RadioButton>(f, "rbtnEstablished").Checked);
                         Get<TextBox>(f, "txtPatientID").Text = "P9";
                         Assert.True(Get<RadioButton>(f, "rbtnNew").Checked);
