@@ -541,9 +541,8 @@ namespace Cydario.Patient
             cboRequestingProvider.Tag = dict;
         }
         /// <summary>
-        /// If the provider is missing, a background reload is started unless one is already
-        /// running. The retry that follows is immediate and does not wait for that reload, so it
-        /// may use up the retries before the new rows arrive.
+        /// If the provider is missing, the list is reloaded before each retry, up to RetryLimit
+        /// times.
         /// </summary>
         public void SetRequestingProviderInformation(clsProvidersRequestingData ProviderRow, int Tries = 0)
         {
@@ -560,10 +559,7 @@ namespace Cydario.Patient
             {
                 if (Tries < RetryLimit)
                 {
-                    if (bwRequestingProviderReload.IsBusy == false)
-                    {
-                        bwRequestingProviderReload.RunWorkerAsync();
-                    }
+                    ReloadRequestingProviders();
                     SetRequestingProviderInformation(ProviderRow, Tries + 1);
                 } return;
             }

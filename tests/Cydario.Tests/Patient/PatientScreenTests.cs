@@ -14,7 +14,7 @@ namespace Cydario.Tests.Patient
     public class PatientScreenTests
     {
         const string Seed =
-            "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"LastName\", \"FirstName\", \"DOB\", \"Gender\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'P1', 'Doe', 'Jane', '1970-02-03', 'Female', false, 1, now());" +
+            "INSERT INTO \"Patients\" (\"OfficeID\", \"PatientID\", \"LastName\", \"FirstName\", \"DOB\", \"Gender\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'P1', 'Doe', 'Jane', '2026-02-03', 'Female', false, 1, now());" +
             "INSERT INTO \"ProvidersAttending\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"ExamTypeID\", \"Archive\", \"ReauditDate\", \"Revision\", \"RevisionDate\") VALUES (@office, 'A1', 'Smith', 'Al', 1, false, now(), 1, now());" +
             "INSERT INTO \"ProvidersRequesting\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'R1', 'Ref', 'Ray', false, 1, now());" +
             "INSERT INTO \"FeeSchedules\" (\"OfficeID\", \"FeeScheduleID\", \"FeeScheduleName\", \"Archive\", \"Revision\", \"RevisionDate\") VALUES (@office, 'F1', 'Fees One', false, 1, now()), (@office, 'F2', 'Fees Two', false, 1, now());" +
@@ -75,7 +75,20 @@ namespace Cydario.Tests.Patient
                     seen.Add(Shown() + (f.bttnHistory.Enabled ? " can go on" : ""));
                 }
             });
-            Assert.Equal(new[] { "Jane Doe 02/03/1970 Female Established female established can go on", "   Unknown New can go on", "   Unknown New" }, seen);
+            Assert.Equal(new[] { "Jane Doe 02/03/2026 Female Established female established can go on", "   Unknown New can go on", "   Unknown New" }, seen);
+        }
+
+        [Fact]
+        public void ARequestingProviderAddedSinceTheListWasReadIsSelected()
+        {
+            string shown = null;
+            Run(f => { }, run => run.Then<frmMain>(f => true, f =>
+            {
+                run.Sql("INSERT INTO \"ProvidersRequesting\" (\"OfficeID\", \"ProviderID\", \"LastName\", \"FirstName\", \"Archive\", \"Revision\", \"RevisionDate\") SELECT \"OfficeID\", 'R2', 'Late', 'Lou', false, 1, now() FROM \"Offices\"");
+                f.ctrl_Patient.SetRequestingProviderInformation(new Mibemex.DataAccess.Office.ProvidersRequesting.clsProvidersRequestingData { ProviderID = "R2" });
+                shown = C<ComboBox>(f, "cboRequestingProvider").Text;
+            }));
+            Assert.Equal("Late, Lou #R2", shown);
         }
 
         [Fact]
