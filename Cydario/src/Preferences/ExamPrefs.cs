@@ -28,37 +28,46 @@ namespace Cydario.Preferences
         {
             if (SavedFont != null)
             {
+                // The control gets a copy, so a later SaveFont can dispose SavedFont.
                 try
                 {
-                    textControl.Font = SavedFont;
-                    textControl.SelectionFont = SavedFont;
+                    textControl.Font = (Font)SavedFont.Clone();
+                    textControl.SelectionFont = textControl.Font;
                 }
                 catch
                 {
                     // Assigning a font the control rejects throws, so the size is kept and the
                     // control's current family is used in its place.
                     SavedFont = new Font(textControl.Font.FontFamily, SavedFont.Size);
-                    textControl.Font = SavedFont;
-                    textControl.SelectionFont = SavedFont;
+                    textControl.Font = (Font)SavedFont.Clone();
+                    textControl.SelectionFont = textControl.Font;
                 }
             }
         }
 
         /// <summary>
-        /// The old font is disposed before the new one is written; if SaveToRegistry throws,
-        /// SavedFont still points at the disposed object.
+        /// The new font is written before the old one is disposed; if SaveToRegistry throws,
+        /// SavedFont stays as it was and the new font is disposed.
         /// </summary>
         public void SaveFont(Font newFont)
         {
 
             var saveFont = CleanFont(newFont);
 
+            try
+            {
+                SaveToRegistry(saveFont);
+            }
+            catch
+            {
+                saveFont.Dispose();
+                throw;
+            }
+
             if (SavedFont != null)
             {
                 SavedFont.Dispose();
             }
-
-            SaveToRegistry(saveFont);
 
             SavedFont = saveFont;
         }

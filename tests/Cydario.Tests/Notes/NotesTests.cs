@@ -76,6 +76,10 @@ namespace Cydario.Tests.Notes
                 Get<Button>(main, "bttnFont").PerformClick();
                 Assert.Equal(14f, notes.SelectionFont.Size);
                 Assert.Contains("14", Mibemex.DataAccess.Registry.Registry.GetKeyValue("Software\\Mibemex\\Office\\Settings", "Font"));
+                main.Preferences.LoadFont(notes);   // as a new visit takes the saved font
+                main.Preferences.SaveFont(new Font(notes.Font.FontFamily, 12f));
+                using (var picture = new Bitmap(100, 40))
+                    notes.DrawToBitmap(picture, new Rectangle(0, 0, 100, 40));   // the notes still paint
 
                 // Cut and copy put the selection on the clipboard; Paste keeps the formatting but
                 // drops pictures; Paste Text takes the plain text.
